@@ -1,0 +1,115 @@
+using UnityEngine;
+
+public class DayCycleLight : GameBehaviour {
+	
+	public Light[] lights;
+	
+	public Color[] lightColors;
+	public float[] lightIntensities;
+	public float disableAtIntensity;
+	
+	protected float tDay;
+	protected Color[] colorSet;
+	protected float[] intensitySet;
+	
+	void Awake () {
+		if(GameMgr.instance == null)
+		{
+			return;
+		}
+		
+		if(lightColors.Length > 0)
+		{
+			colorSet = DayCycleUtil.createColorSet(GetComponent<Light>().color, lightColors);
+		}
+		else
+		{
+			colorSet = null;
+		}
+		
+		//create ramp set
+		if(lightIntensities.Length > 0)
+		{
+			intensitySet = DayCycleUtil.createFloatSet(GetComponent<Light>().intensity, lightIntensities);
+		}
+		
+		GameMgr.registerGameBehaviour(this);
+	}
+	
+	// Use this for initialization
+	void Start () {
+	}
+	
+	public override void onGameInit(InitLevel initLevel)
+	{
+		//the true final init level, all applicable HP data has been loaded
+		if(initLevel == InitLevel.THREE)
+		{
+			updateCycle();
+		}
+	}
+	
+	public override void onGameLoad()
+	{
+		updateCycle();
+	}
+	
+	public override void onGameTick()
+	{
+		updateCycle();
+	}
+	
+	protected void updateCycle()
+	{
+		tDay = MyGameMgr.getPercentDay();
+		
+		//lock and load all the colors ... be cool.
+		if(colorSet != null)
+		{
+			//blend between
+			Color c = DayCycleUtil.calcColor(tDay, colorSet);
+		
+			if(GetComponent<Light>() != null)
+			{
+				gameObject.GetComponent<Light>().color = c;
+			}
+			for(int i=0; i<lights.Length; i++)
+			{
+				lights[i].color = c;
+			}
+		}
+		
+		//set the intensities
+		if(intensitySet != null)
+		{
+			float f = DayCycleUtil.calcFloat(tDay, intensitySet);
+			
+			if(GetComponent<Light>() != null)
+			{
+				gameObject.GetComponent<Light>().intensity = f;
+				
+				if(f <= disableAtIntensity)
+				{
+					gameObject.GetComponent<Light>().enabled = false;
+				}
+				else
+				{
+					gameObject.GetComponent<Light>().enabled = true;
+				}
+			}
+			for(int i=0; i<lights.Length; i++)
+			{
+				lights[i].intensity = f;
+				
+				if(f <= disableAtIntensity)
+				{
+					lights[i].enabled = false;
+				}
+				else
+				{
+					lights[i].enabled = true;
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[AddComponentMenu ("CutScenes/EventCameraModeRestore")]
+public class EventCameraModeRestore : CutSceneEventSimple {
+	
+	public override CutSceneEvent createEvent() {
+		
+		return EvtCameraModeRestore.create();
+	}
+}

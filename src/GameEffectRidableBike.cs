@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GameEffectRidableBike : GameEffectRidablePhysics {
+
+	public override bool isMech() {
+		return false;
+	}
+}

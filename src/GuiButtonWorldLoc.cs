@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class GuiButtonWorldLoc : MonoBehaviour
+{
+	public string locationId;
+
+	public MeshRenderer btnMesh;
+
+	private void Start()
+	{
+		LocationDef locationDef = LocationDefMgr.getLocationDef(this.locationId);
+		TextMesh component = base.GetComponent<TextMesh>();
+		if (locationDef != null)
+		{
+			component.text = locationDef.getText();
+		}
+		base.GetComponent<Renderer>().material.color = Color.white;
+		GuiMapWorld3D.instance.addWorldLocButton(this);
+	}
+}

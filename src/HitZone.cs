@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class HitZone : MonoBehaviour {
+
+	public float armorFactor = 1;
+
+}

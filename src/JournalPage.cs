@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+public class JournalPage {	
+	
+	protected Dictionary<string,string> dictText = new Dictionary<string, string>(); 
+	
+	public void setText(string txt) {
+		setText(LanguageConfig.ENGLISH, txt);
+	}
+	
+	public void setText(string language, string txt) {
+		dictText.Add(language, txt);
+	}
+
+	public string getText() {
+		return getText(LanguageConfig.currentLanguage);
+	}
+	
+	public string getText(string lang) {
+		return dictText[lang];
+	}	
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ModelEyes : MonoBehaviour {
+
+	public GameObject objEyes;
+	
+	public ModelEyes() {
+		
+	}
+}

@@ -1,0 +1,36 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+///////////////////////////////////////////////////////////
+public class NodeStreamSorter : IComparer<Transform>
+{
+	protected Vector3 pos;
+	
+	///////////////////////////////////////////////////////////
+	public NodeStreamSorter(Vector3 sortPos)
+	{
+		pos = sortPos;
+	}
+	
+	///////////////////////////////////////////////////////////
+	public int Compare(Transform t1, Transform t2)
+	{
+		if (t1.gameObject.GetComponent<Renderer>() == null) {
+			if(t2.gameObject.GetComponent<Renderer>() == null) {
+				return 0;
+			} else {
+				return 1;
+			}
+		} else {
+			if(t2.gameObject.GetComponent<Renderer>() == null) {
+				return -1;
+			}
+		}
+		if (t1.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos) > t2.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos)) {
+			return 1;
+		} else {
+			return -1;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SpawnInfo
+{
+	public string id;
+	public int spawnIndex;
+}

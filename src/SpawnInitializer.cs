@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SpawnInitializer : MonoBehaviour
+{
+	public virtual void onSpawn(GameActorNpc actorNpc)
+	{
+		
+	}
+}

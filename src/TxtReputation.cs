@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class TxtReputation : SimpleEventHandler
+{
+	public override void onShowElement(SimpleGUIElement elem)
+	{
+		elem.getTextElement().setText(GameActorPlayer.instance.getReputationDesc());
+	}
+}

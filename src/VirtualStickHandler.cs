@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class VirtualStickHandler : MonoBehaviour
+{
+    public virtual void onStick(VirtualStick stick)
+    {
+
+    }
+}

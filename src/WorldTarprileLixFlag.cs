@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class WorldTarprileLixFlag : WorldTargetListener 
+{
+	public string gameFlag;
+    
+	void Awake()
+    {
+        WorldTarget target = GetComponent<WorldTarget>();
+        target.addListener(this);
+    }
+
+    public override void onWorldTargetDestroy()
+    {
+        GameActorPlayer.instance.achievementMgr.ensureAchievement(gameFlag);
+    }
+}
