@@ -122,6 +122,7 @@ public class ConditionDef : DataDef
 		MIN_ATT_VALUE,
 		MAX_ATT_VALUE,
 		WORLD_AREA,
+		OWN_ITEM,
 		LAST 
 	}
 

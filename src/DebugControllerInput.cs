@@ -26,13 +26,13 @@ public class DebugControllerInput : MonoBehaviour {
 			txt += "Joystick: " + joysticks[i] + "\n";
 		}
 		
-		if (InputHandler.hasController && InputHandler.controllerType != InputHandler.ControllerType.NO_CONTROLLER) {
+		if (InputHandler.hasController && InputHandler.controllerType != InputHandler.InputControllerType.None) {
 
-			for (var i=InputHandler.ControllerInput.LStickX; i <= InputHandler.ControllerInput.CROSS; ++i) {
+			for (var i=InputHandler.ControllerInput.LStickX; i <= InputHandler.ControllerInput.RTrigger; ++i) {
 				txt += getAxisTxt(i);			
 			}
 			
-			for (var i=InputHandler.ControllerInput.LBumper; i <= InputHandler.ControllerInput.DPAD_DOWN; ++i) {
+			for (var i=InputHandler.ControllerInput.LBumper; i <= InputHandler.ControllerInput.BtnOther8; ++i) {
 				txt += getBtnTxt(i);
 			}
 		}

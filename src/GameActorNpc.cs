@@ -119,11 +119,11 @@ public class GameActorNpc : GameActor {
             timerAttack.reset();
 
             // Attributes.
-            for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i <= Attribute.AttributeId.SKILL_POINTS; i++) {
+            for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i <= Attribute.AttributeId.STEALTH_ACTION; i++) {
                 attMgr.setAttribute(i, 0);
             }
 
-            for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i <= Attribute.AttributeId.SPEED; i++) {
+            for (Attribute.AttributeId i = Attribute.AttributeId.STRENGTH; i <= Attribute.AttributeId.SPIRIT; i++) {
                 if (i == Attribute.AttributeId.STRENGTH) {
                     attMgr.setAttribute(i, Mathf.Max(0, level/2 - 1));
                 }
@@ -133,7 +133,7 @@ public class GameActorNpc : GameActor {
             }
 
             // Melee and gun.
-            for (Attribute.AttributeId i = Attribute.AttributeId.MELEE; i <= Attribute.AttributeId.GUN; i++) {
+            for (Attribute.AttributeId i = Attribute.AttributeId.MELEE; i <= Attribute.AttributeId.SCOPE_RIFLE; i++) {
                 attMgr.setAttribute(i, MyGameMgr.getMaxSkillLevel(level) - 5);
             }
 

@@ -453,7 +453,7 @@ public class GameActorPlayer : GameActor
 		iapCurrency = 0;
 		reputation = 350;
 
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.SPEAR; ++attId)
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.MELEE; ++attId)
 		{
 			attMgr.setAttribute(attId, 0);
 		}
@@ -491,12 +491,12 @@ public class GameActorPlayer : GameActor
 
 		setProfession(GameConfig.DEBUG_GAME_PROFESSION);
 
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.SPEAR; ++attId)
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.MELEE; ++attId)
 		{
 			attMgr.setAttribute(attId, 0);
 		}
 
-		for (Attribute.AttributeId attId = Attribute.AttributeId.MELEE; attId <= Attribute.AttributeId.MAGIC; ++attId)
+		for (Attribute.AttributeId attId = Attribute.AttributeId.MELEE; attId <= Attribute.AttributeId.SCOPE_RIFLE; ++attId)
 		{
 			attMgr.setAttribute(attId, MyGameMgr.getMaxSkillLevel(level)-5);
 		}

@@ -52,7 +52,7 @@ public class GuiConfirmDialog : SimpleEventHandler
 		}
 	}
 
-	public void showConfirmDialog(SimpleEventHandler evtHandler, bool hideOthers, string msg, object dataObject, string OK_elemData1, string Cancel_elemData1, float backgroundAlpha)
+	public void showConfirmDialog(SimpleEventHandler evtHandler, bool hideOthers, string msg, object dataObject, string OK_elemData1, string Cancel_elemData1, float backgroundAlpha = 1f)
 	{
 		SimpleGUI.instance.setModalElements(this.modalElements);
 		this.evtHandler = evtHandler;

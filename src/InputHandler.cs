@@ -53,6 +53,7 @@ public class InputHandler
 	{
 		// Axes
 		None,
+		NONE = None, LAST = None,	// older names of the "no control bound" value
 		LStickX,
 		LStickY,
 		RStickX,

@@ -245,7 +245,7 @@ public class ItemInstance
 			info += "Charges: "+def.charges+"\n";
 
 		bool first = true;
-		for (Attribute.AttributeId att = Attribute.AttributeId.STRENGTH; att <= Attribute.AttributeId.TRACKING; att++)
+		for (Attribute.AttributeId att = Attribute.AttributeId.STRENGTH; att <= Attribute.AttributeId.STEALTH_ACTION; att++)
 		{
 			float val = getModifyValue(att);
 			if (val != 0)

@@ -29,7 +29,7 @@ public class RewardPanel : SimpleEventHandler {
 		txt.setText(s);
 		SimpleGUI.instance.showElementsWithTag(MyGameMgr.TAG_GUI_REWARD);
 		if (showOK) {
-			elemBtnOK.show();
+			elemBtnOK.show(false);
 		}
 	}
 	
@@ -38,7 +38,7 @@ public class RewardPanel : SimpleEventHandler {
 			SimpleGUI.instance.hideElementsWithTag(MyGameMgr.TAG_GUI_REWARD);
 		}
 		
-		elemBtnOK.hide();
+		elemBtnOK.hide(false);
 	}
 	
 	public bool isShown(){

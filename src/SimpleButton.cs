@@ -8,6 +8,7 @@ public class SimpleButton : SimpleQuad {
 		BTN_DEACTIVATED,
 		BTN_ACTIVATED,
 		BTN_RELEASED,		
+		BTN_NONE = BTN_DEACTIVATED,	// older name: nothing pressed
 	}
 	
 	public ButtonState btnState;

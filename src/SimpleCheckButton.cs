@@ -31,7 +31,7 @@ public class SimpleCheckButton : SimpleButton {
 			print ("Warning: Button handler is null for Button: " + gameObject.name);
 		}
 
-		SimpleGUI.instance.addElement(this);
+		SimpleGUI.instance.addElement(this, true);
 
 		isValidGameVar = GameVarMgr.isValidGameVar(gameVarKey);
 		if (isValidGameVar) {

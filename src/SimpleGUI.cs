@@ -330,7 +330,7 @@ public class SimpleGUI : MonoBehaviour {
     {
         if (elem.guiLayer > -1)
         {
-            if (InputHandler.hasController == true || InputHandler.inputMode == InputHandler.InputMode.XBOX_CONTROL)
+            if (InputHandler.hasController == true || InputHandler.inputMode == InputHandler.InputMode.CONTROLLER)
             {
                 if (elem.hiddenIfController == true)
                 {

@@ -57,7 +57,8 @@ public class SimpleGUIElement : MonoBehaviour
     {
         UPPER_LEFT = 0,
         CENTER = 1,
-        CENTER_LEFT = 2
+        CENTER_LEFT = 2,
+        BOTTOM_LEFT = 3
     }
 
     /// <summary>

@@ -4,6 +4,7 @@ public class TransformAnimator
 {	
 	public enum TransformOp {
 		None, // nothing happens
+		OP_NONE = None, // older name of None
 		Set, // set to target position
 		Animate, // continuous animation to target position
 		PingPong, // animate back and forth between position A and B

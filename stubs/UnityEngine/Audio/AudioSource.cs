@@ -1,0 +1,58 @@
+// Stand-in for UnityEngine.AudioSource (Unity engine): stores what is set, plays nothing; isPlaying follows
+// Play/PlayDelayed/Stop and clears itself once a non-looping clip of known length has run out.
+using System;
+
+namespace UnityEngine
+{
+	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1 }
+
+	public enum FFTWindow { Rectangular = 0, BlackmanHarris = 5 }
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		public bool loop { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public float maxDistance { get; set; } = 500f;
+		public float spatialBlend { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public AudioRolloffMode rolloffMode { get; set; }
+		bool playing;
+		float elapsed;
+
+		public bool isPlaying => playing;
+
+		public void Play()
+		{
+			playing = true;
+			elapsed = 0f;
+		}
+
+		public void PlayDelayed(float delay)
+		{
+			playing = true;
+			elapsed = -delay;
+		}
+
+		public void Stop() => playing = false;
+
+		public void GetOutputData(float[] samples, int channel) => Array.Clear(samples, 0, samples.Length);
+
+		public void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples, 0, samples.Length);
+
+		void OnEnable()
+		{
+			if (playOnAwake && clip != null) Play();
+		}
+
+		void OnDisable() => playing = false;
+
+		void Update()
+		{
+			if (!playing) return;
+			elapsed += Time.unscaledDeltaTime;
+			if (!loop && clip != null && clip.length > 0f && elapsed >= clip.length) playing = false;
+		}
+	}
+}

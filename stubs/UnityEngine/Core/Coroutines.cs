@@ -1,0 +1,39 @@
+// Stand-in for Unity's coroutine types (Unity engine): the handles and yield instructions the frame loop in
+// Engine understands.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour owner;
+		internal string methodName;
+		internal IEnumerator root;
+		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal object waitingFor;
+		internal bool done, stopped;
+		internal int lastStepFrame;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	public class AsyncOperation : YieldInstruction
+	{
+		internal bool done;
+		internal float progressField;
+		public bool isDone { get { return done; } }
+		public float progress { get { return done ? 1f : progressField; } }
+		public bool allowSceneActivation { get; set; } = true;
+		public int priority { get; set; }
+	}
+}

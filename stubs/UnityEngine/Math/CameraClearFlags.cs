@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.CameraClearFlags (Unity engine): what a camera clears before drawing (stored only).
+namespace UnityEngine
+{
+	public enum CameraClearFlags
+	{
+		Skybox = 1,
+		SolidColor = 2,
+		Depth = 3,
+		Nothing = 4
+	}
+}

@@ -1,0 +1,88 @@
+// Stand-in for UnityEngine.Collider and its box/capsule/mesh kinds (Unity engine): inert shapes. Their bounds
+// are a box at the transform (sized from the shape's own settings where it has them); nothing collides.
+using System;
+
+namespace UnityEngine
+{
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+
+		public Bounds bounds
+		{
+			get
+			{
+				Vector3 center, size;
+				GetLocalBox(out center, out size);
+				return WorldBounds(transform, center, size);
+			}
+		}
+
+		internal virtual void GetLocalBox(out Vector3 center, out Vector3 size)
+		{
+			center = Vector3.zero;
+			size = Vector3.zero;
+		}
+
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			Bounds b = bounds;
+			Vector3 min = b.min, max = b.max;
+			return new Vector3(Math.Clamp(position.x, min.x, max.x), Math.Clamp(position.y, min.y, max.y), Math.Clamp(position.z, min.z, max.z));
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = default(RaycastHit);
+			return false;
+		}
+
+		// World-space axis-aligned box around a local box (center, size) of the transform t.
+		internal static Bounds WorldBounds(Transform t, Vector3 center, Vector3 size)
+		{
+			Vector3 e = size * 0.5f;
+			Vector3 p0 = t.TransformPoint(center - e);
+			float minX = p0.x, minY = p0.y, minZ = p0.z, maxX = p0.x, maxY = p0.y, maxZ = p0.z;
+			for (int i = 1; i < 8; i++)
+			{
+				Vector3 p = t.TransformPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z));
+				minX = Math.Min(minX, p.x); minY = Math.Min(minY, p.y); minZ = Math.Min(minZ, p.z);
+				maxX = Math.Max(maxX, p.x); maxY = Math.Max(maxY, p.y); maxZ = Math.Max(maxZ, p.z);
+			}
+			Bounds b = new Bounds();
+			b.SetMinMax(new Vector3(minX, minY, minZ), new Vector3(maxX, maxY, maxZ));
+			return b;
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; }
+
+		internal override void GetLocalBox(out Vector3 c, out Vector3 s)
+		{
+			c = center;
+			s = size;
+		}
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; }
+		public float height { get; set; }
+
+		internal override void GetLocalBox(out Vector3 c, out Vector3 s)
+		{
+			c = center;
+			s = new Vector3(2f * radius, Math.Max(height, 2f * radius), 2f * radius);
+		}
+	}
+
+	public class MeshCollider : Collider
+	{
+		public Mesh sharedMesh { get; set; }
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.RaycastHit (Unity engine): what a cast hit; the inert physics never fills one.
+namespace UnityEngine
+{
+	public struct RaycastHit
+	{
+		public Collider collider { get; set; }
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+	}
+}

@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.Handheld (Unity engine, mobile device services): plays no movie.
+namespace UnityEngine
+{
+	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+
+	public static class Handheld
+	{
+		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) => false;
+	}
+}

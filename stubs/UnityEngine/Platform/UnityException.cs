@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine.UnityException (Unity engine): the exception type the engine's services throw.
+using System;
+
+namespace UnityEngine
+{
+	public class UnityException : Exception
+	{
+		public UnityException()
+		{
+		}
+
+		public UnityException(string message) : base(message)
+		{
+		}
+	}
+}
