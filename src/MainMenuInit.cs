@@ -7,6 +7,7 @@
  * (the newest save of the selected slot) fade out, then create or load the game and go to the
  * game loader.
  */
+using System.Collections;
 using UnityEngine;
 
 public class MainMenuInit : SimpleEventHandler
@@ -33,11 +34,11 @@ public class MainMenuInit : SimpleEventHandler
 	{
 		if (Application.loadedLevelName == MAIN_MENU_SCENE)
 		{
-			initMenu();
+			StartCoroutine(initMenu());
 		}
 	}
 
-	public void initMenu()
+	public IEnumerator initMenu()
 	{
 		MyGameMgr.globalState = MyGameMgr.GlobalState.MENU;
 		hasSaves = getNewestSlot() >= 0;
@@ -50,6 +51,8 @@ public class MainMenuInit : SimpleEventHandler
 			elemGameSlots[i].setLabelText("Slot " + (i + 1) + "\n" + GameConfig.getSaveDesc(filename));
 		}
 
+		// after the scene's first frame, when CutSceneMenu has hidden the GUI
+		yield return null;
 		CutSceneMenu cutScene = (CutSceneMenu)FindObjectOfType(typeof(CutSceneMenu));
 		cutScene.startCutScene(false);
 	}
