@@ -124,6 +124,9 @@ public class MainMenuInit : SimpleEventHandler
 		{
 			GameConfig.loadGame(slotToLoad, null);
 		}
+		DontDestroyOnLoad(MyGameMgr.getInstance().gameObject);
+		DontDestroyOnLoad(GameActorPlayer.instance.gameObject);
+		DontDestroyOnLoad(Camera.main.gameObject);
 		GameConfig.launchGameLoader();
 	}
 }

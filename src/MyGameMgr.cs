@@ -327,6 +327,7 @@ public class MyGameMgr : GameMgr
 		GameConfig.setLinkTarget(loc.targetObjectName);
 		globalState = GlobalState.LOADING;
 		notifyChangeScene();
+		keepAcrossScenes();
 		GameConfig.launchGameLoader();
 	}
 
@@ -340,7 +341,16 @@ public class MyGameMgr : GameMgr
 		notifyChangeScene();
 		globalState = GlobalState.MENU;
 		GameConfig.clearLinkTarget();
+		keepAcrossScenes();
 		Application.LoadLevel("MainMenu");
+	}
+
+	// the camera may have been moved out from under the player since it was last kept
+	protected void keepAcrossScenes()
+	{
+		DontDestroyOnLoad(gameObject);
+		DontDestroyOnLoad(GameActorPlayer.instance.gameObject);
+		DontDestroyOnLoad(Camera.main.gameObject);
 	}
 
 	// ---------------------------------------------------------------- NPCs
