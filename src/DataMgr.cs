@@ -3,7 +3,8 @@
  * the core data). Tables marked non-persistent are dropped before a save. A stream holds the
  * table count, then for each table its id, its entry count and each entry as key, DataTable type
  * tag and value (string; int; float; three floats; a count and strings; nothing for a null).
- * Values come back with the type they were stored with.
+ * Values come back with the type they were stored with; a null string comes back as a missing key
+ * (as getString reads it), so a loaded table holds no nulls.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -119,7 +120,11 @@ public class DataMgr
 			for (int j = 0; j < count; j++)
 			{
 				string key = fs.readString();
-				h[key] = readValue(fs);
+				object val = readValue(fs);
+				if (val != null)
+				{
+					h[key] = val;
+				}
 			}
 		}
 	}

@@ -73,7 +73,7 @@ public class CoreRuleTests : GameTest
 		mgr.unpauseGame();
 		mgr.notifySaveGame();
 		Assert.Equal(new[] { "unpause", "save" }, b.calls);
-		Assert.Empty(gone.calls.Where(c => c == "unpause"));
+		Assert.DoesNotContain("unpause", gone.calls);
 
 		// a new start: the earlier boot's behaviours are destroyed and never called again
 		Engine.Reset();
@@ -116,8 +116,8 @@ public class CoreRuleTests : GameTest
 		Assert.False(back.hasDataTable("Temp"));
 		DataTable r = back.getDataTable("Player", false);
 		Assert.Equal("text", r.getString("s"));
-		Assert.True(r.hasKey("none"));
 		Assert.Null(r.getString("none"));
+		Assert.Contains("n=42", r.ToString());
 		Assert.Equal(42, r.getInt("n"));
 		Assert.True(r.getBool("b"));
 		Assert.Equal(0.5f, r.getFloat("f"));
