@@ -1,7 +1,7 @@
 /*
  * Builds the scenes the game loads by name. Scenes are not written: each holds only the objects the game's
  * code looks up there, described in Scenes/<scene>.scene (and any Scenes/<scene>.<part>.scene) in the
- * engine stand-in's plain object format (see stubs/UnityEngine/Core/PrefabText.cs).
+ * engine stand-in's plain object format (see stubs/UnityEngine/Core/PrefabText.cs), built together as one text.
  */
 using System;
 using System.IO;
@@ -18,11 +18,14 @@ namespace Host
 			Console.WriteLine("Loading scene: " + name);
 			string[] files = Directory.Exists(folder) ? Directory.GetFiles(folder, name + ".*scene") : new string[0];
 			Array.Sort(files, StringComparer.Ordinal);
+			// The parts are built as one text, so a part can refer to (@path) or add to an object of another.
+			string text = "";
 			foreach (string f in files) {
 				string part = Path.GetFileName(f);
 				if (part == name + ".scene" || part.StartsWith(name + ".") && part.Split('.').Length == 3)
-					PrefabText.Build(File.ReadAllText(f), false);
+					text += File.ReadAllText(f) + "\n";
 			}
+			PrefabText.Build(text, false);
 		}
 	}
 }
