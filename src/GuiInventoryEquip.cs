@@ -258,6 +258,15 @@ public class GuiInventoryEquip : GuiInventory
             SimpleGUI.instance.showOnlyElementsWithTags("GuiMenuTabs", "GuiRead");
 
         }
+        else if (elem.elemData1 == "EnhanceItem")
+        {
+            ItemInstance item = (ItemInstance)currentSelection.getDataObject();
+            if (item != null && item.def.isEnhanceable())
+            {
+                inventoryEnhance.configure(item);
+                SimpleGUI.instance.showOnlyElementsWithTags("GuiMenuTabs", "GuiEnhance");
+            }
+        }
 	}
 
     //-------------------------------------------------------
