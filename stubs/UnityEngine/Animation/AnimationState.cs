@@ -1,4 +1,6 @@
 // Stand-in for UnityEngine.AnimationState (Unity engine): one named state of a legacy Animation; its time is advanced by Animation.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class AnimationState
@@ -20,6 +22,16 @@ namespace UnityEngine
 			set => time = value * clipLength;
 		}
 
-		internal AnimationState Copy() => (AnimationState)MemberwiseClone();
+		internal List<Transform> mixingTransforms = new List<Transform>();
+
+		// Inert: kept, blends nothing.
+		public void AddMixingTransform(Transform mix) => mixingTransforms.Add(mix);
+
+		internal AnimationState Copy()
+		{
+			AnimationState copy = (AnimationState)MemberwiseClone();
+			copy.mixingTransforms = new List<Transform>(mixingTransforms);
+			return copy;
+		}
 	}
 }
