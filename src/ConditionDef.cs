@@ -249,6 +249,10 @@ public class ConditionDef : DataDef
 			}
 			
 		}
+		else if (type == ConditionType.OWN_ITEM)
+		{
+			return GameActorPlayer.instance.inventory.findItembyId(sData) != null;
+		}
 		else if (type == ConditionType.KILL)
 		{
 			return GameActorPlayer.instance.achievementMgr.verifyAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.KILL, sData), nData);
