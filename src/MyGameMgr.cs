@@ -450,15 +450,12 @@ public class MyGameMgr : GameMgr
 
 	// ---------------------------------------------------------------- world items
 
+	// the world model of an item (itemsWorld/<its gui model>), a WorldItem of that item
+
 	public static GameObject createWorldItem(ItemDef def, Vector3 pos, Quaternion rot)
 	{
 		GameObject go = (GameObject)Instantiate(Resources.Load(ItemDefMgr.RESOURCE_WORLD_BASE + def.guiPrefabName), pos, rot);
-		WorldItem worldItem = go.GetComponent<WorldItem>();
-		if (worldItem == null)
-		{
-			worldItem = go.AddComponent<WorldItem>();
-		}
-		worldItem.itemId = def.id;
+		go.GetComponent<WorldItem>().itemId = def.id;
 		return go;
 	}
 
