@@ -451,7 +451,6 @@ public class MyGameMgr : GameMgr
 	// ---------------------------------------------------------------- world items
 
 	// the world model of an item (itemsWorld/<its gui model>), a WorldItem of that item
-
 	public static GameObject createWorldItem(ItemDef def, Vector3 pos, Quaternion rot)
 	{
 		GameObject go = (GameObject)Instantiate(Resources.Load(ItemDefMgr.RESOURCE_WORLD_BASE + def.guiPrefabName), pos, rot);
