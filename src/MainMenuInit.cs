@@ -4,8 +4,8 @@
  * in). On the scene load it sets the menu state, looks for save files (hasSaves, which picks the
  * full or the simple main menu), labels the save slots of the load list and starts the scene's
  * CutSceneMenu, which shows the menu. New Game, Continue (the newest save of all slots) and Load
- * (the newest save of the selected slot) fade out, then create or load the game and go to the
- * game loader.
+ * (the newest save of the selected slot) fade out, then restore the camera mode the menu cut-scene
+ * put aside, create or load the game and go to the game loader.
  */
 using System.Collections;
 using UnityEngine;
@@ -116,6 +116,8 @@ public class MainMenuInit : SimpleEventHandler
 	public void onFadeOutComplete()
 	{
 		MyGameMgr.globalState = MyGameMgr.GlobalState.LOADING;
+		// back to the camera mode the menu cut-scene put aside
+		MyGameMgr.getInstance().popCameraMode();
 		if (startNewGame)
 		{
 			GameConfig.createNewGame(slotToLoad);
