@@ -1,7 +1,6 @@
 // GUI jobs: taps go in through the stand-in's Input at an element's screen position (the GUI camera's
 // WorldToScreenPoint) and SimpleGUI's own hit-testing; controllers through InControl.
 using System;
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -13,59 +12,103 @@ public class GuiTests : GameTest
 		return GameObject.Find(path).GetComponent<T>();
 	}
 
-	static bool shown(string path)
+	static Vector2 screenPos(Vector3 world)
 	{
-		return find<SimpleGUIElement>(path).isEnabled;
+		return SimpleGUI.instance.getCamera().WorldToScreenPoint(world);
 	}
 
-	// a finger down on the element in one frame and up in the next, as a player's tap
-	static void tap(SimpleGUIElement elem)
+	// a finger down in one frame and up in the next, as a player's tap
+	static void tap(Vector2 pos)
 	{
-		Vector2 pos = SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position);
 		Input.AddTouch(0, pos, TouchPhase.Began);
 		Engine.Frame();
 		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
 		Engine.Frame();
 	}
 
-	static void tap(string path) { tap(find<SimpleGUIElement>(path)); }
+	static void tap(SimpleGUIElement elem) { tap(screenPos(elem.transform.position)); }
 
-	static void startGui()
+	// a GUI of its own: the camera SimpleGUI measures the screen with, the SimpleGUI root and the given elements
+	static void buildGui(string elements)
 	{
 		System.Reflection.Assembly.Load("Game");
 		Engine.resourcesPath = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources");
-		Engine.sceneBuilder = Host.Scenes.build;
-		GameObject cam = new GameObject("Main Camera");
-		cam.AddComponent<Camera>();
-		cam.tag = "MainCamera";
-		UnityEngine.Object.DontDestroyOnLoad(cam);
-		Engine.LoadScene("StartGame");
-		Engine.Frames(5);
-		SimpleGUI.instance.hideAllElements(true);
+		Engine.Build(() => PrefabText.Build("Main Camera: Camera, GameObject(tag=MainCamera)\nSimpleGUI: SimpleGUI\n" + elements, false));
+		Engine.Frames(4);
 	}
 
 	[Fact]
-	public void J02_MenuButtonShowsItsTagsAndConfirmAnswers()
+	public void ButtonTakesTapsInsideItsQuadOnly()
 	{
-		startGui();
-		SimpleGUI.instance.showOnlyElementsWithTag("GuiMainMenu");
+		buildGui("SimpleGUI/Btn: SimplePushButton(relPos=0.4 0.4; size=0.2 0.1; sizeIsScreenRel=true), BtnQuit");
+		SimplePushButton btn = find<SimplePushButton>("SimpleGUI/Btn");
 
-		tap("SimpleGUI/GuiMainMenu/BtnLoadGame");
-		Assert.True(shown("SimpleGUI/GuiLoadGame/GameList"));
-		Assert.False(shown("SimpleGUI/GuiMainMenu"));
+		// a 0.2 x 0.1 screen quad whose upper-left corner is at 40% of the screen: 256 x 72 pixels
+		Assert.Equal(512f, btn.r.left, 1);
+		Assert.Equal(256f, btn.r.getWidth(), 1);
+		Assert.Equal(72f, btn.r.getHeight(), 1);
 
-		tap("SimpleGUI/GuiLoadGame/BtnBack");
-		Assert.True(shown("SimpleGUI/GuiMainMenu"));
-
-		tap("SimpleGUI/GuiMainMenu/BtnQuit");
-		Assert.True(shown("SimpleGUI/GuiConfirm/BtnOK"));
-		tap("SimpleGUI/GuiConfirm/BtnCancel");
-		Assert.False(shown("SimpleGUI/GuiConfirm/BtnOK"));
+		tap(new Vector2(btn.r.left - 2f, btn.r.bottom + 10f));
 		Assert.False(Engine.quitRequested);
-
-		tap("SimpleGUI/GuiMainMenu/BtnQuit");
-		tap("SimpleGUI/GuiConfirm/BtnOK");
+		tap(new Vector2(btn.r.left + 2f, btn.r.bottom + 10f));
 		Assert.True(Engine.quitRequested);
 		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void HiddenButtonTakesNoTap()
+	{
+		buildGui("SimpleGUI/Btn: SimplePushButton(relPos=0.4 0.4; size=0.2 0.1; sizeIsScreenRel=true), BtnQuit");
+		SimplePushButton btn = find<SimplePushButton>("SimpleGUI/Btn");
+		btn.hide(true);
+
+		tap(btn);
+
+		Assert.False(Engine.quitRequested);
+		Assert.False(btn.getMeshRenderer().enabled);
+	}
+
+	[Fact]
+	public void VirtualStickFollowsTheFingerThatGrabbedIt()
+	{
+		buildGui("SimpleGUI/Stick: VirtualStick(relPos=0 0.5; relSize=0.4 0.5; radiusRel=0.1)");
+		VirtualStick stick = find<VirtualStick>("SimpleGUI/Stick");
+		Vector2 start = new Vector2(200f, 150f);
+
+		Input.AddTouch(3, start, TouchPhase.Began);
+		Engine.Frame();
+		Assert.True(stick.isGrabbed);
+		Assert.Equal(0f, stick.power);
+
+		// half the radius (72 px of 720) up: forward at half power; past the area's edge it still follows
+		Input.AddTouch(3, start + new Vector2(0f, 36f), TouchPhase.Moved);
+		Engine.Frame();
+		Assert.Equal(0.5f, stick.power, 3);
+		Assert.Equal(1f, stick.vDir.y, 3);
+		Input.AddTouch(3, new Vector2(900f, 150f), TouchPhase.Moved);
+		Engine.Frame();
+		Assert.Equal(1f, stick.power);
+		Assert.Equal(1f, stick.vDir.x, 3);
+
+		Input.AddTouch(3, new Vector2(900f, 150f), TouchPhase.Ended, 0);
+		Engine.Frame();
+		Assert.False(stick.isGrabbed);
+		Assert.Equal(Vector2.zero, stick.vDir);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void VirtualStickIgnoresFingersOutsideItsArea()
+	{
+		buildGui("SimpleGUI/Stick: VirtualStick(relPos=0 0.5; relSize=0.4 0.5)");
+		VirtualStick stick = find<VirtualStick>("SimpleGUI/Stick");
+
+		Input.AddTouch(0, new Vector2(700f, 150f), TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, new Vector2(600f, 150f), TouchPhase.Moved);
+		Engine.Frame();
+
+		Assert.False(stick.isGrabbed);
+		Assert.Equal(0f, stick.power);
 	}
 }
