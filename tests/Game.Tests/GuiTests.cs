@@ -111,4 +111,28 @@ public class GuiTests : GameTest
 		Assert.False(stick.isGrabbed);
 		Assert.Equal(0f, stick.power);
 	}
+
+	[Fact]
+	public void TileIsSelectedByTheBoundsOfTheObjectItShows()
+	{
+		string box = "MeshFilter(sharedMesh.vertices=-0.5 -0.5 -0.5|0.5 0.5 0.5), MeshRenderer";
+		buildGui("SimpleGUI/Tiles: SimpleGUIContainer(relPos=0.1 0.1; relSize=0.5 0.5; layoutMode=HORIZONTAL; enableSelection=true)\n"
+			+ "SimpleGUI/Tiles/A: SimpleObject(myObject=@SimpleGUI/Tiles/A/Model)\nSimpleGUI/Tiles/A/Model: " + box + "\n"
+			+ "SimpleGUI/Tiles/B: SimpleObject(myObject=@SimpleGUI/Tiles/B/Model)\nSimpleGUI/Tiles/B/Model: " + box + "\n"
+			+ "SimpleGUI/Tiles/Empty: SimpleObject");
+		SimpleGUIContainer tiles = find<SimpleGUIContainer>("SimpleGUI/Tiles");
+		SimpleObject b = find<SimpleObject>("SimpleGUI/Tiles/B");
+
+		// one world unit of the 10-unit-high GUI view is 72 pixels
+		Assert.Equal(72f, b.r.getHeight(), 1);
+		tap(b);
+		Assert.Same(b, tiles.getSelection());
+
+		// an emptied tile has no area left: a tap where its model was selects nothing
+		Vector2 at = screenPos(b.transform.position);
+		b.setObject(null);
+		tap(at);
+		Assert.Null(tiles.getSelection());
+		Assert.Empty(Engine.errors);
+	}
 }
