@@ -1,6 +1,7 @@
 // GUI jobs: taps go in through the stand-in's Input at an element's screen position (the GUI camera's
 // WorldToScreenPoint) and SimpleGUI's own hit-testing; controllers through InControl.
 using System;
+using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -134,5 +135,71 @@ public class GuiTests : GameTest
 		tap(at);
 		Assert.Null(tiles.getSelection());
 		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J08_ControllerMovesMenuFocusAndPressesButtons()
+	{
+		buildGui("SimpleGUI/Menu: SimpleGUIContainer(relPos=0.4 0.3; relSize=0.2 0.4; controlNav=true; controlAxis=LStickY; controlBtnPress=BtnDown), GameObject(tag=Menu)\n"
+			+ "SimpleGUI/Menu/First: SimplePushButton(size=0.2 0.08; sizeIsScreenRel=true), BtnManageTaggedElements(tagsToShow=First)\n"
+			+ "SimpleGUI/Menu/Second: SimplePushButton(size=0.2 0.08; sizeIsScreenRel=true), BtnManageTaggedElements(tagsToShow=Second)\n"
+			+ "SimpleGUI/SecondScreen: SimpleText, GameObject(tag=Second)");
+		InputDevice pad = new InputDevice("Gamepad");
+		InputManager.AttachDevice(pad);
+		try
+		{
+			Engine.Frame();
+			Assert.True(InputHandler.hasController);
+			SimpleGUIContainer menu = find<SimpleGUIContainer>("SimpleGUI/Menu");
+			SimpleGUI.instance.hideAllElements(true);
+			SimpleGUI.instance.showOnlyElementsWithTag("Menu");
+			Assert.Same(find<SimplePushButton>("SimpleGUI/Menu/First"), menu.getCurrentNavElement());
+
+			pad.LeftStickY.UpdateWithValue(-1f);
+			Engine.Frame();
+			pad.LeftStickY.UpdateWithValue(0f);
+			pad.Action1.UpdateWithValue(1f);
+			Engine.Frame();
+
+			Assert.Same(find<SimplePushButton>("SimpleGUI/Menu/Second"), menu.getCurrentNavElement());
+			Assert.True(find<SimpleText>("SimpleGUI/SecondScreen").isEnabled);
+			Assert.False(menu.isEnabled);
+			Assert.Empty(Engine.errors);
+		}
+		finally
+		{
+			InputManager.DetachDevice(pad);
+			InputHandler.hasController = false;
+		}
+	}
+
+	[Fact]
+	public void VirtualStickTakesTheLeftStickWhileNoFingerHoldsIt()
+	{
+		buildGui("SimpleGUI/Stick: VirtualStick(relPos=0 0.5; relSize=0.4 0.5; radiusRel=0.1)");
+		VirtualStick stick = find<VirtualStick>("SimpleGUI/Stick");
+		InputDevice pad = new InputDevice("Gamepad");
+		InputManager.AttachDevice(pad);
+		try
+		{
+			pad.LeftStickX.UpdateWithValue(-0.6f);
+			Engine.Frames(2);
+			Assert.Equal(-1f, stick.vDir.x, 3);
+			Assert.Equal(0.6f, stick.power, 3);
+			Assert.False(stick.isGrabbed);
+
+			// a finger on the stick wins over the controller
+			Input.AddTouch(0, new Vector2(200f, 150f), TouchPhase.Began);
+			Engine.Frame();
+			Input.AddTouch(0, new Vector2(200f, 186f), TouchPhase.Moved);
+			Engine.Frame();
+			Assert.Equal(1f, stick.vDir.y, 3);
+			Assert.Equal(0.5f, stick.power, 3);
+		}
+		finally
+		{
+			InputManager.DetachDevice(pad);
+			InputHandler.hasController = false;
+		}
 	}
 }
