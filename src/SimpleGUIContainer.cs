@@ -664,10 +664,10 @@ public class SimpleGUIContainer : SimpleGUIElement
 		
 		//-- set up linked list
 		if( gDown != null )
-			gDown.navUp = gUp;
+			gDown.navDown = gUp;
 		
 		if( gUp != null )
-			gUp.navDown = gDown;
+			gUp.navUp = gDown;
 		
 		//-- bottom of container may be outside the bounds of the elements - if
 		//-- there are no children.

@@ -6,7 +6,7 @@ public class WeaponWheel : SimpleQuad
 	public InputHandler.ControllerInput controlButton;
 	public InputHandler.ControllerInput controlAxis;
 
-	protected int fingerGrab;
+	protected int fingerGrab = -1;	// no finger holds the wheel yet
 	protected Vector2 posStart;
 	protected Vector2 vScratch;
 	protected int axisScratch;
