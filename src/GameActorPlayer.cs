@@ -453,7 +453,7 @@ public class GameActorPlayer : GameActor
 		iapCurrency = 0;
 		reputation = 350;
 
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.MELEE; ++attId)
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.LAST; ++attId)
 		{
 			attMgr.setAttribute(attId, 0);
 		}
@@ -491,7 +491,7 @@ public class GameActorPlayer : GameActor
 
 		setProfession(GameConfig.DEBUG_GAME_PROFESSION);
 
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.MELEE; ++attId)
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.LAST; ++attId)
 		{
 			attMgr.setAttribute(attId, 0);
 		}
