@@ -15,7 +15,7 @@ public class BtnDrag3DObject : SimpleGUIElement
     protected SwipeTouchInfo[] swipeTouchInfo = new SwipeTouchInfo[InputHandler.MAX_TOUCHES];
     protected int touchCount=0;
     protected bool pauseSwipe = false;
-    protected int fingerId = -1;
+    protected int fingerId = 0;
     protected Vector3 grabPosOffset = Vector3.zero;
     protected Vector3 destPos = Vector3.zero;
     public InputHandler.ControllerInput controlBtn = InputHandler.ControllerInput.LAST;

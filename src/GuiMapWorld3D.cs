@@ -1,8 +1,8 @@
 /*
  * The 3D world map: each GuiButtonWorldLoc on it registers here; only locations the player has discovered
  * (achievement LOCATION_<id>) are shown, checked again each time the map's tag is shown. A tap (or the
- * controller's select at the screen centre) on a shown location, seen through the map camera, fast-travels
- * there when the player can travel; hovering tints the location under the point.
+ * controller's select at the screen centre) on a shown location, seen through the map camera, leaves the paused
+ * menu and fast-travels there when the player can travel; hovering tints the location under the point.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -105,6 +105,10 @@ public class GuiMapWorld3D : MonoBehaviour, SimpleGUIListener
 		}
 
 		GameActorPlayer.instance.achievementMgr.ensureAchievement(TUTORIAL_WORLD_MAP);
+		if (GameMgr.instance.isGamePaused())
+		{
+			GameMgr.instance.unpauseGame();
+		}
 		MyGameMgr.getInstance().travelToLocation(def, travelFadeTime);
 	}
 }
