@@ -327,6 +327,7 @@ public class MyGameMgr : GameMgr
 		GameConfig.setLinkTarget(loc.targetObjectName);
 		globalState = GlobalState.LOADING;
 		notifyChangeScene();
+		keepAcrossScenes();
 		GameConfig.launchGameLoader();
 	}
 
@@ -340,7 +341,16 @@ public class MyGameMgr : GameMgr
 		notifyChangeScene();
 		globalState = GlobalState.MENU;
 		GameConfig.clearLinkTarget();
+		keepAcrossScenes();
 		Application.LoadLevel("MainMenu");
+	}
+
+	// the camera may have been moved out from under the player since it was last kept
+	protected void keepAcrossScenes()
+	{
+		DontDestroyOnLoad(gameObject);
+		DontDestroyOnLoad(GameActorPlayer.instance.gameObject);
+		DontDestroyOnLoad(Camera.main.gameObject);
 	}
 
 	// ---------------------------------------------------------------- NPCs
@@ -440,15 +450,11 @@ public class MyGameMgr : GameMgr
 
 	// ---------------------------------------------------------------- world items
 
+	// the world model of an item (itemsWorld/<its gui model>), a WorldItem of that item
 	public static GameObject createWorldItem(ItemDef def, Vector3 pos, Quaternion rot)
 	{
 		GameObject go = (GameObject)Instantiate(Resources.Load(ItemDefMgr.RESOURCE_WORLD_BASE + def.guiPrefabName), pos, rot);
-		WorldItem worldItem = go.GetComponent<WorldItem>();
-		if (worldItem == null)
-		{
-			worldItem = go.AddComponent<WorldItem>();
-		}
-		worldItem.itemId = def.id;
+		go.GetComponent<WorldItem>().itemId = def.id;
 		return go;
 	}
 
