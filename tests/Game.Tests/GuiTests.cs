@@ -1,4 +1,4 @@
-// GUI jobs: taps go in through the stand-in's Input at an element's screen position (the GUI camera's
+// GUI rules the jobs rest on (the jobs themselves are in GuiJobTests): taps go in through the stand-in's Input at an element's screen position (the GUI camera's
 // WorldToScreenPoint) and SimpleGUI's own hit-testing; controllers through InControl.
 using System;
 using InControl;
@@ -135,42 +135,6 @@ public class GuiTests : GameTest
 		tap(at);
 		Assert.Null(tiles.getSelection());
 		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void J08_ControllerMovesMenuFocusAndPressesButtons()
-	{
-		buildGui("SimpleGUI/Menu: SimpleGUIContainer(relPos=0.4 0.3; relSize=0.2 0.4; controlNav=true; controlAxis=LStickY; controlBtnPress=BtnDown), GameObject(tag=Menu)\n"
-			+ "SimpleGUI/Menu/First: SimplePushButton(size=0.2 0.08; sizeIsScreenRel=true), BtnManageTaggedElements(tagsToShow=First)\n"
-			+ "SimpleGUI/Menu/Second: SimplePushButton(size=0.2 0.08; sizeIsScreenRel=true), BtnManageTaggedElements(tagsToShow=Second)\n"
-			+ "SimpleGUI/SecondScreen: SimpleText, GameObject(tag=Second)");
-		InputDevice pad = new InputDevice("Gamepad");
-		InputManager.AttachDevice(pad);
-		try
-		{
-			Engine.Frame();
-			Assert.True(InputHandler.hasController);
-			SimpleGUIContainer menu = find<SimpleGUIContainer>("SimpleGUI/Menu");
-			SimpleGUI.instance.hideAllElements(true);
-			SimpleGUI.instance.showOnlyElementsWithTag("Menu");
-			Assert.Same(find<SimplePushButton>("SimpleGUI/Menu/First"), menu.getCurrentNavElement());
-
-			pad.LeftStickY.UpdateWithValue(-1f);
-			Engine.Frame();
-			pad.LeftStickY.UpdateWithValue(0f);
-			pad.Action1.UpdateWithValue(1f);
-			Engine.Frame();
-
-			Assert.Same(find<SimplePushButton>("SimpleGUI/Menu/Second"), menu.getCurrentNavElement());
-			Assert.True(find<SimpleText>("SimpleGUI/SecondScreen").isEnabled);
-			Assert.False(menu.isEnabled);
-			Assert.Empty(Engine.errors);
-		}
-		finally
-		{
-			InputManager.DetachDevice(pad);
-			InputHandler.hasController = false;
-		}
 	}
 
 	[Fact]

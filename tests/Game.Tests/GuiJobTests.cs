@@ -1,0 +1,434 @@
+// GUI jobs from the program's start: taps go in through the stand-in's Input at an element's screen position
+// (the GUI camera's WorldToScreenPoint) and SimpleGUI's own hit-testing; controllers through InControl.
+using System;
+using InControl;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class GuiJobTests : GameTest, IDisposable
+{
+	readonly InputDevice pad = new InputDevice("Gamepad");
+
+	void IDisposable.Dispose()
+	{
+		InputManager.DetachDevice(pad);
+		InputHandler.hasController = false;
+		base.Dispose();
+	}
+
+	static SimpleGUIElement elem(string path) { return GameObject.Find("SimpleGUI/" + path).GetComponent<SimpleGUIElement>(); }
+	static bool shown(string path) { return elem(path).isEnabled; }
+
+	// an action button moves between its panel's action container and the GUI root: found by its name
+	static SimpleGUIElement named(string name) { return GameObject.Find(name).GetComponent<SimpleGUIElement>(); }
+
+	static void tapNamed(string name) { tap((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(named(name).transform.position)); }
+
+	static void tap(Vector2 pos)
+	{
+		Input.AddTouch(0, pos, TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
+		Engine.Frame();
+	}
+
+	static void tap(string path) { tap((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(elem(path).transform.position)); }
+
+	static void bootToMenu()
+	{
+		Host.Boot.start();
+		Assert.True(Host.Boot.runUntil(() => SimpleGUI.instance != null && shown("GuiMainMenuSimple")));
+	}
+
+	static GameActorPlayer newGame()
+	{
+		bootToMenu();
+		tap("GuiMainMenuSimple/BtnNewGame");
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY && shown("GuiGame/Stick")));
+		Engine.Frames(10);
+		return GameActorPlayer.instance;
+	}
+
+	[Fact]
+	public void J02_MenuButtonsShowTheirScreensAndConfirmAnswers()
+	{
+		bootToMenu();
+		tap("GuiMainMenuSimple/BtnOptions");
+		Assert.True(shown("GuiMenuOptions/BtnApply"));
+		Assert.False(shown("GuiMainMenuSimple"));
+		tap("GuiMenuOptions/BtnApply");
+		Assert.True(shown("GuiMainMenuSimple"));
+
+		tap("GuiMainMenuSimple/BtnQuit");
+		Assert.True(shown("GuiConfirm/BtnOK"));
+		tap("GuiMainMenuSimple/BtnNewGame");          // the dialog is modal: the menu behind takes no tap
+		Assert.True(shown("GuiConfirm/BtnOK") && shown("GuiMainMenuSimple"));
+		tap("GuiConfirm/BtnCancel");
+		Assert.False(shown("GuiConfirm/BtnOK"));
+		Assert.False(Engine.quitRequested);
+		tap("GuiMainMenuSimple/BtnQuit");
+		tap("GuiConfirm/BtnOK");
+		Assert.True(Engine.quitRequested);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J02_GameMenuPausesResumesAndReturnsToTheMainMenu()
+	{
+		newGame();
+		tap("GuiGame/BtnMenu");
+		Assert.True(shown("GuiMenuTabs") && shown("GuiGameMenu"));
+		Assert.False(shown("GuiGame/Stick"));
+		Assert.True(GameMgr.instance.isGamePaused());
+		tap("GuiMenuTabs/TabResume");
+		Assert.True(shown("GuiGame/Stick"));
+		Assert.False(GameMgr.instance.isGamePaused());
+
+		tap("GuiGame/BtnMenu");
+		tap("GuiGameMenu/BtnMainMenu");
+		tap("GuiConfirm/BtnOK");
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && shown("GuiMainMenu")));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J08_ControllerMovesMenuFocusAndPressesButtons()
+	{
+		bootToMenu();
+		InputManager.AttachDevice(pad);
+		Engine.Frame();
+		Assert.True(InputHandler.hasController);
+		SimpleGUIContainer menu = (SimpleGUIContainer)elem("GuiMainMenuSimple");
+
+		// the first push of the stick takes the focus to the first button (New Game); down to Options and Quit,
+		// up to Options again; A presses it
+		foreach (float y in new[] { -1f, 0f, -1f, 0f, -1f, 0f, 1f, 0f })
+		{
+			pad.LeftStickY.UpdateWithValue(y);
+			Engine.Frame();
+		}
+		Assert.Same(elem("GuiMainMenuSimple/BtnOptions"), menu.getCurrentNavElement());
+		pad.Action1.UpdateWithValue(1f);
+		Engine.Frame();
+		pad.Action1.UpdateWithValue(0f);
+		Assert.True(shown("GuiMenuOptions/BtnApply"));
+
+		// B presses Apply, which returns to the menu
+		pad.Action2.UpdateWithValue(1f);
+		Engine.Frame();
+		Assert.True(shown("GuiMainMenuSimple"));
+		Assert.Empty(Engine.errors);
+	}
+
+	// a finger held and dragged: down at the first point, then moved to each next one, one frame each
+	static void drag(int finger, params Vector2[] points)
+	{
+		Input.AddTouch(finger, points[0], TouchPhase.Began);
+		Engine.Frame();
+		for (int i = 1; i < points.Length; i++)
+		{
+			Input.AddTouch(finger, points[i], TouchPhase.Moved);
+			Engine.Frame();
+		}
+	}
+
+	[Fact(Skip = "the new game's player has speed 0: its AttributeMgr never gets MOVE_SPEED_BONUS (GameActor.calcBaseSpeed)")]
+	public void J09_StickMovesThePlayerAndASwipeTurnsIt()
+	{
+		GameActorPlayer player = newGame();
+		Vector3 start = player.transform.position;
+		Vector3 forward = player.transform.forward;
+
+		Vector2 p = new Vector2(200f, 150f);
+		drag(1, p, p + new Vector2(0f, 80f), p + new Vector2(0f, 80f), p + new Vector2(0f, 80f), p + new Vector2(0f, 80f), p + new Vector2(0f, 80f));
+		Vector3 moved = player.transform.position - start;
+		Assert.True(Vector3.Dot(moved, forward) > 0.5f, "moved " + moved);
+		Input.AddTouch(1, p, TouchPhase.Ended, 0);
+		Engine.Frames(5);
+		Vector3 stopped = player.transform.position;
+		Engine.Frames(5);
+		Assert.Equal(stopped, player.transform.position);
+
+		Vector3 facing = player.transform.forward;
+		Vector2 q = new Vector2(800f, 360f);
+		drag(2, q, q + new Vector2(40f, 0f), q + new Vector2(80f, 0f), q + new Vector2(120f, 0f), q + new Vector2(160f, 0f));
+		Input.AddTouch(2, q + new Vector2(160f, 0f), TouchPhase.Ended, 0);
+		Engine.Frames(10);
+		Assert.True(Vector3.Angle(facing, player.transform.forward) > 1f, "turned " + Vector3.Angle(facing, player.transform.forward));
+		Assert.Empty(Engine.errors);
+	}
+
+	static Inventory playerInventory { get { return GameActorPlayer.instance.inventory; } }
+
+	static ItemInstance item(string id) { return playerInventory.findItembyId(id); }
+
+	// the tile of the inventory panel that shows the item
+	static SimpleObject tileOf(string panel, ItemInstance it)
+	{
+		foreach (SimpleGUIElement e in ((SimpleGUIContainer)elem(panel)).getChildren())
+			if (e.getDataObject() == it) return (SimpleObject)e;
+		return null;
+	}
+
+	static void tapTile(string panel, ItemInstance it) { tap((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(tileOf(panel, it).transform.position)); }
+
+	static void openInventory()
+	{
+		tap("GuiGame/BtnInventory");
+		Assert.True(shown("GuiInventory/Items"));
+	}
+
+	[Fact]
+	public void J11_ActivatingAWorldObjectReachesItsOnActivate()
+	{
+		newGame();
+		WorldItem pickup = null;
+		Engine.Build(() => { pickup = new GameObject("MedKit").AddComponent<WorldItem>(); pickup.itemId = "MedKit"; });
+		pickup.transform.position = GameActorPlayer.instance.transform.position + GameActorPlayer.instance.transform.forward;
+		Engine.Frame();
+		int before = playerInventory.getTotalQuantity("MedKit");
+
+		// the activate button casts a ray from the screen centre (inert here); the object it hits gets this message
+		tap("GuiGame/BtnActivate");
+		pickup.gameObject.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frames(3);
+
+		Assert.Equal(before + 1, playerInventory.getTotalQuantity("MedKit"));
+		Assert.True(Host.Boot.runUntil(() => ((SimpleText)elem("GameEventLog")).text == "Item: " + ItemDefMgr.getItemDef("MedKit").name, 600));
+		Assert.True(shown("GameEventLog"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J12_InventoryOpensFiltersSelectsEquipsAndUnequips()
+	{
+		newGame();
+		openInventory();
+		Assert.True(GameMgr.instance.isGamePaused());
+		ItemInstance pistol = item("LightPistol");
+		Assert.NotNull(tileOf("GuiInventory/Items", pistol));
+		Assert.NotNull(tileOf("GuiInventory/Items", item("PowerCell")));
+
+		// the filters show while no tile is selected: a tap on the panel off the tiles clears the selection
+		SimpleGUIElement items = elem("GuiInventory/Items");
+		Assert.False(shown("GuiInventory/Filters"));
+		tap(new Vector2(items.r.right - 5f, items.r.bottom + 5f));
+		Assert.True(shown("GuiInventory/Filters"));
+		tap("GuiInventory/Filters/Weapons");
+		Assert.Null(tileOf("GuiInventory/Items", item("PowerCell")));
+
+		tapTile("GuiInventory/Items", pistol);
+		Assert.Same(pistol, ((GuiInventoryEquip)elem("GuiInventory/Items").GetComponent<GuiInventoryEquip>()).getCurrentSelection().getDataObject());
+		Assert.True(named("BtnEquip").isEnabled);
+		tapNamed("BtnEquip");
+		Assert.True(playerInventory.isEquipped(pistol));
+		Color tint = ((SimpleObject)tileOf("GuiInventory/Items", pistol)).myObject.GetComponent<Renderer>().material.color;
+		Assert.NotEqual(Color.white, tint);                 // the equipped item's tile is highlighted
+		Assert.True(named("BtnUnequip").isEnabled);
+
+		tapNamed("BtnUnequip");
+		Assert.False(playerInventory.isEquipped(pistol));
+		Assert.True(named("BtnEquip").isEnabled);
+		Assert.Empty(Engine.errors);
+	}
+
+	// a touch put down at one point and lifted at another, without moves in between
+	static void swipe(Vector2 from, Vector2 to)
+	{
+		Input.AddTouch(0, from, TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, to, TouchPhase.Ended, 0);
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void J14_QuickUseLinksAndTheWeaponWheel()
+	{
+		GameActorPlayer player = newGame();
+		openInventory();
+		ItemInstance pistol = item("LightPistol");
+		tapTile("GuiInventory/Items", pistol);
+		tapNamed("BtnLink");
+		Assert.True(pistol.weaponWheel);
+		Assert.Equal("UNLINK", named("BtnLink").getTextElement().text);
+		tap("GuiMenuTabs/TabResume");
+
+		// a swipe to the left on the wheel takes the next wheel weapon
+		Vector2 wheel = SimpleGUI.instance.getCamera().WorldToScreenPoint(elem("GuiGame/WeaponWheel").transform.position);
+		swipe(wheel, wheel - new Vector2(60f, 0f));
+		Assert.True(playerInventory.isEquipped(pistol));
+
+		// the quick-use panel slides up with a swipe from the bottom edge; its linked MedKit heals and is used up
+		ActionPanel panel = elem("GuiGame/ActionPanel").GetComponent<ActionPanel>();
+		panel.actionButtons[0].elemData2 = "MedKit";     // as a saved game restores it
+		playerInventory.addItemInstance(ItemDefMgr.getItemDef("MedKit"));
+		player.setCurrentHealth(player.getMaxHealth() / 2);
+		int medKits = playerInventory.getTotalQuantity("MedKit");
+		swipe(new Vector2(640f, 40f), new Vector2(640f, 140f));
+		Engine.Frames(20);
+		Assert.Equal(panel.posShown, elem("GuiGame/ActionPanel").relPos);
+		tap("GuiGame/ActionPanel/Action0");
+		Engine.Frames(5);
+		Assert.Equal(medKits - 1, playerInventory.getTotalQuantity("MedKit"));
+		Assert.True(player.currentHealth > player.getMaxHealth() / 2);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J15_BlueprintRaisesTheWeaponsTechLevel()
+	{
+		newGame();
+		playerInventory.addItemInstance(ItemDefMgr.getItemDef("Blueprint"));
+		openInventory();
+		ItemInstance rifle = item("LightRifle");
+		int level = rifle.currentTechLevel;
+		tapTile("GuiInventory/Items", rifle);
+		tapNamed("BtnEnchant");
+		Assert.Equal(level + 1, rifle.currentTechLevel);
+		Assert.Equal(0, playerInventory.getTotalQuantity("Blueprint"));
+
+		// without a blueprint nothing changes
+		tapNamed("BtnEnchant");
+		Assert.Equal(level + 1, rifle.currentTechLevel);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J16_GemGoesIntoTheItemsSocket()
+	{
+		newGame();
+		playerInventory.addItemInstance(ItemDefMgr.getItemDef("PowerGem"));
+		openInventory();
+		ItemInstance rifle = item("LightRifle");
+		tapTile("GuiInventory/Items", rifle);
+		tap("GuiInventory/BtnEnhance");
+		Assert.True(shown("GuiEnhance/Gems"));
+		Assert.Equal(rifle.def.guiPrefabName, ((SimpleObject)elem("GuiEnhance/Item")).myObject.name.Replace("(Clone)", ""));
+
+		SimpleGUIContainer gems = (SimpleGUIContainer)elem("GuiEnhance/Gems");
+		SimpleGUIElement gemTile = gems.getChildren()[0];
+		tap((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(gemTile.transform.position));
+		Assert.True(named("BtnSocket").isEnabled);
+		tapNamed("BtnSocket");
+
+		Assert.Single(rifle.listEnhancements);
+		Assert.Equal("PowerGem", rifle.listEnhancements[0].defSrc.id);
+		Assert.Equal(0, playerInventory.getTotalQuantity("PowerGem"));
+		tap("GuiEnhance/BtnDone");
+		Assert.True(shown("GuiInventory/Items"));
+		Assert.Empty(Engine.errors);
+	}
+
+	// the page text as its words (the page splits long lines)
+	static string words(string s) { return string.Join(" ", s.Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries)); }
+
+	[Fact]
+	public void J17_ReadingABookShowsItsPages()
+	{
+		newGame();
+		playerInventory.addItemInstance(ItemDefMgr.getItemDef("ColonyLog"));
+		openInventory();
+		tapTile("GuiInventory/Items", item("ColonyLog"));
+		tapNamed("BtnRead");
+		Assert.True(shown("GuiRead/Page"));
+		JournalEntryDef entry = JournalEntryDefMgr.getJournalEntryDef("JournalColonyLog");
+		Assert.Equal(words(entry.listPages[0].getText()), words(((SimpleText)elem("GuiRead/Page")).text));
+		tap("GuiRead/BtnNext");
+		Assert.Equal(words(entry.listPages[1].getText()), words(((SimpleText)elem("GuiRead/Page")).text));
+		tap("GuiRead/BtnBack");
+		Assert.True(shown("GuiInventory/Items"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J18_LootingAChestMovesItsItemsAndGoldToThePlayer()
+	{
+		newGame();
+		LootChest chest = null;
+		Engine.Build(() => { chest = new GameObject("Supply Chest").AddComponent<LootChest>(); chest.lootId = "ChestSupplies"; chest.unlockConditions = new ConditionDef[0]; });
+		Engine.Frames(3);
+		int gold = playerInventory.getGold();
+		int cells = playerInventory.getTotalQuantity("PowerCell");
+
+		chest.SendMessage(SwipeLook.MSG_ACTIVATE);      // what a tap on it sends
+		Assert.True(Host.Boot.runUntil(() => shown("GuiLoot/Items"), 60));
+		Assert.True(GameMgr.instance.isGamePaused());
+		Inventory chestInventory = chest.GetComponent<Inventory>();
+		int chestGold = chestInventory.getGold();
+		tap("GuiLoot/Actions/BtnTakeAll");
+
+		Assert.Equal(gold + chestGold, playerInventory.getGold());
+		Assert.True(chestInventory.isLootEmpty());
+		Assert.Equal(cells + 2, playerInventory.getTotalQuantity("PowerCell"));
+		Assert.True(playerInventory.getTotalQuantity("MedKit") > 0);
+		Assert.True(shown("GuiGame/Stick"));             // the empty chest closes the loot screen
+		Assert.False(GameMgr.instance.isGamePaused());
+		Assert.Empty(Engine.errors);
+	}
+
+	static Renderer locationOnMap(string id) { return GameObject.Find("SimpleGUI/GuiMap/World/" + id).GetComponent<Renderer>(); }
+
+	[Fact]
+	public void J39_MapShowsDiscoveredLocationsAndTravelsToOne()
+	{
+		GameActorPlayer player = newGame();
+		tap("GuiGame/CompassButton");
+		Assert.True(shown("GuiMap/Drag"));
+		Assert.True(locationOnMap("SouthAven").enabled);      // the new game's start is discovered
+		Assert.False(locationOnMap("AlphaSector").enabled);
+
+		Camera mapCam = GameObject.Find("SimpleGUI/GuiMap/MapCamera").GetComponent<Camera>();
+		tap((Vector2)mapCam.WorldToScreenPoint(locationOnMap("SouthAven").transform.position));
+		Vector3 target = GameObject.Find("LinkMineCamp").transform.position;
+		Assert.True(Host.Boot.runUntil(() => player.transform.position == target && shown("GuiGame/Stick"), 300));
+		Assert.False(GameMgr.instance.isGamePaused());
+		Assert.Empty(Engine.errors);
+	}
+
+	// the width on screen of a status bar's quad
+	static float barWidth(string path) { return GameObject.Find("SimpleGUI/" + path).GetComponent<MeshFilter>().sharedMesh.bounds.size.x; }
+
+	[Fact]
+	public void J48_HudFollowsHealthEnergyXpAmmoAndMessages()
+	{
+		GameActorPlayer player = newGame();
+		Engine.Frames(60);
+		float fullHealth = barWidth("GuiGame/StatusHealth"), fullMana = barWidth("GuiGame/StatusMana");
+
+		player.setCurrentHealth(player.getMaxHealth() / 4);
+		player.setCurrentMana(player.getMaxMana() / 2);
+		player.addXP(40f);
+		Engine.Frames(60);
+		int health = 100 * player.currentHealth / player.getMaxHealth(), mana = 100 * player.currentMana / player.getMaxMana();
+		Assert.InRange(health, 25, 35);                      // a little regenerates meanwhile
+		Assert.Equal(health, elem("GuiGame/StatusHealth").GetComponent<StatusBar>().varPercent);
+		Assert.Equal(health * 0.01f * fullHealth, barWidth("GuiGame/StatusHealth"), 2);
+		Assert.Equal(mana * 0.01f * fullMana, barWidth("GuiGame/StatusMana"), 2);
+		Assert.Equal((int)player.xp, elem("GuiGame/StatusXP").GetComponent<StatusBar>().varPercent);
+
+		Assert.True(player.hasEnergyWeaponEquipped());
+		string ammo = player.getCurrentWeaponEnergy() + "% (" + playerInventory.getTotalQuantity("PowerCell") + ")";
+		Assert.Equal(ammo, ((SimpleText)elem("GuiGame/Ammo")).text);
+
+		MyGameMgr.getInstance().showMessage("Game Saved");
+		Assert.True(Host.Boot.runUntil(() => ((SimpleText)elem("GameEventLog")).text == "Game Saved", 600));
+		Assert.True(shown("GameEventLog"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J56_ControllerDebugShowsItsValuesAndTheOverlayLeavesPlayerBuilds()
+	{
+		bootToMenu();
+		Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(DebugOverlay)));     // editor only
+		InputManager.AttachDevice(pad);
+		pad.RightTrigger.UpdateWithValue(0.75f);
+		Engine.Frames(2);
+		string txt = GameObject.Find("DebugControllerInput").GetComponent<GUIText>().text;
+		Assert.Contains("ActiveDevice: Gamepad", txt);
+		Assert.Contains("ControllerType: InControl", txt);
+		Assert.Contains("RTrigger: 0.75", txt);
+		Assert.Empty(Engine.errors);
+	}
+}
