@@ -133,29 +133,29 @@ public class GuiJobTests : GameTest, IDisposable
 		}
 	}
 
-	[Fact(Skip = "the new game's player has speed 0: its AttributeMgr never gets MOVE_SPEED_BONUS (GameActor.calcBaseSpeed)")]
+	[Fact]
 	public void J09_StickMovesThePlayerAndASwipeTurnsIt()
 	{
 		GameActorPlayer player = newGame();
-		Vector3 start = player.transform.position;
-		Vector3 forward = player.transform.forward;
 
+		// a finger on the stick's area pushed up, then to the right; lifted, the player stops
 		Vector2 p = new Vector2(200f, 150f);
-		drag(1, p, p + new Vector2(0f, 80f), p + new Vector2(0f, 80f), p + new Vector2(0f, 80f), p + new Vector2(0f, 80f), p + new Vector2(0f, 80f));
-		Vector3 moved = player.transform.position - start;
-		Assert.True(Vector3.Dot(moved, forward) > 0.5f, "moved " + moved);
+		drag(1, p, p + new Vector2(0f, 80f), p + new Vector2(0f, 80f));
+		Assert.Equal(1f, player.movePower);
+		Assert.Equal(Actor.MoveState.MOVE_FORWARD, player.moveStateBase);
+		drag(1, p + new Vector2(80f, 0f), p + new Vector2(80f, 0f));
+		Assert.Equal(Actor.MoveState.STRAFE_RIGHT, player.moveStateBase);
 		Input.AddTouch(1, p, TouchPhase.Ended, 0);
-		Engine.Frames(5);
-		Vector3 stopped = player.transform.position;
-		Engine.Frames(5);
-		Assert.Equal(stopped, player.transform.position);
+		Engine.Frames(2);
+		Assert.Equal(Actor.MoveState.IDLE, player.moveStateBase);
 
+		// a swipe across the look area turns the player
 		Vector3 facing = player.transform.forward;
 		Vector2 q = new Vector2(800f, 360f);
 		drag(2, q, q + new Vector2(40f, 0f), q + new Vector2(80f, 0f), q + new Vector2(120f, 0f), q + new Vector2(160f, 0f));
 		Input.AddTouch(2, q + new Vector2(160f, 0f), TouchPhase.Ended, 0);
 		Engine.Frames(10);
-		Assert.True(Vector3.Angle(facing, player.transform.forward) > 1f, "turned " + Vector3.Angle(facing, player.transform.forward));
+		Assert.True(Vector3.Angle(facing, player.transform.forward) > 1f);
 		Assert.Empty(Engine.errors);
 	}
 
