@@ -386,6 +386,29 @@ public class GuiJobTests : GameTest, IDisposable
 		Assert.Empty(Engine.errors);
 	}
 
+	[Fact]
+	public void LocalMapMarksWhereThePlayerIsInItsRegion()
+	{
+		GameActorPlayer player = newGame();
+		MapLocalRegion region = null;
+		Engine.Build(() =>
+		{
+			region = new GameObject("MineRegion").AddComponent<MapLocalRegion>();
+			region.gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 20f, 40f);
+		});
+		// the player stands a quarter of the way across the region in x and three quarters in z
+		region.transform.position = player.transform.position + new Vector3(10f, 0f, -10f);
+		Engine.Frame();
+		region.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());    // as the engine would
+		Engine.Frames(30);
+
+		Bounds map = elem("GuiMapLocal/Map").GetComponent<Renderer>().bounds;
+		Vector3 marker = elem("GuiMapLocal/Player").transform.position;
+		Assert.Equal(map.min.x + 0.25f * map.size.x, marker.x, 3);
+		Assert.Equal(map.min.y + 0.75f * map.size.y, marker.y, 3);
+		Assert.Empty(Engine.errors);
+	}
+
 	// the width on screen of a status bar's quad
 	static float barWidth(string path) { return GameObject.Find("SimpleGUI/" + path).GetComponent<MeshFilter>().sharedMesh.bounds.size.x; }
 
