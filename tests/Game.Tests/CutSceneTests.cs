@@ -136,4 +136,127 @@ public class CutSceneTests : GameTest
 		Assert.True(player.achievementMgr.verifyAchievement("DialogNpc_Foreman"));
 		Assert.Empty(Engine.errors);
 	}
+
+	// the tile of the trade panel that shows the given item
+	static SimpleGUIElement tradeTile(ItemInstance item)
+	{
+		return find<SimpleGUIContainer>("SimpleGUI/GuiTrade/Items").getChildren().First(e => e.isEnabled && e.getDataObject() == item);
+	}
+
+	[Fact]
+	public void J20_TradeOpensTheMerchantsGoodsAndMovesItemsAndGoldBothWays()
+	{
+		playNewGame();
+		player.inventory.modifyGold(500 - player.inventory.getGold());
+		GameActorNpc trader = addNpc("Trader", extra: "; merchantLootDefId=MerchantGeneral");
+		talkTo(trader);
+		Assert.True(GuiDialogOptionPanel.instance.elemTrade.isEnabled);
+		Assert.False(GuiDialogOptionPanel.instance.elemTrain.isEnabled);
+
+		tap(GuiDialogOptionPanel.instance.elemTrade);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiTrade/Items"), 60));
+		Inventory shop = GuiInventoryTrade.instance.shopInventory;
+		Assert.Equal(LootDefMgr.getLootDef("MerchantGeneral").generateLootItemDefs().Distinct().OrderBy(id => id),
+			shop.getAllItems().Select(i => i.def.id).Distinct().OrderBy(id => id));
+
+		// buy: select the tile, Buy, OK; the price is the item's value
+		ItemInstance medKit = shop.findItembyId("MedKit");
+		int price = medKit.getGoldValue(GuiInventory.GOLD_FACTOR_BUY);
+		tap(tradeTile(medKit));
+		tap(GuiInventoryTrade.instance.btnBuy);
+		tap(GuiConfirmDialog.instance.btnOK);
+		Assert.Equal(500 - price, player.inventory.getGold());
+		Assert.NotNull(player.inventory.findItembyId("MedKit"));
+		Assert.Null(shop.findItembyId("MedKit"));
+
+		// sell: the player's goods, at a tenth of their value
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnModeSell"));
+		ItemInstance pistol = player.inventory.findItembyId("LightPistol");
+		int offer = pistol.getGoldValue(GuiInventory.GOLD_FACTOR_SELL);
+		Assert.True(offer > 0 && offer < pistol.getGoldValue(GuiInventory.GOLD_FACTOR_BUY));
+		tap(tradeTile(pistol));
+		tap(GuiInventoryTrade.instance.btnSell);
+		tap(GuiConfirmDialog.instance.btnOK);
+		Assert.Equal(500 - price + offer, player.inventory.getGold());
+		Assert.Null(player.inventory.findItembyId("LightPistol"));
+
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnDone"));
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+		Assert.False(shown("SimpleGUI/GuiTrade/Items"));
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J21_TrainerRaisesTheSkillsItTeachesWithinItsRange()
+	{
+		playNewGame();
+		player.level = 20;    // the skill cap follows the level
+		player.attMgr.setAttribute(Attribute.AttributeId.MELEE, 29);
+		player.attMgr.setAttribute(Attribute.AttributeId.PISTOL, 30);
+		player.attMgr.setAttribute(Attribute.AttributeId.AUTO_RIFLE, 5);
+		player.attMgr.setAttribute(Attribute.AttributeId.STEALTH, 3);
+		GameActorNpc instructor = addNpc("Instructor");
+		talkTo(instructor);
+		Assert.True(GuiDialogOptionPanel.instance.elemTrain.isEnabled);
+		Assert.False(GuiDialogOptionPanel.instance.elemTrade.isEnabled);
+
+		tap(GuiDialogOptionPanel.instance.elemTrain);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+		// MELEE 0-30 rises; PISTOL is at the trainer's top; AUTO_RIFLE (10-40) is below his range; STEALTH he doesn't teach
+		Assert.Equal(30, player.attMgr.getAttribute(Attribute.AttributeId.MELEE).getBaseValue());
+		Assert.Equal(30, player.attMgr.getAttribute(Attribute.AttributeId.PISTOL).getBaseValue());
+		Assert.Equal(5, player.attMgr.getAttribute(Attribute.AttributeId.AUTO_RIFLE).getBaseValue());
+		Assert.Equal(3, player.attMgr.getAttribute(Attribute.AttributeId.STEALTH).getBaseValue());
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.Empty(Engine.errors);
+	}
+
+	// the player walks into the object's trigger (the engine's OnTriggerEnter)
+	static void enterTrigger(string objName)
+	{
+		GameObject.Find(objName).SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+	}
+
+	[Fact]
+	public void J23_QuestStartsAndAdvancesByDialogKillsItemsAndCutSceneAndCompletesWithItsReward()
+	{
+		playNewGame();
+		GameActorNpc foreman = addNpc("Foreman");
+		talkTo(foreman);
+		chooseOption("I will help with the supply line.");
+		Assert.True(player.questMgr.isStepActiveCurrent("SupplyRun", "ClearRaiders"));
+		Assert.True(player.achievementMgr.verifyAchievement("MetForeman"));
+		Assert.True(Host.Boot.runUntil(() => cutText() == "Drive off two raiders, then bring me three pieces of scrap metal.", 60));
+		waitForOptions();
+		tap(GuiDialogOptionPanel.instance.elemBye);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+
+		// two raiders killed by the player: the next game tick advances the step; then three scrap metal
+		for (int i = 0; i < 2; i++) {
+			GameActorNpc raider = addNpc("Raider", "ActorMeleeEnemyStateMgr(basicStateData=; meleeStateInfo.lungeWeight=1)");
+			raider.applyHealthChange(-10000, player);
+		}
+		Assert.True(Host.Boot.runUntil(() => player.questMgr.isStepActiveCurrent("SupplyRun", "Gather"), 120));
+		player.inventory.addItemInstances(ItemDefMgr.getItemDef("ScrapMetal"), 3);
+		Assert.True(Host.Boot.runUntil(() => player.questMgr.isStepActiveCurrent("SupplyRun", "Return"), 120));
+		Assert.Equal(new[] { "Accepted", "ClearRaiders", "Gather", "Return" }, player.questMgr.getQuestInstance("SupplyRun").getListActiveQuestSteps());
+
+		// a scripted cut-scene (EventQuest) starts the scout run at its report step
+		build("ScoutOrders: CutSceneSimple(cutSceneID=ScoutOrders; startCondDef=), BoxCollider\nScoutOrders/1: EventQuest(questId=ScoutRun; stepName=Report)");
+		enterTrigger("ScoutOrders");
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
+		Assert.True(player.questMgr.isStepActiveCurrent("ScoutRun", "Report"));
+
+		// reporting completes it; the pay (20 per level) shows after the foreman's answer
+		int gold = player.inventory.getGold();
+		talkTo(foreman);
+		chooseOption("I scouted the Delta Sector.");
+		Assert.True(player.questMgr.isComplete("ScoutRun"));
+		Assert.Equal(gold + 20 * player.level, player.inventory.getGold());
+		Assert.True(Host.Boot.runUntil(() => RewardPanel.instance.isShown(), 400));
+		Assert.Equal((20 * player.level) + " gold", RewardPanel.instance.txt.text);
+		Assert.False(player.questMgr.isComplete("SupplyRun"));
+		Assert.Empty(Engine.errors);
+	}
 }
