@@ -259,4 +259,61 @@ public class CutSceneTests : GameTest
 		Assert.False(player.questMgr.isComplete("SupplyRun"));
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void J24_CutSceneRunsItsEventsInOrderOnceAndRecordsItsCompletion()
+	{
+		playNewGame();
+		GameActorNpc foreman = addNpc("Foreman");
+		Vector3 p = player.transform.position;
+		int cells = player.inventory.getTotalQuantity("PowerCell");
+		build("Spot: Transform(localPosition=" + (p.x + 5) + " " + p.y + " " + p.z + "; localEulerAngles=0 45 0)\nCrate: BoxCollider, Animation\n"
+			+ "Briefing: CutSceneSimple(cutSceneID=Briefing; startCondDef=), BoxCollider\n"
+			+ "Briefing/01: EventNpcDialogSimple(txt=Listen up.; npcName=Foreman Brandt; forceDuration=1)\n"
+			+ "Briefing/02: EventSetActorFacing(actorObjName=Player; angleY=90)\n"
+			+ "Briefing/03: EventSetActorPositionAndFacing(actorObjName=Foreman Brandt; tPos=@Spot; updateSeekPosition=true)\n"
+			+ "Briefing/04: EventSetActorHealthAndEnergy(actorObjName=Player; setHealth=true; percentHealth=50; setEnergy=true; percentEnergy=25)\n"
+			+ "Briefing/05: EventPlayAnimation(animName=wave; objToAnimate=@Crate; waitTilFinished=true; animLayer=1; animSpeed=2)\n"
+			+ "Briefing/06: EventPlayAudioClip(clip=res:sounds/take)\n"
+			+ "Briefing/07: EventRemoveItem(itemId=PowerCell; quantity=2; showMessage=true)\n"
+			+ "Briefing/08: EventNpcState(npcName=Foreman Brandt; stateId=WAIT; processImmediately=true)\n"
+			+ "Briefing/09: EventSetTransformPosition(tTarget=@Crate; tPos=@Spot)\n"
+			+ "Briefing/10: EventShowInfo(title=Briefing; msg=Head for the mine.; showHilight=true; relPosHilight=0.5 0.5)\n"
+			+ "Briefing/11: EventRemoveActor(actorObjName=Foreman Brandt)\n"
+			+ "Briefing/12: EventPlayerMove(autoMoveState=true; moveSpeedScale=0.5)\n"
+			+ "Briefing/13: EventShowGui(tagsToShow=GuiGame; showOnly=true)");
+
+		enterTrigger("Briefing");
+		Assert.True(CutScene.cutSceneIsRunning);
+		Assert.True(Host.Boot.runUntil(() => cutText() == "Listen up.", 10));
+		Assert.Equal("Foreman Brandt", GuiCutSequence.instance.elemTitleText.getTextElement().text);
+		Assert.NotEqual(90f, player.transform.eulerAngles.y, 1);           // the next event waits for the line to end
+
+		// the events up to the info panel have run, the ones after it wait for its OK
+		Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 120));
+		Assert.Equal(90f, player.transform.eulerAngles.y, 1);
+		Assert.Equal(GameObject.Find("Spot").transform.position, foreman.transform.position);
+		Assert.Equal(45f, foreman.transform.eulerAngles.y, 1);
+		Assert.Equal(player.getMaxHealth() / 2, player.currentHealth);
+		Assert.Equal(player.getMaxMana() / 4, player.currentMana);
+		Assert.Equal(2f, GameObject.Find("Crate").GetComponent<Animation>()["wave"].speed);
+		Assert.True(GameObject.Find("Briefing/06").GetComponent<AudioSource>().isPlaying);
+		Assert.Equal(cells - 2, player.inventory.getTotalQuantity("PowerCell"));
+		Assert.Equal(ActorState.StateId.WAIT, foreman.getStateMgr().getCurrentStateId());
+		Assert.Equal(GameObject.Find("Spot").transform.position, GameObject.Find("Crate").transform.position);
+		Assert.NotNull(GameObject.Find("Foreman Brandt"));
+		Assert.False(player.autoMove);
+
+		tap(InfoPanel.instance.elemBtnOK);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
+		Assert.Null(GameObject.Find("Foreman Brandt"));
+		Assert.True(player.autoMove);
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Briefing"));
+
+		// done once: walking in again starts nothing
+		enterTrigger("Briefing");
+		Assert.False(CutScene.cutSceneIsRunning);
+		Assert.Empty(Engine.errors);
+	}
 }
