@@ -19,11 +19,7 @@ public class EvtShowGuiIntro : CutSceneEvent
     GameActorPlayer.instance.getSwipeLook().hide( false );
     GameActorPlayer.instance.specialButton.hide( false );
     GameActorPlayer.instance.jumpButton.hide( false );
-    GameObject objCamMode = GameObject.Find( "BtnCameraMode" );
-    if ( objCamMode != null )
-    {
-      objCamMode.GetComponent<SimpleGUIElement>().hide( false );
-    }
+    GameActorPlayer.instance.camModeButton.hide( false );
     
     setComplete();
   }

@@ -316,4 +316,37 @@ public class CutSceneTests : GameTest
 		Assert.False(CutScene.cutSceneIsRunning);
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void J25_IntroGuiThenTheTutorialShowsItsStepsOneAtATime()
+	{
+		playNewGame();
+		build("IntroGui: CutSceneSimple(cutSceneID=IntroGui; startCondDef=; showGameGuiWhenDone=false; hideAllGuiElementsWhenDone=false), BoxCollider\n"
+			+ "IntroGui/1: EventShowGuiIntro\n"
+			+ "Tutorial: TutorialIntro(tutorialId=Intro), BoxCollider");
+		enterTrigger("IntroGui");
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 30));
+		// the intro's HUD: the game GUI without the controls the tutorial introduces
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		SimpleGUIElement[] controls = { player.getVirtualStick(), player.getSwipeLook(), player.specialButton, player.jumpButton,
+			player.camModeButton };
+		Assert.All(controls, c => Assert.False(c.isEnabled));
+
+		enterTrigger("Tutorial");
+		string[] steps = { "Movement", "SwipeToLook", "Special", "Jumping", "ViewStyle" };
+		for (int i = 0; i < steps.Length; i++) {
+			// each step shows its control and explains it in the info panel, highlighted, until OK
+			Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 150));
+			Assert.Equal("Tutorial", InfoPanel.instance.elemTitle.getTextElement().text);
+			Assert.True(controls[i].isEnabled);
+			Assert.All(controls.Skip(i + 1), c => Assert.False(c.isEnabled));
+			Assert.False(player.achievementMgr.verifyAchievement("__Tutorial" + steps[i]));
+			tap(InfoPanel.instance.elemBtnOK);
+			Assert.True(Host.Boot.runUntil(() => player.achievementMgr.verifyAchievement("__Tutorial" + steps[i]), 10));
+		}
+		Assert.Contains("Camera Mode", InfoPanel.instance.txt.text);
+		Engine.Frames(90);
+		Assert.False(InfoPanel.instance.isShown());
+		Assert.Empty(Engine.errors);
+	}
 }
