@@ -349,4 +349,32 @@ public class CutSceneTests : GameTest
 		Assert.False(InfoPanel.instance.isShown());
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void J35_GuardArrestsACriminalAndSendsHimToJail()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		build("Jail: Jail(cellLock=@Jail/CellDoor)\nJail/CellDoor: KeyLock(lockLevel=Hard)\n"
+			+ "_LocJail: BoxCollider, Transform(localPosition=" + (p.x + 30) + " " + p.y + " " + p.z + "; localEulerAngles=0 180 0)");
+		KeyLock cellDoor = Jail.instance.cellLock;
+		cellDoor.unlock();                     // the cell stands open
+		player.setReputation(200);             // a criminal
+		GameActorNpc guard = addNpc("ColonyGuard", "ActorCityGuardStateMgr(basicStateData=; defaultStateId=GUARD)");
+
+		// the guard sees him within reach and arrests him: its arrest dialog, then the cell
+		Assert.True(Host.Boot.runUntil(() => CutScene.cutSceneIsRunning, 60));
+		Assert.Same(CutSceneArrest.instance, CutScene.currentCutScene);
+		Assert.True(Host.Boot.runUntil(() => cutText() == "You are under arrest. Come with me.", 120));
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 600));
+		Assert.True(cellDoor.isLocked());
+		Assert.Equal(KeyLock.LockLevel.Hard, cellDoor.lockLevel);
+		Vector3 cell = GameObject.Find("_LocJail").transform.position;
+		Assert.Equal(new Vector2(cell.x, cell.z), new Vector2(player.transform.position.x, player.transform.position.z));   // no floor here: he falls
+		Assert.Equal(180f, player.transform.eulerAngles.y, 1);
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Engine.Frames(10);
+		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
+		Assert.Empty(Engine.errors);
+	}
 }
