@@ -136,4 +136,245 @@ public class CutSceneTests : GameTest
 		Assert.True(player.achievementMgr.verifyAchievement("DialogNpc_Foreman"));
 		Assert.Empty(Engine.errors);
 	}
+
+	// the tile of the trade panel that shows the given item
+	static SimpleGUIElement tradeTile(ItemInstance item)
+	{
+		return find<SimpleGUIContainer>("SimpleGUI/GuiTrade/Items").getChildren().First(e => e.isEnabled && e.getDataObject() == item);
+	}
+
+	[Fact]
+	public void J20_TradeOpensTheMerchantsGoodsAndMovesItemsAndGoldBothWays()
+	{
+		playNewGame();
+		player.inventory.modifyGold(500 - player.inventory.getGold());
+		GameActorNpc trader = addNpc("Trader", extra: "; merchantLootDefId=MerchantGeneral");
+		talkTo(trader);
+		Assert.True(GuiDialogOptionPanel.instance.elemTrade.isEnabled);
+		Assert.False(GuiDialogOptionPanel.instance.elemTrain.isEnabled);
+
+		tap(GuiDialogOptionPanel.instance.elemTrade);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiTrade/Items"), 60));
+		Inventory shop = GuiInventoryTrade.instance.shopInventory;
+		Assert.Equal(LootDefMgr.getLootDef("MerchantGeneral").generateLootItemDefs().Distinct().OrderBy(id => id),
+			shop.getAllItems().Select(i => i.def.id).Distinct().OrderBy(id => id));
+
+		// buy: select the tile, Buy, OK; the price is the item's value
+		ItemInstance medKit = shop.findItembyId("MedKit");
+		int price = medKit.getGoldValue(GuiInventory.GOLD_FACTOR_BUY);
+		tap(tradeTile(medKit));
+		tap(GuiInventoryTrade.instance.btnBuy);
+		tap(GuiConfirmDialog.instance.btnOK);
+		Assert.Equal(500 - price, player.inventory.getGold());
+		Assert.NotNull(player.inventory.findItembyId("MedKit"));
+		Assert.Null(shop.findItembyId("MedKit"));
+
+		// sell: the player's goods, at a tenth of their value
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnModeSell"));
+		ItemInstance pistol = player.inventory.findItembyId("LightPistol");
+		int offer = pistol.getGoldValue(GuiInventory.GOLD_FACTOR_SELL);
+		Assert.True(offer > 0 && offer < pistol.getGoldValue(GuiInventory.GOLD_FACTOR_BUY));
+		tap(tradeTile(pistol));
+		tap(GuiInventoryTrade.instance.btnSell);
+		tap(GuiConfirmDialog.instance.btnOK);
+		Assert.Equal(500 - price + offer, player.inventory.getGold());
+		Assert.Null(player.inventory.findItembyId("LightPistol"));
+
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnDone"));
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+		Assert.False(shown("SimpleGUI/GuiTrade/Items"));
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J21_TrainerRaisesTheSkillsItTeachesWithinItsRange()
+	{
+		playNewGame();
+		player.level = 20;    // the skill cap follows the level
+		player.attMgr.setAttribute(Attribute.AttributeId.MELEE, 29);
+		player.attMgr.setAttribute(Attribute.AttributeId.PISTOL, 30);
+		player.attMgr.setAttribute(Attribute.AttributeId.AUTO_RIFLE, 5);
+		player.attMgr.setAttribute(Attribute.AttributeId.STEALTH, 3);
+		GameActorNpc instructor = addNpc("Instructor");
+		talkTo(instructor);
+		Assert.True(GuiDialogOptionPanel.instance.elemTrain.isEnabled);
+		Assert.False(GuiDialogOptionPanel.instance.elemTrade.isEnabled);
+
+		tap(GuiDialogOptionPanel.instance.elemTrain);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+		// MELEE 0-30 rises; PISTOL is at the trainer's top; AUTO_RIFLE (10-40) is below his range; STEALTH he doesn't teach
+		Assert.Equal(30, player.attMgr.getAttribute(Attribute.AttributeId.MELEE).getBaseValue());
+		Assert.Equal(30, player.attMgr.getAttribute(Attribute.AttributeId.PISTOL).getBaseValue());
+		Assert.Equal(5, player.attMgr.getAttribute(Attribute.AttributeId.AUTO_RIFLE).getBaseValue());
+		Assert.Equal(3, player.attMgr.getAttribute(Attribute.AttributeId.STEALTH).getBaseValue());
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.Empty(Engine.errors);
+	}
+
+	// the player walks into the object's trigger (the engine's OnTriggerEnter)
+	static void enterTrigger(string objName)
+	{
+		GameObject.Find(objName).SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+	}
+
+	[Fact]
+	public void J23_QuestStartsAndAdvancesByDialogKillsItemsAndCutSceneAndCompletesWithItsReward()
+	{
+		playNewGame();
+		GameActorNpc foreman = addNpc("Foreman");
+		talkTo(foreman);
+		chooseOption("I will help with the supply line.");
+		Assert.True(player.questMgr.isStepActiveCurrent("SupplyRun", "ClearRaiders"));
+		Assert.True(player.achievementMgr.verifyAchievement("MetForeman"));
+		Assert.True(Host.Boot.runUntil(() => cutText() == "Drive off two raiders, then bring me three pieces of scrap metal.", 60));
+		waitForOptions();
+		tap(GuiDialogOptionPanel.instance.elemBye);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+
+		// two raiders killed by the player: the next game tick advances the step; then three scrap metal
+		for (int i = 0; i < 2; i++) {
+			GameActorNpc raider = addNpc("Raider", "ActorMeleeEnemyStateMgr(basicStateData=; meleeStateInfo.lungeWeight=1)");
+			raider.applyHealthChange(-10000, player);
+		}
+		Assert.True(Host.Boot.runUntil(() => player.questMgr.isStepActiveCurrent("SupplyRun", "Gather"), 120));
+		player.inventory.addItemInstances(ItemDefMgr.getItemDef("ScrapMetal"), 3);
+		Assert.True(Host.Boot.runUntil(() => player.questMgr.isStepActiveCurrent("SupplyRun", "Return"), 120));
+		Assert.Equal(new[] { "Accepted", "ClearRaiders", "Gather", "Return" }, player.questMgr.getQuestInstance("SupplyRun").getListActiveQuestSteps());
+
+		// a scripted cut-scene (EventQuest) starts the scout run at its report step
+		build("ScoutOrders: CutSceneSimple(cutSceneID=ScoutOrders; startCondDef=), BoxCollider\nScoutOrders/1: EventQuest(questId=ScoutRun; stepName=Report)");
+		enterTrigger("ScoutOrders");
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
+		Assert.True(player.questMgr.isStepActiveCurrent("ScoutRun", "Report"));
+
+		// reporting completes it; the pay (20 per level) shows after the foreman's answer
+		int gold = player.inventory.getGold();
+		talkTo(foreman);
+		chooseOption("I scouted the Delta Sector.");
+		Assert.True(player.questMgr.isComplete("ScoutRun"));
+		Assert.Equal(gold + 20 * player.level, player.inventory.getGold());
+		Assert.True(Host.Boot.runUntil(() => RewardPanel.instance.isShown(), 400));
+		Assert.Equal((20 * player.level) + " gold", RewardPanel.instance.txt.text);
+		Assert.False(player.questMgr.isComplete("SupplyRun"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J24_CutSceneRunsItsEventsInOrderOnceAndRecordsItsCompletion()
+	{
+		playNewGame();
+		GameActorNpc foreman = addNpc("Foreman");
+		Vector3 p = player.transform.position;
+		int cells = player.inventory.getTotalQuantity("PowerCell");
+		build("Spot: Transform(localPosition=" + (p.x + 5) + " " + p.y + " " + p.z + "; localEulerAngles=0 45 0)\nCrate: BoxCollider, Animation\n"
+			+ "Briefing: CutSceneSimple(cutSceneID=Briefing; startCondDef=), BoxCollider\n"
+			+ "Briefing/01: EventNpcDialogSimple(txt=Listen up.; npcName=Foreman Brandt; forceDuration=1)\n"
+			+ "Briefing/02: EventSetActorFacing(actorObjName=Player; angleY=90)\n"
+			+ "Briefing/03: EventSetActorPositionAndFacing(actorObjName=Foreman Brandt; tPos=@Spot; updateSeekPosition=true)\n"
+			+ "Briefing/04: EventSetActorHealthAndEnergy(actorObjName=Player; setHealth=true; percentHealth=50; setEnergy=true; percentEnergy=25)\n"
+			+ "Briefing/05: EventPlayAnimation(animName=wave; objToAnimate=@Crate; waitTilFinished=true; animLayer=1; animSpeed=2)\n"
+			+ "Briefing/06: EventPlayAudioClip(clip=res:sounds/take)\n"
+			+ "Briefing/07: EventRemoveItem(itemId=PowerCell; quantity=2; showMessage=true)\n"
+			+ "Briefing/08: EventNpcState(npcName=Foreman Brandt; stateId=WAIT; processImmediately=true)\n"
+			+ "Briefing/09: EventSetTransformPosition(tTarget=@Crate; tPos=@Spot)\n"
+			+ "Briefing/10: EventShowInfo(title=Briefing; msg=Head for the mine.; showHilight=true; relPosHilight=0.5 0.5)\n"
+			+ "Briefing/11: EventRemoveActor(actorObjName=Foreman Brandt)\n"
+			+ "Briefing/12: EventPlayerMove(autoMoveState=true; moveSpeedScale=0.5)\n"
+			+ "Briefing/13: EventShowGui(tagsToShow=GuiGame; showOnly=true)");
+
+		enterTrigger("Briefing");
+		Assert.True(CutScene.cutSceneIsRunning);
+		Assert.True(Host.Boot.runUntil(() => cutText() == "Listen up.", 10));
+		Assert.Equal("Foreman Brandt", GuiCutSequence.instance.elemTitleText.getTextElement().text);
+		Assert.NotEqual(90f, player.transform.eulerAngles.y, 1);           // the next event waits for the line to end
+
+		// the events up to the info panel have run, the ones after it wait for its OK
+		Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 120));
+		Assert.Equal(90f, player.transform.eulerAngles.y, 1);
+		Assert.Equal(GameObject.Find("Spot").transform.position, foreman.transform.position);
+		Assert.Equal(45f, foreman.transform.eulerAngles.y, 1);
+		Assert.Equal(player.getMaxHealth() / 2, player.currentHealth);
+		Assert.Equal(player.getMaxMana() / 4, player.currentMana);
+		Assert.Equal(2f, GameObject.Find("Crate").GetComponent<Animation>()["wave"].speed);
+		Assert.True(GameObject.Find("Briefing/06").GetComponent<AudioSource>().isPlaying);
+		Assert.Equal(cells - 2, player.inventory.getTotalQuantity("PowerCell"));
+		Assert.Equal(ActorState.StateId.WAIT, foreman.getStateMgr().getCurrentStateId());
+		Assert.Equal(GameObject.Find("Spot").transform.position, GameObject.Find("Crate").transform.position);
+		Assert.NotNull(GameObject.Find("Foreman Brandt"));
+		Assert.False(player.autoMove);
+
+		tap(InfoPanel.instance.elemBtnOK);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
+		Assert.Null(GameObject.Find("Foreman Brandt"));
+		Assert.True(player.autoMove);
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Briefing"));
+
+		// done once: walking in again starts nothing
+		enterTrigger("Briefing");
+		Assert.False(CutScene.cutSceneIsRunning);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J25_IntroGuiThenTheTutorialShowsItsStepsOneAtATime()
+	{
+		playNewGame();
+		build("IntroGui: CutSceneSimple(cutSceneID=IntroGui; startCondDef=; showGameGuiWhenDone=false; hideAllGuiElementsWhenDone=false), BoxCollider\n"
+			+ "IntroGui/1: EventShowGuiIntro\n"
+			+ "Tutorial: TutorialIntro(tutorialId=Intro), BoxCollider");
+		enterTrigger("IntroGui");
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 30));
+		// the intro's HUD: the game GUI without the controls the tutorial introduces
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		SimpleGUIElement[] controls = { player.getVirtualStick(), player.getSwipeLook(), player.specialButton, player.jumpButton,
+			player.camModeButton };
+		Assert.All(controls, c => Assert.False(c.isEnabled));
+
+		enterTrigger("Tutorial");
+		string[] steps = { "Movement", "SwipeToLook", "Special", "Jumping", "ViewStyle" };
+		for (int i = 0; i < steps.Length; i++) {
+			// each step shows its control and explains it in the info panel, highlighted, until OK
+			Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 150));
+			Assert.Equal("Tutorial", InfoPanel.instance.elemTitle.getTextElement().text);
+			Assert.True(controls[i].isEnabled);
+			Assert.All(controls.Skip(i + 1), c => Assert.False(c.isEnabled));
+			Assert.False(player.achievementMgr.verifyAchievement("__Tutorial" + steps[i]));
+			tap(InfoPanel.instance.elemBtnOK);
+			Assert.True(Host.Boot.runUntil(() => player.achievementMgr.verifyAchievement("__Tutorial" + steps[i]), 10));
+		}
+		Assert.Contains("Camera Mode", InfoPanel.instance.txt.text);
+		Engine.Frames(90);
+		Assert.False(InfoPanel.instance.isShown());
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J35_GuardArrestsACriminalAndSendsHimToJail()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		build("Jail: Jail(cellLock=@Jail/CellDoor)\nJail/CellDoor: KeyLock(lockLevel=Hard)\n"
+			+ "_LocJail: BoxCollider, Transform(localPosition=" + (p.x + 30) + " " + p.y + " " + p.z + "; localEulerAngles=0 180 0)");
+		KeyLock cellDoor = Jail.instance.cellLock;
+		cellDoor.unlock();                     // the cell stands open
+		player.setReputation(200);             // a criminal
+		GameActorNpc guard = addNpc("ColonyGuard", "ActorCityGuardStateMgr(basicStateData=; defaultStateId=GUARD)");
+
+		// the guard sees him within reach and arrests him: its arrest dialog, then the cell
+		Assert.True(Host.Boot.runUntil(() => CutScene.cutSceneIsRunning, 60));
+		Assert.Same(CutSceneArrest.instance, CutScene.currentCutScene);
+		Assert.True(Host.Boot.runUntil(() => cutText() == "You are under arrest. Come with me.", 120));
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 600));
+		Assert.True(cellDoor.isLocked());
+		Assert.Equal(KeyLock.LockLevel.Hard, cellDoor.lockLevel);
+		Vector3 cell = GameObject.Find("_LocJail").transform.position;
+		Assert.Equal(new Vector2(cell.x, cell.z), new Vector2(player.transform.position.x, player.transform.position.z));   // no floor here: he falls
+		Assert.Equal(180f, player.transform.eulerAngles.y, 1);
+		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Engine.Frames(10);
+		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
+		Assert.Empty(Engine.errors);
+	}
 }
