@@ -419,6 +419,8 @@ public class GuiJobTests : GameTest, IDisposable
 		Engine.Frames(60);
 		float fullHealth = barWidth("GuiGame/StatusHealth"), fullMana = barWidth("GuiGame/StatusMana");
 
+		player.attMgr.setAttribute(Attribute.AttributeId.HEALTH_REGEN_BONUS, -100);   // regeneration down to its minimum,
+		player.attMgr.setAttribute(Attribute.AttributeId.MANA_REGEN_BONUS, -100);     // so the bars can settle
 		player.setCurrentHealth(player.getMaxHealth() / 4);
 		player.setCurrentMana(player.getMaxMana() / 2);
 		player.addXP(40f);
