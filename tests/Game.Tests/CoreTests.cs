@@ -5,6 +5,277 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
+[Collection("Engine")]
+public class CoreTests : GameTest
+{
+	static string errs() { return Engine.loadedLevelName + "\n" + string.Join("\n----\n", Engine.errors.Take(6)); }
+
+	static bool tagShown(string tag)
+	{
+		return GameObject.FindGameObjectsWithTag(tag).Any(g => g.GetComponent<SimpleGUIElement>() != null && g.GetComponent<SimpleGUIElement>().isEnabled);
+	}
+	// a finger down in one frame and up in the next, at a screen position or on a GUI element
+	static void tapAt(Vector2 pos)
+	{
+		Input.AddTouch(0, pos, TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
+		Engine.Frame();
+	}
+
+	static void tap(string path)
+	{
+		tapAt(SimpleGUI.instance.getCamera().WorldToScreenPoint(GameObject.Find(path).transform.position));
+	}
+
+	// the right end of a slider (options sliders are 0.3 screens wide; the position is their centre)
+	static void slideToMax(string path)
+	{
+		SimpleGUIElement elem = GameObject.Find(path).GetComponent<SimpleGUIElement>();
+		tapAt((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position) + new Vector2(Screen.width * 0.15f - 2, 0));
+	}
+
+	// the tile of a container showing the item
+	static void tapTile(string containerPath, string itemId)
+	{
+		foreach (SimpleObject tile in GameObject.Find(containerPath).GetComponentsInChildren<SimpleObject>()) {
+			ItemInstance item = tile.getDataObject() as ItemInstance;
+			if (tile.isEnabled && item != null && item.def.id == itemId) {
+				tapAt(SimpleGUI.instance.getCamera().WorldToScreenPoint(tile.getWorldBounds().center));
+				return;
+			}
+		}
+		Assert.Fail("no tile for " + itemId);
+	}
+
+	static void bootToMenu()
+	{
+		Host.Boot.start();
+		Assert.True(Host.Boot.runUntilScene("MainMenu", 200), errs());
+		Engine.Frames(10);
+	}
+
+	[Fact]
+	public void J01_BootReachesMainMenu()
+	{
+		bootToMenu();
+		Assert.True(Engine.errors.Count == 0, errs());
+		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
+		Assert.False(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU));
+		Assert.NotNull(ItemDefMgr.getItemDef("LightRifle"));
+		Assert.NotNull(NpcDefMgr.getNpcDef("Foreman"));
+		Assert.NotNull(DialogDefMgr.getDialogDef("ForemanMain"));
+		Assert.NotNull(QuestDefMgr.getQuestDef("Main"));
+		Assert.NotNull(LocationDefMgr.getLocationDef("SouthAven"));
+		Assert.NotNull(TalentDefMgr.getTalentDef("SecondWind"));
+		Assert.NotNull(ClassDefMgr.getCharClassDef("Soldier"));
+		Assert.True(LootDefMgr.verifyLootItems());
+		Assert.Equal(MyGameMgr.GlobalState.MENU, MyGameMgr.globalState);
+	}
+
+	[Fact]
+	public void J03_NewGameLandsInIntroMineAndSaves()
+	{
+		bootToMenu();
+		tap("SimpleGUI/GuiMainMenuSimple/BtnNewGame");
+		bool ok = Host.Boot.runUntilScene("IntroMine", 300);
+		Engine.Frames(10);
+		Assert.True(ok && Engine.errors.Count == 0, errs());
+		GameActorPlayer p = GameActorPlayer.instance;
+		Assert.Equal("IntroMine", p.currentScene);
+		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
+		Assert.Equal(1, p.level);
+		Assert.Equal(150, p.inventory.getGold());
+		Assert.Equal("LightRifle", p.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
+		Assert.NotNull(p.questMgr.getQuestInstance("Main"));
+		Assert.NotNull(FileMgr.getNewestSaveGameFilename(0));
+		Assert.Equal("Level 1\nIntro", GameConfig.getSaveDesc(0));
+	}
+
+	static void newGame()
+	{
+		bootToMenu();
+		tap("SimpleGUI/GuiMainMenuSimple/BtnNewGame");
+		Assert.True(Host.Boot.runUntilScene("IntroMine", 300), errs());
+		Engine.Frames(10);
+	}
+
+	// J04, J05: saved from the game menu, then back to the main menu without saving; Continue brings the save back.
+	[Fact]
+	public void J04_J05_SavedGameComesBackOnContinue()
+	{
+		newGame();
+		GameActorPlayer p = GameActorPlayer.instance;
+		p.inventory.setGold(500);
+		p.inventory.addItemInstance(ItemDefMgr.getItemDef("MedKit"));
+		p.achievementMgr.ensureAchievement("MetForeman");
+		p.myTransform.position = new Vector3(1900, -131, 150);
+		tap("SimpleGUI/GuiGame/BtnMenu");
+		tap("SimpleGUI/GuiGameMenu/BtnSave");
+		Assert.Equal(2, FileMgr.getSaveGameFilenames(0).Count);
+
+		p.inventory.setGold(0);
+		p.inventory.clearItemId("MedKit");
+		tap("SimpleGUI/GuiGameMenu/BtnMainMenu");
+		tap("SimpleGUI/GuiConfirm/BtnOK");
+		Assert.True(Host.Boot.runUntilScene("MainMenu", 10));
+		Engine.Frames(10);
+		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU), errs());
+		tap("SimpleGUI/GuiMainMenu/BtnContinue");
+		bool ok = Host.Boot.runUntilScene("IntroMine", 300);
+		Engine.Frames(10);
+		Assert.True(ok && Engine.errors.Count == 0, errs());
+		Assert.Equal(500, p.inventory.getGold());
+		Assert.Equal(1, p.inventory.getTotalQuantity("MedKit"));
+		Assert.True(p.achievementMgr.verifyAchievement("MetForeman"));
+		Assert.Equal(1900f, p.myTransform.position.x);
+		Assert.Equal(150f, p.myTransform.position.z);
+	}
+
+	[Fact]
+	public void J38_ZoneConnectionSavesAndLandsAtLinkTarget()
+	{
+		newGame();
+		Engine.Frames(70);      // a zone connection arms 2 s after its scene starts
+		GameObject.Find("ToMine").SendMessage("OnTriggerEnter", GameActorPlayer.instance.getCharacterController());
+		bool ok = Host.Boot.runUntilScene("mine", 300);
+		Engine.Frames(10);
+		Assert.True(ok && Engine.errors.Count == 0, errs());
+		Assert.Equal("mine", GameActorPlayer.instance.currentScene);
+		Vector3 target = GameObject.Find("FromIntro").transform.position;
+		Assert.Equal(target.x, GameActorPlayer.instance.myTransform.position.x);
+		Assert.Equal(target.z, GameActorPlayer.instance.myTransform.position.z);
+		Assert.Equal(2, FileMgr.getSaveGameFilenames(0).Count);
+	}
+
+	[Fact]
+	public void J49_CutSceneSwitchesCameraAndRestoresIt()
+	{
+		newGame();
+		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
+		GameObject.Find("MineLookout").SendMessage("OnTriggerEnter", GameActorPlayer.instance.getCharacterController());
+		Engine.Frames(5);
+		Assert.Equal(CameraMgr.Mode.Free, CameraMgr.instance.cameraModeId);
+		Engine.Frames(150);
+		Assert.True(Engine.errors.Count == 0, errs());
+		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
+		Assert.False(CutScene.cutSceneIsRunning);
+		tap("SimpleGUI/GuiGame/BtnCameraMode");
+		Assert.Equal(CameraMgr.Mode.First, CameraMgr.instance.cameraModeId);
+	}
+
+	[Fact]
+	public void J50_MusicFollowsTheScene()
+	{
+		bootToMenu();
+		AudioSource music = MusicMgr.instance.GetComponent<AudioSource>();
+		Engine.Frames(40);
+		Assert.Equal("menu", music.clip.name);
+		tap("SimpleGUI/GuiMainMenuSimple/BtnNewGame");
+		Assert.True(Host.Boot.runUntilScene("IntroMine", 300));
+		Engine.Frames(60);
+		Assert.Equal("intro", music.clip.name);
+		Assert.True(Engine.errors.Count == 0, errs());
+	}
+
+	[Fact]
+	public void J51_AdOwedAtStartIsWatchedBeforeTheMenu()
+	{
+		PlayerPrefs.SetInt(AdMgr.PROP_AD_WATCH, 1);
+		bootToMenu();
+		Assert.True(tagShown(MyGameMgr.TAG_GUI_AD));
+		Assert.False(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
+		tap("SimpleGUI/GuiAd/BtnWatchAd");
+		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
+		Assert.False(AdMgr.instance.needAdWatch);
+		Engine.Reset();
+		Assert.Equal(0, PlayerPrefs.GetInt(AdMgr.PROP_AD_WATCH, 1));
+	}
+
+	[Fact]
+	public void J54_VrBuildUsesVrCameras()
+	{
+		MyGameMgr.isVR = true;
+		try {
+			newGame();
+			Assert.IsType<CameraModeVR>(CameraMgr.instance.getCameraModeHandler(CameraMgr.Mode.First));
+			Assert.IsType<CameraModeVR>(CameraMgr.instance.getCameraModeHandler(CameraMgr.Mode.Third));
+			Assert.NotNull(GameObject.Find("ToMine").GetComponent<WorldHilight>());
+			Assert.True(Engine.errors.Count == 0, errs());
+		}
+		finally { MyGameMgr.isVR = false; }
+	}
+
+	[Fact]
+	public void J06_OptionsAreAppliedAndReadBackAtNextStart()
+	{
+		bootToMenu();
+		tap("SimpleGUI/GuiMainMenuSimple/BtnOptions");
+		Assert.True(tagShown("GuiMenuOptions"), errs());
+		tap("SimpleGUI/GuiMenuOptions/InvertY");
+		tap("SimpleGUI/GuiMenuOptions/AttackStyle");
+		slideToMax("SimpleGUI/GuiMenuOptions/Volume");
+		slideToMax("SimpleGUI/GuiMenuOptions/Sensitivity");
+		tap("SimpleGUI/GuiMenuOptions/BtnApply");
+		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
+		Assert.True(MyGameMgr.optionInvertY);
+		Assert.Equal(MyGameMgr.ATTACK_STYLE_SWIPE, MyGameMgr.ATTACK_STYLE);
+		Assert.Equal(1f, MusicMgr.instance.GetComponent<AudioSource>().volume);
+		Assert.Equal(50f, GameObject.Find("SwipeLook").GetComponent<SwipeLook>().sensitivity);
+
+		MyGameMgr.optionInvertY = false;
+		MyGameMgr.ATTACK_STYLE = MyGameMgr.ATTACK_STYLE_BUTTON;
+		bootToMenu();
+		Assert.True(MyGameMgr.optionInvertY);
+		Assert.Equal(MyGameMgr.ATTACK_STYLE_SWIPE, MyGameMgr.ATTACK_STYLE);
+		Assert.Equal(50f, GameObject.Find("SwipeLook").GetComponent<SwipeLook>().sensitivity);
+		Engine.Frames(70);      // the menu music has faded in
+		Assert.Equal(1f, MusicMgr.instance.GetComponent<AudioSource>().volume);
+		Assert.True(Engine.errors.Count == 0, errs());
+	}
+
+	[Fact]
+	public void J02_GameMenuPausesAndReturnsToMainMenu()
+	{
+		newGame();
+		tap("SimpleGUI/GuiGame/BtnMenu");
+		Assert.True(MyGameMgr.getInstance().isGamePaused());
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(tagShown("GuiGameMenu"));
+		int tick = MyGameMgr.gameTick;
+		Engine.Frames(60);
+		Assert.Equal(tick, MyGameMgr.gameTick);
+
+		tap("SimpleGUI/GuiGameMenu/BtnMainMenu");
+		tap("SimpleGUI/GuiConfirm/BtnOK");
+		bool ok = Host.Boot.runUntilScene("MainMenu", 10);
+		Engine.Frames(10);
+		Assert.True(ok && Engine.errors.Count == 0, errs());
+		Assert.Equal(MyGameMgr.GlobalState.MENU, MyGameMgr.globalState);
+		Assert.False(MyGameMgr.getInstance().isGamePaused());
+		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU));
+	}
+
+	[Fact]
+	public void J52_ShopGrantsIapGoods()
+	{
+		newGame();
+		tap("SimpleGUI/GuiGame/BtnMenu");
+		tap("SimpleGUI/GuiGameMenu/BtnShop");
+		Assert.True(tagShown(MyGameMgr.TAG_GUI_TRADE_SPECIAL), errs());
+		int gold = GameActorPlayer.instance.inventory.getGold();
+		tapTile("SimpleGUI/GuiTradeSpecial/Items", "CreditPack");
+		tap("SimpleGUI/GuiTradeSpecial/BtnBuy");
+		tap("SimpleGUI/GuiConfirm/BtnOK");
+		Assert.Equal(gold + 500, GameActorPlayer.instance.inventory.getGold());
+		tapTile("SimpleGUI/GuiTradeSpecial/Items", "PowerCellCrate");
+		tap("SimpleGUI/GuiTradeSpecial/BtnBuy");
+		tap("SimpleGUI/GuiConfirm/BtnOK");
+		Assert.Equal(12 + 20, GameActorPlayer.instance.inventory.getTotalQuantity("PowerCell"));
+		Assert.True(Engine.errors.Count == 0, errs());
+	}
+}
+
 // Records the callbacks GameMgr sends, in order.
 public class RecordingBehaviour : GameBehaviour
 {
