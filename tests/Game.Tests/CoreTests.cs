@@ -428,4 +428,18 @@ public class CoreRuleTests : GameTest
 		Assert.Equal("Fast", GameVarMgr.getOptionDesc("OptionSpeed"));
 		Assert.Equal(2, GameVarMgr.getInt("OptionSpeed"));
 	}
+
+	// definitions are written with '.' decimals: a player's culture with ',' decimals must not misread them
+	[Fact]
+	public void DefinitionsReadTheSameUnderAnyCulture()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try {
+			Host.Boot.start();
+			Assert.True(Host.Boot.runUntilScene("MainMenu", 200));
+			Assert.Equal(0.3f, ItemDefMgr.getItemDef("MedKit").weight);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
 }
