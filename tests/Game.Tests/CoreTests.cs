@@ -274,6 +274,38 @@ public class CoreTests : GameTest
 		Assert.Equal(12 + 20, GameActorPlayer.instance.inventory.getTotalQuantity("PowerCell"));
 		Assert.True(Engine.errors.Count == 0, errs());
 	}
+
+	// J13: an item dropped from the inventory lies in the scene, is kept with it while the player is away,
+	// and is picked up again.
+	[Fact]
+	public void J13_DroppedItemStaysInItsSceneAndIsPickedUp()
+	{
+		newGame();
+		Inventory inv = GameActorPlayer.instance.inventory;
+		tap("SimpleGUI/GuiGame/BtnInventory");
+		tapTile("SimpleGUI/GuiInventory/Items", "FuelCell");
+		tap("SimpleGUI/GuiInventory/Actions/BtnDrop");     // the selection's actions are put in the action row
+		tap("SimpleGUI/GuiConfirm/BtnOK");
+		tap("SimpleGUI/GuiMenuTabs/TabResume");
+		Assert.Equal(0, inv.getTotalQuantity("FuelCell"));
+		Assert.Equal("FuelCell", ((WorldItem)Object.FindObjectOfType(typeof(WorldItem))).itemId);
+
+		Engine.Frames(70);
+		GameObject.Find("ToMine").SendMessage("OnTriggerEnter", GameActorPlayer.instance.getCharacterController());
+		Assert.True(Host.Boot.runUntilScene("mine", 300));
+		Engine.Frames(70);
+		Assert.Null(Object.FindObjectOfType(typeof(WorldItem)));
+		GameObject.Find("ToIntro").SendMessage("OnTriggerEnter", GameActorPlayer.instance.getCharacterController());
+		Assert.True(Host.Boot.runUntilScene("IntroMine", 300));
+		Engine.Frames(10);
+		Object[] items = Object.FindObjectsOfType(typeof(WorldItem));
+		Assert.Single(items);
+		((WorldItem)items[0]).SendMessage("onActivate");
+		Engine.Frames(2);
+		Assert.Equal(1, inv.getTotalQuantity("FuelCell"));
+		Assert.Null(Object.FindObjectOfType(typeof(WorldItem)));
+		Assert.True(Engine.errors.Count == 0, errs());
+	}
 }
 
 // Records the callbacks GameMgr sends, in order.
