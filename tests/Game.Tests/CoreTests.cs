@@ -272,6 +272,8 @@ public class CoreTests : GameTest
 		tap("SimpleGUI/GuiTradeSpecial/BtnBuy");
 		tap("SimpleGUI/GuiConfirm/BtnOK");
 		Assert.Equal(12 + 20, GameActorPlayer.instance.inventory.getTotalQuantity("PowerCell"));
+		tap("SimpleGUI/GuiTradeSpecial/BtnBuyFull");
+		Assert.Single(Engine.openedUrls);
 		Assert.True(Engine.errors.Count == 0, errs());
 	}
 
@@ -304,6 +306,38 @@ public class CoreTests : GameTest
 		Engine.Frames(2);
 		Assert.Equal(1, inv.getTotalQuantity("FuelCell"));
 		Assert.Null(Object.FindObjectOfType(typeof(WorldItem)));
+		Assert.True(Engine.errors.Count == 0, errs());
+	}
+
+	// J07: a HUD button dragged on the layout screen keeps its new place at the next start; Reset puts it back.
+	[Fact]
+	public void J07_CustomLayoutIsKeptAcrossStarts()
+	{
+		bootToMenu();
+		tap("SimpleGUI/GuiMainMenuSimple/BtnOptions");
+		tap("SimpleGUI/GuiMenuOptions/BtnLayout");
+		Assert.True(tagShown("GuiCustomLayout"), errs());
+		Transform jump = GameObject.Find("SimpleGUI/GuiCustomLayout/BtnJump").transform;
+		Vector3 before = jump.position;
+		Vector2 pos = SimpleGUI.instance.getCamera().WorldToScreenPoint(before);
+		Input.AddTouch(0, pos, TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, pos + new Vector2(-200, -100), TouchPhase.Moved);
+		Engine.Frame();
+		Input.AddTouch(0, pos + new Vector2(-200, -100), TouchPhase.Ended);
+		Engine.Frame();
+		Vector3 moved = jump.position;
+		Assert.NotEqual(before, moved);
+
+		bootToMenu();
+		tap("SimpleGUI/GuiMainMenuSimple/BtnOptions");
+		tap("SimpleGUI/GuiMenuOptions/BtnLayout");
+		jump = GameObject.Find("SimpleGUI/GuiCustomLayout/BtnJump").transform;
+		Assert.Equal(moved, jump.position);
+		tap("SimpleGUI/GuiCustomLayout/BtnReset");
+		Assert.Equal(before, jump.position);
+		tap("SimpleGUI/GuiCustomLayout/BtnDone");
+		Assert.True(tagShown("GuiMenuOptions"));
 		Assert.True(Engine.errors.Count == 0, errs());
 	}
 }
