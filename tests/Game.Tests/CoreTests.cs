@@ -216,12 +216,14 @@ public class CoreTests : GameTest
 		tap("SimpleGUI/GuiMenuOptions/AttackStyle");
 		slideToMax("SimpleGUI/GuiMenuOptions/Volume");
 		slideToMax("SimpleGUI/GuiMenuOptions/Sensitivity");
+		slideToMax("SimpleGUI/GuiMenuOptions/ViewDistance");
 		tap("SimpleGUI/GuiMenuOptions/BtnApply");
 		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
 		Assert.True(MyGameMgr.optionInvertY);
 		Assert.Equal(MyGameMgr.ATTACK_STYLE_SWIPE, MyGameMgr.ATTACK_STYLE);
 		Assert.Equal(1f, MusicMgr.instance.GetComponent<AudioSource>().volume);
 		Assert.Equal(50f, GameObject.Find("SwipeLook").GetComponent<SwipeLook>().sensitivity);
+		Assert.Equal(1.5f, MyGameMgr.VIEW_FACTOR);
 
 		MyGameMgr.optionInvertY = false;
 		MyGameMgr.ATTACK_STYLE = MyGameMgr.ATTACK_STYLE_BUTTON;
@@ -339,6 +341,33 @@ public class CoreTests : GameTest
 		tap("SimpleGUI/GuiCustomLayout/BtnDone");
 		Assert.True(tagShown("GuiMenuOptions"));
 		Assert.True(Engine.errors.Count == 0, errs());
+	}
+
+	// J05 from the load list: the slots are labelled from their saves; an empty slot loads nothing, a saved one loads.
+	[Fact]
+	public void J05_LoadListLoadsTheChosenSlot()
+	{
+		newGame();
+		tap("SimpleGUI/GuiGame/BtnMenu");
+		tap("SimpleGUI/GuiGameMenu/BtnMainMenu");
+		tap("SimpleGUI/GuiConfirm/BtnOK");
+		Assert.True(Host.Boot.runUntilScene("MainMenu", 10));
+		Engine.Frames(10);
+		tap("SimpleGUI/GuiMainMenu/BtnLoadGame");
+		SimpleGUIElement slot0 = GameObject.Find("SimpleGUI/GuiLoadGame/GameList/Slot0").GetComponent<SimpleGUIElement>();
+		Assert.Equal(FileMgr.getNewestSaveGameFilename(0), slot0.elemData2);
+		Assert.Null(GameObject.Find("SimpleGUI/GuiLoadGame/GameList/Slot1").GetComponent<SimpleGUIElement>().elemData2);
+
+		tap("SimpleGUI/GuiLoadGame/GameList/Slot1");
+		tap("SimpleGUI/GuiLoadGame/BtnLoad");
+		Engine.Frames(60);
+		Assert.Equal("MainMenu", Engine.loadedLevelName);
+
+		tap("SimpleGUI/GuiLoadGame/GameList/Slot0");
+		tap("SimpleGUI/GuiLoadGame/BtnLoad");
+		bool ok = Host.Boot.runUntilScene("IntroMine", 300);
+		Assert.True(ok && Engine.errors.Count == 0, errs());
+		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
 	}
 }
 
@@ -507,5 +536,29 @@ public class CoreRuleTests : GameTest
 			Assert.Equal(0.3f, ItemDefMgr.getItemDef("MedKit").weight);
 		}
 		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+	}
+
+	// Persister objects keep their place through a save and a load (GameMgr calls them by message)
+	[Fact]
+	public void PersisterIsSavedAfterTheBehavioursAndRestoredOnLoad()
+	{
+		MyGameMgr mgr = newGameMgr();
+		Persister door = null;
+		Engine.Build(() => {
+			new GameObject("GameDataMgr").AddComponent<GameDataMgr>();
+			door = new GameObject("Door").AddComponent<Persister>();
+			door.persistId = "Door";
+			door.restoreTransform = true;
+		});
+		mgr.notifyLoadGame();
+		door.transform.position = new Vector3(1, 2, 3);
+		door.userDataInt1 = 7;
+		mgr.notifySaveGame();
+		door.transform.position = Vector3.zero;
+		door.userDataInt1 = 0;
+		mgr.notifyLoadGame();
+		Assert.Equal(new Vector3(1, 2, 3), door.transform.position);
+		Assert.Equal(7, door.userDataInt1);
+		Assert.Empty(Engine.errors);
 	}
 }
