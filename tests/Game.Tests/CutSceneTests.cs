@@ -377,4 +377,25 @@ public class CutSceneTests : GameTest
 		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void J32_RideBeaconMountsThePlayerBehindAFade()
+	{
+		playNewGame();
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("RideBeacon"));
+		// its quick-use link (BtnActorAction sends the player the button's Link action)
+		player.onAction("Link", "RideBeacon", 0, 0f);
+		Assert.True(CutScene.cutSceneIsRunning);
+		Assert.False(player.isRiding);          // the mount waits for the screen to go dark
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+
+		Assert.True(player.isRiding);
+		GameModelRidable horse = player.prileLixEffectRidable().getRidableModel();
+		Assert.Equal(horse.rideSpeed, player.baseSpeed);
+		Assert.True(player.prileLixModel().transform.IsChildOf(horse.transform));
+		Assert.Equal(CameraMgr.Mode.Ride, CameraMgr.instance.cameraModeId);
+		Assert.True(shown("SimpleGUI/GuiGame/BtnInventory"));
+		Assert.NotNull(player.inventory.findItembyId("RideBeacon"));    // charges -1: not used up
+		Assert.Empty(Engine.errors);
+	}
 }
