@@ -398,4 +398,34 @@ public class CutSceneTests : GameTest
 		Assert.NotNull(player.inventory.findItembyId("RideBeacon"));    // charges -1: not used up
 		Assert.Empty(Engine.errors);
 	}
+
+	[Fact]
+	public void J53_DuelStoresThePlayersItemsGivesTheDaggerAndStartsTheFight()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		string[] kit = player.inventory.getAllItems().Select(i => i.def.id).Distinct().OrderBy(id => id).ToArray();
+		GameActorNpc prince = addNpc("PrinceSolerinn", "ActorMeleeEnemyStateMgr(basicStateData=; defaultStateId=GUARD; aggroRange=0; meleeStateInfo.lungeWeight=1)");
+		build("Chest: LootChest(lootId=Empty; unlockConditions=)\nGate: Gate\nViewPrinceGate\n"
+			+ "DuelSpot: Transform(localPosition=" + (p.x + 3) + " " + p.y + " " + p.z + "; localEulerAngles=0 270 0)\n"
+			+ "Duel: CutSceneDuel(cutSceneID=Duel; startCondDef=; chestStoreItems=@Chest; gate=@Gate; tPlayerDuel=@DuelSpot), BoxCollider");
+		Gate gate = find<Gate>("Gate");
+
+		enterTrigger("Duel");
+		// the gate opens, the prince speaks, then the player is placed and disarmed
+		Assert.True(Host.Boot.runUntil(() => cutText() == "You came to settle this. Draw your blade.", 300));
+		Assert.True(gate.isOpen);
+		Assert.Equal("Prince Solerinn", GuiCutSequence.instance.elemTitleText.getTextElement().text);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 900));
+
+		Assert.Equal(kit, find<Inventory>("Chest").getAllItems().Select(i => i.def.id).Distinct().OrderBy(id => id));
+		Assert.Equal(new[] { "ElvenDagger" }, player.inventory.getAllItems().Select(i => i.def.id));
+		Assert.Equal("ElvenDagger", player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
+		Vector3 spot = GameObject.Find("DuelSpot").transform.position;
+		Assert.Equal(new Vector2(spot.x, spot.z), new Vector2(player.transform.position.x, player.transform.position.z));
+		Assert.False(gate.isOpen);
+		Assert.Same(player, prince.getStateMgr().targetEnemy);
+		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Duel"));
+		Assert.Empty(Engine.errors);
+	}
 }
