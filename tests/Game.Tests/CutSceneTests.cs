@@ -14,6 +14,9 @@ public class CutSceneTests : GameTest
 	{
 		Host.Boot.start();
 		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
+		// the menu cut-scene's EvtShowGui: with no saves, the simple menu alone
+		Assert.True(shown("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
+		Assert.False(shown("SimpleGUI/GuiMainMenu/BtnContinue"));
 		tap(find<SimpleGUIElement>("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
 		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
 		Engine.Frames(30);
@@ -88,6 +91,19 @@ public class CutSceneTests : GameTest
 	}
 
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+
+	[Fact]
+	public void J01_MainMenuCutSceneShowsTheMenuThatFitsTheSaves()
+	{
+		playNewGame();                     // no saves yet: the simple menu alone (asserted there)
+		// the new game saved itself; back at the main menu the full menu shows
+		MyGameMgr.getInstance().returnToMainMenu();
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && shown("SimpleGUI/GuiMainMenu/BtnContinue"), 300));
+		Assert.False(shown("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
+		Assert.False(shown("SimpleGUI/GuiGame/BtnInventory"));
+		Assert.Equal(GameObject.Find("CameraPosition").transform.position, Camera.main.transform.position);
+		Assert.Empty(Engine.errors);
+	}
 
 	[Fact]
 	public void J22_DialogShowsSectionsAndOptionsAndRunsTheChosenOptionsActions()
@@ -426,6 +442,86 @@ public class CutSceneTests : GameTest
 		Assert.False(gate.isOpen);
 		Assert.Same(player, prince.getStateMgr().targetEnemy);
 		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Duel"));
+		Assert.Empty(Engine.errors);
+	}
+
+	// ---- the rules the jobs rest on ----
+
+	[Fact]
+	public void DialogPaymentShortOfGoldStopsTheOptionsFollowingActions()
+	{
+		playNewGame();
+		build("Jail: Jail(cellLock=@Jail/CellDoor)\nJail/CellDoor: KeyLock(lockLevel=Hard)");
+		player.setReputation(100);
+		player.inventory.modifyGold(50 - player.inventory.getGold());
+		GameActorNpc jailer = addNpc("Jailer");
+		talkTo(jailer);
+		chooseOption("Pay the fine (100 credits). (Pay 100 gold)");
+		Assert.Equal(50, player.inventory.getGold());
+		Assert.Equal(100, player.getReputation());
+		Assert.True(Jail.instance.cellLock.isLocked());
+		// back to the jailer's dialog; Bye ends it
+		Assert.True(Host.Boot.runUntil(() => !shown("SimpleGUI/GuiDialogOptions/Options"), 60));
+		waitForOptions();
+		tap(GuiDialogOptionPanel.instance.elemBye);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 300));
+
+		// with the fine in hand: paid, reputation restored, the cell opened
+		player.inventory.modifyGold(100);
+		talkTo(jailer);
+		chooseOption("Pay the fine (100 credits). (Pay 100 gold)");
+		Assert.Equal(50, player.inventory.getGold());
+		Assert.Equal(300, player.getReputation());
+		Assert.False(Jail.instance.cellLock.isLocked());
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void TradeRefusesAPurchaseShortOfCreditsAndAQuestItemFetchesNothing()
+	{
+		playNewGame();
+		player.inventory.modifyGold(-player.inventory.getGold());
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("ScrapMetal"));
+		GameActorNpc trader = addNpc("Trader", extra: "; merchantLootDefId=MerchantGeneral");
+		talkTo(trader);
+		tap(GuiDialogOptionPanel.instance.elemTrade);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiTrade/Items"), 60));
+		Inventory shop = GuiInventoryTrade.instance.shopInventory;
+
+		ItemInstance gemSword = shop.findItembyId("GemSword");
+		tap(tradeTile(gemSword));
+		tap(GuiInventoryTrade.instance.btnBuy);
+		tap(GuiConfirmDialog.instance.btnOK);
+		Assert.Same(gemSword, shop.findItembyId("GemSword"));
+		Assert.Null(player.inventory.findItembyId("GemSword"));
+		Assert.Equal(0, player.inventory.getGold());
+
+		// a quest item is worth nothing to the merchant: no Sell button
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnModeSell"));
+		tap(tradeTile(player.inventory.findItembyId("ScrapMetal")));
+		Assert.True(GuiInventoryTrade.instance.txtBasicItemInfo.isEnabled);
+		Assert.False(GuiInventoryTrade.instance.btnSell.isEnabled);
+		tap(tradeTile(player.inventory.findItembyId("LightPistol")));
+		Assert.True(GuiInventoryTrade.instance.btnSell.isEnabled);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void SkippingACutSceneSkipsItsRemainingEventsAndStillRecordsIt()
+	{
+		playNewGame();
+		int cells = player.inventory.getTotalQuantity("PowerCell");
+		build("Intro: CutSceneSimple(cutSceneID=Intro; startCondDef=; allowSkip=true), BoxCollider\n"
+			+ "Intro/1: EventShowInfo(title=Welcome; msg=Read this first.)\n"
+			+ "Intro/2: EventRemoveItem(itemId=PowerCell; quantity=5)");
+		enterTrigger("Intro");
+		Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 30));
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiCutSequence/BtnSkip"));
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
+		Assert.False(InfoPanel.instance.isShown());
+		Assert.Equal(cells, player.inventory.getTotalQuantity("PowerCell"));
+		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Intro"));
+		Assert.False(shown("SimpleGUI/GuiCutSequence/BtnSkip"));
 		Assert.Empty(Engine.errors);
 	}
 }
