@@ -39,7 +39,7 @@ public class CutSceneTests : GameTest
 	{
 		Transform tPlayer = GameActorPlayer.instance.transform;
 		Vector3 p = tPlayer.position + tPlayer.forward * 2;
-		build(npcId + ": GameActorNpc(npcId=" + npcId + "; prefabGameModel=res:characters/npc/humanNpc" + extra + "), CharacterController, ActorController, "
+		build(npcId + ": GameActorNpc(npcId=" + npcId + "; prefabGameModel=res:characters/npc/humanNpc" + extra + "), CharacterController, ActorControllerDefault, "
 			+ stateMgr + ", Transform(localPosition=" + p.x + " " + p.y + " " + p.z + "; localEulerAngles=0 180 0)");
 		return GameActorNpc.listAllNpc.Last();
 	}
@@ -91,6 +91,12 @@ public class CutSceneTests : GameTest
 	}
 
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+
+	// a place on the ground plan: the scenes have no floor, so actors fall once placed
+	static Vector2 flat(Vector3 v)
+	{
+		return new Vector2(v.x, v.z);
+	}
 
 	[Fact]
 	public void J01_MainMenuCutSceneShowsTheMenuThatFitsTheSaves()
@@ -281,10 +287,12 @@ public class CutSceneTests : GameTest
 	{
 		playNewGame();
 		GameActorNpc foreman = addNpc("Foreman");
+		foreman.transform.position += player.transform.forward * 6;        // eight metres off
 		Vector3 p = player.transform.position;
 		int cells = player.inventory.getTotalQuantity("PowerCell");
 		build("Spot: Transform(localPosition=" + (p.x + 5) + " " + p.y + " " + p.z + "; localEulerAngles=0 45 0)\nCrate: BoxCollider, Animation\n"
 			+ "Briefing: CutSceneSimple(cutSceneID=Briefing; startCondDef=), BoxCollider\n"
+			+ "Briefing/00: EventNpcMoveToPlayer(npcName=Foreman Brandt; range=2; waitTilComplete=true)\n"
 			+ "Briefing/01: EventNpcDialogSimple(txt=Listen up.; npcName=Foreman Brandt; forceDuration=1)\n"
 			+ "Briefing/02: EventSetActorFacing(actorObjName=Player; angleY=90)\n"
 			+ "Briefing/03: EventSetActorPositionAndFacing(actorObjName=Foreman Brandt; tPos=@Spot; updateSeekPosition=true)\n"
@@ -301,14 +309,17 @@ public class CutSceneTests : GameTest
 
 		enterTrigger("Briefing");
 		Assert.True(CutScene.cutSceneIsRunning);
-		Assert.True(Host.Boot.runUntil(() => cutText() == "Listen up.", 10));
+		// the foreman walks up to the player first, then speaks
+		Assert.Equal(ActorState.StateId.APPROACH, foreman.getStateMgr().getCurrentStateId());
+		Assert.True(Host.Boot.runUntil(() => cutText() == "Listen up.", 400));
+		Assert.True((flat(foreman.transform.position) - flat(player.transform.position)).magnitude < 3f);
 		Assert.Equal("Foreman Brandt", GuiCutSequence.instance.elemTitleText.getTextElement().text);
 		Assert.NotEqual(90f, player.transform.eulerAngles.y, 1);           // the next event waits for the line to end
 
 		// the events up to the info panel have run, the ones after it wait for its OK
 		Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 120));
 		Assert.Equal(90f, player.transform.eulerAngles.y, 1);
-		Assert.Equal(GameObject.Find("Spot").transform.position, foreman.transform.position);
+		Assert.Equal(flat(GameObject.Find("Spot").transform.position), flat(foreman.transform.position));
 		Assert.Equal(45f, foreman.transform.eulerAngles.y, 1);
 		Assert.Equal(player.getMaxHealth() / 2, player.currentHealth);
 		Assert.Equal(player.getMaxMana() / 4, player.currentMana);
@@ -385,8 +396,7 @@ public class CutSceneTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 600));
 		Assert.True(cellDoor.isLocked());
 		Assert.Equal(KeyLock.LockLevel.Hard, cellDoor.lockLevel);
-		Vector3 cell = GameObject.Find("_LocJail").transform.position;
-		Assert.Equal(new Vector2(cell.x, cell.z), new Vector2(player.transform.position.x, player.transform.position.z));   // no floor here: he falls
+		Assert.Equal(flat(GameObject.Find("_LocJail").transform.position), flat(player.transform.position));
 		Assert.Equal(180f, player.transform.eulerAngles.y, 1);
 		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
 		Engine.Frames(10);
@@ -437,8 +447,7 @@ public class CutSceneTests : GameTest
 		Assert.Equal(kit, find<Inventory>("Chest").getAllItems().Select(i => i.def.id).Distinct().OrderBy(id => id));
 		Assert.Equal(new[] { "ElvenDagger" }, player.inventory.getAllItems().Select(i => i.def.id));
 		Assert.Equal("ElvenDagger", player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
-		Vector3 spot = GameObject.Find("DuelSpot").transform.position;
-		Assert.Equal(new Vector2(spot.x, spot.z), new Vector2(player.transform.position.x, player.transform.position.z));
+		Assert.Equal(flat(GameObject.Find("DuelSpot").transform.position), flat(player.transform.position));
 		Assert.False(gate.isOpen);
 		Assert.Same(player, prince.getStateMgr().targetEnemy);
 		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Duel"));
