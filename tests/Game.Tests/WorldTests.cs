@@ -1,11 +1,139 @@
 // World jobs (issue 8): lock-picking, hacking, jail, gates/elevators/hazards/turrets/platforms/portal, day cycle
 // and fog; then the rules they rest on.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
 public class WorldTests : GameTest
 {
+	// the program's start: logo, start scene, main menu, New Game; the player stands in IntroMine, in play
+	static void playNewGame()
+	{
+		Host.Boot.start();
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
+		SimpleGUIElement btn = GameObject.Find("SimpleGUI/GuiMainMenuSimple/BtnNewGame").GetComponent<SimpleGUIElement>();
+		touch(0, SimpleGUI.instance.getCamera().WorldToScreenPoint(btn.transform.position), TouchPhase.Began);
+		touch(0, SimpleGUI.instance.getCamera().WorldToScreenPoint(btn.transform.position), TouchPhase.Ended);
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
+		Engine.Frames(30);
+	}
+
+	// scene objects as the engine builds them (plain object format), woken together
+	static void build(string objects)
+	{
+		Engine.Build(() => PrefabText.Build(objects, false));
+		Engine.Frames(3);
+	}
+
+	static void touch(int finger, Vector2 pos, TouchPhase phase, float dt = 1 / 30f)
+	{
+		Input.AddTouch(finger, pos, phase);
+		Engine.Frame(dt);
+	}
+
+	static T find<T>(string path) where T : Component
+	{
+		return GameObject.Find(path).GetComponent<T>();
+	}
+
+	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+
+	static bool shown(string guiPath)
+	{
+		return find<SimpleGUIElement>(guiPath).isEnabled;
+	}
+
+	[Fact]
+	public void J36_LockedChestOpensLockpickPanelPickingOpensItAndBrokenPickIsUsedUp()
+	{
+		playNewGame();
+		player.inventory.addItemInstances(ItemDefMgr.getItemDef("Lockpick"), 2);
+		build("Chest: LootChest(unlockConditions=), KeyLock(lockLevel=Average), BoxCollider, AudioSource");
+		LootChest chest = find<LootChest>("Chest");
+
+		chest.SendMessage(SwipeLook.MSG_ACTIVATE);     // the player taps the chest (SwipeLook's ray)
+		Engine.Frame();
+		Assert.True(shown("SimpleGUI/GuiLockpick"));
+		Assert.False(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.False(chest.isOpen);
+
+		// the pick held at the centre points nowhere; a hard turn of the lock with a second finger (one slow frame:
+		// the panel turns by the finger's last move times the frame time) breaks it
+		Vector2 center = new Vector2(Screen.width / 2, Screen.height / 2);
+		touch(0, center, TouchPhase.Began);
+		touch(0, center, TouchPhase.Stationary);
+		Input.AddTouch(0, center, TouchPhase.Stationary);
+		touch(1, new Vector2(1000, 100), TouchPhase.Began);
+		Input.AddTouch(0, center, TouchPhase.Stationary);
+		touch(1, new Vector2(1000, 600), TouchPhase.Moved);
+		Input.AddTouch(0, center, TouchPhase.Ended);
+		touch(1, new Vector2(1000, 600), TouchPhase.Ended, 0.3f);
+		Engine.Frames(40);
+		Assert.Equal(1, player.inventory.getTotalQuantity("Lockpick"));
+		Assert.True(find<KeyLock>("Chest").isLocked());
+		float skill = player.attMgr.getAttributeValue(Attribute.AttributeId.PICK_LOCK);
+
+		// the pick swept round the lock finds the spot where it opens, the lock held by a second finger
+		touch(1, new Vector2(1000, 360), TouchPhase.Began);
+		for (int i = 0; i < 8 && find<KeyLock>("Chest").isLocked(); i++) {
+			Vector2 dir = new Vector2((float)System.Math.Cos(i * System.Math.PI / 4), (float)System.Math.Sin(i * System.Math.PI / 4));
+			Input.AddTouch(0, center + dir * 200, i == 0 ? TouchPhase.Began : TouchPhase.Moved);
+			touch(1, new Vector2(1000, 360), TouchPhase.Stationary);
+			Input.AddTouch(0, center + dir * 200, TouchPhase.Stationary);
+			touch(1, new Vector2(1000, 360), TouchPhase.Stationary);
+		}
+		Assert.False(find<KeyLock>("Chest").isLocked());
+		Assert.True(player.attMgr.getAttributeValue(Attribute.AttributeId.PICK_LOCK) > skill);
+		Input.AddTouch(0, center, TouchPhase.Ended);
+		touch(1, new Vector2(1000, 360), TouchPhase.Ended);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+
+		chest.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(chest.isOpen);
+		Engine.Frames(2);
+		Assert.True(shown("SimpleGUI/GuiLoot/Items"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J37_LockedTerminalsOpenTheirHackingPanelsAndSolvingUnlocks()
+	{
+		playNewGame();
+		build("Terminal1: WorldDoorway(tDestination=@Terminal1; unlockConditions=), KeyLock(lockType=Hacking; lockLevel=Easy), BoxCollider\n"
+			+ "Terminal2: WorldDoorway(tDestination=@Terminal2; unlockConditions=), KeyLock(lockType=Hacking2), BoxCollider");
+		KeyLock lock1 = find<KeyLock>("Terminal1"), lock2 = find<KeyLock>("Terminal2");
+
+		// codes: tap while each code's passing number is its own
+		lock1.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frame();
+		Assert.True(shown("SimpleGUI/GuiHacking/Codes"));
+		SimpleGUIElement[] codes = find<SimpleGUIContainer>("SimpleGUI/GuiHacking/Codes").getChildren().FindAll(e => e.isEnabled).OrderBy(e => e.containerOrder).ToArray();
+		Assert.Equal(3, codes.Length);
+		foreach (SimpleGUIElement code in codes) {
+			Assert.True(Host.Boot.runUntil(() => code.elemData1 == code.elemInt.ToString(), 300));
+			touch(0, new Vector2(640, 300), TouchPhase.Began);
+			touch(0, new Vector2(640, 300), TouchPhase.Ended);
+		}
+		Assert.False(lock1.isLocked());
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+
+		// nodes: draw a line from each node to the other of its number
+		lock2.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frame();
+		Assert.True(shown("SimpleGUI/GuiHacking2/Nodes"));
+		SimpleGUIElement[] nodes = find<GuiHackingPanel2>("SimpleGUI/GuiHacking2/Nodes").elements;
+		for (int n = 0; n < 3; n++) {
+			SimpleGUIElement[] pair = nodes.Where(e => e.elemInt == n).ToArray();
+			touch(0, pair[0].r.getCenter(), TouchPhase.Began);
+			touch(0, pair[1].r.getCenter(), TouchPhase.Moved);
+			touch(0, pair[1].r.getCenter(), TouchPhase.Ended);
+		}
+		Assert.True(Host.Boot.runUntil(() => !lock2.isLocked(), 60));
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.Empty(Engine.errors);
+	}
+
 	[Fact]
 	public void J47_DayCycleFollowsTimeOfDayAndFogFollowsItsSettings()
 	{
