@@ -244,8 +244,6 @@ public class GuiHackingPanel2 : SimpleEventHandler, ContainerListener
 		bool done=false;
 		while (!done)
 		{
-			timeMustFinish -= SimpleGUI.instance.timeDeltaReal;
-			
 			float timeRemaining = timeMustFinish - Time.time;
 			if (timeRemaining < 0) timeRemaining = 0;
 			txtTimeRemaining.setText(timeRemaining.ToString("0.0"));
