@@ -134,6 +134,35 @@ public class WorldTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	// a wrong tap fails the codes; the lines must be drawn within 15 s; either way the lock stays locked
+	[Fact]
+	public void HackingFailsOnAWrongTapAndWhenItsFifteenSecondsRunOut()
+	{
+		playNewGame();
+		build("Terminal1: WorldDoorway(tDestination=@Terminal1; unlockConditions=), KeyLock(lockType=Hacking), BoxCollider\n"
+			+ "Terminal2: WorldDoorway(tDestination=@Terminal2; unlockConditions=), KeyLock(lockType=Hacking2), BoxCollider");
+		KeyLock lock1 = find<KeyLock>("Terminal1"), lock2 = find<KeyLock>("Terminal2");
+
+		lock1.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frame();
+		SimpleGUIElement code = find<SimpleGUIContainer>("SimpleGUI/GuiHacking/Codes").getChildren().First(e => e.isEnabled && e.containerOrder == 0);
+		Assert.True(Host.Boot.runUntil(() => code.elemData1 != "" && code.elemData1 != code.elemInt.ToString(), 300));
+		touch(0, new Vector2(640, 300), TouchPhase.Began);
+		touch(0, new Vector2(640, 300), TouchPhase.Ended);
+		Assert.Equal("Hacking Attempt\nFailed", find<SimpleText>("SimpleGUI/GuiHacking/Info").text);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.True(lock1.isLocked());
+
+		lock2.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frames(300);
+		Assert.True(shown("SimpleGUI/GuiHacking2/Nodes"));
+		Assert.InRange(float.Parse(find<SimpleText>("SimpleGUI/GuiHacking2/Time").text), 4.5f, 5.5f);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 200));
+		Assert.Equal("Hacking Attempt\nFailed", find<SimpleText>("SimpleGUI/GuiHacking2/Info").text);
+		Assert.True(lock2.isLocked());
+		Assert.Empty(Engine.errors);
+	}
+
 	[Fact]
 	public void J47_DayCycleFollowsTimeOfDayAndFogFollowsItsSettings()
 	{
