@@ -1204,7 +1204,7 @@ public class GameActorPlayer : GameActor
 		}
 
 		// progress scales with the target's level relative to the player's
-		if (attMgr.getAttribute(attId, true).earnProgress(1f+((float)(successTargetLevel-level))*0.1f) == true)
+		if (attMgr.getAttribute(attId).earnProgress(1f+((float)(successTargetLevel-level))*0.1f) == true)
 		{
 			onSkillIncreased(attId);
 		}
