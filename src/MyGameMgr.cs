@@ -238,10 +238,6 @@ public class MyGameMgr : GameMgr
 
 	public GuiFader getGuiFader()
 	{
-		if (guiFader == null)
-		{
-			guiFader = (GuiFader)FindObjectOfType(typeof(GuiFader));
-		}
 		return guiFader;
 	}
 
@@ -255,12 +251,10 @@ public class MyGameMgr : GameMgr
 		GameUtil.setActiveState(GameActorPlayer.instance.prileLixModelEquip().gameObject, false);
 	}
 
+	// the 3D world map is drawn by the camera after the GUI's
 	public void configPostGuiCamWorldMap()
 	{
-		if (camPostGui != null)
-		{
-			camPostGui.enabled = true;
-		}
+		camPostGui.enabled = true;
 	}
 
 	public static void cullLayer(Camera cam, int layer)
