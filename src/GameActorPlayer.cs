@@ -453,7 +453,7 @@ public class GameActorPlayer : GameActor
 		iapCurrency = 0;
 		reputation = 350;
 
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.MELEE; ++attId)
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.LAST; ++attId)
 		{
 			attMgr.setAttribute(attId, 0);
 		}
@@ -491,7 +491,7 @@ public class GameActorPlayer : GameActor
 
 		setProfession(GameConfig.DEBUG_GAME_PROFESSION);
 
-		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.MELEE; ++attId)
+		for (Attribute.AttributeId attId = Attribute.AttributeId.STRENGTH; attId < Attribute.AttributeId.LAST; ++attId)
 		{
 			attMgr.setAttribute(attId, 0);
 		}
@@ -1204,7 +1204,7 @@ public class GameActorPlayer : GameActor
 		}
 
 		// progress scales with the target's level relative to the player's
-		if (attMgr.getAttribute(attId).earnProgress(1f+((float)(successTargetLevel-level))*0.1f) == true)
+		if (attMgr.getAttribute(attId, true).earnProgress(1f+((float)(successTargetLevel-level))*0.1f) == true)
 		{
 			onSkillIncreased(attId);
 		}
