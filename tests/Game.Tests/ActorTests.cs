@@ -1,0 +1,633 @@
+// Actor and AI jobs (issue 4): attacks of each weapon kind, damage and death, stealth, crime and arrest, XP and
+// talents, achievements, the NPC state managers, companions, spawners, movement, pickpocketing; then the rules they
+// rest on. Each runs from a new game on the frame loop. NPCs come from their prefabs as a spawner places them; taps
+// go in through the stand-in's Input and SimpleGUI's hit-testing. Where a physics cast, a projectile's sweep or a
+// trigger would reach an actor, the test calls what the engine's result would (the weapon's onHit, OnTriggerEnter).
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class ActorTests : GameTest
+{
+	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+
+	// the program's start: logo, start scene, main menu, New Game; the player stands in IntroMine, in play
+	static void playNewGame()
+	{
+		Host.Boot.start();
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
+		tap(gui("GuiMainMenuSimple/BtnNewGame"));
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
+		Engine.Frames(30);
+	}
+
+	static SimpleGUIElement gui(string path)
+	{
+		return GameObject.Find("SimpleGUI/" + path).GetComponent<SimpleGUIElement>();
+	}
+
+	static Vector2 screenPos(SimpleGUIElement elem)
+	{
+		return SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position);
+	}
+
+	// a finger on the element for the given frames, then lifted
+	static void tap(SimpleGUIElement elem, int frames = 1)
+	{
+		Input.AddTouch(0, screenPos(elem), TouchPhase.Began);
+		Engine.Frame();
+		for (int i = 1; i < frames; i++) {
+			Input.AddTouch(0, screenPos(elem), TouchPhase.Stationary);
+			Engine.Frame();
+		}
+		Input.AddTouch(0, screenPos(elem), TouchPhase.Ended, 1);
+		Engine.Frame();
+	}
+
+	// an NPC as a spawner places it: its prefab instantiated at an offset from the player, facing him
+	static GameActorNpc npc(string prefab, Vector3 offset)
+	{
+		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Npc/" + prefab), player.myTransform.position + offset, Quaternion.LookRotation(-offset));
+		Engine.Frames(2);
+		return go.GetComponent<GameActorNpc>();
+	}
+
+	static Vector3 ahead(float distance)
+	{
+		return player.myTransform.forward * distance;
+	}
+
+	// what a physics cast or a projectile's sweep hands the attacker's weapon when it meets the target
+	static void hit(GameActor attacker, GameActor target)
+	{
+		attacker.currentWeapon.onHit(target, target.myTransform.position + Vector3.up, target.getCharacterController(), 0f);
+	}
+
+	static void equip(string itemId, int count = 1)
+	{
+		if (player.inventory.findItembyId(itemId) == null) {
+			player.inventory.addItemInstances(ItemDefMgr.getItemDef(itemId), count);
+		}
+		player.equipItem(player.inventory.findItembyId(itemId));
+		Engine.Frames(2);
+	}
+
+	// the NPCs in the world (the list is static and keeps those of earlier boots)
+	static GameActorNpc[] npcs()
+	{
+		return GameActorNpc.listAllNpc.Where(n => n != null).ToArray();
+	}
+
+	static void kill(GameActorNpc target)
+	{
+		for (int i = 0; i < 50 && !target.isDead(); i++) {
+			hit(player, target);
+		}
+		Assert.True(target.isDead());
+	}
+
+	static void noErrors()
+	{
+		Assert.True(Engine.errors.Count == 0, string.Join("\n", Engine.errors.Take(2)));
+	}
+
+	// ---------------------------------------------------------------- combat (J26-J31)
+
+	[Fact]
+	public void J26_MeleeSwingHitsAndHurtsTheTarget()
+	{
+		playNewGame();
+		equip("Knife1");
+		Assert.Equal(GameActor.CombatState.MELEE_IDLE, player.combatState);
+		GameActorNpc raider = npc("Raider", ahead(1.5f));
+		int health = raider.currentHealth;
+
+		tap(gui("GuiGame/BtnAttack"));
+		Assert.Equal(GameActor.CombatState.MELEE, player.combatState);
+		Engine.Frames(15);              // the swing reaches its release time; the cast finds the raider
+		hit(player, raider);
+
+		Assert.InRange(raider.currentHealth, 1, health - 1);
+		Assert.True(player.attMgr.getAttribute(Attribute.AttributeId.MELEE).getProgress() > 0f);
+		Engine.Frames(10);
+		Assert.Same(player, raider.getStateMgr().targetEnemy);
+		noErrors();
+	}
+
+	[Fact]
+	public void J27_GunFiresWhileHeldUsingEnergyAndReloadsFromAPowerCell()
+	{
+		playNewGame();
+		ItemInstance rifle = player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
+		Assert.Equal("LightRifle", rifle.def.id);
+		GameActorNpc raider = npc("Raider", ahead(8f));
+		int health = raider.currentHealth;
+
+		tap(gui("GuiGame/BtnAttack"));          // the first press draws the sheathed weapon
+		tap(gui("GuiGame/BtnAttack"), 30);
+		Assert.InRange(rifle.currentEnergy, 1, 95);
+		hit(player, raider);
+		Assert.True(raider.currentHealth < health);
+
+		int cells = player.inventory.getTotalQuantity("PowerCell");
+		player.reload();
+		Assert.Equal(GameActor.CombatState.GUN_RELOAD, player.combatState);
+		Engine.Frames(100);
+		Assert.Equal(100, rifle.currentEnergy);
+		Assert.Equal(cells - 1, player.inventory.getTotalQuantity("PowerCell"));
+		noErrors();
+	}
+
+	[Fact]
+	public void J28_BowShootsArrowsFromTheInventory()
+	{
+		playNewGame();
+		player.inventory.addItemInstances(ItemDefMgr.getItemDef("Arrow"), 10);
+		equip("LightElmBow");
+
+		tap(gui("GuiGame/BtnAttack"));
+		tap(gui("GuiGame/BtnAttack"), 20);
+
+		int arrows = player.inventory.getTotalQuantity("Arrow");
+		Assert.InRange(arrows, 1, 9);
+		noErrors();
+	}
+
+	[Fact]
+	public void J29_GrenadesAreThrownOneByOneAndTheLastSwitchesWeapons()
+	{
+		playNewGame();
+		equip("Grenade", 2);
+		Assert.Equal(GameActor.CombatState.THROW_IDLE, player.combatState);
+
+		tap(gui("GuiGame/BtnAttack"));
+		tap(gui("GuiGame/BtnAttack"));
+		Engine.Frames(40);
+		Assert.Equal(1, player.inventory.getTotalQuantity("Grenade"));
+		Engine.Frames(40);
+		tap(gui("GuiGame/BtnAttack"));
+		Engine.Frames(40);
+
+		Assert.Equal(0, player.inventory.getTotalQuantity("Grenade"));
+		Assert.NotEqual("Grenade", player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY)?.def.id);
+		noErrors();
+	}
+
+	[Fact]
+	public void J30_FlamethrowerBurnsEnergyWhileHeldAndHurts()
+	{
+		playNewGame();
+		equip("Flamethrower");
+		ItemInstance flamer = player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY);
+		GameActorNpc raider = npc("Raider", ahead(4f));
+		int health = raider.currentHealth;
+
+		tap(gui("GuiGame/BtnAttack"));
+		tap(gui("GuiGame/BtnAttack"), 60);
+		hit(player, raider);
+
+		Assert.True(flamer.currentEnergy < 100);
+		Assert.True(raider.currentHealth < health);
+		noErrors();
+	}
+
+	[Fact]
+	public void J31_ProfessionSpecialHealsThePlayer()
+	{
+		playNewGame();
+		Assert.Equal("SecondWind", ClassDefMgr.getCharClassDef(player.getProfession()).special);
+		player.applyHealthChange(-60, null);
+		int health = player.currentHealth;
+
+		tap(gui("GuiGame/BtnSpecial"));
+		Engine.Frames(60);
+
+		Assert.True(player.currentHealth > health);
+		noErrors();
+	}
+
+	// ---------------------------------------------------------------- damage, stealth, crime (J33-J35, J19)
+
+	[Fact]
+	public void J33_PlayerKilledInAFightGetsTheContinueScreen()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(2f));
+		int health = player.currentHealth;
+		hit(raider, player);
+		Assert.True(player.currentHealth < health);
+
+		for (int i = 0; i < 100 && !player.isDead(); i++) {
+			hit(raider, player);
+		}
+		Assert.True(player.isDead());
+		Engine.Frames(70);
+
+		// an ad is ready (the stand-in's always is), so the ad offer comes before the game-over panel
+		Assert.True(gui("GuiAd/BtnWatchAd").isEnabled);
+		Assert.False(gui("GuiGame/BtnAttack").isEnabled);
+		noErrors();
+	}
+
+	[Fact]
+	public void J34_HiddenPlayerIsIgnoredAndHisSneakAttackHitsHarder()
+	{
+		playNewGame();
+		equip("Knife1");
+		tap(gui("GuiGame/BtnCameraMode"), 30);   // held for a second: hide
+		Assert.True(player.isSneaking);
+
+		GameActorNpc raider = npc("Raider", ahead(3f));
+		Engine.Frames(60);
+		Assert.Null(raider.getStateMgr().targetEnemy);
+
+		int health = raider.currentHealth;
+		hit(player, raider);
+		int sneakDamage = health - raider.currentHealth;
+		Assert.False(player.isSneaking);
+		health = raider.currentHealth;
+		hit(player, raider);
+		Assert.True(sneakDamage > health - raider.currentHealth);
+		noErrors();
+	}
+
+	[Fact]
+	public void J35_GuardArrestsACriminalPlayerWhoComesClose()
+	{
+		playNewGame();
+		GameActorNpc guard = npc("ColonyGuard", ahead(12f));
+		Engine.Frames(30);
+		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
+
+		player.modifyReputation(-100);          // a crime: 350 -> 250, criminal
+		Assert.True(player.isCriminal());
+		Assert.True(Host.Boot.runUntil(() => guard.getStateMgr().getCurrentStateId() == ActorState.StateId.JOURNEY, 60));
+		Assert.True(Host.Boot.runUntil(() => CutScene.cutSceneIsRunning, 900));   // the guard walks up and arrests
+
+		Assert.Same(CutSceneArrest.instance, CutScene.currentCutScene);
+		Assert.True(player.isInRangePosition(guard.myTransform.position, 4.5f));
+		noErrors();
+	}
+
+	[Fact]
+	public void J19_SneakingPlayerPicksAGuardsPockets()
+	{
+		playNewGame();
+		GameActorNpc guard = npc("ColonyGuard", ahead(2f));
+		int guardGold = guard.inventory.getGold();
+		int gold = player.inventory.getGold();
+		tap(gui("GuiGame/BtnCameraMode"), 30);
+		Assert.True(player.isSneaking);
+
+		guard.SendMessage("onActivate");        // the tap's ray reaches the guard
+		Engine.Frames(2);
+		Assert.True(gui("GuiLoot/Items").isEnabled);
+		Assert.Equal("Colony Guard [Pickpocket]", gui("GuiLoot/Title").getTextElement().text);
+		tap(gui("GuiLoot/Actions/BtnTakeAll"));
+
+		Assert.Equal(gold + guardGold, player.inventory.getGold());
+		Assert.Equal(0, guard.inventory.getGold());
+		Assert.Equal(350, player.getReputation());      // not caught
+		noErrors();
+	}
+
+	// ---------------------------------------------------------------- XP, talents, achievements (J40-J42)
+
+	[Fact]
+	public void J40_KillXpLevelsThePlayerUp()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(2f));
+		player.xp = 95f;
+		player.applyHealthChange(-30, null);
+		int points = player.talentMgr.talentPointsToSpend;
+
+		kill(raider);
+
+		Assert.Equal(2, player.level);
+		Assert.Equal(points + 1, player.talentMgr.talentPointsToSpend);
+		Assert.Equal(player.getMaxHealth(), player.currentHealth);
+		Assert.InRange(player.xp, 0f, 100f);
+		noErrors();
+	}
+
+	[Fact]
+	public void J41_PassiveTalentRaisesMaxHealth()
+	{
+		playNewGame();
+		Assert.True(player.talentMgr.hasTalent("SecondWind"));      // the profession special, granted at level load
+		int maxHealth = player.getMaxHealth();
+
+		player.talentMgr.increaseTalentRank("Toughness");
+
+		Assert.Equal(maxHealth + 2 * 20, player.getMaxHealth());
+		noErrors();
+	}
+
+	[Fact]
+	public void J42_KillIsCountedAndKeptInTheSave()
+	{
+		playNewGame();
+		string kills = AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.KILL, "Raider");
+		kill(npc("Raider", ahead(2f)));
+		Assert.Equal(1, player.achievementMgr.getAchievementQuantity(kills));
+
+		GameState.saveGame(GameConfig.activeSlotIndex);
+		GameConfig.loadGame(GameConfig.activeSlotIndex, null);
+		GameConfig.launchGameLoader();
+		Assert.True(Host.Boot.runUntilScene("GameLoader"));
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
+
+		Assert.Equal(1, player.achievementMgr.getAchievementQuantity(kills));
+		noErrors();
+	}
+
+	// ---------------------------------------------------------------- NPC behaviour, companions, spawning (J43-J45)
+
+	[Fact]
+	public void J43_EnemyFightsThePlayerDiesAndLeavesItsLoot()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(4f));
+		Assert.True(raider.hasMeleeWeaponEquipped());
+		var states = new System.Collections.Generic.HashSet<ActorState.StateId>();
+		for (int i = 0; i < 900 && raider.getTimeSinceLastAttack() > 1f; i++) {
+			Engine.Frame();
+			states.Add(raider.getStateMgr().getCurrentStateId());
+		}
+		Assert.Contains(ActorState.StateId.CLOSE_MELEE, states);
+		Assert.True(states.Overlaps(new[] { ActorState.StateId.LUNGE, ActorState.StateId.FLURRY }));
+		Engine.Frames(10);
+		int health = player.currentHealth;
+		hit(raider, player);
+		Assert.True(player.currentHealth < health);
+
+		kill(raider);
+		Engine.Frames(2);
+		Assert.True(Host.Boot.runUntil(() => raider.getStateMgr().getCurrentStateId() == ActorState.StateId.DEAD, 10));
+		Engine.Frames(200);
+		LootContainer bag = (LootContainer)Object.FindObjectsOfType(typeof(LootContainer)).First(l => l.name == "Raider (dead)");
+		bag.SendMessage("onActivate");
+		tap(gui("GuiLoot/Actions/BtnTakeAll"));
+		Assert.True(Host.Boot.runUntil(() => raider == null, 200));     // dissolved and removed
+		Assert.NotNull(player.inventory.findItembyId("Knife1"));
+		noErrors();
+	}
+
+	[Fact]
+	public void J43_PeacefulNpcsGuardRoamWorkFleeAndGreet()
+	{
+		playNewGame();
+		GameActorNpc guard = npc("ColonyGuard", ahead(3f) + new Vector3(0, 0, 0));
+		GameActorNpc surveyor = npc("Surveyor", ahead(-15f));
+		GameActorNpc crawler = npc("CaveCrawler", ahead(30f));
+		GameActorNpc worker = null;
+		Engine.Build(() => {
+			worker = ((GameObject)Object.Instantiate(Resources.Load("Npc/Surveyor"), player.myTransform.position + ahead(-30f), Quaternion.identity)).GetComponent<GameActorNpc>();
+			ActorStateDataSimple facing = new ActorStateDataSimple();
+			facing.fData = 90f;
+			worker.GetComponent<ActorStateMgr>().basicStateData = new[] { new BasicStateData() { id = ActorState.StateId.WORK, dataSimple = facing } };
+			worker.GetComponent<ActorStateMgr>().defaultStateId = ActorState.StateId.WORK;
+		});
+		Vector3 start = surveyor.myTransform.position;
+		Engine.Frames(300);
+
+		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
+		Assert.NotEqual(start, surveyor.myTransform.position);
+		Assert.Equal(ActorState.StateId.WORK, worker.getStateMgr().getCurrentStateId());
+		Assert.Equal(90f, worker.myTransform.eulerAngles.y, 0);
+
+		Vector3 placed = crawler.myTransform.position = player.myTransform.position + ahead(5f);
+		Assert.True(Host.Boot.runUntil(() => crawler.getStateMgr().getCurrentStateId() == ActorState.StateId.FLEE, 120));
+		Engine.Frames(30);
+		Assert.True(Vector2.Distance(new Vector2(placed.x, placed.z), new Vector2(crawler.myTransform.position.x, crawler.myTransform.position.z)) > 2f);
+
+		guard.SendMessage("onActivate");
+		Assert.True(Host.Boot.runUntil(() => guard.getStateMgr().getCurrentStateId() == ActorState.StateId.GREET, 20));
+		noErrors();
+	}
+
+	[Fact]
+	public void J44_CompanionShootsThePlayersEnemies()
+	{
+		playNewGame();
+		GameActorNpc companion = npc("Companion", ahead(-2f));
+		GameActorNpc raider = npc("Raider", ahead(12f));
+		Assert.True(Host.Boot.runUntil(() => companion.combatState == GameActor.CombatState.GUN_SHOOT, 300));
+		Assert.Same(raider, companion.getStateMgr().targetEnemy);
+		Assert.True(companion.hasRangedWeaponEquipped());
+
+		int health = raider.currentHealth;
+		hit(companion, raider);
+		Assert.True(raider.currentHealth < health);
+		noErrors();
+	}
+
+	[Fact]
+	public void J45_SpawnedNpcKeepsItsIdThroughSaveAndLoad()
+	{
+		playNewGame();
+		SpawnNpc spawner = (SpawnNpc)Object.FindObjectOfType(typeof(SpawnNpc));
+		Assert.Empty(npcs());                       // it spawns only when a script triggers it
+		spawner.checkSpawn(true);                   // what EvtTriggerSpawn does
+		Engine.Frames(5);
+		GameActorNpc guard = npcs().Single();
+		string id = guard.ID;
+		Assert.StartsWith("ColonyGuard_GameActorNpc_", id);
+
+		GameState.saveGame(GameConfig.activeSlotIndex);
+		GameConfig.loadGame(GameConfig.activeSlotIndex, null);
+		GameConfig.launchGameLoader();
+		Assert.True(Host.Boot.runUntilScene("GameLoader"));
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
+		Engine.Frames(5);
+
+		Assert.Equal(id, npcs().Single().ID);
+		noErrors();
+	}
+
+	// ---------------------------------------------------------------- movement (J10)
+
+	[Fact]
+	public void J10_JumpSwimAndFallDamage()
+	{
+		playNewGame();
+		CharacterController cc = player.getCharacterController();
+		float y = player.myTransform.position.y;
+		SimpleGUIElement jump = gui("GuiGame/BtnJump");
+		Input.AddTouch(0, screenPos(jump), TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, screenPos(jump), TouchPhase.Ended, 1);
+		cc.isGrounded = false;                  // the jump lifts the controller off the ground
+		Engine.Frames(5);
+		Assert.True(player.myTransform.position.y > y);
+
+		// a long fall: landing hard hurts
+		int health = player.currentHealth;
+		player.moveY = -18f;
+		Engine.Frame();
+		cc.isGrounded = true;
+		Engine.Frame();
+		Assert.True(player.currentHealth < health);
+
+		// water
+		EnvironmentEffectWater water = null;
+		Engine.Build(() => water = PrefabText.Build("Water: EnvironmentEffectWater(enableSwimming=true; triggerLayers=10; tWaterSurfaceHeight=@Water; "
+			+ "prefabWaterRing=res:particles/waterRing), BoxCollider", false)[0].GetComponent<EnvironmentEffectWater>());
+		Engine.Frame();
+		water.SendMessage("OnTriggerEnter", cc);
+		Assert.True(player.isSwimming);
+		water.SendMessage("OnTriggerExit", cc);
+		Assert.False(player.isSwimming);
+		noErrors();
+	}
+
+	// ---------------------------------------------------------------- rules the jobs rest on
+
+	[Fact]
+	public void CombatChoiceFollowsTheWeightsAndKeepsDodgesApart()
+	{
+		StateWeightInfoMgr mgr = new StateWeightInfoMgr();
+		Assert.Null(mgr.generate());
+		mgr.addInfo(new StateWeightInfo(ActorState.StateId.LUNGE, 3f));
+		mgr.addInfo(new StateWeightInfo(ActorState.StateId.DEFEND, 0f));
+		StateWeightInfo dodge = new StateWeightInfo(ActorState.StateId.CIRCLE_LEFT, 1f);
+		dodge.minStateInterval = 5f;
+		mgr.addInfo(dodge);
+
+		int lunges = 0;
+		for (int i = 0; i < 4000; i++) {
+			StateWeightInfo info = mgr.generate();
+			Assert.NotEqual(ActorState.StateId.DEFEND, info.stateId);
+			if (info.stateId == ActorState.StateId.LUNGE) lunges++;
+		}
+		Assert.InRange(lunges, 2800, 3200);
+
+		Engine.Frames(300);                               // ten seconds
+		Assert.False(dodge.verifyInterval(Time.time - 2f));
+		Assert.True(dodge.verifyInterval(Time.time - 5f));
+		Assert.True(dodge.verifyInterval(new ActorState("circleLeft").timeLastEnter));   // never entered
+	}
+
+	[Fact]
+	public void PatrolWalksItsRouteAndTurnsBackAtTheEnd()
+	{
+		playNewGame();
+		Vector3 a = player.myTransform.position + ahead(10f), b = a + player.myTransform.right * 6f;
+		Engine.Build(() => PrefabText.Build(
+			"PatrolSpawn: SpawnNpc(spawns=res:Npc/Raider; spawnConditions=; basicStateData=; startingStateId=PATROL; defaultStateId=PATROL), "
+			+ "SpawnInitPatrol(patrol.tRoutePoints=@A|@B; patrol.speedFactor=1), Transform(localPosition=" + v(a) + ")\n"
+			+ "A: Transform(localPosition=" + v(a) + ")\nB: Transform(localPosition=" + v(b) + ")", false));
+		player.isSneaking = true;                          // unseen, so the raider keeps to its route
+		Engine.Frames(2);
+		GameActorNpc raider = npcs().Last();
+		Assert.Equal("Raider", raider.name);
+
+		Assert.True(Host.Boot.runUntil(() => flat(raider.myTransform.position, b) < 0.6f, 300));
+		Assert.True(Host.Boot.runUntil(() => flat(raider.myTransform.position, a) < 0.6f, 300));
+		Assert.Equal(ActorState.StateId.PATROL, raider.getStateMgr().getCurrentStateId());
+		noErrors();
+	}
+
+	static string v(Vector3 p) { return p.x + " " + p.y + " " + p.z; }
+
+	static float flat(Vector3 p, Vector3 q) { return Vector2.Distance(new Vector2(p.x, p.z), new Vector2(q.x, q.z)); }
+
+	[Fact]
+	public void StrafingSlowsAnNpcUntilItMovesOnAgain()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(30f));
+		raider.moveStateBase = Actor.MoveState.MOVE_FORWARD;
+		float full = raider.speed;
+
+		raider.moveStateBase = Actor.MoveState.STRAFE_LEFT;
+		Assert.Equal(full * 0.4f, raider.speed, 3);
+		raider.speed = 1f;
+		raider.moveStateBase = Actor.MoveState.STRAFE_LEFT;       // no change, no new speed
+		Assert.Equal(1f, raider.speed);
+		raider.moveStateBase = Actor.MoveState.MOVE_FORWARD;
+		Assert.Equal(full, raider.speed);
+	}
+
+	[Fact]
+	public void ShieldAndInvulnerabilityStopDamageAndAKnockdownHoldsTheAttacker()
+	{
+		playNewGame();
+		equip("Knife1");
+		GameActorNpc raider = npc("Raider", ahead(2f));
+		int health = raider.currentHealth;
+
+		raider.shieldPower = 20;
+		hit(player, raider);
+		Assert.Equal(health, raider.currentHealth);
+		Assert.Equal(10, raider.shieldPower);
+		raider.shieldPower = 0;
+		raider.cannotKill = true;
+		hit(player, raider);
+		Assert.Equal(health, raider.currentHealth);
+
+		raider.onKnockdown(5f);                              // the 3-second knockdown outlasts a later hit's short interrupt
+		raider.timerAttack.setMinDelayFromNow(0.5f);
+		Engine.Frames(30);
+		Assert.True(raider.isKnockedDown());
+		Assert.False(raider.timerAttack.isReady());
+		Engine.Frames(70);
+		Assert.True(raider.timerAttack.isReady());
+		noErrors();
+	}
+
+	[Fact]
+	public void XpCarriesOverSeveralLevelsAndStopsAtTheCap()
+	{
+		playNewGame();
+		int points = player.talentMgr.talentPointsToSpend;
+		player.addXP(250f);
+		Assert.Equal(3, player.level);
+		Assert.Equal(50f, player.xp);
+		Assert.Equal(points + 2, player.talentMgr.talentPointsToSpend);
+
+		player.level = GameActor.MAX_LEVEL;
+		player.addXP(500f);
+		Assert.Equal(GameActor.MAX_LEVEL, player.level);
+		Assert.Equal(50f, player.xp);
+	}
+
+	[Fact]
+	public void FrozenNpcCannotAttackAndWakesWhenTheFreezeEnds()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(3f));
+		equip("Knife1");
+		ActorStateDataSimple data = new ActorStateDataSimple();
+		data.fData = 1f;
+		raider.getStateMgr().setStateData(ActorState.StateId.FREEZE, data);     // as the ice shot does
+		raider.getStateMgr().readyState(ActorState.StateId.FREEZE);
+		Assert.True(Host.Boot.runUntil(() => raider.isFrozen(), 10));
+		Engine.Frame();
+
+		Assert.False(raider.canAttack());
+		Assert.False(raider.prileLixModel().getModelAnimation().enabled);
+		Assert.False(raider.timerMove.isReady());
+		Assert.True(Host.Boot.runUntil(() => !raider.isFrozen(), 60));
+		Assert.True(raider.prileLixModel().getModelAnimation().enabled);
+		Assert.True(raider.canAttack());
+		noErrors();
+	}
+
+	[Fact]
+	public void CrimeIsWitnessedOnlyByAFriendlyNpcFacingThePlayer()
+	{
+		playNewGame();
+		GameActorNpc guard = npc("ColonyGuard", ahead(6f));
+		Assert.True(MyGameMgr.getInstance().isCrimeWitnessed());
+
+		guard.myTransform.rotation = Quaternion.LookRotation(ahead(1f));      // turned away
+		Assert.False(MyGameMgr.getInstance().isCrimeWitnessed());
+		guard.myTransform.rotation = Quaternion.LookRotation(-ahead(1f) + Vector3.up * 0.3f);
+		Assert.True(MyGameMgr.getInstance().isCrimeWitnessed());         // height makes no difference
+		guard.myTransform.position = player.myTransform.position + ahead(20f);
+		Assert.False(MyGameMgr.getInstance().isCrimeWitnessed());        // too far
+	}
+}
