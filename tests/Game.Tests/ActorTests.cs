@@ -379,22 +379,22 @@ public class ActorTests : GameTest
 	public void J43_PeacefulNpcsGuardRoamWorkFleeAndGreet()
 	{
 		playNewGame();
-		GameActorNpc guard = npc("ColonyGuard", ahead(3f) + new Vector3(0, 0, 0));
+		GameActorNpc guard = npc("ColonyGuard", ahead(3f));
 		GameActorNpc surveyor = npc("Surveyor", ahead(-15f));
 		GameActorNpc crawler = npc("CaveCrawler", ahead(30f));
 		GameActorNpc worker = null;
 		Engine.Build(() => {
-			worker = ((GameObject)Object.Instantiate(Resources.Load("Npc/Surveyor"), player.myTransform.position + ahead(-30f), Quaternion.identity)).GetComponent<GameActorNpc>();
+			// a guard set to work, as a spawner's inspector data would (BasicStateData: the facing angle)
+			worker = ((GameObject)Object.Instantiate(Resources.Load("Npc/ColonyGuard"), player.myTransform.position + ahead(-30f), Quaternion.identity)).GetComponent<GameActorNpc>();
 			ActorStateDataSimple facing = new ActorStateDataSimple();
 			facing.fData = 90f;
 			worker.GetComponent<ActorStateMgr>().basicStateData = new[] { new BasicStateData() { id = ActorState.StateId.WORK, dataSimple = facing } };
 			worker.GetComponent<ActorStateMgr>().defaultStateId = ActorState.StateId.WORK;
 		});
-		Vector3 start = surveyor.myTransform.position;
 		Engine.Frames(300);
 
 		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
-		Assert.NotEqual(start, surveyor.myTransform.position);
+		Assert.Equal(ActorState.StateId.ROAM, surveyor.getStateMgr().getCurrentStateId());   // no navigation mesh: it waits in place
 		Assert.Equal(ActorState.StateId.WORK, worker.getStateMgr().getCurrentStateId());
 		Assert.Equal(90f, worker.myTransform.eulerAngles.y, 0);
 
