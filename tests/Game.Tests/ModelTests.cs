@@ -3,6 +3,7 @@
  * NPC model animations (J43), then the rules they rest on (combo chains, tag index, animation moves).
  */
 using System.Linq;
+using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -91,6 +92,125 @@ public class ModelTests : GameTest
 		Assert.Equal(new Color(0.3f, 0.2f, 0.13f), tHead.Find("headFemale1(Clone)").GetComponent<Renderer>().material.color);
 		Assert.Equal(1f, player.prileLixModelThird().getCustomHeadMeshModMgr().getById("Nose").currentMod);
 		Assert.Equal("Infiltrator", player.getProfession());
+		Assert.Empty(Engine.errors);
+	}
+
+	static bool playing(GameModel model, string anim, int layer)
+	{
+		AnimationState state = model.getModelAnimation()[anim];
+		return model.getModelAnimation().IsPlaying(anim) && state.layer == layer;
+	}
+
+	// scene objects as the engine builds them (plain object format), woken together
+	static void build(string objects)
+	{
+		Engine.Build(() => PrefabText.Build(objects, false));
+		Engine.Frames(2);
+	}
+
+	[Fact]
+	public void J26_AttackPlaysItsChainAnimationsAndTheLungeMovesAsTheAnimationSays()
+	{
+		playNewGame();
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("Knife1"));
+		player.equipItem(player.inventory.findItembyId("Knife1"));
+		Engine.Frames(2);
+		GameModel model = player.prileLixModel();
+
+		// a knife swings its sword chain on the attack layer; a tap before the swing's finish time starts nothing
+		tap("SimpleGUI/GuiGame/BtnAttack");
+		Assert.True(playing(model, "swing1", GameModel.DEFAULT_ATTACK_LAYER));
+		Engine.Frames(5);
+		tap("SimpleGUI/GuiGame/BtnAttack");
+		Assert.False(model.getModelAnimation().IsPlaying("swing2"));
+		Engine.Frames(15);
+		tap("SimpleGUI/GuiGame/BtnAttack");
+		Assert.True(playing(model, "swing2", GameModel.DEFAULT_ATTACK_LAYER));
+
+		// the power attack's animation carries a lunge: after its delay the player moves forward for its duration
+		Engine.Frames(30);
+		Vector3 start = player.myTransform.position, forward = player.myTransform.forward;
+		player.createGameEffect("PowerAttack", 1);
+		Engine.Frames(2);
+		Assert.True(playing(model, "powerAttack", GameModel.DEFAULT_ATTACK_LAYER + 1));
+		Assert.Equal(0f, Vector3.Dot(player.myTransform.position - start, forward), 3);
+		Engine.Frames(12);
+		float lunge = Vector3.Dot(player.myTransform.position - start, forward);
+		Assert.InRange(lunge, 1f, 2f);
+		Engine.Frames(10);
+		Assert.Equal(lunge, Vector3.Dot(player.myTransform.position - start, forward), 3);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J32_RidingCarriesThePlayerOnTheHorseUsesFuelAndDismounts()
+	{
+		playNewGame();
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("RideBeacon"));
+		player.onAction("Link", "RideBeacon", 0, 0f);
+		Assert.True(Host.Boot.runUntil(() => player.isRiding && !CutScene.cutSceneIsRunning, 200));
+		Engine.Frames(2);
+		GameModelRidable horse = player.prileLixEffectRidable().getRidableModel();
+		Assert.Equal(player.myTransform.position, horse.transform.position);
+		Assert.True(playing(player.prileLixModel(), GameModel.ANIM_IDLE_RIDE, 0));
+
+		// the stick forward: the horse runs with the player on it, at its ride speed
+		InputDevice pad = new InputDevice("Gamepad");
+		InputManager.AttachDevice(pad);
+		try {
+			Vector3 start = player.myTransform.position;
+			pad.LeftStickY.UpdateWithValue(1f);
+			Engine.Frames(30);
+			Vector3 moved = player.myTransform.position - start;
+			Assert.InRange(new Vector2(moved.x, moved.z).magnitude, horse.rideSpeed * 0.8f, horse.rideSpeed * 1.1f);
+			Assert.Equal(player.myTransform.position, horse.transform.position);
+			Assert.True(playing(horse, GameModel.ANIM_RUN, 0));
+			Assert.True(playing(player.prileLixModel(), GameModel.ANIM_RIDE_FORWARD, 0));
+			pad.LeftStickY.UpdateWithValue(0f);
+			Engine.Frames(3);
+		}
+		finally {
+			InputManager.DetachDevice(pad);
+			InputHandler.hasController = false;
+		}
+
+		// the special (boost) burns fuel; jump gets off: the horse goes back to its pool
+		tap("SimpleGUI/GuiGame/BtnSpecial");
+		Assert.Equal(99f, horse.currentVehicleFuel);
+		Engine.Frames(30);
+		tap("SimpleGUI/GuiGame/BtnJump");
+		Assert.False(player.isRiding);
+		Assert.False(horse.gameObject.activeSelf);
+		Assert.Same(player.myTransform, player.prileLixModel().transform.parent);
+		Assert.Equal(GameActorPlayer.DEFAULT_MOVE_SPEED, player.baseSpeed);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J43_NpcModelPlaysTheAnimationsItsStatesAskFor()
+	{
+		playNewGame();
+		Vector3 p = player.myTransform.position + player.myTransform.forward * 8f;
+		build("Raider: GameActorNpc(npcId=Raider; prefabGameModel=res:characters/npc/humanNpc), CharacterController(isGrounded=true), ActorControllerDefault, AudioSource, "
+			+ "ActorMeleeEnemyStateMgr(basicStateData=; defaultStateId=GUARD; meleeStateInfo.lungeWeight=1), Transform(localPosition=" + p.x + " " + p.y + " " + p.z + "; localEulerAngles=0 180 0)");
+		GameActorNpc raider = GameActorNpc.listAllNpc.Last();
+		GameModel model = raider.prileLixModel();
+		ActorStateMgr states = raider.getStateMgr();
+
+		// guarding with its knife: the sword move group's idle
+		Assert.True(Host.Boot.runUntil(() => playing(model, "idleSword", 0), 30));
+		// a flurry swings its weapon's chain on the attack layer
+		states.readyState(ActorState.StateId.FLURRY);
+		Assert.True(Host.Boot.runUntil(() => model.getModelAnimation().IsPlaying("swing1"), 90));
+		Assert.Equal(GameModel.DEFAULT_ATTACK_LAYER, model.getModelAnimation()["swing1"].layer);
+		// a taunt plays its Taunt group above the attacks
+		states.readyState(ActorState.StateId.TAUNT);
+		Assert.True(Host.Boot.runUntil(() => playing(model, "taunt", GameModel.DEFAULT_ATTACK_LAYER + 2), 30));
+		// dead: its die animation holds its last pose
+		raider.applyHealthChange(-10000, player);
+		Engine.Frames(60);
+		Assert.True(playing(model, "die", 10));
+		Assert.Equal(WrapMode.ClampForever, model.getModelAnimation()["die"].wrapMode);
 		Assert.Empty(Engine.errors);
 	}
 
