@@ -241,4 +241,46 @@ public class ModelTests : GameTest
 		chain.reset();
 		Assert.Equal("attack", chain.getNextAnim().name);
 	}
+
+	[Fact]
+	public void MoveGroupChangeSwitchesThePlayingLoopNowButLeavesAPlayingHitAndUnknownTagsPlayTheirName()
+	{
+		playNewGame();
+		GameModel model = player.prileLixModelEquip();     // its ManualAnimator keeps movement from animating it
+		model.setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_DEFAULT);
+		model.queueAnimationByTag(GameModel.ANIM_IDLE);
+		model.queueAnimationByTag(GameModel.ANIM_HIT_RIGHT);
+		Assert.True(playing(model, "idle", 0));
+
+		model.setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_GUN);
+		Assert.True(playing(model, "idleGun", 0));
+		Assert.False(model.getModelAnimation().IsPlaying("idle"));
+		Assert.True(playing(model, "hitRight", GameModel.DEFAULT_HIT_LAYER));
+		Assert.False(model.getModelAnimation().IsPlaying("hitRightGun"));
+		Assert.Equal("hitLeftGun", model.queueAnimationByTag(GameModel.ANIM_HIT_LEFT).name);
+		Assert.Equal(GameModel.ANIM_CLIMB, model.queueAnimationByTag(GameModel.ANIM_CLIMB).name);
+	}
+
+	[Fact]
+	public void AnAnimationsMoveStartsWithItOnceAndAgainOnlyAfterItEnded()
+	{
+		playNewGame();
+		GameModel model = player.prileLixModel();
+		Vector3 left = -player.myTransform.right, start = player.myTransform.position;
+		float moved() { return Vector3.Dot(player.myTransform.position - start, left); }
+
+		model.queueAnimation(GameModel.ANIM_ROLL_LEFT);       // rollLeft: 8 to the left for 0.5 s
+		Engine.Frames(9);
+		model.queueAnimation(GameModel.ANIM_ROLL_LEFT);       // still rolling: no second move
+		Engine.Frames(9);
+		float roll = moved();
+		Assert.InRange(roll, 3f, 5f);
+		Engine.Frames(10);
+		Assert.Equal(roll, moved(), 3);
+
+		Engine.Frames(10);                                    // the roll has ended: it moves again
+		model.queueAnimation(GameModel.ANIM_ROLL_LEFT);
+		Engine.Frames(20);
+		Assert.InRange(moved() - roll, 3f, 5f);
+	}
 }
