@@ -14,6 +14,9 @@ public class CutSceneTests : GameTest
 	{
 		Host.Boot.start();
 		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
+		// the menu cut-scene's EvtShowGui: with no saves, the simple menu alone
+		Assert.True(shown("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
+		Assert.False(shown("SimpleGUI/GuiMainMenu/BtnContinue"));
 		tap(find<SimpleGUIElement>("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
 		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
 		Engine.Frames(30);
@@ -36,7 +39,7 @@ public class CutSceneTests : GameTest
 	{
 		Transform tPlayer = GameActorPlayer.instance.transform;
 		Vector3 p = tPlayer.position + tPlayer.forward * 2;
-		build(npcId + ": GameActorNpc(npcId=" + npcId + "; prefabGameModel=res:characters/npc/humanNpc" + extra + "), CharacterController, ActorController, "
+		build(npcId + ": GameActorNpc(npcId=" + npcId + "; prefabGameModel=res:characters/npc/humanNpc" + extra + "), CharacterController, ActorControllerDefault, "
 			+ stateMgr + ", Transform(localPosition=" + p.x + " " + p.y + " " + p.z + "; localEulerAngles=0 180 0)");
 		return GameActorNpc.listAllNpc.Last();
 	}
@@ -88,6 +91,25 @@ public class CutSceneTests : GameTest
 	}
 
 	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+
+	// a place on the ground plan: the scenes have no floor, so actors fall once placed
+	static Vector2 flat(Vector3 v)
+	{
+		return new Vector2(v.x, v.z);
+	}
+
+	[Fact]
+	public void J01_MainMenuCutSceneShowsTheMenuThatFitsTheSaves()
+	{
+		playNewGame();                     // no saves yet: the simple menu alone (asserted there)
+		// the new game saved itself; back at the main menu the full menu shows
+		MyGameMgr.getInstance().returnToMainMenu();
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && shown("SimpleGUI/GuiMainMenu/BtnContinue"), 300));
+		Assert.False(shown("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
+		Assert.False(shown("SimpleGUI/GuiGame/BtnInventory"));
+		Assert.Equal(GameObject.Find("CameraPosition").transform.position, Camera.main.transform.position);
+		Assert.Empty(Engine.errors);
+	}
 
 	[Fact]
 	public void J22_DialogShowsSectionsAndOptionsAndRunsTheChosenOptionsActions()
@@ -265,10 +287,12 @@ public class CutSceneTests : GameTest
 	{
 		playNewGame();
 		GameActorNpc foreman = addNpc("Foreman");
+		foreman.transform.position += player.transform.forward * 6;        // eight metres off
 		Vector3 p = player.transform.position;
 		int cells = player.inventory.getTotalQuantity("PowerCell");
 		build("Spot: Transform(localPosition=" + (p.x + 5) + " " + p.y + " " + p.z + "; localEulerAngles=0 45 0)\nCrate: BoxCollider, Animation\n"
 			+ "Briefing: CutSceneSimple(cutSceneID=Briefing; startCondDef=), BoxCollider\n"
+			+ "Briefing/00: EventNpcMoveToPlayer(npcName=Foreman Brandt; range=2; waitTilComplete=true)\n"
 			+ "Briefing/01: EventNpcDialogSimple(txt=Listen up.; npcName=Foreman Brandt; forceDuration=1)\n"
 			+ "Briefing/02: EventSetActorFacing(actorObjName=Player; angleY=90)\n"
 			+ "Briefing/03: EventSetActorPositionAndFacing(actorObjName=Foreman Brandt; tPos=@Spot; updateSeekPosition=true)\n"
@@ -285,14 +309,17 @@ public class CutSceneTests : GameTest
 
 		enterTrigger("Briefing");
 		Assert.True(CutScene.cutSceneIsRunning);
-		Assert.True(Host.Boot.runUntil(() => cutText() == "Listen up.", 10));
+		// the foreman walks up to the player first, then speaks
+		Assert.Equal(ActorState.StateId.APPROACH, foreman.getStateMgr().getCurrentStateId());
+		Assert.True(Host.Boot.runUntil(() => cutText() == "Listen up.", 400));
+		Assert.True((flat(foreman.transform.position) - flat(player.transform.position)).magnitude < 3f);
 		Assert.Equal("Foreman Brandt", GuiCutSequence.instance.elemTitleText.getTextElement().text);
 		Assert.NotEqual(90f, player.transform.eulerAngles.y, 1);           // the next event waits for the line to end
 
 		// the events up to the info panel have run, the ones after it wait for its OK
 		Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 120));
 		Assert.Equal(90f, player.transform.eulerAngles.y, 1);
-		Assert.Equal(GameObject.Find("Spot").transform.position, foreman.transform.position);
+		Assert.Equal(flat(GameObject.Find("Spot").transform.position), flat(foreman.transform.position));
 		Assert.Equal(45f, foreman.transform.eulerAngles.y, 1);
 		Assert.Equal(player.getMaxHealth() / 2, player.currentHealth);
 		Assert.Equal(player.getMaxMana() / 4, player.currentMana);
@@ -369,12 +396,141 @@ public class CutSceneTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 600));
 		Assert.True(cellDoor.isLocked());
 		Assert.Equal(KeyLock.LockLevel.Hard, cellDoor.lockLevel);
-		Vector3 cell = GameObject.Find("_LocJail").transform.position;
-		Assert.Equal(new Vector2(cell.x, cell.z), new Vector2(player.transform.position.x, player.transform.position.z));   // no floor here: he falls
+		Assert.Equal(flat(GameObject.Find("_LocJail").transform.position), flat(player.transform.position));
 		Assert.Equal(180f, player.transform.eulerAngles.y, 1);
 		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
 		Engine.Frames(10);
 		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J32_RideBeaconMountsThePlayerBehindAFade()
+	{
+		playNewGame();
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("RideBeacon"));
+		// its quick-use link (BtnActorAction sends the player the button's Link action)
+		player.onAction("Link", "RideBeacon", 0, 0f);
+		Assert.True(CutScene.cutSceneIsRunning);
+		Assert.False(player.isRiding);          // the mount waits for the screen to go dark
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+
+		Assert.True(player.isRiding);
+		GameModelRidable horse = player.prileLixEffectRidable().getRidableModel();
+		Assert.Equal(horse.rideSpeed, player.baseSpeed);
+		Assert.True(player.prileLixModel().transform.IsChildOf(horse.transform));
+		Assert.Equal(CameraMgr.Mode.Ride, CameraMgr.instance.cameraModeId);
+		Assert.True(shown("SimpleGUI/GuiGame/BtnInventory"));
+		Assert.NotNull(player.inventory.findItembyId("RideBeacon"));    // charges -1: not used up
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J53_DuelStoresThePlayersItemsGivesTheDaggerAndStartsTheFight()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		string[] kit = player.inventory.getAllItems().Select(i => i.def.id).Distinct().OrderBy(id => id).ToArray();
+		GameActorNpc prince = addNpc("PrinceSolerinn", "ActorMeleeEnemyStateMgr(basicStateData=; defaultStateId=GUARD; aggroRange=0; meleeStateInfo.lungeWeight=1)");
+		build("Chest: LootChest(lootId=Empty; unlockConditions=)\nGate: Gate\nViewPrinceGate\n"
+			+ "DuelSpot: Transform(localPosition=" + (p.x + 3) + " " + p.y + " " + p.z + "; localEulerAngles=0 270 0)\n"
+			+ "Duel: CutSceneDuel(cutSceneID=Duel; startCondDef=; chestStoreItems=@Chest; gate=@Gate; tPlayerDuel=@DuelSpot), BoxCollider");
+		Gate gate = find<Gate>("Gate");
+
+		enterTrigger("Duel");
+		// the gate opens, the prince speaks, then the player is placed and disarmed
+		Assert.True(Host.Boot.runUntil(() => cutText() == "You came to settle this. Draw your blade.", 300));
+		Assert.True(gate.isOpen);
+		Assert.Equal("Prince Solerinn", GuiCutSequence.instance.elemTitleText.getTextElement().text);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 900));
+
+		Assert.Equal(kit, find<Inventory>("Chest").getAllItems().Select(i => i.def.id).Distinct().OrderBy(id => id));
+		Assert.Equal(new[] { "ElvenDagger" }, player.inventory.getAllItems().Select(i => i.def.id));
+		Assert.Equal("ElvenDagger", player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).def.id);
+		Assert.Equal(flat(GameObject.Find("DuelSpot").transform.position), flat(player.transform.position));
+		Assert.False(gate.isOpen);
+		Assert.Same(player, prince.getStateMgr().targetEnemy);
+		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Duel"));
+		Assert.Empty(Engine.errors);
+	}
+
+	// ---- the rules the jobs rest on ----
+
+	[Fact]
+	public void DialogPaymentShortOfGoldStopsTheOptionsFollowingActions()
+	{
+		playNewGame();
+		build("Jail: Jail(cellLock=@Jail/CellDoor)\nJail/CellDoor: KeyLock(lockLevel=Hard)");
+		player.setReputation(100);
+		player.inventory.modifyGold(50 - player.inventory.getGold());
+		GameActorNpc jailer = addNpc("Jailer");
+		talkTo(jailer);
+		chooseOption("Pay the fine (100 credits). (Pay 100 gold)");
+		Assert.Equal(50, player.inventory.getGold());
+		Assert.Equal(100, player.getReputation());
+		Assert.True(Jail.instance.cellLock.isLocked());
+		// back to the jailer's dialog; Bye ends it
+		Assert.True(Host.Boot.runUntil(() => !shown("SimpleGUI/GuiDialogOptions/Options"), 60));
+		waitForOptions();
+		tap(GuiDialogOptionPanel.instance.elemBye);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 300));
+
+		// with the fine in hand: paid, reputation restored, the cell opened
+		player.inventory.modifyGold(100);
+		talkTo(jailer);
+		chooseOption("Pay the fine (100 credits). (Pay 100 gold)");
+		Assert.Equal(50, player.inventory.getGold());
+		Assert.Equal(300, player.getReputation());
+		Assert.False(Jail.instance.cellLock.isLocked());
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void TradeRefusesAPurchaseShortOfCreditsAndAQuestItemFetchesNothing()
+	{
+		playNewGame();
+		player.inventory.modifyGold(-player.inventory.getGold());
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("ScrapMetal"));
+		GameActorNpc trader = addNpc("Trader", extra: "; merchantLootDefId=MerchantGeneral");
+		talkTo(trader);
+		tap(GuiDialogOptionPanel.instance.elemTrade);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiTrade/Items"), 60));
+		Inventory shop = GuiInventoryTrade.instance.shopInventory;
+
+		ItemInstance gemSword = shop.findItembyId("GemSword");
+		tap(tradeTile(gemSword));
+		tap(GuiInventoryTrade.instance.btnBuy);
+		tap(GuiConfirmDialog.instance.btnOK);
+		Assert.Same(gemSword, shop.findItembyId("GemSword"));
+		Assert.Null(player.inventory.findItembyId("GemSword"));
+		Assert.Equal(0, player.inventory.getGold());
+
+		// a quest item is worth nothing to the merchant: no Sell button
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnModeSell"));
+		tap(tradeTile(player.inventory.findItembyId("ScrapMetal")));
+		Assert.True(GuiInventoryTrade.instance.txtBasicItemInfo.isEnabled);
+		Assert.False(GuiInventoryTrade.instance.btnSell.isEnabled);
+		tap(tradeTile(player.inventory.findItembyId("LightPistol")));
+		Assert.True(GuiInventoryTrade.instance.btnSell.isEnabled);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void SkippingACutSceneSkipsItsRemainingEventsAndStillRecordsIt()
+	{
+		playNewGame();
+		int cells = player.inventory.getTotalQuantity("PowerCell");
+		build("Intro: CutSceneSimple(cutSceneID=Intro; startCondDef=; allowSkip=true), BoxCollider\n"
+			+ "Intro/1: EventShowInfo(title=Welcome; msg=Read this first.)\n"
+			+ "Intro/2: EventRemoveItem(itemId=PowerCell; quantity=5)");
+		enterTrigger("Intro");
+		Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 30));
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiCutSequence/BtnSkip"));
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
+		Assert.False(InfoPanel.instance.isShown());
+		Assert.Equal(cells, player.inventory.getTotalQuantity("PowerCell"));
+		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Intro"));
+		Assert.False(shown("SimpleGUI/GuiCutSequence/BtnSkip"));
 		Assert.Empty(Engine.errors);
 	}
 }
