@@ -13,7 +13,7 @@ using UnityEngine;
 
 public class ActorModel : GameBehaviour
 {
-	public static float DEFAULT_FADE_LENGTH = 0.3f;
+	protected static float DEFAULT_FADE_LENGTH = 0.3f;
 
 	public SoundPoolCombatSource.PoolId combatSourcePoolId = SoundPoolCombatSource.PoolId.HUMAN;
 	public SoundPoolCombatTarget.PoolId combatTargetPoolId = SoundPoolCombatTarget.PoolId.FLESH;

@@ -5,8 +5,8 @@ using UnityEngine;
 
 public class AnimTrack
 {
-	public AnimConfig config;
-	public float timeStart = -1f;
+	protected AnimConfig config;
+	protected float timeStart = -1f;
 
 	public AnimTrack() {
 	}
