@@ -290,14 +290,14 @@ public class CutSceneTests : GameTest
 		foreman.transform.position += player.transform.forward * 6;        // eight metres off
 		Vector3 p = player.transform.position;
 		int cells = player.inventory.getTotalQuantity("PowerCell");
-		build("Spot: Transform(localPosition=" + (p.x + 5) + " " + p.y + " " + p.z + "; localEulerAngles=0 45 0)\nCrate: BoxCollider, Animation\n"
+		build("Spot: Transform(localPosition=" + (p.x + 5) + " " + p.y + " " + p.z + "; localEulerAngles=0 45 0)\nCrate: BoxCollider\n"
 			+ "Briefing: CutSceneSimple(cutSceneID=Briefing; startCondDef=), BoxCollider\n"
 			+ "Briefing/00: EventNpcMoveToPlayer(npcName=Foreman Brandt; range=2; waitTilComplete=true)\n"
 			+ "Briefing/01: EventNpcDialogSimple(txt=Listen up.; npcName=Foreman Brandt; forceDuration=1)\n"
 			+ "Briefing/02: EventSetActorFacing(actorObjName=Player; angleY=90)\n"
 			+ "Briefing/03: EventSetActorPositionAndFacing(actorObjName=Foreman Brandt; tPos=@Spot; updateSeekPosition=true)\n"
 			+ "Briefing/04: EventSetActorHealthAndEnergy(actorObjName=Player; setHealth=true; percentHealth=50; setEnergy=true; percentEnergy=25)\n"
-			+ "Briefing/05: EventPlayAnimation(animName=wave; objToAnimate=@Crate; waitTilFinished=true; animLayer=1; animSpeed=2)\n"
+			+ "Briefing/05: EventPlayAnimation(animName=wave; actorNameToAnimate=Foreman Brandt; useActorModelIfFound=true; waitTilFinished=true; animLayer=1; animSpeed=2)\n"
 			+ "Briefing/06: EventPlayAudioClip(clip=res:sounds/take)\n"
 			+ "Briefing/07: EventRemoveItem(itemId=PowerCell; quantity=2; showMessage=true)\n"
 			+ "Briefing/08: EventNpcState(npcName=Foreman Brandt; stateId=WAIT; processImmediately=true)\n"
@@ -323,7 +323,8 @@ public class CutSceneTests : GameTest
 		Assert.Equal(45f, foreman.transform.eulerAngles.y, 1);
 		Assert.Equal(player.getMaxHealth() / 2, player.currentHealth);
 		Assert.Equal(player.getMaxMana() / 4, player.currentMana);
-		Assert.Equal(2f, GameObject.Find("Crate").GetComponent<Animation>()["wave"].speed);
+		AnimationState wave = foreman.prileLixModel().getModelAnimation()["wave"];
+		Assert.True(wave.speed == 2f && wave.layer == 1 && !wave.enabled);     // played on the NPC's model, to its end
 		Assert.True(GameObject.Find("Briefing/06").GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(cells - 2, player.inventory.getTotalQuantity("PowerCell"));
 		Assert.Equal(ActorState.StateId.WAIT, foreman.getStateMgr().getCurrentStateId());
