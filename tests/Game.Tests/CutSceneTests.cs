@@ -1,7 +1,7 @@
-// Cut-scene jobs (issue 6), part 1: boot menu, NPC dialog, trade, training, quests (part 2: CutSceneScriptTests.cs). Each
-// mounting, the duel; each runs from a new game on the frame loop through the game's own classes. Taps go in through
-// the stand-in's Input and SimpleGUI's hit-testing; where a physics ray or trigger would reach an object, the test
-// sends the message the engine would.
+// Cut-scene jobs (issue 6), part 1: the menu, NPC dialog, trade, training, quests (part 2: CutSceneScriptTests.cs).
+// Each runs from a new game on the frame loop through the game's own classes. Taps go in through the stand-in's Input
+// and SimpleGUI's hit-testing; where a physics ray or trigger would reach an object, the test sends the message the
+// engine would.
 using System.Linq;
 using UnityEngine;
 using Xunit;
