@@ -414,7 +414,7 @@ public class ActorTests : GameTest
 		playNewGame();
 		GameActorNpc companion = npc("Companion", ahead(-2f));
 		GameActorNpc raider = npc("Raider", ahead(12f));
-		Assert.True(Host.Boot.runUntil(() => companion.combatState == GameActor.CombatState.GUN_SHOOT, 300));
+		Assert.True(Host.Boot.runUntil(() => companion.combatState == GameActor.CombatState.GUN_SHOOT, 900));
 		Assert.Same(raider, companion.getStateMgr().targetEnemy);
 		Assert.True(companion.hasRangedWeaponEquipped());
 

@@ -38,6 +38,8 @@ namespace UnityEngine
 		public static readonly List<string> openedUrls = new List<string>();
 		/// <summary>0: print Debug.Log and above; 1: warnings and errors; 2: errors only; 3: nothing.</summary>
 		public static int logLevel = 2;
+		/// <summary>The seed UnityEngine.Random starts from at each Reset, so a run can be repeated.</summary>
+		public static int randomSeed = 1;
 		public static bool quitRequested;
 		public static string loadedLevelName = "";
 		public static bool inFrame { get; private set; }
@@ -52,6 +54,7 @@ namespace UnityEngine
 			pendingScene = null; suspendAwake = 0; buildingAsset = false;
 			errors.Clear(); openedUrls.Clear(); quitRequested = false; loadedLevelName = "";
 			Time.reset(); Input.reset(); PlayerPrefs.reset(); Resources.reset(); Application.reset();
+			Random.Reseed(randomSeed);
 		}
 
 		static void markDestroyed(GameObject go)

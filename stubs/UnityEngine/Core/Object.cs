@@ -86,7 +86,7 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>();
 			GameObject copy = cloneHierarchy(srcGo, null, map);
 			foreach (KeyValuePair<Object, Object> kv in map)
-				if (kv.Key is Component src && !(src is Transform)) copyFields(src, (Component)kv.Value, map);
+				if (kv.Key is Component src && !(src is Transform)) { copyFields(src, (Component)kv.Value, map); fillSerializedDefaults(kv.Value, 0); }
 			copy.name = srcGo.name + "(Clone)";
 			if (activate) Engine.activateNew(copy);
 			return (T)map[original];
@@ -140,6 +140,44 @@ namespace UnityEngine
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
 		}
 
+		// Unity's serializer never leaves a serialized string, array, list or [Serializable] object of a script null:
+		// a loaded or copied object has "", empty collections and default objects there.
+		internal static void fillSerializedDefaults(object target, int depth)
+		{
+			for (Type t = target.GetType(); t != null && t != typeof(object) && t.Assembly != stubAssembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (!isSerialized(f)) continue;
+					object v = f.GetValue(target);
+					if (v == null) f.SetValue(target, serializedDefault(f.FieldType, depth));
+					else if (depth < 7 && isSerializableClass(v.GetType())) fillSerializedDefaults(v, depth + 1);
+				}
+		}
+
+		static object serializedDefault(Type t, int depth)
+		{
+			if (t == typeof(string)) return "";
+			if (t.IsArray && t.GetArrayRank() == 1) return Array.CreateInstance(t.GetElementType(), 0);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (depth >= 7 || !isSerializableClass(t)) return null;
+			object o = newSerializable(t);
+			fillSerializedDefaults(o, depth + 1);
+			return o;
+		}
+
+		static bool isSerializableClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t)
+				&& !typeof(Object).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
+		}
+
+		static object newSerializable(Type t)
+		{
+			object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+			ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+			if (ctor != null) ctor.Invoke(c, null);
+			return c;
+		}
+
 		static object copyShallow(object v, Dictionary<Object, Object> map)
 		{
 			if (v is Object o) return remap(o, map);
@@ -178,10 +216,8 @@ namespace UnityEngine
 				foreach (object e in src) c.Add(copySerialized(e, et, map, depth + 1, null));
 				return c;
 			}
-			if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System")) {
-				object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
-				ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-				if (ctor != null) ctor.Invoke(c, null);
+			if (isSerializableClass(t)) {
+				object c = newSerializable(t);
 				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
 					foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (isSerialized(f)) f.SetValue(c, copySerialized(f.GetValue(v), f.FieldType, map, depth + 1, f.GetValue(c)));

@@ -12,12 +12,28 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public float height { get; set; } = 2f;
 		public float radius { get; set; } = 0.5f;
-		public bool isGrounded { get; set; }
 		public CollisionFlags collisionFlags { get; private set; }
+		bool hasGround, moved;
+		float groundHeight;
+		Vector3 lastPosition;
+
+		public bool isGrounded
+		{
+			get { return hasGround && transform.position.y <= groundHeight + 0.001f; }
+			set { hasGround = value; if (value) groundHeight = transform.position.y; }
+		}
 
 		public CollisionFlags Move(Vector3 motion)
 		{
-			if (enabled) transform.position = transform.position + motion;
+			if (enabled) {
+				Vector3 p = transform.position;
+				if (hasGround && (!moved || p != lastPosition)) groundHeight = p.y;
+				p += motion;
+				if (hasGround && p.y < groundHeight) p.y = groundHeight;
+				transform.position = p;
+				lastPosition = p;
+				moved = true;
+			}
 			collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 			return collisionFlags;
 		}
