@@ -12,9 +12,7 @@ public class WorldTests : GameTest
 	{
 		Host.Boot.start();
 		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
-		SimpleGUIElement btn = GameObject.Find("SimpleGUI/GuiMainMenuSimple/BtnNewGame").GetComponent<SimpleGUIElement>();
-		touch(0, SimpleGUI.instance.getCamera().WorldToScreenPoint(btn.transform.position), TouchPhase.Began);
-		touch(0, SimpleGUI.instance.getCamera().WorldToScreenPoint(btn.transform.position), TouchPhase.Ended);
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
 		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
 		Engine.Frames(30);
 	}
@@ -30,6 +28,13 @@ public class WorldTests : GameTest
 	{
 		Input.AddTouch(finger, pos, phase);
 		Engine.Frame(dt);
+	}
+
+	static void tap(SimpleGUIElement elem)
+	{
+		Vector2 pos = SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position);
+		touch(0, pos, TouchPhase.Began);
+		touch(0, pos, TouchPhase.Ended);
 	}
 
 	static T find<T>(string path) where T : Component
@@ -131,6 +136,50 @@ public class WorldTests : GameTest
 		}
 		Assert.True(Host.Boot.runUntil(() => !lock2.isLocked(), 60));
 		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.Empty(Engine.errors);
+	}
+
+	static string at(Vector3 p, float dx, float dz)
+	{
+		return "Transform(localPosition=" + (p.x + dx) + " " + p.y + " " + (p.z + dz) + ")";
+	}
+
+	static Vector2 flat(Vector3 v)
+	{
+		return new Vector2(v.x, v.z);
+	}
+
+	[Fact]
+	public void J35_JailHoldsThePlayerUntilTheJailerReleasesHim()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		player.setReputation(100);              // a criminal, sent to the cell he stands in
+		// no ground here (physics is inert): the cell reaches down, and the jailer stands as the player does
+		build("_LocJail: BoxCollider(size=6 1000 6), " + at(p, 0, 0) + "\n"
+			+ "CellDoor: WorldDoorway(tDestination=@JailExit; unlockConditions=), KeyLock(lockLevel=Hard), BoxCollider, " + at(p, 0, 3) + "\n"
+			+ "JailExit: " + at(p, 0, 10) + "\n"
+			+ "Jail: Jail(cellLock=@CellDoor)\n"
+			+ "Jailer: GameActorNpc(npcId=Jailer; prefabGameModel=res:characters/npc/humanNpc), CharacterController(isGrounded=true), ActorControllerDefault, "
+			+ "ActorJailerStateMgr(basicStateData=; defaultStateId=GUARD), " + at(p, 4, 0));
+		Jail.instance.onSendToJail();
+
+		// the cell door holds him: no lockpick, no way out; the jailer keeps a criminal in
+		find<WorldDoorway>("CellDoor").SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(Host.Boot.runUntil(() => GameEventLog.instance.txtEvent.text == "You need a lockpick.", 300));
+		Engine.Frames(60);
+		Assert.Equal(flat(p), flat(player.transform.position));
+		Assert.True(Jail.instance.cellLock.isLocked());
+
+		// his name cleared, the jailer opens the cell and the door lets him out
+		player.setReputation(300);
+		Assert.True(Host.Boot.runUntil(() => !Jail.instance.cellLock.isLocked(), 30));
+		Assert.True(Host.Boot.runUntil(() => GuiCutSequence.instance.elemCutText.getTextElement().text == "Your fine is paid. You are free to go.", 300));
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiDialogOptions/Options"), 600));
+		tap(GuiDialogOptionPanel.instance.elemBye);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 300));
+		find<WorldDoorway>("CellDoor").SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(Host.Boot.runUntil(() => flat(player.transform.position) == flat(GameObject.Find("JailExit").transform.position), 600));
 		Assert.Empty(Engine.errors);
 	}
 
