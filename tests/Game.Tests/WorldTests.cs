@@ -183,6 +183,63 @@ public class WorldTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	static void enterTrigger(string objName)
+	{
+		GameObject.Find(objName).SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+	}
+
+	[Fact]
+	public void J46_GatesAndLiftsMoveHazardsHurtPlatformsCarryAndThePortalPullsThePlayerIn()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		build("Gate: Gate, " + at(p, 20, 20) + "\n"
+			+ "GateScene: CutSceneSimple(cutSceneID=OpenGate; startCondDef=), BoxCollider\n"
+			+ "GateScene/1: EventToggleGate(gate=@Gate)\n"
+			+ "Lift: Elevator(timeMove=0.5), BoxCollider, " + at(p, 0, 0) + "\n"
+			+ "Spikes: EnvironmentEffectDamage(minDamage=20; maxDamage=20; triggerLayers=10), BoxCollider\n"
+			+ "Platform: WorldPlatform, BoxCollider, " + at(p, 0, 0));
+
+		// a cut-scene opens the gate: it slides up over two seconds
+		Vector3 gateClosed = GameObject.Find("Gate").transform.position;
+		enterTrigger("GateScene");
+		Engine.Frames(30);
+		Assert.True(find<Gate>("Gate").isOpen);
+		Assert.InRange(GameObject.Find("Gate").transform.position.y - gateClosed.y, 1f, 3f);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 120));
+		Engine.Frames(30);
+		Assert.Equal(gateClosed + new Vector3(0, 4, 0), GameObject.Find("Gate").transform.position);
+
+		// the lift carries the player up ten metres (less what he sinks: there is no floor under him)
+		float y = player.transform.position.y;
+		enterTrigger("Lift");
+		Assert.True(Elevator.playerInElevator);
+		Engine.Frames(20);
+		Assert.Equal(p.y + 10, GameObject.Find("Lift").transform.position.y, 3);
+		Assert.InRange(player.transform.position.y - y, 7f, 10f);
+		GameObject.Find("Lift").SendMessage("OnTriggerExit", player.GetComponent<CharacterController>());
+		Assert.False(Elevator.playerInElevator);
+
+		// spikes hurt
+		int health = player.currentHealth;
+		enterTrigger("Spikes");
+		Assert.Equal(health - 20, player.currentHealth);
+
+		// a moving platform takes the player along
+		enterTrigger("Platform");
+		Vector3 before = player.transform.position;
+		GameObject.Find("Platform").transform.position += new Vector3(2, 0, 1);
+		Engine.Frame();
+		Assert.Equal(flat(before) + new Vector2(2, 1), flat(player.transform.position));
+
+		// the portal pulls the player in and knocks him down
+		build("PortalTarget: " + at(player.transform.position, 10, 0) + "\nPortal: PortalEffect(tTargetPos=@PortalTarget)");
+		Assert.True(Host.Boot.runUntil(() => PortalEffect.instance.isCompleted, 300));
+		Assert.True(Vector3.Distance(player.transform.position, GameObject.Find("PortalTarget").transform.position) < 1.5f);
+		Assert.True(player.isKnockedDown());
+		Assert.Empty(Engine.errors);
+	}
+
 	// a wrong tap fails the codes; the lines must be drawn within 15 s; either way the lock stays locked
 	[Fact]
 	public void HackingFailsOnAWrongTapAndWhenItsFifteenSecondsRunOut()
