@@ -269,6 +269,30 @@ public class WorldTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	// a door's ConditionType.OWN_ITEM condition holds once the player owns the item
+	[Fact]
+	public void DoorSealedUntilThePlayerOwnsTheItem()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		build("Beyond: " + at(p, 0, 10));
+		Engine.Build(() => {
+			WorldDoorway door = new GameObject("Door").AddComponent<WorldDoorway>();
+			door.tDestination = GameObject.Find("Beyond").transform;
+			door.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.OWN_ITEM, "Blueprint", null, 1) };
+		});
+		Engine.Frame();
+
+		GameObject.Find("Door").SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(Host.Boot.runUntil(() => GameEventLog.instance.txtEvent.text == "The door is sealed.", 300));
+		Assert.Equal(flat(p), flat(player.transform.position));
+
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("Blueprint"));
+		GameObject.Find("Door").SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(Host.Boot.runUntil(() => flat(player.transform.position) == flat(GameObject.Find("Beyond").transform.position), 120));
+		Assert.Empty(Engine.errors);
+	}
+
 	[Fact]
 	public void J47_DayCycleFollowsTimeOfDayAndFogFollowsItsSettings()
 	{
