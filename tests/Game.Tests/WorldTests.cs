@@ -269,6 +269,26 @@ public class WorldTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	// J38's lock: a locked zone connection opens its lock's panel instead of leaving; unlocked, it takes the player on
+	[Fact]
+	public void LockedZoneConnectionHoldsTheTravelUntilUnlocked()
+	{
+		playNewGame();
+		build("SealedHatch: ZoneConnection(targetSceneName=mine; targetObjectName=FromIntro; unlockConditions=), KeyLock(lockType=Hacking), BoxCollider");
+		Engine.Frames(70);                     // the connection arms two seconds after it starts
+		enterTrigger("SealedHatch");
+		Engine.Frame();
+		Assert.True(shown("SimpleGUI/GuiHacking/Codes"));
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiHacking/BtnDone"));       // gives up
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.Equal("IntroMine", Engine.loadedLevelName);
+
+		find<KeyLock>("SealedHatch").unlock();      // as a solved panel does (J36, J37)
+		enterTrigger("SealedHatch");
+		Assert.True(Host.Boot.runUntilScene("mine", 600));
+		Assert.Empty(Engine.errors);
+	}
+
 	// a door's ConditionType.OWN_ITEM condition holds once the player owns the item
 	[Fact]
 	public void DoorSealedUntilThePlayerOwnsTheItem()
