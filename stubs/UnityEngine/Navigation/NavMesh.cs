@@ -1,13 +1,13 @@
-// Stand-in for UnityEngine.NavMesh, NavMeshPath and NavMeshHit (Unity engine): there is no baked navigation
-// mesh, so no path is ever found and callers fall back to seeking directly.
+// Stand-in for UnityEngine.NavMesh, NavMeshPath and NavMeshHit (Unity engine): with nothing to collide with,
+// the world is open ground, so the path between two points is the straight line between them.
 namespace UnityEngine
 {
 	public static class NavMesh
 	{
 		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
 		{
-			path.corners = new Vector3[0];
-			return false;
+			path.corners = new Vector3[] { sourcePosition, targetPosition };
+			return true;
 		}
 	}
 

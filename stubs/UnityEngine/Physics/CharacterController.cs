@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.CharacterController (Unity engine): Move moves the transform by the motion given
-// (there is nothing to collide with); isGrounded stays false unless the host or a test sets it.
+// (there is nothing to collide with). isGrounded is false unless the host or a test sets it; a grounded
+// controller stands on ground, so it is not moved down.
 using System;
 
 namespace UnityEngine
@@ -12,28 +13,13 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public float height { get; set; } = 2f;
 		public float radius { get; set; } = 0.5f;
+		public bool isGrounded { get; set; }
 		public CollisionFlags collisionFlags { get; private set; }
-		bool hasGround, moved;
-		float groundHeight;
-		Vector3 lastPosition;
-
-		public bool isGrounded
-		{
-			get { return hasGround && transform.position.y <= groundHeight + 0.001f; }
-			set { hasGround = value; if (value) groundHeight = transform.position.y; }
-		}
 
 		public CollisionFlags Move(Vector3 motion)
 		{
-			if (enabled) {
-				Vector3 p = transform.position;
-				if (hasGround && (!moved || p != lastPosition)) groundHeight = p.y;
-				p += motion;
-				if (hasGround && p.y < groundHeight) p.y = groundHeight;
-				transform.position = p;
-				lastPosition = p;
-				moved = true;
-			}
+			if (isGrounded && motion.y < 0f) motion.y = 0f;
+			if (enabled) transform.position = transform.position + motion;
 			collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 			return collisionFlags;
 		}
