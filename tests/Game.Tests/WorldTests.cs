@@ -1,11 +1,318 @@
 // World jobs (issue 8): lock-picking, hacking, jail, gates/elevators/hazards/turrets/platforms/portal, day cycle
 // and fog; then the rules they rest on.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
 public class WorldTests : GameTest
 {
+	// the program's start: logo, start scene, main menu, New Game; the player stands in IntroMine, in play
+	static void playNewGame()
+	{
+		Host.Boot.start();
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
+		Engine.Frames(30);
+	}
+
+	// scene objects as the engine builds them (plain object format), woken together
+	static void build(string objects)
+	{
+		Engine.Build(() => PrefabText.Build(objects, false));
+		Engine.Frames(3);
+	}
+
+	static void touch(int finger, Vector2 pos, TouchPhase phase, float dt = 1 / 30f)
+	{
+		Input.AddTouch(finger, pos, phase);
+		Engine.Frame(dt);
+	}
+
+	static void tap(SimpleGUIElement elem)
+	{
+		Vector2 pos = SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position);
+		touch(0, pos, TouchPhase.Began);
+		touch(0, pos, TouchPhase.Ended);
+	}
+
+	static T find<T>(string path) where T : Component
+	{
+		return GameObject.Find(path).GetComponent<T>();
+	}
+
+	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+
+	static bool shown(string guiPath)
+	{
+		return find<SimpleGUIElement>(guiPath).isEnabled;
+	}
+
+	[Fact]
+	public void J36_LockedChestOpensLockpickPanelPickingOpensItAndBrokenPickIsUsedUp()
+	{
+		playNewGame();
+		player.inventory.addItemInstances(ItemDefMgr.getItemDef("Lockpick"), 2);
+		build("Chest: LootChest(unlockConditions=), KeyLock(lockLevel=Average), BoxCollider, AudioSource");
+		LootChest chest = find<LootChest>("Chest");
+
+		chest.SendMessage(SwipeLook.MSG_ACTIVATE);     // the player taps the chest (SwipeLook's ray)
+		Engine.Frame();
+		Assert.True(shown("SimpleGUI/GuiLockpick"));
+		Assert.False(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.False(chest.isOpen);
+
+		// the pick held at the centre points nowhere; a hard turn of the lock with a second finger (one slow frame:
+		// the panel turns by the finger's last move times the frame time) breaks it
+		Vector2 center = new Vector2(Screen.width / 2, Screen.height / 2);
+		touch(0, center, TouchPhase.Began);
+		touch(0, center, TouchPhase.Stationary);
+		Input.AddTouch(0, center, TouchPhase.Stationary);
+		touch(1, new Vector2(1000, 100), TouchPhase.Began);
+		Input.AddTouch(0, center, TouchPhase.Stationary);
+		touch(1, new Vector2(1000, 600), TouchPhase.Moved);
+		Input.AddTouch(0, center, TouchPhase.Ended);
+		touch(1, new Vector2(1000, 600), TouchPhase.Ended, 0.3f);
+		Engine.Frames(40);
+		Assert.Equal(1, player.inventory.getTotalQuantity("Lockpick"));
+		Assert.True(find<KeyLock>("Chest").isLocked());
+		float skill = player.attMgr.getAttributeValue(Attribute.AttributeId.PICK_LOCK);
+
+		// the pick swept round the lock finds the spot where it opens, the lock held by a second finger
+		touch(1, new Vector2(1000, 360), TouchPhase.Began);
+		for (int i = 0; i < 8 && find<KeyLock>("Chest").isLocked(); i++) {
+			Vector2 dir = new Vector2((float)System.Math.Cos(i * System.Math.PI / 4), (float)System.Math.Sin(i * System.Math.PI / 4));
+			Input.AddTouch(0, center + dir * 200, i == 0 ? TouchPhase.Began : TouchPhase.Moved);
+			touch(1, new Vector2(1000, 360), TouchPhase.Stationary);
+			Input.AddTouch(0, center + dir * 200, TouchPhase.Stationary);
+			touch(1, new Vector2(1000, 360), TouchPhase.Stationary);
+		}
+		Assert.False(find<KeyLock>("Chest").isLocked());
+		Assert.True(player.attMgr.getAttributeValue(Attribute.AttributeId.PICK_LOCK) > skill);
+		Input.AddTouch(0, center, TouchPhase.Ended);
+		touch(1, new Vector2(1000, 360), TouchPhase.Ended);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+
+		chest.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(chest.isOpen);
+		Engine.Frames(2);
+		Assert.True(shown("SimpleGUI/GuiLoot/Items"));
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J37_LockedTerminalsOpenTheirHackingPanelsAndSolvingUnlocks()
+	{
+		playNewGame();
+		build("Terminal1: WorldDoorway(tDestination=@Terminal1; unlockConditions=), KeyLock(lockType=Hacking; lockLevel=Easy), BoxCollider\n"
+			+ "Terminal2: WorldDoorway(tDestination=@Terminal2; unlockConditions=), KeyLock(lockType=Hacking2), BoxCollider");
+		KeyLock lock1 = find<KeyLock>("Terminal1"), lock2 = find<KeyLock>("Terminal2");
+
+		// codes: tap while each code's passing number is its own
+		lock1.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frame();
+		Assert.True(shown("SimpleGUI/GuiHacking/Codes"));
+		SimpleGUIElement[] codes = find<SimpleGUIContainer>("SimpleGUI/GuiHacking/Codes").getChildren().FindAll(e => e.isEnabled).OrderBy(e => e.containerOrder).ToArray();
+		Assert.Equal(3, codes.Length);
+		foreach (SimpleGUIElement code in codes) {
+			Assert.True(Host.Boot.runUntil(() => code.elemData1 == code.elemInt.ToString(), 300));
+			touch(0, new Vector2(640, 300), TouchPhase.Began);
+			touch(0, new Vector2(640, 300), TouchPhase.Ended);
+		}
+		Assert.False(lock1.isLocked());
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+
+		// nodes: draw a line from each node to the other of its number
+		lock2.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frame();
+		Assert.True(shown("SimpleGUI/GuiHacking2/Nodes"));
+		SimpleGUIElement[] nodes = find<GuiHackingPanel2>("SimpleGUI/GuiHacking2/Nodes").elements;
+		for (int n = 0; n < 3; n++) {
+			SimpleGUIElement[] pair = nodes.Where(e => e.elemInt == n).ToArray();
+			touch(0, pair[0].r.getCenter(), TouchPhase.Began);
+			touch(0, pair[1].r.getCenter(), TouchPhase.Moved);
+			touch(0, pair[1].r.getCenter(), TouchPhase.Ended);
+		}
+		Assert.True(Host.Boot.runUntil(() => !lock2.isLocked(), 60));
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.Empty(Engine.errors);
+	}
+
+	static string at(Vector3 p, float dx, float dz)
+	{
+		return "Transform(localPosition=" + (p.x + dx) + " " + p.y + " " + (p.z + dz) + ")";
+	}
+
+	static Vector2 flat(Vector3 v)
+	{
+		return new Vector2(v.x, v.z);
+	}
+
+	[Fact]
+	public void J35_JailHoldsThePlayerUntilTheJailerReleasesHim()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		player.setReputation(100);              // a criminal, sent to the cell he stands in
+		// no ground here (physics is inert): the cell reaches down, and the jailer stands as the player does
+		build("_LocJail: BoxCollider(size=6 1000 6), " + at(p, 0, 0) + "\n"
+			+ "CellDoor: WorldDoorway(tDestination=@JailExit; unlockConditions=), KeyLock(lockLevel=Hard), BoxCollider, " + at(p, 0, 3) + "\n"
+			+ "JailExit: " + at(p, 0, 10) + "\n"
+			+ "Jail: Jail(cellLock=@CellDoor)\n"
+			+ "Jailer: GameActorNpc(npcId=Jailer; prefabGameModel=res:characters/npc/humanNpc), CharacterController(isGrounded=true), ActorControllerDefault, "
+			+ "ActorJailerStateMgr(basicStateData=; defaultStateId=GUARD), " + at(p, 4, 0));
+		Jail.instance.onSendToJail();
+
+		// the cell door holds him: no lockpick, no way out; the jailer keeps a criminal in
+		find<WorldDoorway>("CellDoor").SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(Host.Boot.runUntil(() => GameEventLog.instance.txtEvent.text == "You need a lockpick.", 300));
+		Engine.Frames(60);
+		Assert.Equal(flat(p), flat(player.transform.position));
+		Assert.True(Jail.instance.cellLock.isLocked());
+
+		// his name cleared, the jailer opens the cell and the door lets him out
+		player.setReputation(300);
+		Assert.True(Host.Boot.runUntil(() => !Jail.instance.cellLock.isLocked(), 30));
+		Assert.True(Host.Boot.runUntil(() => GuiCutSequence.instance.elemCutText.getTextElement().text == "Your fine is paid. You are free to go.", 300));
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiDialogOptions/Options"), 600));
+		tap(GuiDialogOptionPanel.instance.elemBye);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 300));
+		find<WorldDoorway>("CellDoor").SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(Host.Boot.runUntil(() => flat(player.transform.position) == flat(GameObject.Find("JailExit").transform.position), 600));
+		Assert.Empty(Engine.errors);
+	}
+
+	static void enterTrigger(string objName)
+	{
+		GameObject.Find(objName).SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
+	}
+
+	[Fact]
+	public void J46_GatesAndLiftsMoveHazardsHurtPlatformsCarryAndThePortalPullsThePlayerIn()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		build("Gate: Gate, " + at(p, 20, 20) + "\n"
+			+ "GateScene: CutSceneSimple(cutSceneID=OpenGate; startCondDef=), BoxCollider\n"
+			+ "GateScene/1: EventToggleGate(gate=@Gate)\n"
+			+ "Lift: Elevator(timeMove=0.5), BoxCollider, " + at(p, 0, 0) + "\n"
+			+ "Spikes: EnvironmentEffectDamage(minDamage=20; maxDamage=20; triggerLayers=10), BoxCollider\n"
+			+ "Platform: WorldPlatform, BoxCollider, " + at(p, 0, 0));
+
+		// a cut-scene opens the gate: it slides up over two seconds
+		Vector3 gateClosed = GameObject.Find("Gate").transform.position;
+		enterTrigger("GateScene");
+		Engine.Frames(30);
+		Assert.True(find<Gate>("Gate").isOpen);
+		Assert.InRange(GameObject.Find("Gate").transform.position.y - gateClosed.y, 1f, 3f);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 120));
+		Engine.Frames(30);
+		Assert.Equal(gateClosed + new Vector3(0, 4, 0), GameObject.Find("Gate").transform.position);
+
+		// the lift carries the player up ten metres (less what he sinks: there is no floor under him)
+		float y = player.transform.position.y;
+		enterTrigger("Lift");
+		Assert.True(Elevator.playerInElevator);
+		Engine.Frames(20);
+		Assert.Equal(p.y + 10, GameObject.Find("Lift").transform.position.y, 3);
+		Assert.InRange(player.transform.position.y - y, 7f, 10f);
+		GameObject.Find("Lift").SendMessage("OnTriggerExit", player.GetComponent<CharacterController>());
+		Assert.False(Elevator.playerInElevator);
+
+		// spikes hurt
+		int health = player.currentHealth;
+		enterTrigger("Spikes");
+		Assert.Equal(health - 20, player.currentHealth);
+
+		// a moving platform takes the player along
+		enterTrigger("Platform");
+		Vector3 before = player.transform.position;
+		GameObject.Find("Platform").transform.position += new Vector3(2, 0, 1);
+		Engine.Frame();
+		Assert.Equal(flat(before) + new Vector2(2, 1), flat(player.transform.position));
+
+		// the portal pulls the player in and knocks him down
+		build("PortalTarget: " + at(player.transform.position, 10, 0) + "\nPortal: PortalEffect(tTargetPos=@PortalTarget)");
+		Assert.True(Host.Boot.runUntil(() => PortalEffect.instance.isCompleted, 300));
+		Assert.True(Vector3.Distance(player.transform.position, GameObject.Find("PortalTarget").transform.position) < 1.5f);
+		Assert.True(player.isKnockedDown());
+		Assert.Empty(Engine.errors);
+	}
+
+	// a wrong tap fails the codes; the lines must be drawn within 15 s; either way the lock stays locked
+	[Fact]
+	public void HackingFailsOnAWrongTapAndWhenItsFifteenSecondsRunOut()
+	{
+		playNewGame();
+		build("Terminal1: WorldDoorway(tDestination=@Terminal1; unlockConditions=), KeyLock(lockType=Hacking), BoxCollider\n"
+			+ "Terminal2: WorldDoorway(tDestination=@Terminal2; unlockConditions=), KeyLock(lockType=Hacking2), BoxCollider");
+		KeyLock lock1 = find<KeyLock>("Terminal1"), lock2 = find<KeyLock>("Terminal2");
+
+		lock1.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frame();
+		SimpleGUIElement code = find<SimpleGUIContainer>("SimpleGUI/GuiHacking/Codes").getChildren().First(e => e.isEnabled && e.containerOrder == 0);
+		Assert.True(Host.Boot.runUntil(() => code.elemData1 != "" && code.elemData1 != code.elemInt.ToString(), 300));
+		touch(0, new Vector2(640, 300), TouchPhase.Began);
+		touch(0, new Vector2(640, 300), TouchPhase.Ended);
+		Assert.Equal("Hacking Attempt\nFailed", find<SimpleText>("SimpleGUI/GuiHacking/Info").text);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.True(lock1.isLocked());
+
+		lock2.SendMessage(SwipeLook.MSG_ACTIVATE);
+		Engine.Frames(300);
+		Assert.True(shown("SimpleGUI/GuiHacking2/Nodes"));
+		Assert.InRange(float.Parse(find<SimpleText>("SimpleGUI/GuiHacking2/Time").text), 4.5f, 5.5f);
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 200));
+		Assert.Equal("Hacking Attempt\nFailed", find<SimpleText>("SimpleGUI/GuiHacking2/Info").text);
+		Assert.True(lock2.isLocked());
+		Assert.Empty(Engine.errors);
+	}
+
+	// J38's lock: a locked zone connection opens its lock's panel instead of leaving; unlocked, it takes the player on
+	[Fact]
+	public void LockedZoneConnectionHoldsTheTravelUntilUnlocked()
+	{
+		playNewGame();
+		build("SealedHatch: ZoneConnection(targetSceneName=mine; targetObjectName=FromIntro; unlockConditions=), KeyLock(lockType=Hacking), BoxCollider");
+		Engine.Frames(70);                     // the connection arms two seconds after it starts
+		enterTrigger("SealedHatch");
+		Engine.Frame();
+		Assert.True(shown("SimpleGUI/GuiHacking/Codes"));
+		tap(find<SimpleGUIElement>("SimpleGUI/GuiHacking/BtnDone"));       // gives up
+		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.Equal("IntroMine", Engine.loadedLevelName);
+
+		find<KeyLock>("SealedHatch").unlock();      // as a solved panel does (J36, J37)
+		enterTrigger("SealedHatch");
+		Assert.True(Host.Boot.runUntilScene("mine", 600));
+		Assert.Empty(Engine.errors);
+	}
+
+	// a door's ConditionType.OWN_ITEM condition holds once the player owns the item
+	[Fact]
+	public void DoorSealedUntilThePlayerOwnsTheItem()
+	{
+		playNewGame();
+		Vector3 p = player.transform.position;
+		build("Beyond: " + at(p, 0, 10));
+		Engine.Build(() => {
+			WorldDoorway door = new GameObject("Door").AddComponent<WorldDoorway>();
+			door.tDestination = GameObject.Find("Beyond").transform;
+			door.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.OWN_ITEM, "Blueprint", null, 1) };
+		});
+		Engine.Frame();
+
+		GameObject.Find("Door").SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(Host.Boot.runUntil(() => GameEventLog.instance.txtEvent.text == "The door is sealed.", 300));
+		Assert.Equal(flat(p), flat(player.transform.position));
+
+		player.inventory.addItemInstance(ItemDefMgr.getItemDef("Blueprint"));
+		GameObject.Find("Door").SendMessage(SwipeLook.MSG_ACTIVATE);
+		Assert.True(Host.Boot.runUntil(() => flat(player.transform.position) == flat(GameObject.Find("Beyond").transform.position), 120));
+		Assert.Empty(Engine.errors);
+	}
+
 	[Fact]
 	public void J47_DayCycleFollowsTimeOfDayAndFogFollowsItsSettings()
 	{

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.CharacterController (Unity engine): Move moves the transform by the motion given
-// (there is nothing to collide with); isGrounded stays false unless the host or a test sets it.
+// (there is nothing to collide with). isGrounded is false unless the host or a test sets it; a grounded
+// controller stands on ground, so it is not moved down.
 using System;
 
 namespace UnityEngine
@@ -17,6 +18,7 @@ namespace UnityEngine
 
 		public CollisionFlags Move(Vector3 motion)
 		{
+			if (isGrounded && motion.y < 0f) motion.y = 0f;
 			if (enabled) transform.position = transform.position + motion;
 			collisionFlags = isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 			return collisionFlags;
