@@ -15,6 +15,11 @@ public class CutSceneEvent : ScriptableObject {
 		return isCompleted;
 	}
 	
+	// the objects a name stands for: the one of that name, or every one with that tag
+	protected static GameObject[] findObjects(string name, bool nameIsTag) {
+		return nameIsTag ? GameObject.FindGameObjectsWithTag(name) : new GameObject[] { GameObject.Find(name) };
+	}
+	
 	
 	// -- Overridable -- //
 	

@@ -24,15 +24,7 @@ public class EvtNpcState : CutSceneEvent
   
   public override void onActivate( CutScene cs )
   {
-    GameObject[] objs;
-    if ( nameIsTag )
-    {
-      objs = GameObject.FindGameObjectsWithTag( npcName );
-    }
-    else
-    {
-      objs = new GameObject[] { GameObject.Find( npcName ) };
-    }
+    GameObject[] objs = findObjects( npcName, nameIsTag );
     
     foreach ( GameObject obj in objs )
     {

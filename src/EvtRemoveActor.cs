@@ -17,15 +17,7 @@ public class EvtRemoveActor : CutSceneEvent
   
   public override void onActivate( CutScene cs )
   {
-    GameObject[] objs;
-    if ( nameIsTag )
-    {
-      objs = GameObject.FindGameObjectsWithTag( actorObjName );
-    }
-    else
-    {
-      objs = new GameObject[] { GameObject.Find( actorObjName ) };
-    }
+    GameObject[] objs = findObjects( actorObjName, nameIsTag );
     
     foreach ( GameObject obj in objs )
     {

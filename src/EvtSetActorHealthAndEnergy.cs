@@ -26,15 +26,7 @@ public class EvtSetActorHealthAndEnergy : CutSceneEvent
   
   public override void onActivate( CutScene cs )
   {
-    GameObject[] objs;
-    if ( nameIsTag )
-    {
-      objs = GameObject.FindGameObjectsWithTag( actorObjName );
-    }
-    else
-    {
-      objs = new GameObject[] { GameObject.Find( actorObjName ) };
-    }
+    GameObject[] objs = findObjects( actorObjName, nameIsTag );
     
     foreach ( GameObject obj in objs )
     {
