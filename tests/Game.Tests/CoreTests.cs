@@ -237,28 +237,6 @@ public class CoreTests : GameTest
 	}
 
 	[Fact]
-	public void J02_GameMenuPausesAndReturnsToMainMenu()
-	{
-		newGame();
-		tap("SimpleGUI/GuiGame/BtnMenu");
-		Assert.True(MyGameMgr.getInstance().isGamePaused());
-		Assert.Equal(0f, Time.timeScale);
-		Assert.True(tagShown("GuiGameMenu"));
-		int tick = MyGameMgr.gameTick;
-		Engine.Frames(60);
-		Assert.Equal(tick, MyGameMgr.gameTick);
-
-		tap("SimpleGUI/GuiGameMenu/BtnMainMenu");
-		tap("SimpleGUI/GuiConfirm/BtnOK");
-		bool ok = Host.Boot.runUntilScene("MainMenu", 10);
-		Engine.Frames(10);
-		Assert.True(ok && Engine.errors.Count == 0, errs());
-		Assert.Equal(MyGameMgr.GlobalState.MENU, MyGameMgr.globalState);
-		Assert.False(MyGameMgr.getInstance().isGamePaused());
-		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU));
-	}
-
-	[Fact]
 	public void J52_ShopGrantsIapGoods()
 	{
 		newGame();

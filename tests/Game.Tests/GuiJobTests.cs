@@ -81,6 +81,9 @@ public class GuiJobTests : GameTest, IDisposable
 		Assert.True(shown("GuiMenuTabs") && shown("GuiGameMenu"));
 		Assert.False(shown("GuiGame/Stick"));
 		Assert.True(GameMgr.instance.isGamePaused());
+		int tick = MyGameMgr.gameTick;
+		Engine.Frames(60);
+		Assert.Equal(tick, MyGameMgr.gameTick);              // game time stands still
 		tap("GuiMenuTabs/TabResume");
 		Assert.True(shown("GuiGame/Stick"));
 		Assert.False(GameMgr.instance.isGamePaused());
@@ -89,6 +92,8 @@ public class GuiJobTests : GameTest, IDisposable
 		tap("GuiGameMenu/BtnMainMenu");
 		tap("GuiConfirm/BtnOK");
 		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && shown("GuiMainMenu")));
+		Assert.Equal(MyGameMgr.GlobalState.MENU, MyGameMgr.globalState);
+		Assert.False(GameMgr.instance.isGamePaused());
 		Assert.Empty(Engine.errors);
 	}
 
@@ -140,9 +145,11 @@ public class GuiJobTests : GameTest, IDisposable
 
 		// a finger on the stick's area pushed up, then to the right; lifted, the player stops
 		Vector2 p = new Vector2(200f, 150f);
+		Vector3 start = player.transform.position;
 		drag(1, p, p + new Vector2(0f, 80f), p + new Vector2(0f, 80f));
 		Assert.Equal(1f, player.movePower);
 		Assert.Equal(Actor.MoveState.MOVE_FORWARD, player.moveStateBase);
+		Assert.True(Vector3.Dot(player.transform.position - start, player.transform.forward) > 0.1f);   // it walks ahead
 		drag(1, p + new Vector2(80f, 0f), p + new Vector2(80f, 0f));
 		Assert.Equal(Actor.MoveState.STRAFE_RIGHT, player.moveStateBase);
 		Input.AddTouch(1, p, TouchPhase.Ended, 0);
