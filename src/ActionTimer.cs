@@ -7,13 +7,11 @@ using UnityEngine;
 
 public class ActionTimer
 {
-	protected Actor actor;
 	protected float interval;
 	protected float timeNextAction = 0f;
 
 	public ActionTimer(Actor actor, float interval)
 	{
-		this.actor = actor;
 		this.interval = interval;
 	}
 

@@ -15,8 +15,7 @@ public class ActorStateFreeze : ActorState
 	{
 		base.onEnter(mgr);
 		GameActor actor = mgr.getActor();
-		ActorStateDataSimple data = stateData as ActorStateDataSimple;
-		float duration = (data != null) ? data.fData : 0f;
+		float duration = ((ActorStateDataSimple)stateData).fData;
 		actor.moveStateBase = Actor.MoveState.IDLE;
 		actor.timerMove.setMinDelayFromNow(duration);
 		actor.timerAttack.setMinDelayFromNow(duration);

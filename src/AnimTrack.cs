@@ -1,18 +1,12 @@
 /*
- * Tracks the player's current attack animation: which AnimConfig it is and when it started.
+ * The player's tracker of its current attack animation: init is called with each attack's AnimConfig.
+ * Nothing in the game reads the tracker back, so it keeps nothing.
  */
-using UnityEngine;
-
 public class AnimTrack
 {
-	protected AnimConfig config;
-	protected float timeStart = -1f;
-
 	public AnimTrack() {
 	}
 
 	public void init(AnimConfig config) {
-		this.config = config;
-		timeStart = Time.time;
 	}
 }

@@ -1,14 +1,13 @@
 /*
  * Blends a model from a captured pose (e.g. where the ragdoll fell) back into its animation:
  * captureSnapshot keeps the local pose of every bone under the model, animateBlend then moves each
- * bone from that pose to its animated pose over blendTime seconds.
+ * bone from that pose to its animated pose over blendTime seconds. The model's skinned mesh and chest
+ * body (setMesh) are not needed for that: the blend takes every transform under the model.
  */
 using UnityEngine;
 
 public class BoneBlender : MonoBehaviour
 {
-	protected SkinnedMeshRenderer smr;
-	protected Rigidbody chestBody;
 	protected Transform[] bones;
 	protected Vector3[] snapPositions;
 	protected Quaternion[] snapRotations;
@@ -16,8 +15,6 @@ public class BoneBlender : MonoBehaviour
 	protected float blendTime = 0f;
 
 	public void setMesh(SkinnedMeshRenderer smr, Rigidbody chestBody) {
-		this.smr = smr;
-		this.chestBody = chestBody;
 	}
 
 	public void captureSnapshot() {
@@ -36,7 +33,7 @@ public class BoneBlender : MonoBehaviour
 	}
 
 	void LateUpdate() {
-		if (timeBlendStart < 0f || bones == null) {
+		if (timeBlendStart < 0f) {
 			return;
 		}
 		float t = blendTime > 0f ? (Time.time - timeBlendStart) / blendTime : 1f;

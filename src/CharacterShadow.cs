@@ -2,7 +2,7 @@
  * The projected character-shadow caster of the advanced shadow mode, fed by ShadowMgr: the main
  * target (the player), the NPCs near enough for a full shadow, those far enough for a simple one,
  * and world targets; its camera's pre-cull and post-render callbacks come through
- * CharacterShadowHelper. Renders nothing here.
+ * CharacterShadowHelper. Renders nothing here, so the main target (setTarget) is not kept.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -13,10 +13,7 @@ public class CharacterShadow : MonoBehaviour
 	public List<GameActor> listTargetsFar = new List<GameActor>();
 	public List<GameActor> listTargetsWorld = new List<GameActor>();
 
-	protected GameActor target;
-
 	public void setTarget(GameActor target) {
-		this.target = target;
 	}
 
 	public void addTarget(GameActor a) {

@@ -89,9 +89,4 @@ public class EvtNpcDialogSimple : CutSceneEvent
     }
     setComplete();
   }
-  
-  
-  public override void onSkip( CutScene cs )
-  {
-  }
 }

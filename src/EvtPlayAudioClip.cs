@@ -26,8 +26,4 @@ public class EvtPlayAudioClip : CutSceneEvent
     objSource.GetComponent<AudioSource>().PlayDelayed( delay );
     setComplete();
   }
-  
-  public override void onSkip( CutScene cs )
-  {
-  }
 }

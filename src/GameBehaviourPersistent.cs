@@ -37,10 +37,6 @@ public class GameBehaviourPersistent : GameBehaviour
 
 	public DataTable getDataTable()
 	{
-		if (string.IsNullOrEmpty(ID))
-		{
-			return null;
-		}
 		return GameDataMgr.dataMgr.getDataTable(ID, true);
 	}
 }

@@ -136,12 +136,12 @@ public class GameMgr : MonoBehaviour
 			}
 			if (r.gb.updateFrame)
 			{
-				dispatch(r.gb, gb => gb.onFrame());
+				r.gb.onFrame();
 			}
 			if (Time.time >= r.timeNextUpdate && r.gb != null)
 			{
 				r.timeNextUpdate = Time.time + r.interval;
-				dispatch(r.gb, gb => gb.onUpdate());
+				r.gb.onUpdate();
 			}
 		}
 
@@ -170,7 +170,7 @@ public class GameMgr : MonoBehaviour
 			{
 				if (r.gb != null)
 				{
-					dispatch(r.gb, gb => gb.onGameInit(level));
+					r.gb.onGameInit(level);
 				}
 			}
 		}
@@ -185,26 +185,13 @@ public class GameMgr : MonoBehaviour
 	{
 	}
 
-	// a fault in one behaviour is reported and does not stop the others
-	protected static void dispatch(GameBehaviour gb, Action<GameBehaviour> call)
-	{
-		try
-		{
-			call(gb);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
-	}
-
 	protected static void forEachBehaviour(Action<GameBehaviour> call)
 	{
 		foreach (Registration r in listRegistered.ToArray())
 		{
 			if (r.initDone && r.gb != null)
 			{
-				dispatch(r.gb, call);
+				call(r.gb);
 			}
 		}
 	}

@@ -23,7 +23,6 @@ public class MainMenuInit : SimpleEventHandler
 
 	protected bool startNewGame;
 	protected int slotToLoad;
-	protected string filenameToLoad;
 
 	void Awake()
 	{
@@ -126,9 +125,7 @@ public class MainMenuInit : SimpleEventHandler
 		{
 			GameConfig.loadGame(slotToLoad, null);
 		}
-		DontDestroyOnLoad(MyGameMgr.getInstance().gameObject);
-		DontDestroyOnLoad(GameActorPlayer.instance.gameObject);
-		DontDestroyOnLoad(Camera.main.gameObject);
+		MyGameMgr.getInstance().keepAcrossScenes();
 		GameConfig.launchGameLoader();
 	}
 }

@@ -340,7 +340,7 @@ public class MyGameMgr : GameMgr
 	}
 
 	// the camera may have been moved out from under the player since it was last kept
-	protected void keepAcrossScenes()
+	public void keepAcrossScenes()
 	{
 		DontDestroyOnLoad(gameObject);
 		DontDestroyOnLoad(GameActorPlayer.instance.gameObject);

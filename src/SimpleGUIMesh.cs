@@ -85,10 +85,7 @@ public class SimpleGUIMesh : SimpleGUIElement
 		myVertices[v + 2] = new Vector3(posUpperRight.x, posUpperRight.y, 0f);
 		myVertices[v + 3] = new Vector3(posUpperRight.x, posLowerLeft.y, 0f);
 
-		myUv[v] = new Vector2(uvLowerLeft.x, uvLowerLeft.y);
-		myUv[v + 1] = new Vector2(uvLowerLeft.x, uvUpperRight.y);
-		myUv[v + 2] = new Vector2(uvUpperRight.x, uvUpperRight.y);
-		myUv[v + 3] = new Vector2(uvUpperRight.x, uvLowerLeft.y);
+		setQuadUVs(v, uvLowerLeft, uvUpperRight);
 
 		myTriangles[t] = v;
 		myTriangles[t + 1] = v + 1;
@@ -100,14 +97,20 @@ public class SimpleGUIMesh : SimpleGUIElement
 		quadCount++;
 	}
 
+	// the uvs of the quad whose first vertex is v, in addQuad's vertex order
+	protected void setQuadUVs(int v, Vector2 uvLowerLeft, Vector2 uvUpperRight)
+	{
+		myUv[v] = new Vector2(uvLowerLeft.x, uvLowerLeft.y);
+		myUv[v + 1] = new Vector2(uvLowerLeft.x, uvUpperRight.y);
+		myUv[v + 2] = new Vector2(uvUpperRight.x, uvUpperRight.y);
+		myUv[v + 3] = new Vector2(uvUpperRight.x, uvLowerLeft.y);
+	}
+
 	public virtual void updateUVs(Vector2 lowerLeftUV, Vector2 upperRightUV)
 	{
 		for (int i = 0; i < quadCount; i++)
 		{
-			myUv[i * 4] = new Vector2(lowerLeftUV.x, lowerLeftUV.y);
-			myUv[i * 4 + 1] = new Vector2(lowerLeftUV.x, upperRightUV.y);
-			myUv[i * 4 + 2] = new Vector2(upperRightUV.x, upperRightUV.y);
-			myUv[i * 4 + 3] = new Vector2(upperRightUV.x, lowerLeftUV.y);
+			setQuadUVs(i * 4, lowerLeftUV, upperRightUV);
 		}
 	}
 
