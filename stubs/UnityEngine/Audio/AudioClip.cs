@@ -1,8 +1,8 @@
-// Stand-in for UnityEngine.AudioClip (Unity engine): a blank sound; its length is 0 unless the stand-in that made it says otherwise.
+// Stand-in for UnityEngine.AudioClip (Unity engine): a blank sound, 0 seconds long.
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length { get; internal set; }
+		public float length => 0f;
 	}
 }

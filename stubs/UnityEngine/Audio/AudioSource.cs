@@ -1,12 +1,12 @@
 // Stand-in for UnityEngine.AudioSource (Unity engine): stores what is set, plays nothing; isPlaying follows
-// Play/PlayDelayed/Stop and clears itself once a non-looping clip of known length has run out.
+// Play/PlayDelayed/Stop (and playOnAwake, and stops when disabled).
 using System;
 
 namespace UnityEngine
 {
 	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1 }
 
-	public enum FFTWindow { Rectangular = 0, BlackmanHarris = 5 }
+	public enum FFTWindow { BlackmanHarris = 5 }
 
 	public class AudioSource : Behaviour
 	{
@@ -19,21 +19,12 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public AudioRolloffMode rolloffMode { get; set; }
 		bool playing;
-		float elapsed;
 
 		public bool isPlaying => playing;
 
-		public void Play()
-		{
-			playing = true;
-			elapsed = 0f;
-		}
+		public void Play() => playing = true;
 
-		public void PlayDelayed(float delay)
-		{
-			playing = true;
-			elapsed = -delay;
-		}
+		public void PlayDelayed(float delay) => playing = true;
 
 		public void Stop() => playing = false;
 
@@ -47,12 +38,5 @@ namespace UnityEngine
 		}
 
 		void OnDisable() => playing = false;
-
-		void Update()
-		{
-			if (!playing) return;
-			elapsed += Time.unscaledDeltaTime;
-			if (!loop && clip != null && clip.length > 0f && elapsed >= clip.length) playing = false;
-		}
 	}
 }

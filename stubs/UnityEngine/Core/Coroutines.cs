@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal string methodName;
-		internal IEnumerator root;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal bool done, stopped;
@@ -24,16 +23,10 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
-		internal float progressField;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1f : progressField; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
+		public float progress { get { return done ? 1f : 0f; } }
 	}
 }

@@ -38,11 +38,9 @@ namespace UnityEngine
 		public static readonly List<string> openedUrls = new List<string>();
 		/// <summary>0: print Debug.Log and above; 1: warnings and errors; 2: errors only; 3: nothing.</summary>
 		public static int logLevel = 2;
-		/// <summary>The seed UnityEngine.Random starts from at each Reset, so a run can be repeated.</summary>
-		public static int randomSeed = 1;
 		public static bool quitRequested;
 		public static string loadedLevelName = "";
-		public static bool inFrame { get; private set; }
+		static bool inFrame;
 
 		class InvokeEntry { public MonoBehaviour owner; public string method; public float time; public float repeat; }
 
@@ -54,7 +52,7 @@ namespace UnityEngine
 			pendingScene = null; suspendAwake = 0; buildingAsset = false;
 			errors.Clear(); openedUrls.Clear(); quitRequested = false; loadedLevelName = "";
 			Time.reset(); Input.reset(); PlayerPrefs.reset(); Resources.reset(); Application.reset();
-			Random.Reseed(randomSeed);
+			Random.Reseed(1); // the same seed at each Reset, so a run can be repeated
 		}
 
 		static void markDestroyed(GameObject go)
@@ -72,15 +70,17 @@ namespace UnityEngine
 		{
 			GameObject go = c.gameObject;
 			if (go.isAsset) return;
-			if (c is Behaviour b && hasAny(c.GetType(), "Update", "LateUpdate", "FixedUpdate")) updatables.Add(b);
+			if (isUpdatable(c)) updatables.Add((Behaviour)c);
 			if (suspendAwake > 0) { if (!deferredActivation.Contains(go)) deferredActivation.Add(go); return; }
 			if (go.activeInHierarchy) awake(c);
 		}
 
+		static bool isUpdatable(Component c) { return c is Behaviour && hasAny(c.GetType(), "Update", "LateUpdate", "FixedUpdate"); }
+
 		static void registerTree(GameObject go)
 		{
 			foreach (Component c in go.components)
-				if (c is Behaviour b && hasAny(c.GetType(), "Update", "LateUpdate", "FixedUpdate") && !updatables.Contains(b)) updatables.Add(b);
+				if (isUpdatable(c) && !updatables.Contains((Behaviour)c)) updatables.Add((Behaviour)c);
 			foreach (Transform t in go.transform.children) registerTree(t.gameObject);
 		}
 
@@ -96,9 +96,9 @@ namespace UnityEngine
 		{
 			if (c.awoken || c.destroyed) return;
 			c.awoken = true;
-			invokeMessage(c, "Awake", null, false);
+			invokeMessage(c, "Awake", null);
 			if (c.destroyed) return;
-			if (c is Behaviour b && b.enabledField) invokeMessage(c, "OnEnable", null, false);
+			if (c is Behaviour b && b.enabledField) invokeMessage(c, "OnEnable", null);
 			if (hasAny(c.GetType(), "Start")) pendingStart.Add(c);
 		}
 
@@ -107,7 +107,7 @@ namespace UnityEngine
 			if (go.destroyed || !go.activeInHierarchy) return;
 			foreach (Component c in go.components.ToArray()) {
 				if (!c.awoken) awake(c);
-				else if (c is Behaviour b && b.enabledField) invokeMessage(c, "OnEnable", null, false);
+				else if (c is Behaviour b && b.enabledField) invokeMessage(c, "OnEnable", null);
 			}
 			foreach (Transform t in go.transform.children.ToArray()) awakeTree(t.gameObject);
 		}
@@ -123,8 +123,8 @@ namespace UnityEngine
 		static void disableTree(GameObject go)
 		{
 			foreach (Component c in go.components.ToArray()) {
-				if (c is MonoBehaviour mb) stopCoroutines(mb, null, null);
-				if (c.awoken && c is Behaviour b && b.enabledField) invokeMessage(c, "OnDisable", null, false);
+				if (c is MonoBehaviour mb) stopCoroutines(mb, null);
+				if (c.awoken && c is Behaviour b && b.enabledField) invokeMessage(c, "OnDisable", null);
 			}
 			foreach (Transform t in go.transform.children.ToArray())
 				if (t.gameObject.activeSelf) disableTree(t.gameObject);
@@ -133,7 +133,7 @@ namespace UnityEngine
 		internal static void enabledChanged(Behaviour b)
 		{
 			if (b.gameObject == null || b.gameObject.isAsset || !b.gameObject.activeInHierarchy || !b.awoken) return;
-			invokeMessage(b, b.enabledField ? "OnEnable" : "OnDisable", null, false);
+			invokeMessage(b, b.enabledField ? "OnEnable" : "OnDisable", null);
 		}
 
 		/// <summary>Runs the builder with Awake deferred (as Unity loads a whole scene before waking it), then
@@ -180,9 +180,9 @@ namespace UnityEngine
 		{
 			GameObject go = c.gameObject;
 			bool active = go != null && go.activeInHierarchy;
-			if (c is MonoBehaviour mb) { stopCoroutines(mb, null, null); cancelInvoke(mb, null); }
-			if (active && c.awoken && c is Behaviour b && b.enabledField) invokeMessage(c, "OnDisable", null, false);
-			if (c.awoken) invokeMessage(c, "OnDestroy", null, false);
+			if (c is MonoBehaviour mb) stopTimers(mb);
+			if (active && c.awoken && c is Behaviour b && b.enabledField) invokeMessage(c, "OnDisable", null);
+			if (c.awoken) invokeMessage(c, "OnDestroy", null);
 			c.destroyed = true;
 			go?.components.Remove(c);
 		}
@@ -199,13 +199,15 @@ namespace UnityEngine
 		{
 			foreach (Transform t in go.transform.children.ToArray()) destroyTree(t.gameObject);
 			foreach (Component c in go.components.ToArray()) {
-				if (c is MonoBehaviour mb) { stopCoroutines(mb, null, null); cancelInvoke(mb, null); }
-				if (c.awoken && !(c is Transform)) invokeMessage(c, "OnDestroy", null, false);
+				if (c is MonoBehaviour mb) stopTimers(mb);
+				if (c.awoken && !(c is Transform)) invokeMessage(c, "OnDestroy", null);
 				c.destroyed = true;
 			}
 			go.destroyed = true;
 			sceneObjects.Remove(go);
 		}
+
+		static void stopTimers(MonoBehaviour mb) { stopCoroutines(mb, null); cancelInvoke(mb); }
 
 		static void processDestroys()
 		{
@@ -231,7 +233,7 @@ namespace UnityEngine
 			foreach (GameObject go in sceneObjects.ToArray())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components.ToArray())
-						if (c is MonoBehaviour && c.awoken && !c.destroyed) invokeMessage(c, "OnLevelWasLoaded", index, false);
+						if (c is MonoBehaviour && c.awoken && !c.destroyed) invokeMessage(c, "OnLevelWasLoaded", index);
 		}
 
 		internal static void requestLoad(string name) { pendingScene = name; }
@@ -242,8 +244,6 @@ namespace UnityEngine
 			pendingAdditive.Add(new KeyValuePair<string, AsyncOperation>(name, op));
 			return op;
 		}
-
-		public static void BuildAdditive(string name) { Build(() => sceneBuilder?.Invoke(name)); }
 
 		// ---------------------------------------------------------------- frame loop
 
@@ -258,16 +258,16 @@ namespace UnityEngine
 				frameStart?.Invoke();
 				foreach (KeyValuePair<string, AsyncOperation> kv in pendingAdditive.ToArray()) {
 					pendingAdditive.Remove(kv);
-					BuildAdditive(kv.Key);
+					string scene = kv.Key;
+					Build(() => sceneBuilder?.Invoke(scene));
 					kv.Value.done = true;
 				}
 				runStarts();
 				runUpdates("FixedUpdate");
 				runUpdates("Update");
 				runInvokes();
-				runCoroutines(false);
+				runCoroutines();
 				runUpdates("LateUpdate");
-				runCoroutines(true);
 				processDestroys();
 				Input.endFrame();
 			}
@@ -291,7 +291,7 @@ namespace UnityEngine
 					pendingStart.Remove(c);
 					c.started = true;
 					any = true;
-					invokeMessage(c, "Start", null, false, true);
+					invokeMessage(c, "Start", null);
 				}
 				if (!any) break;
 			}
@@ -303,7 +303,7 @@ namespace UnityEngine
 				if (b.destroyed) { updatables.Remove(b); continue; }
 				if (!b.started && hasAny(b.GetType(), "Start")) continue;
 				if (!b.awoken || !b.isActiveAndEnabled) continue;
-				invokeMessage(b, message, null, false);
+				invokeMessage(b, message, null);
 			}
 		}
 
@@ -329,17 +329,12 @@ namespace UnityEngine
 			return false;
 		}
 
-		internal static bool invokeMessage(Object target, string name, object value, bool isSendMessage)
-		{
-			return invokeMessage(target, name, value, isSendMessage, false) != null;
-		}
-
 		// Calls the named method if the object has one; a method returning IEnumerator runs as a coroutine.
-		// Returns null when there is no such method.
-		static object invokeMessage(Object target, string name, object value, bool isSendMessage, bool startRoutine)
+		// Returns false when there is no such method.
+		internal static bool invokeMessage(Object target, string name, object value)
 		{
 			MethodInfo m = findMethod(target.GetType(), name);
-			if (m == null) return null;
+			if (m == null) return false;
 			object[] args = m.GetParameters().Length == 0 ? null : new object[] { convertArg(value, m.GetParameters()[0].ParameterType) };
 			try {
 				object r = m.Invoke(target, args);
@@ -365,12 +360,12 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- coroutines
 
-		internal static IEnumerator invokeForRoutine(MonoBehaviour mb, string methodName, object value)
+		internal static IEnumerator invokeForRoutine(MonoBehaviour mb, string methodName)
 		{
 			MethodInfo m = findMethod(mb.GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			try {
-				object[] args = m.GetParameters().Length == 0 ? null : new object[] { convertArg(value, m.GetParameters()[0].ParameterType) };
+				object[] args = m.GetParameters().Length == 0 ? null : new object[] { convertArg(null, m.GetParameters()[0].ParameterType) };
 				return m.Invoke(mb, args) as IEnumerator;
 			}
 			catch (TargetInvocationException e) { reportException(mb, methodName, e.InnerException); return null; }
@@ -379,7 +374,7 @@ namespace UnityEngine
 		internal static Coroutine startCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			if (routine == null) return null;
-			Coroutine co = new Coroutine { owner = owner, methodName = methodName, root = routine };
+			Coroutine co = new Coroutine { owner = owner, methodName = methodName };
 			co.stack.Push(routine);
 			if (owner.gameObject == null || !owner.gameObject.activeInHierarchy) {
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -410,32 +405,29 @@ namespace UnityEngine
 			coroutines.Remove(co);
 		}
 
-		static bool ready(Coroutine co, bool endOfFrame)
+		static bool ready(Coroutine co)
 		{
 			object w = co.waitingFor;
-			if (w is WaitForEndOfFrame) return endOfFrame;
-			if (endOfFrame) return false;
 			if (w is float t) return Time.time >= t;
 			if (w is Coroutine other) return other.done || other.stopped;
 			if (w is AsyncOperation op) return op.isDone;
 			return true;
 		}
 
-		static void runCoroutines(bool endOfFrame)
+		static void runCoroutines()
 		{
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.stopped || co.owner.destroyed) { coroutines.Remove(co); co.stopped = true; continue; }
-				if (!endOfFrame && co.lastStepFrame == Time.frameCount) continue;
-				if (ready(co, endOfFrame)) step(co);
+				if (co.lastStepFrame == Time.frameCount) continue;
+				if (ready(co)) step(co);
 			}
 		}
 
-		internal static void stopCoroutines(MonoBehaviour owner, string methodName, IEnumerator routine)
+		internal static void stopCoroutines(MonoBehaviour owner, string methodName)
 		{
 			foreach (Coroutine co in coroutines.ToArray()) {
 				if (co.owner != owner && !ReferenceEquals(co.owner, owner)) continue;
 				if (methodName != null && co.methodName != methodName) continue;
-				if (routine != null && co.root != routine) continue;
 				co.stopped = true;
 				coroutines.Remove(co);
 			}
@@ -448,14 +440,9 @@ namespace UnityEngine
 			invokes.Add(new InvokeEntry { owner = owner, method = method, time = Time.time + delay, repeat = repeat });
 		}
 
-		internal static void cancelInvoke(MonoBehaviour owner, string method)
+		internal static void cancelInvoke(MonoBehaviour owner)
 		{
-			invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-		}
-
-		internal static bool isInvoking(MonoBehaviour owner, string method)
-		{
-			return invokes.Exists(e => ReferenceEquals(e.owner, owner) && e.method == method);
+			invokes.RemoveAll(e => ReferenceEquals(e.owner, owner));
 		}
 
 		static void runInvokes()
@@ -465,7 +452,7 @@ namespace UnityEngine
 				if (e.owner.destroyed) { invokes.Remove(e); continue; }
 				if (Time.time < e.time) continue;
 				if (e.repeat > 0f) e.time += e.repeat; else invokes.Remove(e);
-				if (!invokeMessage(e.owner, e.method, null, false))
+				if (!invokeMessage(e.owner, e.method, null))
 					Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called.");
 			}
 		}
@@ -474,8 +461,8 @@ namespace UnityEngine
 
 		static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 
-		/// <summary>Finds a class by name in the loaded assemblies (global namespace and UnityEngine first).</summary>
-		public static Type findType(string name)
+		// Finds a class by name in the loaded assemblies (global namespace and UnityEngine first).
+		internal static Type findType(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return null;
 			if (typeCache.TryGetValue(name, out Type found)) return found;

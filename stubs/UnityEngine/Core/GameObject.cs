@@ -13,12 +13,7 @@ namespace UnityEngine
 		internal bool isAsset;
 		string tagField = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
-		public GameObject(string name, params Type[] components) : this(name, false)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool detached)
 		{
 			this.name = name;
@@ -32,7 +27,6 @@ namespace UnityEngine
 		public Transform transform { get { return transformField; } }
 		public int layer { get; set; }
 		public string tag { get { return tagField; } set { tagField = value ?? "Untagged"; } }
-		public bool CompareTag(string t) { return tagField == t; }
 
 		public bool activeSelf { get { return activeSelfField; } }
 		public bool activeInHierarchy
@@ -123,20 +117,9 @@ namespace UnityEngine
 			if (!activeInHierarchy) return;
 			bool received = false;
 			foreach (Component c in components.ToArray())
-				if (!c.destroyed && Engine.invokeMessage(c, methodName, value, true)) received = true;
+				if (!c.destroyed && Engine.invokeMessage(c, methodName, value)) received = true;
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!activeInHierarchy) return;
-			foreach (Component c in components.ToArray())
-				if (!c.destroyed) Engine.invokeMessage(c, methodName, value, true);
-			foreach (Transform child in transformField.children.ToArray())
-				child.gameObject.BroadcastMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static GameObject Find(string name)
@@ -158,12 +141,6 @@ namespace UnityEngine
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> list = new List<GameObject>();
@@ -172,18 +149,14 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
+		// The game makes capsules only: a mesh, its renderer and a capsule collider.
 		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
 			GameObject go = new GameObject(type.ToString());
-			addIfExists(go, "MeshFilter");
-			addIfExists(go, "MeshRenderer");
-			addIfExists(go, type == PrimitiveType.Capsule ? "CapsuleCollider" : type == PrimitiveType.Sphere ? "SphereCollider" : "BoxCollider");
+			go.AddComponent<MeshFilter>();
+			go.AddComponent<MeshRenderer>();
+			go.AddComponent<CapsuleCollider>();
 			return go;
-		}
-		static void addIfExists(GameObject go, string typeName)
-		{
-			Type t = typeof(GameObject).Assembly.GetType("UnityEngine." + typeName);
-			if (t != null) go.AddComponent(t);
 		}
 	}
 }

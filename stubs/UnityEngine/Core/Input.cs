@@ -1,20 +1,20 @@
-// Stand-in for UnityEngine.Input (Unity engine): touches, mouse, keys, buttons and axes are whatever the host or
-// a test feeds in (nothing by default). Feeding: AddTouch (for the next frame only), SetMouse, SetButton and
-// SetAxis (held until changed), PressKey (down in the next frame only).
+// Stand-in for UnityEngine.Input, Touch and TouchScreenKeyboard (Unity engine): touches, mouse, keys, buttons and
+// axes are whatever the host or a test feeds in (nothing by default). Feeding: AddTouch (for the next frame only),
+// SetMouse, SetButton and SetAxis (held until changed), PressKey (down in the next frame only). The on-screen
+// keyboard shows nothing; its text and done are what a test sets.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -31,8 +31,6 @@ namespace UnityEngine
 		static readonly bool[] mouseHeld = new bool[3], mouseLast = new bool[3], mouseFrame = new bool[3];
 		static Vector3 mousePos, mouseFramePos;
 
-		public static string[] joystickNames = new string[0];
-
 		public static void AddTouch(int fingerId, Vector2 position, TouchPhase phase, int tapCount = 1)
 		{
 			fedTouches.Add(new Touch { fingerId = fingerId, position = position, phase = phase, tapCount = tapCount });
@@ -47,7 +45,6 @@ namespace UnityEngine
 			List<Touch> list = new List<Touch>();
 			foreach (Touch t in fedTouches) {
 				Touch touch = t;
-				touch.deltaTime = Time.unscaledDeltaTime;
 				touch.deltaPosition = lastTouchPos.TryGetValue(t.fingerId, out Vector2 last) && t.phase != TouchPhase.Began ? t.position - last : Vector2.zero;
 				if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) lastTouchPos.Remove(t.fingerId);
 				else lastTouchPos[t.fingerId] = t.position;
@@ -71,11 +68,9 @@ namespace UnityEngine
 			fedKeys.Clear(); frameKeys.Clear();
 			for (int i = 0; i < 3; i++) mouseHeld[i] = mouseLast[i] = mouseFrame[i] = false;
 			mousePos = mouseFramePos = Vector3.zero;
-			joystickNames = new string[0];
 		}
 
 		public static int touchCount { get { return frameTouches.Length; } }
-		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
 		public static Touch GetTouch(int index) { return frameTouches[index]; }
 
 		public static Vector3 mousePosition { get { return mouseFramePos; } }
@@ -84,13 +79,12 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return button < 3 && !mouseFrame[button] && mouseLast[button]; }
 
 		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 		public static bool GetButton(string buttonName) { return buttons.TryGetValue(buttonName, out bool b) && b; }
 		public static bool GetButtonDown(string buttonName) { return GetButton(buttonName) && !(buttonsLast.TryGetValue(buttonName, out bool l) && l); }
 		public static bool GetButtonUp(string buttonName) { return !GetButton(buttonName) && buttonsLast.TryGetValue(buttonName, out bool l) && l; }
 		public static bool GetKeyDown(KeyCode key) { return frameKeys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return frameKeys.Contains(key); }
-		public static string[] GetJoystickNames() { return (string[])joystickNames.Clone(); }
+		// No joystick is plugged into this machine (a test's gamepad is an InControl device).
+		public static string[] GetJoystickNames() { return new string[0]; }
 	}
 
 	public class TouchScreenKeyboard

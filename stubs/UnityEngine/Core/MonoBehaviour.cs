@@ -1,5 +1,6 @@
-// Stand-in for UnityEngine.MonoBehaviour (Unity engine): the base of game scripts, with coroutines and
-// Invoke/InvokeRepeating run by the frame loop in Engine.
+// Stand-in for UnityEngine.MonoBehaviour and ScriptableObject (Unity engine): the base of game scripts, with
+// coroutines and Invoke/InvokeRepeating run by the frame loop in Engine; CreateInstance makes a ScriptableObject
+// by type or class name and sends it Awake and OnEnable.
 using System.Collections;
 
 namespace UnityEngine
@@ -7,22 +8,17 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			IEnumerator routine = Engine.invokeForRoutine(this, methodName, value);
+			IEnumerator routine = Engine.invokeForRoutine(this, methodName);
 			return routine == null ? null : Engine.startCoroutine(this, routine, methodName);
 		}
-		public void StopCoroutine(string methodName) { Engine.stopCoroutines(this, methodName, null); }
-		public void StopCoroutine(IEnumerator routine) { Engine.stopCoroutines(this, null, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-		public void StopAllCoroutines() { Engine.stopCoroutines(this, null, null); }
+		public void StopCoroutine(string methodName) { Engine.stopCoroutines(this, methodName); }
+		public void StopAllCoroutines() { Engine.stopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { Engine.addInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.addInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.cancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.cancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.isInvoking(this, methodName); }
+		public void CancelInvoke() { Engine.cancelInvoke(this); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -42,10 +38,9 @@ namespace UnityEngine
 		{
 			ScriptableObject so = (ScriptableObject)System.Activator.CreateInstance(type, true);
 			so.name = "";
-			Engine.invokeMessage(so, "Awake", null, false);
-			Engine.invokeMessage(so, "OnEnable", null, false);
+			Engine.invokeMessage(so, "Awake", null);
+			Engine.invokeMessage(so, "OnEnable", null);
 			return so;
 		}
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
 	}
 }

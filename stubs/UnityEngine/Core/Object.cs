@@ -37,7 +37,6 @@ namespace UnityEngine
 			if (isNull(obj)) return;
 			Engine.scheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) { if (!isNull(obj)) Engine.destroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -136,8 +135,8 @@ namespace UnityEngine
 
 		static bool isSerialized(FieldInfo f)
 		{
-			if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized) return false;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+			if (f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
+			return f.IsPublic;
 		}
 
 		// Unity's serializer never leaves a serialized string, array, list or [Serializable] object of a script null:

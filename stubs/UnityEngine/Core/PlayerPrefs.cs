@@ -56,15 +56,9 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { set(key, value); }
 		public static void SetFloat(string key, float value) { set(key, value); }
 		public static void SetString(string key, string value) { set(key, value ?? ""); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return load().TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue) { return load().TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return load().TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static bool HasKey(string key) { return load().ContainsKey(key); }
-		public static void DeleteKey(string key) { if (load().Remove(key)) save(); }
-		public static void Save() { }
 
 		// Forgets what was read, so the next access reads the file again (a new start of the game).
 		internal static void reset() { values = null; }

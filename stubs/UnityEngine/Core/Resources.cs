@@ -12,7 +12,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this(new byte[0]) { }
 		internal TextAsset(byte[] data) { this.data = data; }
 		public byte[] bytes { get { return (byte[])data.Clone(); } }
 		public string text
@@ -39,12 +38,6 @@ namespace UnityEngine
 			if (asset != null) asset.name = Path.GetFileNameWithoutExtension(file);
 			cache[path] = asset;
 			return asset;
-		}
-
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object o = Load(path);
-			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { done = true }; }

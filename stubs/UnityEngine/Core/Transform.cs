@@ -42,14 +42,12 @@ namespace UnityEngine
 				return parentField == null ? m : parentField.localToWorldMatrix * m;
 			}
 		}
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 v = localPos + localRot * Vector3.Scale(localScl, p);
 			return parentField == null ? v : parentField.TransformPoint(v);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = parentField == null ? p : parentField.InverseTransformPoint(p);
@@ -58,23 +56,10 @@ namespace UnityEngine
 		}
 		static float div(float a, float b) { return b == 0f ? 0f : a / b; }
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return TransformDirection(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
-		}
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			position += relativeTo == null ? translation : relativeTo.TransformDirection(translation);
-		}
+		public void Translate(Vector3 translation) { position += TransformDirection(translation); }
 
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulers);
@@ -98,8 +83,6 @@ namespace UnityEngine
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle, axis) * rotation; }
 		public void RotateAroundLocal(Vector3 axis, float angle) { rotation = rotation * Quaternion.AngleAxis(angle, axis); }
 
-		public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
@@ -107,23 +90,19 @@ namespace UnityEngine
 			if (dir.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(dir, worldUp);
 		}
 
+		// Setting the parent keeps the world pose, as in Unity.
 		public Transform parent
 		{
 			get { return parentField; }
-			set { SetParent(value, true); }
-		}
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
-		public void SetParent(Transform newParent, bool worldPositionStays)
-		{
-			if (newParent == parentField) return;
-			Vector3 pos = position; Quaternion rot = rotation; Vector3 scl = lossyScale;
-			bool wasActive = gameObject.activeInHierarchy;
-			attachTo(newParent);
-			if (worldPositionStays) {
+			set {
+				if (value == parentField) return;
+				Vector3 pos = position; Quaternion rot = rotation; Vector3 scl = lossyScale;
+				bool wasActive = gameObject.activeInHierarchy;
+				attachTo(value);
 				position = pos; rotation = rot;
-				localScl = newParent == null ? scl : new Vector3(div(scl.x, newParent.lossyScale.x), div(scl.y, newParent.lossyScale.y), div(scl.z, newParent.lossyScale.z));
+				localScl = value == null ? scl : new Vector3(div(scl.x, value.lossyScale.x), div(scl.y, value.lossyScale.y), div(scl.z, value.lossyScale.z));
+				Engine.activeChanged(gameObject, wasActive);
 			}
-			Engine.activeChanged(gameObject, wasActive);
 		}
 		internal void attachTo(Transform newParent)
 		{
@@ -133,7 +112,6 @@ namespace UnityEngine
 		}
 
 		public Transform root { get { Transform t = this; while (t.parentField != null) t = t.parentField; return t; } }
-		public int childCount { get { return children.Count; } }
 		public int GetChildCount() { return children.Count; }
 		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string name)
@@ -147,9 +125,7 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) { return Find(name); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentField) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}
 }

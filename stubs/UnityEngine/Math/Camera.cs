@@ -48,7 +48,7 @@ namespace UnityEngine
 				foreach (Object o in Object.FindObjectsOfType(typeof(Camera)))
 				{
 					Camera c = o as Camera;
-					if (c != null && c.enabled && c.gameObject.activeInHierarchy && c.CompareTag("MainCamera")) return c;
+					if (c != null && c.enabled && c.gameObject.activeInHierarchy && c.tag == "MainCamera") return c;
 				}
 				return null;
 			}

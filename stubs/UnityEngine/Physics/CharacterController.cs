@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.CharacterController (Unity engine): Move moves the transform by the motion given
-// (there is nothing to collide with). isGrounded is false unless the host or a test sets it; a grounded
-// controller stands on ground, so it is not moved down.
+// Stand-in for UnityEngine.CharacterController and ControllerColliderHit (Unity engine): Move moves the transform
+// by the motion given (there is nothing to collide with). isGrounded is false unless the host or a test sets it;
+// a grounded controller stands on ground, so it is not moved down.
 using System;
 
 namespace UnityEngine

@@ -58,26 +58,24 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; }
 
 		internal override void GetLocalBox(out Vector3 c, out Vector3 s)
 		{
-			c = center;
+			c = Vector3.zero;
 			s = size;
 		}
 	}
 
+	// A line of the given height through the transform (no radius is set by the game).
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; }
 		public float height { get; set; }
 
 		internal override void GetLocalBox(out Vector3 c, out Vector3 s)
 		{
-			c = center;
-			s = new Vector3(2f * radius, Math.Max(height, 2f * radius), 2f * radius);
+			c = Vector3.zero;
+			s = new Vector3(0f, height, 0f);
 		}
 	}
 

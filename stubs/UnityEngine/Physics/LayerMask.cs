@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.LayerMask (Unity engine): a bit mask of layers, converted from and to int.
+// Stand-in for UnityEngine.LayerMask (Unity engine): a bit mask of layers, set from an int and stored.
 namespace UnityEngine
 {
 	public struct LayerMask
@@ -6,7 +6,5 @@ namespace UnityEngine
 		public int value;
 
 		public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
-
-		public static implicit operator int(LayerMask mask) => mask.value;
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Handheld (Unity engine, mobile device services): plays no movie.
 namespace UnityEngine
 {
-	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
+	public enum FullScreenMovieControlMode { Hidden = 3 }
 
 	public static class Handheld
 	{
