@@ -1,6 +1,6 @@
-// Actor and AI jobs (issue 4): attacks of each weapon kind, damage and death, stealth, crime and arrest, XP and
-// talents, achievements, the NPC state managers, companions, spawners, movement, pickpocketing; then the rules they
-// rest on. Each runs from a new game on the frame loop. NPCs come from their prefabs as a spawner places them; taps
+// Actor and AI jobs (issues 4, 5): attacks of each weapon kind, damage and death, stealth, XP and talents,
+// achievements, the NPC state managers and their models' animations, companions, spawners, movement, pickpocketing
+// (the arrest is in CutSceneTests); then the rules they rest on. Each runs from a new game on the frame loop. NPCs come from their prefabs as a spawner places them; taps
 // go in through the stand-in's Input and SimpleGUI's hit-testing. Where a physics cast, a projectile's sweep or a
 // trigger would reach an actor, the test calls what the engine's result would (the weapon's onHit, OnTriggerEnter).
 using System.Linq;
@@ -10,47 +10,28 @@ using Xunit;
 [Collection("Engine")]
 public class ActorTests : GameTest
 {
-	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
-
-	// the program's start: logo, start scene, main menu, New Game; the player stands in IntroMine, in play
-	static void playNewGame()
-	{
-		Host.Boot.start();
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
-		tap(gui("GuiMainMenuSimple/BtnNewGame"));
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
-		Engine.Frames(30);
-	}
-
-	static SimpleGUIElement gui(string path)
-	{
-		return GameObject.Find("SimpleGUI/" + path).GetComponent<SimpleGUIElement>();
-	}
-
-	static Vector2 screenPos(SimpleGUIElement elem)
-	{
-		return SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position);
-	}
-
 	// a finger on the element for the given frames, then lifted
-	static void tap(SimpleGUIElement elem, int frames = 1)
+	static void hold(SimpleGUIElement elem, int frames)
 	{
-		Input.AddTouch(0, screenPos(elem), TouchPhase.Began);
+		Vector2 pos = screenPos(elem.transform.position);
+		Input.AddTouch(0, pos, TouchPhase.Began);
 		Engine.Frame();
 		for (int i = 1; i < frames; i++) {
-			Input.AddTouch(0, screenPos(elem), TouchPhase.Stationary);
+			Input.AddTouch(0, pos, TouchPhase.Stationary);
 			Engine.Frame();
 		}
-		Input.AddTouch(0, screenPos(elem), TouchPhase.Ended, 1);
+		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
 		Engine.Frame();
 	}
 
-	// an NPC as a spawner places it: its prefab instantiated at an offset from the player, facing him
-	static GameActorNpc npc(string prefab, Vector3 offset)
+	// the program's save and load: the game saved, loaded through the game loader, back in play
+	static void saveAndReload()
 	{
-		GameObject go = (GameObject)Object.Instantiate(Resources.Load("Npc/" + prefab), player.myTransform.position + offset, Quaternion.LookRotation(-offset));
-		Engine.Frames(2);
-		return go.GetComponent<GameActorNpc>();
+		GameState.saveGame(GameConfig.activeSlotIndex);
+		GameConfig.loadGame(GameConfig.activeSlotIndex, null);
+		GameConfig.launchGameLoader();
+		Assert.True(Host.Boot.runUntilScene("GameLoader"));
+		runUntilInPlay();
 	}
 
 	static Vector3 ahead(float distance)
@@ -95,23 +76,42 @@ public class ActorTests : GameTest
 	// ---------------------------------------------------------------- combat (J26-J31)
 
 	[Fact]
-	public void J26_MeleeSwingHitsAndHurtsTheTarget()
+	public void J26_MeleeSwingPlaysItsChainHurtsTheTargetAndThePowerAttackLunges()
 	{
 		playNewGame();
 		equip("Knife1");
 		Assert.Equal(GameActor.CombatState.MELEE_IDLE, player.combatState);
 		GameActorNpc raider = npc("Raider", ahead(1.5f));
 		int health = raider.currentHealth;
+		GameModel model = player.prileLixModel();
 
-		tap(gui("GuiGame/BtnAttack"));
+		// a knife swings its sword chain on the attack layer; a tap before the swing's finish time starts nothing
+		tap("GuiGame/BtnAttack");
 		Assert.Equal(GameActor.CombatState.MELEE, player.combatState);
+		Assert.True(playing(model, "swing1", GameModel.DEFAULT_ATTACK_LAYER));
+		Engine.Frames(5);
+		tap("GuiGame/BtnAttack");
+		Assert.False(model.getModelAnimation().IsPlaying("swing2"));
 		Engine.Frames(15);              // the swing reaches its release time; the cast finds the raider
 		hit(player, raider);
-
 		Assert.InRange(raider.currentHealth, 1, health - 1);
 		Assert.True(player.attMgr.getAttribute(Attribute.AttributeId.MELEE).getProgress() > 0f);
-		Engine.Frames(10);
+		tap("GuiGame/BtnAttack");
+		Assert.True(playing(model, "swing2", GameModel.DEFAULT_ATTACK_LAYER));
+
+		// the power attack's animation carries a lunge: after its delay the player moves forward for its duration
+		Engine.Frames(30);
 		Assert.Same(player, raider.getStateMgr().targetEnemy);
+		Vector3 start = player.myTransform.position, forward = player.myTransform.forward;
+		player.createGameEffect("PowerAttack", 1);
+		Engine.Frames(2);
+		Assert.True(playing(model, "powerAttack", GameModel.DEFAULT_ATTACK_LAYER + 1));
+		Assert.Equal(0f, Vector3.Dot(player.myTransform.position - start, forward), 3);
+		Engine.Frames(12);
+		float lunge = Vector3.Dot(player.myTransform.position - start, forward);
+		Assert.InRange(lunge, 1f, 2f);
+		Engine.Frames(10);
+		Assert.Equal(lunge, Vector3.Dot(player.myTransform.position - start, forward), 3);
 		noErrors();
 	}
 
@@ -124,8 +124,8 @@ public class ActorTests : GameTest
 		GameActorNpc raider = npc("Raider", ahead(8f));
 		int health = raider.currentHealth;
 
-		tap(gui("GuiGame/BtnAttack"));          // the first press draws the sheathed weapon
-		tap(gui("GuiGame/BtnAttack"), 30);
+		tap("GuiGame/BtnAttack");          // the first press draws the sheathed weapon
+		hold(gui("GuiGame/BtnAttack"), 30);
 		Assert.InRange(rifle.currentEnergy, 1, 95);
 		hit(player, raider);
 		Assert.True(raider.currentHealth < health);
@@ -146,8 +146,8 @@ public class ActorTests : GameTest
 		player.inventory.addItemInstances(ItemDefMgr.getItemDef("Arrow"), 10);
 		equip("LightElmBow");
 
-		tap(gui("GuiGame/BtnAttack"));
-		tap(gui("GuiGame/BtnAttack"), 20);
+		tap("GuiGame/BtnAttack");
+		hold(gui("GuiGame/BtnAttack"), 20);
 
 		int arrows = player.inventory.getTotalQuantity("Arrow");
 		Assert.InRange(arrows, 1, 9);
@@ -161,12 +161,12 @@ public class ActorTests : GameTest
 		equip("Grenade", 2);
 		Assert.Equal(GameActor.CombatState.THROW_IDLE, player.combatState);
 
-		tap(gui("GuiGame/BtnAttack"));
-		tap(gui("GuiGame/BtnAttack"));
+		tap("GuiGame/BtnAttack");
+		tap("GuiGame/BtnAttack");
 		Engine.Frames(40);
 		Assert.Equal(1, player.inventory.getTotalQuantity("Grenade"));
 		Engine.Frames(40);
-		tap(gui("GuiGame/BtnAttack"));
+		tap("GuiGame/BtnAttack");
 		Engine.Frames(40);
 
 		Assert.Equal(0, player.inventory.getTotalQuantity("Grenade"));
@@ -183,8 +183,8 @@ public class ActorTests : GameTest
 		GameActorNpc raider = npc("Raider", ahead(4f));
 		int health = raider.currentHealth;
 
-		tap(gui("GuiGame/BtnAttack"));
-		tap(gui("GuiGame/BtnAttack"), 60);
+		tap("GuiGame/BtnAttack");
+		hold(gui("GuiGame/BtnAttack"), 60);
 		hit(player, raider);
 
 		Assert.True(flamer.currentEnergy < 100);
@@ -200,14 +200,14 @@ public class ActorTests : GameTest
 		player.applyHealthChange(-60, null);
 		int health = player.currentHealth;
 
-		tap(gui("GuiGame/BtnSpecial"));
+		tap("GuiGame/BtnSpecial");
 		Engine.Frames(60);
 
 		Assert.True(player.currentHealth > health);
 		noErrors();
 	}
 
-	// ---------------------------------------------------------------- damage, stealth, crime (J33-J35, J19)
+	// ---------------------------------------------------------------- damage, stealth, pickpocketing (J33, J34, J19)
 
 	[Fact]
 	public void J33_PlayerKilledInAFightGetsTheContinueScreen()
@@ -235,7 +235,7 @@ public class ActorTests : GameTest
 	{
 		playNewGame();
 		equip("Knife1");
-		tap(gui("GuiGame/BtnCameraMode"), 30);   // held for a second: hide
+		hold(gui("GuiGame/BtnCameraMode"), 30);   // held for a second: hide
 		Assert.True(player.isSneaking);
 
 		GameActorNpc raider = npc("Raider", ahead(3f));
@@ -253,38 +253,20 @@ public class ActorTests : GameTest
 	}
 
 	[Fact]
-	public void J35_GuardArrestsACriminalPlayerWhoComesClose()
-	{
-		playNewGame();
-		GameActorNpc guard = npc("ColonyGuard", ahead(12f));
-		Engine.Frames(30);
-		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
-
-		player.modifyReputation(-100);          // a crime: 350 -> 250, criminal
-		Assert.True(player.isCriminal());
-		Assert.True(Host.Boot.runUntil(() => guard.getStateMgr().getCurrentStateId() == ActorState.StateId.JOURNEY, 60));
-		Assert.True(Host.Boot.runUntil(() => CutScene.cutSceneIsRunning, 900));   // the guard walks up and arrests
-
-		Assert.Same(CutSceneArrest.instance, CutScene.currentCutScene);
-		Assert.True(player.isInRangePosition(guard.myTransform.position, 4.5f));
-		noErrors();
-	}
-
-	[Fact]
 	public void J19_SneakingPlayerPicksAGuardsPockets()
 	{
 		playNewGame();
 		GameActorNpc guard = npc("ColonyGuard", ahead(2f));
 		int guardGold = guard.inventory.getGold();
 		int gold = player.inventory.getGold();
-		tap(gui("GuiGame/BtnCameraMode"), 30);
+		hold(gui("GuiGame/BtnCameraMode"), 30);
 		Assert.True(player.isSneaking);
 
 		guard.SendMessage("onActivate");        // the tap's ray reaches the guard
 		Engine.Frames(2);
 		Assert.True(gui("GuiLoot/Items").isEnabled);
 		Assert.Equal("Colony Guard [Pickpocket]", gui("GuiLoot/Title").getTextElement().text);
-		tap(gui("GuiLoot/Actions/BtnTakeAll"));
+		tap("GuiLoot/Actions/BtnTakeAll");
 
 		Assert.Equal(gold + guardGold, player.inventory.getGold());
 		Assert.Equal(0, guard.inventory.getGold());
@@ -295,7 +277,7 @@ public class ActorTests : GameTest
 	// ---------------------------------------------------------------- XP, talents, achievements (J40-J42)
 
 	[Fact]
-	public void J40_KillXpLevelsThePlayerUp()
+	public void J40_KillXpLevelsThePlayerUpAndAttributePointsAreSpent()
 	{
 		playNewGame();
 		GameActorNpc raider = npc("Raider", ahead(2f));
@@ -309,6 +291,17 @@ public class ActorTests : GameTest
 		Assert.Equal(points + 1, player.talentMgr.talentPointsToSpend);
 		Assert.Equal(player.getMaxHealth(), player.currentHealth);
 		Assert.InRange(player.xp, 0f, 100f);
+
+		// attribute points (a saved game's: nothing in the game grants them) are spent from the stats tab
+		player.attMgr.attributePointsToSpend = 1;
+		int strength = player.attMgr.getAttributeValueInt(Attribute.AttributeId.STRENGTH);
+		tap("GuiGame/BtnMenu");
+		tap("GuiMenuTabs/TabStats");
+		tap("GuiIncreaseAtts/Atts/STRENGTH");
+		tap("GuiIncreaseAtts/BtnIncrease");
+		Assert.Equal(strength + 1, player.attMgr.getAttributeValueInt(Attribute.AttributeId.STRENGTH));
+		Assert.Equal(0, player.attMgr.attributePointsToSpend);
+		Assert.True(shown("GuiStats/Attributes"));
 		noErrors();
 	}
 
@@ -333,11 +326,7 @@ public class ActorTests : GameTest
 		kill(npc("Raider", ahead(2f)));
 		Assert.Equal(1, player.achievementMgr.getAchievementQuantity(kills));
 
-		GameState.saveGame(GameConfig.activeSlotIndex);
-		GameConfig.loadGame(GameConfig.activeSlotIndex, null);
-		GameConfig.launchGameLoader();
-		Assert.True(Host.Boot.runUntilScene("GameLoader"));
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
+		saveAndReload();
 
 		Assert.Equal(1, player.achievementMgr.getAchievementQuantity(kills));
 		noErrors();
@@ -346,30 +335,41 @@ public class ActorTests : GameTest
 	// ---------------------------------------------------------------- NPC behaviour, companions, spawning (J43-J45)
 
 	[Fact]
-	public void J43_EnemyFightsThePlayerDiesAndLeavesItsLoot()
+	public void J43_EnemyFightsThePlayerPlaysItsAnimationsDiesAndLeavesItsLoot()
 	{
 		playNewGame();
 		GameActorNpc raider = npc("Raider", ahead(4f));
+		GameModel model = raider.prileLixModel();
 		Assert.True(raider.hasMeleeWeaponEquipped());
+		Assert.True(playing(model, "idleSword", 0));        // its model plays its knife's move group
 		var states = new System.Collections.Generic.HashSet<ActorState.StateId>();
+		bool swung = false;
 		for (int i = 0; i < 900 && raider.getTimeSinceLastAttack() > 1f; i++) {
 			Engine.Frame();
 			states.Add(raider.getStateMgr().getCurrentStateId());
+			swung |= playing(model, "swing1", GameModel.DEFAULT_ATTACK_LAYER);
 		}
 		Assert.Contains(ActorState.StateId.CLOSE_MELEE, states);
 		Assert.True(states.Overlaps(new[] { ActorState.StateId.LUNGE, ActorState.StateId.FLURRY }));
 		Engine.Frames(10);
+		Assert.True(swung);
 		int health = player.currentHealth;
 		hit(raider, player);
 		Assert.True(player.currentHealth < health);
+		// a taunt plays its group above the attacks
+		raider.getStateMgr().readyState(ActorState.StateId.TAUNT);
+		Assert.True(Host.Boot.runUntil(() => playing(model, "taunt", GameModel.DEFAULT_ATTACK_LAYER + 2), 30));
 
 		kill(raider);
 		Engine.Frames(2);
 		Assert.True(Host.Boot.runUntil(() => raider.getStateMgr().getCurrentStateId() == ActorState.StateId.DEAD, 10));
-		Engine.Frames(200);
+		Engine.Frames(60);
+		Assert.True(playing(model, "die", 10));             // it holds its last pose
+		Assert.Equal(WrapMode.ClampForever, model.getModelAnimation()["die"].wrapMode);
+		Engine.Frames(140);
 		LootContainer bag = (LootContainer)Object.FindObjectsOfType(typeof(LootContainer)).First(l => l.name == "Raider (dead)");
 		bag.SendMessage("onActivate");
-		tap(gui("GuiLoot/Actions/BtnTakeAll"));
+		tap("GuiLoot/Actions/BtnTakeAll");
 		Assert.True(Host.Boot.runUntil(() => raider == null, 200));     // dissolved and removed
 		Assert.NotNull(player.inventory.findItembyId("Knife1"));
 		noErrors();
@@ -436,11 +436,7 @@ public class ActorTests : GameTest
 		string id = guard.ID;
 		Assert.StartsWith("ColonyGuard_GameActorNpc_", id);
 
-		GameState.saveGame(GameConfig.activeSlotIndex);
-		GameConfig.loadGame(GameConfig.activeSlotIndex, null);
-		GameConfig.launchGameLoader();
-		Assert.True(Host.Boot.runUntilScene("GameLoader"));
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
+		saveAndReload();
 		Engine.Frames(5);
 
 		Assert.Equal(id, npcs().Single().ID);
@@ -450,15 +446,15 @@ public class ActorTests : GameTest
 	// ---------------------------------------------------------------- movement (J10)
 
 	[Fact]
-	public void J10_JumpSwimAndFallDamage()
+	public void J10_JumpFallDamageSwimAndJetpack()
 	{
 		playNewGame();
 		CharacterController cc = player.getCharacterController();
 		float y = player.myTransform.position.y;
 		SimpleGUIElement jump = gui("GuiGame/BtnJump");
-		Input.AddTouch(0, screenPos(jump), TouchPhase.Began);
+		Input.AddTouch(0, screenPos(jump.transform.position), TouchPhase.Began);
 		Engine.Frame();
-		Input.AddTouch(0, screenPos(jump), TouchPhase.Ended, 1);
+		Input.AddTouch(0, screenPos(jump.transform.position), TouchPhase.Ended, 1);
 		cc.isGrounded = false;                  // the jump lifts the controller off the ground
 		Engine.Frames(5);
 		Assert.True(player.myTransform.position.y > y);
@@ -480,6 +476,12 @@ public class ActorTests : GameTest
 		Assert.True(player.isSwimming);
 		water.SendMessage("OnTriggerExit", cc);
 		Assert.False(player.isSwimming);
+
+		// a jetpack on the back: jump held lifts the player
+		equip("Jetpack");
+		y = player.myTransform.position.y;
+		hold(gui("GuiGame/BtnJump"), 15);
+		Assert.True(player.myTransform.position.y > y + 0.5f);
 		noErrors();
 	}
 
@@ -524,15 +526,13 @@ public class ActorTests : GameTest
 		GameActorNpc raider = npcs().Last();
 		Assert.Equal("Raider", raider.name);
 
-		Assert.True(Host.Boot.runUntil(() => flat(raider.myTransform.position, b) < 0.6f, 300));
-		Assert.True(Host.Boot.runUntil(() => flat(raider.myTransform.position, a) < 0.6f, 300));
+		Assert.True(Host.Boot.runUntil(() => Vector2.Distance(flat(raider.myTransform.position), flat(b)) < 0.6f, 300));
+		Assert.True(Host.Boot.runUntil(() => Vector2.Distance(flat(raider.myTransform.position), flat(a)) < 0.6f, 300));
 		Assert.Equal(ActorState.StateId.PATROL, raider.getStateMgr().getCurrentStateId());
 		noErrors();
 	}
 
 	static string v(Vector3 p) { return p.x + " " + p.y + " " + p.z; }
-
-	static float flat(Vector3 p, Vector3 q) { return Vector2.Distance(new Vector2(p.x, p.z), new Vector2(q.x, q.z)); }
 
 	[Fact]
 	public void StrafingSlowsAnNpcUntilItMovesOnAgain()

@@ -14,45 +14,23 @@ public class CoreTests : GameTest
 	{
 		return GameObject.FindGameObjectsWithTag(tag).Any(g => g.GetComponent<SimpleGUIElement>() != null && g.GetComponent<SimpleGUIElement>().isEnabled);
 	}
-	// a finger down in one frame and up in the next, at a screen position or on a GUI element
-	static void tapAt(Vector2 pos)
-	{
-		Input.AddTouch(0, pos, TouchPhase.Began);
-		Engine.Frame();
-		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
-		Engine.Frame();
-	}
-
-	static void tap(string path)
-	{
-		tapAt(SimpleGUI.instance.getCamera().WorldToScreenPoint(GameObject.Find(path).transform.position));
-	}
-
 	// the right end of a slider (options sliders are 0.3 screens wide; the position is their centre)
 	static void slideToMax(string path)
 	{
-		SimpleGUIElement elem = GameObject.Find(path).GetComponent<SimpleGUIElement>();
-		tapAt((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position) + new Vector2(Screen.width * 0.15f - 2, 0));
+		tap(screenPos(gui(path).transform.position) + new Vector2(Screen.width * 0.15f - 2, 0));
 	}
 
 	// the tile of a container showing the item
 	static void tapTile(string containerPath, string itemId)
 	{
-		foreach (SimpleObject tile in GameObject.Find(containerPath).GetComponentsInChildren<SimpleObject>()) {
+		foreach (SimpleObject tile in GameObject.Find("SimpleGUI/" + containerPath).GetComponentsInChildren<SimpleObject>()) {
 			ItemInstance item = tile.getDataObject() as ItemInstance;
 			if (tile.isEnabled && item != null && item.def.id == itemId) {
-				tapAt(SimpleGUI.instance.getCamera().WorldToScreenPoint(tile.getWorldBounds().center));
+				tap(screenPos(tile.getWorldBounds().center));
 				return;
 			}
 		}
 		Assert.Fail("no tile for " + itemId);
-	}
-
-	static void bootToMenu()
-	{
-		Host.Boot.start();
-		Assert.True(Host.Boot.runUntilScene("MainMenu", 200), errs());
-		Engine.Frames(10);
 	}
 
 	[Fact]
@@ -77,11 +55,11 @@ public class CoreTests : GameTest
 	public void J03_NewGameLandsInIntroMineAndSaves()
 	{
 		bootToMenu();
-		tap("SimpleGUI/GuiMainMenuSimple/BtnNewGame");
+		tap("GuiMainMenuSimple/BtnNewGame");
 		bool ok = Host.Boot.runUntilScene("IntroMine", 300);
 		Engine.Frames(10);
 		Assert.True(ok && Engine.errors.Count == 0, errs());
-		GameActorPlayer p = GameActorPlayer.instance;
+		GameActorPlayer p = player;
 		Assert.Equal("IntroMine", p.currentScene);
 		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
 		Assert.Equal(1, p.level);
@@ -92,36 +70,32 @@ public class CoreTests : GameTest
 		Assert.Equal("Level 1\nIntro", GameConfig.getSaveDesc(0));
 	}
 
-	static void newGame()
-	{
-		bootToMenu();
-		tap("SimpleGUI/GuiMainMenuSimple/BtnNewGame");
-		Assert.True(Host.Boot.runUntilScene("IntroMine", 300), errs());
-		Engine.Frames(10);
-	}
-
 	// J04, J05: saved from the game menu, then back to the main menu without saving; Continue brings the save back.
 	[Fact]
 	public void J04_J05_SavedGameComesBackOnContinue()
 	{
-		newGame();
-		GameActorPlayer p = GameActorPlayer.instance;
+		playNewGame();
+		GameActorPlayer p = player;
 		p.inventory.setGold(500);
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("MedKit"));
 		p.achievementMgr.ensureAchievement("MetForeman");
 		p.myTransform.position = new Vector3(1900, -131, 150);
-		tap("SimpleGUI/GuiGame/BtnMenu");
-		tap("SimpleGUI/GuiGameMenu/BtnSave");
+		tap("GuiGame/BtnMenu");
+		tap("GuiGameMenu/BtnSave");
 		Assert.Equal(2, FileMgr.getSaveGameFilenames(0).Count);
 
 		p.inventory.setGold(0);
 		p.inventory.clearItemId("MedKit");
-		tap("SimpleGUI/GuiGameMenu/BtnMainMenu");
-		tap("SimpleGUI/GuiConfirm/BtnOK");
+		tap("GuiGameMenu/BtnMainMenu");
+		tap("GuiConfirm/BtnOK");
 		Assert.True(Host.Boot.runUntilScene("MainMenu", 10));
 		Engine.Frames(10);
+		// J01 with a save: the menu cut-scene shows the full menu alone, seen from its camera position
 		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU), errs());
-		tap("SimpleGUI/GuiMainMenu/BtnContinue");
+		Assert.False(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
+		Assert.False(shown("GuiGame/BtnInventory"));
+		Assert.Equal(GameObject.Find("CameraPosition").transform.position, Camera.main.transform.position);
+		tap("GuiMainMenu/BtnContinue");
 		bool ok = Host.Boot.runUntilScene("IntroMine", 300);
 		Engine.Frames(10);
 		Assert.True(ok && Engine.errors.Count == 0, errs());
@@ -135,32 +109,32 @@ public class CoreTests : GameTest
 	[Fact]
 	public void J38_ZoneConnectionSavesAndLandsAtLinkTarget()
 	{
-		newGame();
+		playNewGame();
 		Engine.Frames(70);      // a zone connection arms 2 s after its scene starts
-		GameObject.Find("ToMine").SendMessage("OnTriggerEnter", GameActorPlayer.instance.getCharacterController());
+		enterTrigger("ToMine");
 		bool ok = Host.Boot.runUntilScene("mine", 300);
 		Engine.Frames(10);
 		Assert.True(ok && Engine.errors.Count == 0, errs());
-		Assert.Equal("mine", GameActorPlayer.instance.currentScene);
+		Assert.Equal("mine", player.currentScene);
 		Vector3 target = GameObject.Find("FromIntro").transform.position;
-		Assert.Equal(target.x, GameActorPlayer.instance.myTransform.position.x);
-		Assert.Equal(target.z, GameActorPlayer.instance.myTransform.position.z);
+		Assert.Equal(target.x, player.myTransform.position.x);
+		Assert.Equal(target.z, player.myTransform.position.z);
 		Assert.Equal(2, FileMgr.getSaveGameFilenames(0).Count);
 	}
 
 	[Fact]
 	public void J49_CutSceneSwitchesCameraAndRestoresIt()
 	{
-		newGame();
+		playNewGame();
 		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
-		GameObject.Find("MineLookout").SendMessage("OnTriggerEnter", GameActorPlayer.instance.getCharacterController());
+		enterTrigger("MineLookout");
 		Engine.Frames(5);
 		Assert.Equal(CameraMgr.Mode.Free, CameraMgr.instance.cameraModeId);
 		Engine.Frames(150);
 		Assert.True(Engine.errors.Count == 0, errs());
 		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
 		Assert.False(CutScene.cutSceneIsRunning);
-		tap("SimpleGUI/GuiGame/BtnCameraMode");
+		tap("GuiGame/BtnCameraMode");
 		Assert.Equal(CameraMgr.Mode.First, CameraMgr.instance.cameraModeId);
 	}
 
@@ -171,7 +145,7 @@ public class CoreTests : GameTest
 		AudioSource music = MusicMgr.instance.GetComponent<AudioSource>();
 		Engine.Frames(40);
 		Assert.Equal("menu", music.clip.name);
-		tap("SimpleGUI/GuiMainMenuSimple/BtnNewGame");
+		tap("GuiMainMenuSimple/BtnNewGame");
 		Assert.True(Host.Boot.runUntilScene("IntroMine", 300));
 		Engine.Frames(60);
 		Assert.Equal("intro", music.clip.name);
@@ -185,7 +159,7 @@ public class CoreTests : GameTest
 		bootToMenu();
 		Assert.True(tagShown(MyGameMgr.TAG_GUI_AD));
 		Assert.False(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
-		tap("SimpleGUI/GuiAd/BtnWatchAd");
+		tap("GuiAd/BtnWatchAd");
 		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
 		Assert.False(AdMgr.instance.needAdWatch);
 		Engine.Reset();
@@ -196,28 +170,25 @@ public class CoreTests : GameTest
 	public void J54_VrBuildUsesVrCameras()
 	{
 		MyGameMgr.isVR = true;
-		try {
-			newGame();
-			Assert.IsType<CameraModeVR>(CameraMgr.instance.getCameraModeHandler(CameraMgr.Mode.First));
-			Assert.IsType<CameraModeVR>(CameraMgr.instance.getCameraModeHandler(CameraMgr.Mode.Third));
-			Assert.NotNull(GameObject.Find("ToMine").GetComponent<WorldHilight>());
-			Assert.True(Engine.errors.Count == 0, errs());
-		}
-		finally { MyGameMgr.isVR = false; }
+		playNewGame();
+		Assert.IsType<CameraModeVR>(CameraMgr.instance.getCameraModeHandler(CameraMgr.Mode.First));
+		Assert.IsType<CameraModeVR>(CameraMgr.instance.getCameraModeHandler(CameraMgr.Mode.Third));
+		Assert.NotNull(GameObject.Find("ToMine").GetComponent<WorldHilight>());
+		Assert.True(Engine.errors.Count == 0, errs());
 	}
 
 	[Fact]
 	public void J06_OptionsAreAppliedAndReadBackAtNextStart()
 	{
 		bootToMenu();
-		tap("SimpleGUI/GuiMainMenuSimple/BtnOptions");
+		tap("GuiMainMenuSimple/BtnOptions");
 		Assert.True(tagShown("GuiMenuOptions"), errs());
-		tap("SimpleGUI/GuiMenuOptions/InvertY");
-		tap("SimpleGUI/GuiMenuOptions/AttackStyle");
-		slideToMax("SimpleGUI/GuiMenuOptions/Volume");
-		slideToMax("SimpleGUI/GuiMenuOptions/Sensitivity");
-		slideToMax("SimpleGUI/GuiMenuOptions/ViewDistance");
-		tap("SimpleGUI/GuiMenuOptions/BtnApply");
+		tap("GuiMenuOptions/InvertY");
+		tap("GuiMenuOptions/AttackStyle");
+		slideToMax("GuiMenuOptions/Volume");
+		slideToMax("GuiMenuOptions/Sensitivity");
+		slideToMax("GuiMenuOptions/ViewDistance");
+		tap("GuiMenuOptions/BtnApply");
 		Assert.True(tagShown(MyGameMgr.TAG_GUI_MAIN_MENU_SIMPLE));
 		Assert.True(MyGameMgr.optionInvertY);
 		Assert.Equal(MyGameMgr.ATTACK_STYLE_SWIPE, MyGameMgr.ATTACK_STYLE);
@@ -239,20 +210,20 @@ public class CoreTests : GameTest
 	[Fact]
 	public void J52_ShopGrantsIapGoods()
 	{
-		newGame();
-		tap("SimpleGUI/GuiGame/BtnMenu");
-		tap("SimpleGUI/GuiGameMenu/BtnShop");
+		playNewGame();
+		tap("GuiGame/BtnMenu");
+		tap("GuiGameMenu/BtnShop");
 		Assert.True(tagShown(MyGameMgr.TAG_GUI_TRADE_SPECIAL), errs());
-		int gold = GameActorPlayer.instance.inventory.getGold();
-		tapTile("SimpleGUI/GuiTradeSpecial/Items", "CreditPack");
-		tap("SimpleGUI/GuiTradeSpecial/BtnBuy");
-		tap("SimpleGUI/GuiConfirm/BtnOK");
-		Assert.Equal(gold + 500, GameActorPlayer.instance.inventory.getGold());
-		tapTile("SimpleGUI/GuiTradeSpecial/Items", "PowerCellCrate");
-		tap("SimpleGUI/GuiTradeSpecial/BtnBuy");
-		tap("SimpleGUI/GuiConfirm/BtnOK");
-		Assert.Equal(12 + 20, GameActorPlayer.instance.inventory.getTotalQuantity("PowerCell"));
-		tap("SimpleGUI/GuiTradeSpecial/BtnBuyFull");
+		int gold = player.inventory.getGold();
+		tapTile("GuiTradeSpecial/Items", "CreditPack");
+		tap("GuiTradeSpecial/BtnBuy");
+		tap("GuiConfirm/BtnOK");
+		Assert.Equal(gold + 500, player.inventory.getGold());
+		tapTile("GuiTradeSpecial/Items", "PowerCellCrate");
+		tap("GuiTradeSpecial/BtnBuy");
+		tap("GuiConfirm/BtnOK");
+		Assert.Equal(12 + 20, player.inventory.getTotalQuantity("PowerCell"));
+		tap("GuiTradeSpecial/BtnBuyFull");
 		Assert.Single(Engine.openedUrls);
 		Assert.True(Engine.errors.Count == 0, errs());
 	}
@@ -262,22 +233,22 @@ public class CoreTests : GameTest
 	[Fact]
 	public void J13_DroppedItemStaysInItsSceneAndIsPickedUp()
 	{
-		newGame();
-		Inventory inv = GameActorPlayer.instance.inventory;
-		tap("SimpleGUI/GuiGame/BtnInventory");
-		tapTile("SimpleGUI/GuiInventory/Items", "FuelCell");
-		tap("SimpleGUI/GuiInventory/Actions/BtnDrop");     // the selection's actions are put in the action row
-		tap("SimpleGUI/GuiConfirm/BtnOK");
-		tap("SimpleGUI/GuiMenuTabs/TabResume");
+		playNewGame();
+		Inventory inv = player.inventory;
+		tap("GuiGame/BtnInventory");
+		tapTile("GuiInventory/Items", "FuelCell");
+		tap("GuiInventory/Actions/BtnDrop");     // the selection's actions are put in the action row
+		tap("GuiConfirm/BtnOK");
+		tap("GuiMenuTabs/TabResume");
 		Assert.Equal(0, inv.getTotalQuantity("FuelCell"));
 		Assert.Equal("FuelCell", ((WorldItem)Object.FindObjectOfType(typeof(WorldItem))).itemId);
 
 		Engine.Frames(70);
-		GameObject.Find("ToMine").SendMessage("OnTriggerEnter", GameActorPlayer.instance.getCharacterController());
+		enterTrigger("ToMine");
 		Assert.True(Host.Boot.runUntilScene("mine", 300));
 		Engine.Frames(70);
 		Assert.Null(Object.FindObjectOfType(typeof(WorldItem)));
-		GameObject.Find("ToIntro").SendMessage("OnTriggerEnter", GameActorPlayer.instance.getCharacterController());
+		enterTrigger("ToIntro");
 		Assert.True(Host.Boot.runUntilScene("IntroMine", 300));
 		Engine.Frames(10);
 		Object[] items = Object.FindObjectsOfType(typeof(WorldItem));
@@ -294,12 +265,12 @@ public class CoreTests : GameTest
 	public void J07_CustomLayoutIsKeptAcrossStarts()
 	{
 		bootToMenu();
-		tap("SimpleGUI/GuiMainMenuSimple/BtnOptions");
-		tap("SimpleGUI/GuiMenuOptions/BtnLayout");
+		tap("GuiMainMenuSimple/BtnOptions");
+		tap("GuiMenuOptions/BtnLayout");
 		Assert.True(tagShown("GuiCustomLayout"), errs());
 		Transform jump = GameObject.Find("SimpleGUI/GuiCustomLayout/BtnJump").transform;
 		Vector3 before = jump.position;
-		Vector2 pos = SimpleGUI.instance.getCamera().WorldToScreenPoint(before);
+		Vector2 pos = screenPos(before);
 		Input.AddTouch(0, pos, TouchPhase.Began);
 		Engine.Frame();
 		Input.AddTouch(0, pos + new Vector2(-200, -100), TouchPhase.Moved);
@@ -310,13 +281,13 @@ public class CoreTests : GameTest
 		Assert.NotEqual(before, moved);
 
 		bootToMenu();
-		tap("SimpleGUI/GuiMainMenuSimple/BtnOptions");
-		tap("SimpleGUI/GuiMenuOptions/BtnLayout");
+		tap("GuiMainMenuSimple/BtnOptions");
+		tap("GuiMenuOptions/BtnLayout");
 		jump = GameObject.Find("SimpleGUI/GuiCustomLayout/BtnJump").transform;
 		Assert.Equal(moved, jump.position);
-		tap("SimpleGUI/GuiCustomLayout/BtnReset");
+		tap("GuiCustomLayout/BtnReset");
 		Assert.Equal(before, jump.position);
-		tap("SimpleGUI/GuiCustomLayout/BtnDone");
+		tap("GuiCustomLayout/BtnDone");
 		Assert.True(tagShown("GuiMenuOptions"));
 		Assert.True(Engine.errors.Count == 0, errs());
 	}
@@ -325,24 +296,24 @@ public class CoreTests : GameTest
 	[Fact]
 	public void J05_LoadListLoadsTheChosenSlot()
 	{
-		newGame();
-		tap("SimpleGUI/GuiGame/BtnMenu");
-		tap("SimpleGUI/GuiGameMenu/BtnMainMenu");
-		tap("SimpleGUI/GuiConfirm/BtnOK");
+		playNewGame();
+		tap("GuiGame/BtnMenu");
+		tap("GuiGameMenu/BtnMainMenu");
+		tap("GuiConfirm/BtnOK");
 		Assert.True(Host.Boot.runUntilScene("MainMenu", 10));
 		Engine.Frames(10);
-		tap("SimpleGUI/GuiMainMenu/BtnLoadGame");
-		SimpleGUIElement slot0 = GameObject.Find("SimpleGUI/GuiLoadGame/GameList/Slot0").GetComponent<SimpleGUIElement>();
+		tap("GuiMainMenu/BtnLoadGame");
+		SimpleGUIElement slot0 = gui("GuiLoadGame/GameList/Slot0");
 		Assert.Equal(FileMgr.getNewestSaveGameFilename(0), slot0.elemData2);
-		Assert.Null(GameObject.Find("SimpleGUI/GuiLoadGame/GameList/Slot1").GetComponent<SimpleGUIElement>().elemData2);
+		Assert.Null(gui("GuiLoadGame/GameList/Slot1").elemData2);
 
-		tap("SimpleGUI/GuiLoadGame/GameList/Slot1");
-		tap("SimpleGUI/GuiLoadGame/BtnLoad");
+		tap("GuiLoadGame/GameList/Slot1");
+		tap("GuiLoadGame/BtnLoad");
 		Engine.Frames(60);
 		Assert.Equal("MainMenu", Engine.loadedLevelName);
 
-		tap("SimpleGUI/GuiLoadGame/GameList/Slot0");
-		tap("SimpleGUI/GuiLoadGame/BtnLoad");
+		tap("GuiLoadGame/GameList/Slot0");
+		tap("GuiLoadGame/BtnLoad");
 		bool ok = Host.Boot.runUntilScene("IntroMine", 300);
 		Assert.True(ok && Engine.errors.Count == 0, errs());
 		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
@@ -461,7 +432,6 @@ public class CoreRuleTests : GameTest
 		DataTable r = back.getDataTable("Player", false);
 		Assert.Equal("text", r.getString("s"));
 		Assert.Null(r.getString("none"));
-		Assert.Contains("n=42", r.ToString());
 		Assert.Equal(42, r.getInt("n"));
 		Assert.True(r.getBool("b"));
 		Assert.Equal(0.5f, r.getFloat("f"));

@@ -1,5 +1,5 @@
-// Cut-scene jobs, part 2: scripted cut-scenes, tutorials, arrest, mounting, the duel, and the rules the jobs rest on
-// (helpers in CutSceneTests.cs).
+// Cut-scene jobs, part 2: scripted cut-scenes, tutorials, crime and arrest, the duel (mounting is checked in
+// ModelTests' J32), and the rules the jobs rest on (helpers in CutSceneTests.cs).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -60,7 +60,7 @@ public partial class CutSceneTests
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
 		Assert.Null(GameObject.Find("Foreman Brandt"));
 		Assert.True(player.autoMove);
-		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.True(shown("GuiGame/BtnAttack"));
 		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Briefing"));
 
 		// done once: walking in again starts nothing
@@ -79,7 +79,7 @@ public partial class CutSceneTests
 		enterTrigger("IntroGui");
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 30));
 		// the intro's HUD: the game GUI without the controls the tutorial introduces
-		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.True(shown("GuiGame/BtnAttack"));
 		SimpleGUIElement[] controls = { player.getVirtualStick(), player.getSwipeLook(), player.specialButton, player.jumpButton,
 			player.camModeButton };
 		Assert.All(controls, c => Assert.False(c.isEnabled));
@@ -103,7 +103,7 @@ public partial class CutSceneTests
 	}
 
 	[Fact]
-	public void J35_GuardArrestsACriminalAndSendsHimToJail()
+	public void J35_GuardWalksUpToACriminalArrestsHimAndSendsHimToJail()
 	{
 		playNewGame();
 		Vector3 p = player.transform.position;
@@ -111,42 +111,27 @@ public partial class CutSceneTests
 			+ "_LocJail: BoxCollider, Transform(localPosition=" + (p.x + 30) + " " + p.y + " " + p.z + "; localEulerAngles=0 180 0)");
 		KeyLock cellDoor = Jail.instance.cellLock;
 		cellDoor.unlock();                     // the cell stands open
-		player.setReputation(200);             // a criminal
-		GameActorNpc guard = addNpc("ColonyGuard", "ActorCityGuardStateMgr(basicStateData=; defaultStateId=GUARD)");
+		GameActorNpc guard = npc("ColonyGuard", player.transform.forward * 12);
+		Engine.Frames(30);
+		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
 
-		// the guard sees him within reach and arrests him: its arrest dialog, then the cell
-		Assert.True(Host.Boot.runUntil(() => CutScene.cutSceneIsRunning, 60));
+		// a crime (350 -> 250) makes him a criminal: the guard walks up to him and arrests him, its arrest dialog,
+		// then the cell
+		player.modifyReputation(-100);
+		Assert.True(player.isCriminal());
+		Assert.True(Host.Boot.runUntil(() => guard.getStateMgr().getCurrentStateId() == ActorState.StateId.JOURNEY, 60));
+		Assert.True(Host.Boot.runUntil(() => CutScene.cutSceneIsRunning, 900));
 		Assert.Same(CutSceneArrest.instance, CutScene.currentCutScene);
+		Assert.True(player.isInRangePosition(guard.myTransform.position, 4.5f));
 		Assert.True(Host.Boot.runUntil(() => cutText() == "You are under arrest. Come with me.", 120));
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 600));
 		Assert.True(cellDoor.isLocked());
 		Assert.Equal(KeyLock.LockLevel.Hard, cellDoor.lockLevel);
 		Assert.Equal(flat(GameObject.Find("_LocJail").transform.position), flat(player.transform.position));
 		Assert.Equal(180f, player.transform.eulerAngles.y, 1);
-		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.True(shown("GuiGame/BtnAttack"));
 		Engine.Frames(10);
 		Assert.Equal(ActorState.StateId.GUARD, guard.getStateMgr().getCurrentStateId());
-		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void J32_RideBeaconMountsThePlayerBehindAFade()
-	{
-		playNewGame();
-		player.inventory.addItemInstance(ItemDefMgr.getItemDef("RideBeacon"));
-		// its quick-use link (BtnActorAction sends the player the button's Link action)
-		player.onAction("Link", "RideBeacon", 0, 0f);
-		Assert.True(CutScene.cutSceneIsRunning);
-		Assert.False(player.isRiding);          // the mount waits for the screen to go dark
-		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
-
-		Assert.True(player.isRiding);
-		GameModelRidable horse = player.prileLixEffectRidable().getRidableModel();
-		Assert.Equal(horse.rideSpeed, player.baseSpeed);
-		Assert.True(player.prileLixModel().transform.IsChildOf(horse.transform));
-		Assert.Equal(CameraMgr.Mode.Ride, CameraMgr.instance.cameraModeId);
-		Assert.True(shown("SimpleGUI/GuiGame/BtnInventory"));
-		Assert.NotNull(player.inventory.findItembyId("RideBeacon"));    // charges -1: not used up
 		Assert.Empty(Engine.errors);
 	}
 
@@ -195,7 +180,7 @@ public partial class CutSceneTests
 		Assert.Equal(100, player.getReputation());
 		Assert.True(Jail.instance.cellLock.isLocked());
 		// back to the jailer's dialog; Bye ends it
-		Assert.True(Host.Boot.runUntil(() => !shown("SimpleGUI/GuiDialogOptions/Options"), 60));
+		Assert.True(Host.Boot.runUntil(() => !shown("GuiDialogOptions/Options"), 60));
 		waitForOptions();
 		tap(GuiDialogOptionPanel.instance.elemBye);
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 300));
@@ -219,7 +204,7 @@ public partial class CutSceneTests
 		GameActorNpc trader = addNpc("Trader", extra: "; merchantLootDefId=MerchantGeneral");
 		talkTo(trader);
 		tap(GuiDialogOptionPanel.instance.elemTrade);
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiTrade/Items"), 60));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiTrade/Items"), 60));
 		Inventory shop = GuiInventoryTrade.instance.shopInventory;
 
 		ItemInstance gemSword = shop.findItembyId("GemSword");
@@ -231,7 +216,7 @@ public partial class CutSceneTests
 		Assert.Equal(0, player.inventory.getGold());
 
 		// a quest item is worth nothing to the merchant: no Sell button
-		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnModeSell"));
+		tap(gui("GuiTrade/BtnModeSell"));
 		tap(tradeTile(player.inventory.findItembyId("ScrapMetal")));
 		Assert.True(GuiInventoryTrade.instance.txtBasicItemInfo.isEnabled);
 		Assert.False(GuiInventoryTrade.instance.btnSell.isEnabled);
@@ -250,12 +235,12 @@ public partial class CutSceneTests
 			+ "Intro/2: EventRemoveItem(itemId=PowerCell; quantity=5)");
 		enterTrigger("Intro");
 		Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 30));
-		tap(find<SimpleGUIElement>("SimpleGUI/GuiCutSequence/BtnSkip"));
+		tap(gui("GuiCutSequence/BtnSkip"));
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
 		Assert.False(InfoPanel.instance.isShown());
 		Assert.Equal(cells, player.inventory.getTotalQuantity("PowerCell"));
 		Assert.True(player.achievementMgr.verifyAchievement("CutScene_Intro"));
-		Assert.False(shown("SimpleGUI/GuiCutSequence/BtnSkip"));
+		Assert.False(shown("GuiCutSequence/BtnSkip"));
 		Assert.Empty(Engine.errors);
 	}
 }

@@ -1,4 +1,5 @@
-// Cut-scene jobs (issue 6), part 1: the menu, NPC dialog, trade, training, quests (part 2: CutSceneScriptTests.cs).
+// Cut-scene jobs (issue 6), part 1: NPC dialog, trade, training, quests (part 2: CutSceneScriptTests.cs; the main
+// menu's cut-scene is checked in CoreTests).
 // Each runs from a new game on the frame loop through the game's own classes. Taps go in through the stand-in's Input
 // and SimpleGUI's hit-testing; where a physics ray or trigger would reach an object, the test sends the message the
 // engine would.
@@ -9,53 +10,14 @@ using Xunit;
 [Collection("Engine")]
 public partial class CutSceneTests : GameTest
 {
-	// the program's start: logo, start scene, main menu, New Game; the player stands in IntroMine, in play
-	static void playNewGame()
-	{
-		Host.Boot.start();
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
-		// the menu cut-scene's EvtShowGui: with no saves, the simple menu alone
-		Assert.True(shown("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
-		Assert.False(shown("SimpleGUI/GuiMainMenu/BtnContinue"));
-		tap(find<SimpleGUIElement>("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
-		Engine.Frames(30);
-	}
-
-	static T find<T>(string path) where T : Component
-	{
-		return GameObject.Find(path).GetComponent<T>();
-	}
-
-	// scene objects as the engine builds them (plain object format), woken together
-	static void build(string objects)
-	{
-		Engine.Build(() => PrefabText.Build(objects, false));
-		Engine.Frames(3);
-	}
-
 	// a friendly NPC of the given definition two metres in front of the player
 	static GameActorNpc addNpc(string npcId, string stateMgr = "ActorFriendlyStateMgr(basicStateData=; defaultStateId=GUARD)", string extra = "")
 	{
-		Transform tPlayer = GameActorPlayer.instance.transform;
+		Transform tPlayer = player.transform;
 		Vector3 p = tPlayer.position + tPlayer.forward * 2;
 		build(npcId + ": GameActorNpc(npcId=" + npcId + "; prefabGameModel=res:characters/npc/humanNpc" + extra + "), CharacterController, ActorControllerDefault, "
 			+ stateMgr + ", Transform(localPosition=" + p.x + " " + p.y + " " + p.z + "; localEulerAngles=0 180 0)");
 		return GameActorNpc.listAllNpc.Last();
-	}
-
-	static void tap(SimpleGUIElement elem)
-	{
-		Vector2 pos = SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position);
-		Input.AddTouch(0, pos, TouchPhase.Began);
-		Engine.Frame();
-		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
-		Engine.Frame();
-	}
-
-	static bool shown(string guiPath)
-	{
-		return find<SimpleGUIElement>(guiPath).isEnabled;
 	}
 
 	static string cutText()
@@ -73,7 +35,7 @@ public partial class CutSceneTests : GameTest
 
 	static void waitForOptions()
 	{
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiDialogOptions/Options"), 900));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiDialogOptions/Options"), 900));
 		Engine.Frames(2);
 	}
 
@@ -88,27 +50,6 @@ public partial class CutSceneTests : GameTest
 	{
 		tap(find<SimpleGUIContainer>("SimpleGUI/GuiDialogOptions/Options").getChildren()
 			.First(e => e.isEnabled && e.getTextElement().text == text));
-	}
-
-	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
-
-	// a place on the ground plan: the scenes have no floor, so actors fall once placed
-	static Vector2 flat(Vector3 v)
-	{
-		return new Vector2(v.x, v.z);
-	}
-
-	[Fact]
-	public void J01_MainMenuCutSceneShowsTheMenuThatFitsTheSaves()
-	{
-		playNewGame();                     // no saves yet: the simple menu alone (asserted there)
-		// the new game saved itself; back at the main menu the full menu shows
-		MyGameMgr.getInstance().returnToMainMenu();
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && shown("SimpleGUI/GuiMainMenu/BtnContinue"), 300));
-		Assert.False(shown("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
-		Assert.False(shown("SimpleGUI/GuiGame/BtnInventory"));
-		Assert.Equal(GameObject.Find("CameraPosition").transform.position, Camera.main.transform.position);
-		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
@@ -152,7 +93,7 @@ public partial class CutSceneTests : GameTest
 
 		tap(GuiDialogOptionPanel.instance.elemBye);
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
-		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.True(shown("GuiGame/BtnAttack"));
 		Engine.Frames(10);
 		Assert.NotEqual(ActorState.StateId.TALK, foreman.getStateMgr().getCurrentStateId());
 		Assert.True(player.achievementMgr.verifyAchievement("DialogNpc_Foreman"));
@@ -176,7 +117,7 @@ public partial class CutSceneTests : GameTest
 		Assert.False(GuiDialogOptionPanel.instance.elemTrain.isEnabled);
 
 		tap(GuiDialogOptionPanel.instance.elemTrade);
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiTrade/Items"), 60));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiTrade/Items"), 60));
 		Inventory shop = GuiInventoryTrade.instance.shopInventory;
 		Assert.Equal(LootDefMgr.getLootDef("MerchantGeneral").generateLootItemDefs().Distinct().OrderBy(id => id),
 			shop.getAllItems().Select(i => i.def.id).Distinct().OrderBy(id => id));
@@ -192,7 +133,7 @@ public partial class CutSceneTests : GameTest
 		Assert.Null(shop.findItembyId("MedKit"));
 
 		// sell: the player's goods, at a tenth of their value
-		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnModeSell"));
+		tap(gui("GuiTrade/BtnModeSell"));
 		ItemInstance pistol = player.inventory.findItembyId("LightPistol");
 		int offer = pistol.getGoldValue(GuiInventory.GOLD_FACTOR_SELL);
 		Assert.True(offer > 0 && offer < pistol.getGoldValue(GuiInventory.GOLD_FACTOR_BUY));
@@ -202,10 +143,10 @@ public partial class CutSceneTests : GameTest
 		Assert.Equal(500 - price + offer, player.inventory.getGold());
 		Assert.Null(player.inventory.findItembyId("LightPistol"));
 
-		tap(find<SimpleGUIElement>("SimpleGUI/GuiTrade/BtnDone"));
+		tap(gui("GuiTrade/BtnDone"));
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
-		Assert.False(shown("SimpleGUI/GuiTrade/Items"));
-		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.False(shown("GuiTrade/Items"));
+		Assert.True(shown("GuiGame/BtnAttack"));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -230,14 +171,8 @@ public partial class CutSceneTests : GameTest
 		Assert.Equal(30, player.attMgr.getAttribute(Attribute.AttributeId.PISTOL).getBaseValue());
 		Assert.Equal(5, player.attMgr.getAttribute(Attribute.AttributeId.AUTO_RIFLE).getBaseValue());
 		Assert.Equal(3, player.attMgr.getAttribute(Attribute.AttributeId.STEALTH).getBaseValue());
-		Assert.True(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.True(shown("GuiGame/BtnAttack"));
 		Assert.Empty(Engine.errors);
-	}
-
-	// the player walks into the object's trigger (the engine's OnTriggerEnter)
-	static void enterTrigger(string objName)
-	{
-		GameObject.Find(objName).SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
 	}
 
 	[Fact]

@@ -1,9 +1,13 @@
 /*
  * Test base: every test starts the engine stand-in afresh with its own temporary persistent-data folder
- * (PlayerPrefs and saves), and tests never run in parallel (the engine is one static world).
+ * (PlayerPrefs and saves), and tests never run in parallel (the engine is one static world). What a test leaves in
+ * static state outside the engine (attached controllers, the VR flag) is cleared after it. Then the few helpers
+ * the test files share: the program's start up to play, a player's taps, scene objects as the engine builds them.
  */
 using System;
 using System.IO;
+using System.Linq;
+using InControl;
 using UnityEngine;
 using Xunit;
 
@@ -26,7 +30,85 @@ public abstract class GameTest : IDisposable
 
 	public void Dispose()
 	{
+		foreach (InputDevice device in InputManager.Devices.ToArray()) InputManager.DetachDevice(device);
+		InputHandler.hasController = false;
+		MyGameMgr.isVR = false;
 		Engine.Reset();
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }
 	}
+
+	protected static GameActorPlayer player { get { return GameActorPlayer.instance; } }
+
+	protected static T find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
+
+	// a GUI element by its path under SimpleGUI, and whether it shows
+	protected static SimpleGUIElement gui(string path) { return find<SimpleGUIElement>("SimpleGUI/" + path); }
+
+	protected static bool shown(string path) { return gui(path).isEnabled; }
+
+	protected static Vector2 screenPos(Vector3 world) { return SimpleGUI.instance.getCamera().WorldToScreenPoint(world); }
+
+	// a finger down in one frame and up in the next: at a screen point, on an element, on the element at a GUI path
+	protected static void tap(Vector2 pos)
+	{
+		Input.AddTouch(0, pos, TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
+		Engine.Frame();
+	}
+
+	protected static void tap(SimpleGUIElement elem) { tap(screenPos(elem.transform.position)); }
+
+	protected static void tap(string path) { tap(gui(path)); }
+
+	// the program's start: logo, start scene, the main menu with its cut-scene done
+	protected static void bootToMenu()
+	{
+		Host.Boot.start();
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
+	}
+
+	// New Game from the menu: the player stands in IntroMine, in play
+	protected static void playNewGame()
+	{
+		bootToMenu();
+		tap("GuiMainMenuSimple/BtnNewGame");
+		runUntilInPlay();
+	}
+
+	protected static void runUntilInPlay()
+	{
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
+		Engine.Frames(30);
+	}
+
+	// scene objects as the engine builds them (plain object format), woken together
+	protected static void build(string objects)
+	{
+		Engine.Build(() => PrefabText.Build(objects, false));
+		Engine.Frames(3);
+	}
+
+	// an NPC as a spawner places it: its prefab instantiated at an offset from the player, facing him
+	protected static GameActorNpc npc(string prefab, Vector3 offset)
+	{
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Npc/" + prefab), player.myTransform.position + offset, Quaternion.LookRotation(-offset));
+		Engine.Frames(2);
+		return go.GetComponent<GameActorNpc>();
+	}
+
+	// the player walks into the object's trigger (the engine's OnTriggerEnter)
+	protected static void enterTrigger(string objName)
+	{
+		GameObject.Find(objName).SendMessage("OnTriggerEnter", player.getCharacterController());
+	}
+
+	// the model plays the animation on the layer
+	protected static bool playing(GameModel model, string anim, int layer)
+	{
+		return model.getModelAnimation().IsPlaying(anim) && model.getModelAnimation()[anim].layer == layer;
+	}
+
+	// a place on the ground plan
+	protected static Vector2 flat(Vector3 v) { return new Vector2(v.x, v.z); }
 }

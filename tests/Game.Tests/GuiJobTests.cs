@@ -6,49 +6,14 @@ using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class GuiJobTests : GameTest, IDisposable
+public class GuiJobTests : GameTest
 {
 	readonly InputDevice pad = new InputDevice("Gamepad");
-
-	void IDisposable.Dispose()
-	{
-		InputManager.DetachDevice(pad);
-		InputHandler.hasController = false;
-		base.Dispose();
-	}
-
-	static SimpleGUIElement elem(string path) { return GameObject.Find("SimpleGUI/" + path).GetComponent<SimpleGUIElement>(); }
-	static bool shown(string path) { return elem(path).isEnabled; }
 
 	// an action button moves between its panel's action container and the GUI root: found by its name
 	static SimpleGUIElement named(string name) { return GameObject.Find(name).GetComponent<SimpleGUIElement>(); }
 
-	static void tapNamed(string name) { tap((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(named(name).transform.position)); }
-
-	static void tap(Vector2 pos)
-	{
-		Input.AddTouch(0, pos, TouchPhase.Began);
-		Engine.Frame();
-		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
-		Engine.Frame();
-	}
-
-	static void tap(string path) { tap((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(elem(path).transform.position)); }
-
-	static void bootToMenu()
-	{
-		Host.Boot.start();
-		Assert.True(Host.Boot.runUntil(() => SimpleGUI.instance != null && shown("GuiMainMenuSimple")));
-	}
-
-	static GameActorPlayer newGame()
-	{
-		bootToMenu();
-		tap("GuiMainMenuSimple/BtnNewGame");
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY && shown("GuiGame/Stick")));
-		Engine.Frames(10);
-		return GameActorPlayer.instance;
-	}
+	static void tapNamed(string name) { tap(named(name)); }
 
 	[Fact]
 	public void J02_MenuButtonsShowTheirScreensAndConfirmAnswers()
@@ -76,7 +41,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J02_GameMenuPausesResumesAndReturnsToTheMainMenu()
 	{
-		newGame();
+		playNewGame();
 		tap("GuiGame/BtnMenu");
 		Assert.True(shown("GuiMenuTabs") && shown("GuiGameMenu"));
 		Assert.False(shown("GuiGame/Stick"));
@@ -104,7 +69,7 @@ public class GuiJobTests : GameTest, IDisposable
 		InputManager.AttachDevice(pad);
 		Engine.Frame();
 		Assert.True(InputHandler.hasController);
-		SimpleGUIContainer menu = (SimpleGUIContainer)elem("GuiMainMenuSimple");
+		SimpleGUIContainer menu = (SimpleGUIContainer)gui("GuiMainMenuSimple");
 
 		// the first push of the stick takes the focus to the first button (New Game); down to Options and Quit,
 		// up to Options again; A presses it
@@ -113,7 +78,7 @@ public class GuiJobTests : GameTest, IDisposable
 			pad.LeftStickY.UpdateWithValue(y);
 			Engine.Frame();
 		}
-		Assert.Same(elem("GuiMainMenuSimple/BtnOptions"), menu.getCurrentNavElement());
+		Assert.Same(gui("GuiMainMenuSimple/BtnOptions"), menu.getCurrentNavElement());
 		pad.Action1.UpdateWithValue(1f);
 		Engine.Frame();
 		pad.Action1.UpdateWithValue(0f);
@@ -141,7 +106,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J09_StickMovesThePlayerAndASwipeTurnsIt()
 	{
-		GameActorPlayer player = newGame();
+		playNewGame();
 
 		// a finger on the stick's area pushed up, then to the right; lifted, the player stops
 		Vector2 p = new Vector2(200f, 150f);
@@ -166,19 +131,19 @@ public class GuiJobTests : GameTest, IDisposable
 		Assert.Empty(Engine.errors);
 	}
 
-	static Inventory playerInventory { get { return GameActorPlayer.instance.inventory; } }
+	static Inventory playerInventory { get { return player.inventory; } }
 
 	static ItemInstance item(string id) { return playerInventory.findItembyId(id); }
 
 	// the tile of the inventory panel that shows the item
 	static SimpleObject tileOf(string panel, ItemInstance it)
 	{
-		foreach (SimpleGUIElement e in ((SimpleGUIContainer)elem(panel)).getChildren())
+		foreach (SimpleGUIElement e in ((SimpleGUIContainer)gui(panel)).getChildren())
 			if (e.getDataObject() == it) return (SimpleObject)e;
 		return null;
 	}
 
-	static void tapTile(string panel, ItemInstance it) { tap((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(tileOf(panel, it).transform.position)); }
+	static void tapTile(string panel, ItemInstance it) { tap(tileOf(panel, it)); }
 
 	static void openInventory()
 	{
@@ -189,10 +154,10 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J11_ActivatingAWorldObjectReachesItsOnActivate()
 	{
-		newGame();
+		playNewGame();
 		WorldItem pickup = null;
 		Engine.Build(() => { pickup = new GameObject("MedKit").AddComponent<WorldItem>(); pickup.itemId = "MedKit"; });
-		pickup.transform.position = GameActorPlayer.instance.transform.position + GameActorPlayer.instance.transform.forward;
+		pickup.transform.position = player.transform.position + player.transform.forward;
 		Engine.Frame();
 		int before = playerInventory.getTotalQuantity("MedKit");
 
@@ -202,7 +167,7 @@ public class GuiJobTests : GameTest, IDisposable
 		Engine.Frames(3);
 
 		Assert.Equal(before + 1, playerInventory.getTotalQuantity("MedKit"));
-		Assert.True(Host.Boot.runUntil(() => ((SimpleText)elem("GameEventLog")).text == "Item: " + ItemDefMgr.getItemDef("MedKit").name, 600));
+		Assert.True(Host.Boot.runUntil(() => ((SimpleText)gui("GameEventLog")).text == "Item: " + ItemDefMgr.getItemDef("MedKit").name, 600));
 		Assert.True(shown("GameEventLog"));
 		Assert.Empty(Engine.errors);
 	}
@@ -210,7 +175,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J12_InventoryOpensFiltersSelectsEquipsAndUnequips()
 	{
-		newGame();
+		playNewGame();
 		openInventory();
 		Assert.True(GameMgr.instance.isGamePaused());
 		ItemInstance pistol = item("LightPistol");
@@ -218,7 +183,7 @@ public class GuiJobTests : GameTest, IDisposable
 		Assert.NotNull(tileOf("GuiInventory/Items", item("PowerCell")));
 
 		// the filters show while no tile is selected: a tap on the panel off the tiles clears the selection
-		SimpleGUIElement items = elem("GuiInventory/Items");
+		SimpleGUIElement items = gui("GuiInventory/Items");
 		Assert.False(shown("GuiInventory/Filters"));
 		tap(new Vector2(items.r.right - 5f, items.r.bottom + 5f));
 		Assert.True(shown("GuiInventory/Filters"));
@@ -226,7 +191,7 @@ public class GuiJobTests : GameTest, IDisposable
 		Assert.Null(tileOf("GuiInventory/Items", item("PowerCell")));
 
 		tapTile("GuiInventory/Items", pistol);
-		Assert.Same(pistol, ((GuiInventoryEquip)elem("GuiInventory/Items").GetComponent<GuiInventoryEquip>()).getCurrentSelection().getDataObject());
+		Assert.Same(pistol, ((GuiInventoryEquip)gui("GuiInventory/Items").GetComponent<GuiInventoryEquip>()).getCurrentSelection().getDataObject());
 		Assert.True(named("BtnEquip").isEnabled);
 		tapNamed("BtnEquip");
 		Assert.True(playerInventory.isEquipped(pistol));
@@ -252,7 +217,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J14_QuickUseLinksAndTheWeaponWheel()
 	{
-		GameActorPlayer player = newGame();
+		playNewGame();
 		openInventory();
 		ItemInstance pistol = item("LightPistol");
 		tapTile("GuiInventory/Items", pistol);
@@ -262,19 +227,19 @@ public class GuiJobTests : GameTest, IDisposable
 		tap("GuiMenuTabs/TabResume");
 
 		// a swipe to the left on the wheel takes the next wheel weapon
-		Vector2 wheel = SimpleGUI.instance.getCamera().WorldToScreenPoint(elem("GuiGame/WeaponWheel").transform.position);
+		Vector2 wheel = screenPos(gui("GuiGame/WeaponWheel").transform.position);
 		swipe(wheel, wheel - new Vector2(60f, 0f));
 		Assert.True(playerInventory.isEquipped(pistol));
 
 		// the quick-use panel slides up with a swipe from the bottom edge; its linked MedKit heals and is used up
-		ActionPanel panel = elem("GuiGame/ActionPanel").GetComponent<ActionPanel>();
+		ActionPanel panel = gui("GuiGame/ActionPanel").GetComponent<ActionPanel>();
 		panel.actionButtons[0].elemData2 = "MedKit";     // as a saved game restores it
 		playerInventory.addItemInstance(ItemDefMgr.getItemDef("MedKit"));
 		player.setCurrentHealth(player.getMaxHealth() / 2);
 		int medKits = playerInventory.getTotalQuantity("MedKit");
 		swipe(new Vector2(640f, 40f), new Vector2(640f, 140f));
 		Engine.Frames(20);
-		Assert.Equal(panel.posShown, elem("GuiGame/ActionPanel").relPos);
+		Assert.Equal(panel.posShown, gui("GuiGame/ActionPanel").relPos);
 		tap("GuiGame/ActionPanel/Action0");
 		Engine.Frames(5);
 		Assert.Equal(medKits - 1, playerInventory.getTotalQuantity("MedKit"));
@@ -285,7 +250,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J15_BlueprintRaisesTheWeaponsTechLevel()
 	{
-		newGame();
+		playNewGame();
 		playerInventory.addItemInstance(ItemDefMgr.getItemDef("Blueprint"));
 		openInventory();
 		ItemInstance rifle = item("LightRifle");
@@ -304,18 +269,18 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J16_GemGoesIntoTheItemsSocket()
 	{
-		newGame();
+		playNewGame();
 		playerInventory.addItemInstance(ItemDefMgr.getItemDef("PowerGem"));
 		openInventory();
 		ItemInstance rifle = item("LightRifle");
 		tapTile("GuiInventory/Items", rifle);
 		tap("GuiInventory/BtnEnhance");
 		Assert.True(shown("GuiEnhance/Gems"));
-		Assert.Equal(rifle.def.guiPrefabName, ((SimpleObject)elem("GuiEnhance/Item")).myObject.name.Replace("(Clone)", ""));
+		Assert.Equal(rifle.def.guiPrefabName, ((SimpleObject)gui("GuiEnhance/Item")).myObject.name.Replace("(Clone)", ""));
 
-		SimpleGUIContainer gems = (SimpleGUIContainer)elem("GuiEnhance/Gems");
+		SimpleGUIContainer gems = (SimpleGUIContainer)gui("GuiEnhance/Gems");
 		SimpleGUIElement gemTile = gems.getChildren()[0];
-		tap((Vector2)SimpleGUI.instance.getCamera().WorldToScreenPoint(gemTile.transform.position));
+		tap(gemTile);
 		Assert.True(named("BtnSocket").isEnabled);
 		tapNamed("BtnSocket");
 
@@ -333,16 +298,16 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J17_ReadingABookShowsItsPages()
 	{
-		newGame();
+		playNewGame();
 		playerInventory.addItemInstance(ItemDefMgr.getItemDef("ColonyLog"));
 		openInventory();
 		tapTile("GuiInventory/Items", item("ColonyLog"));
 		tapNamed("BtnRead");
 		Assert.True(shown("GuiRead/Page"));
 		JournalEntryDef entry = JournalEntryDefMgr.getJournalEntryDef("JournalColonyLog");
-		Assert.Equal(words(entry.listPages[0].getText()), words(((SimpleText)elem("GuiRead/Page")).text));
+		Assert.Equal(words(entry.listPages[0].getText()), words(((SimpleText)gui("GuiRead/Page")).text));
 		tap("GuiRead/BtnNext");
-		Assert.Equal(words(entry.listPages[1].getText()), words(((SimpleText)elem("GuiRead/Page")).text));
+		Assert.Equal(words(entry.listPages[1].getText()), words(((SimpleText)gui("GuiRead/Page")).text));
 		tap("GuiRead/BtnBack");
 		Assert.True(shown("GuiInventory/Items"));
 		Assert.Empty(Engine.errors);
@@ -351,7 +316,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J18_LootingAChestMovesItsItemsAndGoldToThePlayer()
 	{
-		newGame();
+		playNewGame();
 		LootChest chest = null;
 		Engine.Build(() => { chest = new GameObject("Supply Chest").AddComponent<LootChest>(); chest.lootId = "ChestSupplies"; chest.unlockConditions = new ConditionDef[0]; });
 		Engine.Frames(3);
@@ -379,7 +344,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J39_MapShowsDiscoveredLocationsAndTravelsToOne()
 	{
-		GameActorPlayer player = newGame();
+		playNewGame();
 		tap("GuiGame/CompassButton");
 		Assert.True(shown("GuiMap/Drag"));
 		Assert.True(locationOnMap("SouthAven").enabled);      // the new game's start is discovered
@@ -396,7 +361,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void LocalMapMarksWhereThePlayerIsInItsRegion()
 	{
-		GameActorPlayer player = newGame();
+		playNewGame();
 		MapLocalRegion region = null;
 		Engine.Build(() =>
 		{
@@ -409,8 +374,8 @@ public class GuiJobTests : GameTest, IDisposable
 		region.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());    // as the engine would
 		Engine.Frames(30);
 
-		Bounds map = elem("GuiMapLocal/Map").GetComponent<Renderer>().bounds;
-		Vector3 marker = elem("GuiMapLocal/Player").transform.position;
+		Bounds map = gui("GuiMapLocal/Map").GetComponent<Renderer>().bounds;
+		Vector3 marker = gui("GuiMapLocal/Player").transform.position;
 		Assert.Equal(map.min.x + 0.25f * map.size.x, marker.x, 3);
 		Assert.Equal(map.min.y + 0.75f * map.size.y, marker.y, 3);
 		Assert.Empty(Engine.errors);
@@ -422,7 +387,7 @@ public class GuiJobTests : GameTest, IDisposable
 	[Fact]
 	public void J48_HudFollowsHealthEnergyXpAmmoAndMessages()
 	{
-		GameActorPlayer player = newGame();
+		playNewGame();
 		Engine.Frames(60);
 		float fullHealth = barWidth("GuiGame/StatusHealth"), fullMana = barWidth("GuiGame/StatusMana");
 
@@ -434,17 +399,17 @@ public class GuiJobTests : GameTest, IDisposable
 		Engine.Frames(60);
 		int health = 100 * player.currentHealth / player.getMaxHealth(), mana = 100 * player.currentMana / player.getMaxMana();
 		Assert.InRange(health, 25, 35);                      // a little regenerates meanwhile
-		Assert.Equal(health, elem("GuiGame/StatusHealth").GetComponent<StatusBar>().varPercent);
+		Assert.Equal(health, gui("GuiGame/StatusHealth").GetComponent<StatusBar>().varPercent);
 		Assert.Equal(health * 0.01f * fullHealth, barWidth("GuiGame/StatusHealth"), 2);
 		Assert.Equal(mana * 0.01f * fullMana, barWidth("GuiGame/StatusMana"), 2);
-		Assert.Equal((int)player.xp, elem("GuiGame/StatusXP").GetComponent<StatusBar>().varPercent);
+		Assert.Equal((int)player.xp, gui("GuiGame/StatusXP").GetComponent<StatusBar>().varPercent);
 
 		Assert.True(player.hasEnergyWeaponEquipped());
 		string ammo = player.getCurrentWeaponEnergy() + "% (" + playerInventory.getTotalQuantity("PowerCell") + ")";
-		Assert.Equal(ammo, ((SimpleText)elem("GuiGame/Ammo")).text);
+		Assert.Equal(ammo, ((SimpleText)gui("GuiGame/Ammo")).text);
 
 		MyGameMgr.getInstance().showMessage("Game Saved");
-		Assert.True(Host.Boot.runUntil(() => ((SimpleText)elem("GameEventLog")).text == "Game Saved", 600));
+		Assert.True(Host.Boot.runUntil(() => ((SimpleText)gui("GameEventLog")).text == "Game Saved", 600));
 		Assert.True(shown("GameEventLog"));
 		Assert.Empty(Engine.errors);
 	}

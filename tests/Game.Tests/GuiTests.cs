@@ -8,27 +8,6 @@ using Xunit;
 [Collection("Engine")]
 public class GuiTests : GameTest
 {
-	static T find<T>(string path) where T : Component
-	{
-		return GameObject.Find(path).GetComponent<T>();
-	}
-
-	static Vector2 screenPos(Vector3 world)
-	{
-		return SimpleGUI.instance.getCamera().WorldToScreenPoint(world);
-	}
-
-	// a finger down in one frame and up in the next, as a player's tap
-	static void tap(Vector2 pos)
-	{
-		Input.AddTouch(0, pos, TouchPhase.Began);
-		Engine.Frame();
-		Input.AddTouch(0, pos, TouchPhase.Ended, 1);
-		Engine.Frame();
-	}
-
-	static void tap(SimpleGUIElement elem) { tap(screenPos(elem.transform.position)); }
-
 	// a GUI of its own: the camera SimpleGUI measures the screen with, the SimpleGUI root and the given elements
 	static void buildGui(string elements)
 	{
@@ -39,7 +18,7 @@ public class GuiTests : GameTest
 	}
 
 	[Fact]
-	public void ButtonTakesTapsInsideItsQuadOnly()
+	public void ButtonTakesTapsInsideItsQuadOnlyAndNoneWhileHidden()
 	{
 		buildGui("SimpleGUI/Btn: SimplePushButton(relPos=0.4 0.4; size=0.2 0.1; sizeIsScreenRel=true), BtnQuit");
 		SimplePushButton btn = find<SimplePushButton>("SimpleGUI/Btn");
@@ -51,30 +30,30 @@ public class GuiTests : GameTest
 
 		tap(new Vector2(btn.r.left - 2f, btn.r.bottom + 10f));
 		Assert.False(Engine.quitRequested);
+		btn.hide(true);
+		tap(btn);
+		Assert.False(Engine.quitRequested);
+		Assert.False(btn.getMeshRenderer().enabled);
+		btn.show(true);
 		tap(new Vector2(btn.r.left + 2f, btn.r.bottom + 10f));
 		Assert.True(Engine.quitRequested);
 		Assert.Empty(Engine.errors);
 	}
 
 	[Fact]
-	public void HiddenButtonTakesNoTap()
-	{
-		buildGui("SimpleGUI/Btn: SimplePushButton(relPos=0.4 0.4; size=0.2 0.1; sizeIsScreenRel=true), BtnQuit");
-		SimplePushButton btn = find<SimplePushButton>("SimpleGUI/Btn");
-		btn.hide(true);
-
-		tap(btn);
-
-		Assert.False(Engine.quitRequested);
-		Assert.False(btn.getMeshRenderer().enabled);
-	}
-
-	[Fact]
-	public void VirtualStickFollowsTheFingerThatGrabbedIt()
+	public void VirtualStickFollowsOnlyTheFingerThatGrabbedItInItsArea()
 	{
 		buildGui("SimpleGUI/Stick: VirtualStick(relPos=0 0.5; relSize=0.4 0.5; radiusRel=0.1)");
 		VirtualStick stick = find<VirtualStick>("SimpleGUI/Stick");
 		Vector2 start = new Vector2(200f, 150f);
+
+		// a finger put down outside its area and moved onto it is not taken
+		Input.AddTouch(0, new Vector2(700f, 150f), TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, new Vector2(600f, 150f), TouchPhase.Moved);
+		Engine.Frame();
+		Assert.False(stick.isGrabbed);
+		Input.AddTouch(0, new Vector2(600f, 150f), TouchPhase.Ended, 0);
 
 		Input.AddTouch(3, start, TouchPhase.Began);
 		Engine.Frame();
@@ -96,21 +75,6 @@ public class GuiTests : GameTest
 		Assert.False(stick.isGrabbed);
 		Assert.Equal(Vector2.zero, stick.vDir);
 		Assert.Empty(Engine.errors);
-	}
-
-	[Fact]
-	public void VirtualStickIgnoresFingersOutsideItsArea()
-	{
-		buildGui("SimpleGUI/Stick: VirtualStick(relPos=0 0.5; relSize=0.4 0.5)");
-		VirtualStick stick = find<VirtualStick>("SimpleGUI/Stick");
-
-		Input.AddTouch(0, new Vector2(700f, 150f), TouchPhase.Began);
-		Engine.Frame();
-		Input.AddTouch(0, new Vector2(600f, 150f), TouchPhase.Moved);
-		Engine.Frame();
-
-		Assert.False(stick.isGrabbed);
-		Assert.Equal(0f, stick.power);
 	}
 
 	[Fact]
@@ -144,26 +108,18 @@ public class GuiTests : GameTest
 		VirtualStick stick = find<VirtualStick>("SimpleGUI/Stick");
 		InputDevice pad = new InputDevice("Gamepad");
 		InputManager.AttachDevice(pad);
-		try
-		{
-			pad.LeftStickX.UpdateWithValue(-0.6f);
-			Engine.Frames(2);
-			Assert.Equal(-1f, stick.vDir.x, 3);
-			Assert.Equal(0.6f, stick.power, 3);
-			Assert.False(stick.isGrabbed);
+		pad.LeftStickX.UpdateWithValue(-0.6f);
+		Engine.Frames(2);
+		Assert.Equal(-1f, stick.vDir.x, 3);
+		Assert.Equal(0.6f, stick.power, 3);
+		Assert.False(stick.isGrabbed);
 
-			// a finger on the stick wins over the controller
-			Input.AddTouch(0, new Vector2(200f, 150f), TouchPhase.Began);
-			Engine.Frame();
-			Input.AddTouch(0, new Vector2(200f, 186f), TouchPhase.Moved);
-			Engine.Frame();
-			Assert.Equal(1f, stick.vDir.y, 3);
-			Assert.Equal(0.5f, stick.power, 3);
-		}
-		finally
-		{
-			InputManager.DetachDevice(pad);
-			InputHandler.hasController = false;
-		}
+		// a finger on the stick wins over the controller
+		Input.AddTouch(0, new Vector2(200f, 150f), TouchPhase.Began);
+		Engine.Frame();
+		Input.AddTouch(0, new Vector2(200f, 186f), TouchPhase.Moved);
+		Engine.Frame();
+		Assert.Equal(1f, stick.vDir.y, 3);
+		Assert.Equal(0.5f, stick.power, 3);
 	}
 }

@@ -1,5 +1,5 @@
-// World jobs (issue 8): lock-picking, hacking, jail, gates/elevators/hazards/turrets/platforms/portal, day cycle
-// and fog; then the rules they rest on.
+// World jobs (issue 8): lock-picking, hacking, jail, gates/elevators/hazards/platforms/portal (a turret finds its
+// target only through physics, inert here), day cycle and fog; then the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,46 +7,10 @@ using Xunit;
 [Collection("Engine")]
 public class WorldTests : GameTest
 {
-	// the program's start: logo, start scene, main menu, New Game; the player stands in IntroMine, in play
-	static void playNewGame()
-	{
-		Host.Boot.start();
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "MainMenu" && CutScene.currentCutScene != null && !CutScene.cutSceneIsRunning, 900));
-		tap(find<SimpleGUIElement>("SimpleGUI/GuiMainMenuSimple/BtnNewGame"));
-		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == "IntroMine" && MyGameMgr.globalState == MyGameMgr.GlobalState.PLAY, 1200));
-		Engine.Frames(30);
-	}
-
-	// scene objects as the engine builds them (plain object format), woken together
-	static void build(string objects)
-	{
-		Engine.Build(() => PrefabText.Build(objects, false));
-		Engine.Frames(3);
-	}
-
 	static void touch(int finger, Vector2 pos, TouchPhase phase, float dt = 1 / 30f)
 	{
 		Input.AddTouch(finger, pos, phase);
 		Engine.Frame(dt);
-	}
-
-	static void tap(SimpleGUIElement elem)
-	{
-		Vector2 pos = SimpleGUI.instance.getCamera().WorldToScreenPoint(elem.transform.position);
-		touch(0, pos, TouchPhase.Began);
-		touch(0, pos, TouchPhase.Ended);
-	}
-
-	static T find<T>(string path) where T : Component
-	{
-		return GameObject.Find(path).GetComponent<T>();
-	}
-
-	static GameActorPlayer player { get { return GameActorPlayer.instance; } }
-
-	static bool shown(string guiPath)
-	{
-		return find<SimpleGUIElement>(guiPath).isEnabled;
 	}
 
 	[Fact]
@@ -59,8 +23,8 @@ public class WorldTests : GameTest
 
 		chest.SendMessage(SwipeLook.MSG_ACTIVATE);     // the player taps the chest (SwipeLook's ray)
 		Engine.Frame();
-		Assert.True(shown("SimpleGUI/GuiLockpick"));
-		Assert.False(shown("SimpleGUI/GuiGame/BtnAttack"));
+		Assert.True(shown("GuiLockpick"));
+		Assert.False(shown("GuiGame/BtnAttack"));
 		Assert.False(chest.isOpen);
 
 		// the pick held at the centre points nowhere; a hard turn of the lock with a second finger (one slow frame:
@@ -92,12 +56,12 @@ public class WorldTests : GameTest
 		Assert.True(player.attMgr.getAttributeValue(Attribute.AttributeId.PICK_LOCK) > skill);
 		Input.AddTouch(0, center, TouchPhase.Ended);
 		touch(1, new Vector2(1000, 360), TouchPhase.Ended);
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 60));
 
 		chest.SendMessage(SwipeLook.MSG_ACTIVATE);
 		Assert.True(chest.isOpen);
 		Engine.Frames(2);
-		Assert.True(shown("SimpleGUI/GuiLoot/Items"));
+		Assert.True(shown("GuiLoot/Items"));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -112,7 +76,7 @@ public class WorldTests : GameTest
 		// codes: tap while each code's passing number is its own
 		lock1.SendMessage(SwipeLook.MSG_ACTIVATE);
 		Engine.Frame();
-		Assert.True(shown("SimpleGUI/GuiHacking/Codes"));
+		Assert.True(shown("GuiHacking/Codes"));
 		SimpleGUIElement[] codes = find<SimpleGUIContainer>("SimpleGUI/GuiHacking/Codes").getChildren().FindAll(e => e.isEnabled).OrderBy(e => e.containerOrder).ToArray();
 		Assert.Equal(3, codes.Length);
 		foreach (SimpleGUIElement code in codes) {
@@ -121,12 +85,12 @@ public class WorldTests : GameTest
 			touch(0, new Vector2(640, 300), TouchPhase.Ended);
 		}
 		Assert.False(lock1.isLocked());
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 60));
 
 		// nodes: draw a line from each node to the other of its number
 		lock2.SendMessage(SwipeLook.MSG_ACTIVATE);
 		Engine.Frame();
-		Assert.True(shown("SimpleGUI/GuiHacking2/Nodes"));
+		Assert.True(shown("GuiHacking2/Nodes"));
 		SimpleGUIElement[] nodes = find<GuiHackingPanel2>("SimpleGUI/GuiHacking2/Nodes").elements;
 		for (int n = 0; n < 3; n++) {
 			SimpleGUIElement[] pair = nodes.Where(e => e.elemInt == n).ToArray();
@@ -135,18 +99,13 @@ public class WorldTests : GameTest
 			touch(0, pair[1].r.getCenter(), TouchPhase.Ended);
 		}
 		Assert.True(Host.Boot.runUntil(() => !lock2.isLocked(), 60));
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 60));
 		Assert.Empty(Engine.errors);
 	}
 
 	static string at(Vector3 p, float dx, float dz)
 	{
 		return "Transform(localPosition=" + (p.x + dx) + " " + p.y + " " + (p.z + dz) + ")";
-	}
-
-	static Vector2 flat(Vector3 v)
-	{
-		return new Vector2(v.x, v.z);
 	}
 
 	[Fact]
@@ -175,17 +134,12 @@ public class WorldTests : GameTest
 		player.setReputation(300);
 		Assert.True(Host.Boot.runUntil(() => !Jail.instance.cellLock.isLocked(), 30));
 		Assert.True(Host.Boot.runUntil(() => GuiCutSequence.instance.elemCutText.getTextElement().text == "Your fine is paid. You are free to go.", 300));
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiDialogOptions/Options"), 600));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiDialogOptions/Options"), 600));
 		tap(GuiDialogOptionPanel.instance.elemBye);
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 300));
 		find<WorldDoorway>("CellDoor").SendMessage(SwipeLook.MSG_ACTIVATE);
 		Assert.True(Host.Boot.runUntil(() => flat(player.transform.position) == flat(GameObject.Find("JailExit").transform.position), 600));
 		Assert.Empty(Engine.errors);
-	}
-
-	static void enterTrigger(string objName)
-	{
-		GameObject.Find(objName).SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());
 	}
 
 	[Fact]
@@ -256,14 +210,14 @@ public class WorldTests : GameTest
 		touch(0, new Vector2(640, 300), TouchPhase.Began);
 		touch(0, new Vector2(640, 300), TouchPhase.Ended);
 		Assert.Equal("Hacking Attempt\nFailed", find<SimpleText>("SimpleGUI/GuiHacking/Info").text);
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 60));
 		Assert.True(lock1.isLocked());
 
 		lock2.SendMessage(SwipeLook.MSG_ACTIVATE);
 		Engine.Frames(300);
-		Assert.True(shown("SimpleGUI/GuiHacking2/Nodes"));
+		Assert.True(shown("GuiHacking2/Nodes"));
 		Assert.InRange(float.Parse(find<SimpleText>("SimpleGUI/GuiHacking2/Time").text), 4.5f, 5.5f);
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 200));
+		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 200));
 		Assert.Equal("Hacking Attempt\nFailed", find<SimpleText>("SimpleGUI/GuiHacking2/Info").text);
 		Assert.True(lock2.isLocked());
 		Assert.Empty(Engine.errors);
@@ -278,9 +232,9 @@ public class WorldTests : GameTest
 		Engine.Frames(70);                     // the connection arms two seconds after it starts
 		enterTrigger("SealedHatch");
 		Engine.Frame();
-		Assert.True(shown("SimpleGUI/GuiHacking/Codes"));
-		tap(find<SimpleGUIElement>("SimpleGUI/GuiHacking/BtnDone"));       // gives up
-		Assert.True(Host.Boot.runUntil(() => shown("SimpleGUI/GuiGame/BtnAttack"), 60));
+		Assert.True(shown("GuiHacking/Codes"));
+		tap(gui("GuiHacking/BtnDone"));       // gives up
+		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 60));
 		Assert.Equal("IntroMine", Engine.loadedLevelName);
 
 		find<KeyLock>("SealedHatch").unlock();      // as a solved panel does (J36, J37)
