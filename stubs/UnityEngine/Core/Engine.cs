@@ -160,8 +160,8 @@ namespace UnityEngine
 
 		internal static void scheduleDestroy(Object obj, float t)
 		{
+			if (t <= 0f && !inFrame && !(obj is GameObject) && !(obj is Component)) { destroyNow(obj); return; }
 			pendingDestroy.Add(new KeyValuePair<Object, float>(obj, Time.time + Math.Max(0f, t)));
-			if (t <= 0f && !inFrame && obj is GameObject == false && obj is Component == false) destroyNow(obj);
 		}
 
 		internal static void destroyNow(Object obj)
@@ -309,23 +309,38 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- messages
 
-		static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
-
-		internal static MethodInfo findMethod(Type type, string name)
+		// A method found by name, with the type of its one parameter (null when it takes none).
+		class Message
 		{
-			if (methodCache.TryGetValue((type, name), out MethodInfo m)) return m;
-			for (Type t = type; t != null && t != typeof(Object); t = t.BaseType) {
-				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (mi.Name == name && mi.GetParameters().Length <= 1 && !mi.IsGenericMethodDefinition) { m = mi; break; }
-				if (m != null) break;
+			public MethodInfo method;
+			public Type argType;
+			public object[] args(object value)
+			{
+				if (argType == null) return null;
+				return new object[] { value == null && argType.IsValueType ? Activator.CreateInstance(argType) : value };
 			}
-			methodCache[(type, name)] = m;
-			return m;
+		}
+
+		static readonly Dictionary<(Type, string), Message> messageCache = new Dictionary<(Type, string), Message>();
+
+		static Message findMessage(Type type, string name)
+		{
+			if (messageCache.TryGetValue((type, name), out Message msg)) return msg;
+			for (Type t = type; t != null && t != typeof(Object) && msg == null; t = t.BaseType)
+				foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					ParameterInfo[] p = mi.GetParameters();
+					if (mi.Name == name && p.Length <= 1 && !mi.IsGenericMethodDefinition) {
+						msg = new Message { method = mi, argType = p.Length == 0 ? null : p[0].ParameterType };
+						break;
+					}
+				}
+			messageCache[(type, name)] = msg;
+			return msg;
 		}
 
 		static bool hasAny(Type type, params string[] names)
 		{
-			foreach (string n in names) if (findMethod(type, n) != null) return true;
+			foreach (string n in names) if (findMessage(type, n) != null) return true;
 			return false;
 		}
 
@@ -333,22 +348,15 @@ namespace UnityEngine
 		// Returns false when there is no such method.
 		internal static bool invokeMessage(Object target, string name, object value)
 		{
-			MethodInfo m = findMethod(target.GetType(), name);
+			Message m = findMessage(target.GetType(), name);
 			if (m == null) return false;
-			object[] args = m.GetParameters().Length == 0 ? null : new object[] { convertArg(value, m.GetParameters()[0].ParameterType) };
 			try {
-				object r = m.Invoke(target, args);
+				object r = m.method.Invoke(target, m.args(value));
 				if (r is IEnumerator routine && target is MonoBehaviour mb) startCoroutine(mb, routine, null);
 			}
 			catch (TargetInvocationException e) { reportException(target, name, e.InnerException); }
 			catch (ArgumentException e) { reportException(target, name, e); }
 			return true;
-		}
-
-		static object convertArg(object value, Type t)
-		{
-			if (value == null) return t.IsValueType ? Activator.CreateInstance(t) : null;
-			return value;
 		}
 
 		internal static void reportException(object target, string where, Exception e)
@@ -362,11 +370,10 @@ namespace UnityEngine
 
 		internal static IEnumerator invokeForRoutine(MonoBehaviour mb, string methodName)
 		{
-			MethodInfo m = findMethod(mb.GetType(), methodName);
+			Message m = findMessage(mb.GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			try {
-				object[] args = m.GetParameters().Length == 0 ? null : new object[] { convertArg(null, m.GetParameters()[0].ParameterType) };
-				return m.Invoke(mb, args) as IEnumerator;
+				return m.method.Invoke(mb, m.args(null)) as IEnumerator;
 			}
 			catch (TargetInvocationException e) { reportException(mb, methodName, e.InnerException); return null; }
 		}
@@ -426,7 +433,7 @@ namespace UnityEngine
 		internal static void stopCoroutines(MonoBehaviour owner, string methodName)
 		{
 			foreach (Coroutine co in coroutines.ToArray()) {
-				if (co.owner != owner && !ReferenceEquals(co.owner, owner)) continue;
+				if (!ReferenceEquals(co.owner, owner)) continue;
 				if (methodName != null && co.methodName != methodName) continue;
 				co.stopped = true;
 				coroutines.Remove(co);
@@ -461,32 +468,20 @@ namespace UnityEngine
 
 		static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 
-		// Finds a class by name in the loaded assemblies (global namespace and UnityEngine first).
+		// Finds a class by its full name in the loaded assemblies (the game's classes have no namespace), else
+		// an engine class of that name.
 		internal static Type findType(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return null;
 			if (typeCache.TryGetValue(name, out Type found)) return found;
-			Type best = null;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
-				if (a.IsDynamic) continue;
-				Type t = a.GetType(name, false);
-				if (t != null && !name.Contains(".") == (t.Namespace == null)) { best = t; break; }
-				if (t != null && best == null) best = t;
-				if (best == null) {
-					Type u = a.GetType("UnityEngine." + name, false);
-					if (u != null) best = u;
-				}
-			}
-			if (best == null && !name.Contains("."))
-				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies()) {
-					if (a.IsDynamic || a.FullName.StartsWith("System") || a.FullName.StartsWith("Microsoft")) continue;
-					Type[] types;
-					try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types; }
-					foreach (Type t in types) if (t != null && t.Name == name && typeof(Object).IsAssignableFrom(t)) { best = t; break; }
-					if (best != null) break;
-				}
-			typeCache[name] = best;
-			return best;
+			foreach (string fullName in new[] { name, "UnityEngine." + name })
+				foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+					if (!a.IsDynamic && (found = a.GetType(fullName, false)) != null) {
+						typeCache[name] = found;
+						return found;
+					}
+			typeCache[name] = null;
+			return null;
 		}
 	}
 }
