@@ -148,11 +148,7 @@ public class iTween : MonoBehaviour
 			// A swing of three periods whose size falls linearly to nothing at the end.
 			var swing = MathF.Sin(t * MathF.PI * 6f) * (1f - t);
 			var offset = Quaternion.Euler(punchAmount * swing);
-			var undo = punchApplied;
-			undo.x = -undo.x;
-			undo.y = -undo.y;
-			undo.z = -undo.z;
-			transform.localRotation = transform.localRotation * undo * offset;
+			transform.localRotation = transform.localRotation * Quaternion.Inverse(punchApplied) * offset;
 			punchApplied = offset;
 		}
 	}
@@ -164,13 +160,6 @@ public class iTween : MonoBehaviour
 			return;
 		}
 		var target = args[name + "target"] as GameObject ?? gameObject;
-		if (args.Contains(name + "params"))
-		{
-			target.SendMessage((string)args[name], args[name + "params"], SendMessageOptions.DontRequireReceiver);
-		}
-		else
-		{
-			target.SendMessage((string)args[name], SendMessageOptions.DontRequireReceiver);
-		}
+		target.SendMessage((string)args[name], args[name + "params"], SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -10,7 +10,7 @@ namespace UnityEngine
 	public class Object
 	{
 		static int nextId;
-		readonly int instanceId = ++nextId;
+		int instanceId = ++nextId;
 		string objName = "";
 		internal bool destroyed;
 
@@ -78,7 +78,8 @@ namespace UnityEngine
 			if (isNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
 			if (srcGo == null) {
-				Object clone = (Object)original.MemberwiseCloneObject();
+				Object clone = (Object)((Object)original).MemberwiseClone();
+				clone.instanceId = ++nextId;
 				clone.name = original.name + "(Clone)";
 				return (T)clone;
 			}
@@ -91,8 +92,6 @@ namespace UnityEngine
 			return (T)map[original];
 		}
 
-		internal Object MemberwiseCloneObject() { Object o = (Object)MemberwiseClone(); o.setIdentity(); return o; }
-		void setIdentity() { typeof(Object).GetField("instanceId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, ++nextId); }
 
 		static GameObject cloneHierarchy(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
@@ -128,7 +127,7 @@ namespace UnityEngine
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					if (engineType) { f.SetValue(dst, copyShallow(f.GetValue(src), map)); continue; }
 					if (!isSerialized(f)) continue;
-					f.SetValue(dst, copySerialized(f.GetValue(src), f.FieldType, map, 0, f.GetValue(dst)));
+					f.SetValue(dst, copySerialized(f.GetValue(src), map, 0, f.GetValue(dst)));
 				}
 			}
 		}
@@ -196,7 +195,7 @@ namespace UnityEngine
 
 		// Unity copies serialized data: values, engine object references (remapped into the copy), arrays, lists
 		// and [Serializable] classes; everything else keeps the new instance's own initial value.
-		static object copySerialized(object v, Type declared, Dictionary<Object, Object> map, int depth, object fallback)
+		static object copySerialized(object v, Dictionary<Object, Object> map, int depth, object fallback)
 		{
 			if (v == null) return null;
 			if (v is Object o) return remap(o, map);
@@ -206,20 +205,19 @@ namespace UnityEngine
 			if (v is Array a) {
 				Type et = t.GetElementType();
 				Array c = Array.CreateInstance(et, a.Length);
-				for (int i = 0; i < a.Length; i++) c.SetValue(copySerialized(a.GetValue(i), et, map, depth + 1, null), i);
+				for (int i = 0; i < a.Length; i++) c.SetValue(copySerialized(a.GetValue(i), map, depth + 1, null), i);
 				return c;
 			}
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) {
 				IList src = (IList)v, c = (IList)Activator.CreateInstance(t);
-				Type et = t.GetGenericArguments()[0];
-				foreach (object e in src) c.Add(copySerialized(e, et, map, depth + 1, null));
+				foreach (object e in src) c.Add(copySerialized(e, map, depth + 1, null));
 				return c;
 			}
 			if (isSerializableClass(t)) {
 				object c = newSerializable(t);
 				for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
 					foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-						if (isSerialized(f)) f.SetValue(c, copySerialized(f.GetValue(v), f.FieldType, map, depth + 1, f.GetValue(c)));
+						if (isSerialized(f)) f.SetValue(c, copySerialized(f.GetValue(v), map, depth + 1, f.GetValue(c)));
 				return c;
 			}
 			return fallback;

@@ -42,16 +42,9 @@ namespace UnityEngine
 		internal static Bounds WorldBounds(Transform t, Vector3 center, Vector3 size)
 		{
 			Vector3 e = size * 0.5f;
-			Vector3 p0 = t.TransformPoint(center - e);
-			float minX = p0.x, minY = p0.y, minZ = p0.z, maxX = p0.x, maxY = p0.y, maxZ = p0.z;
+			Bounds b = new Bounds(t.TransformPoint(center - e), Vector3.zero);
 			for (int i = 1; i < 8; i++)
-			{
-				Vector3 p = t.TransformPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z));
-				minX = Math.Min(minX, p.x); minY = Math.Min(minY, p.y); minZ = Math.Min(minZ, p.z);
-				maxX = Math.Max(maxX, p.x); maxY = Math.Max(maxY, p.y); maxZ = Math.Max(maxZ, p.z);
-			}
-			Bounds b = new Bounds();
-			b.SetMinMax(new Vector3(minX, minY, minZ), new Vector3(maxX, maxY, maxZ));
+				b.Encapsulate(t.TransformPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
 			return b;
 		}
 	}

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Mesh (Unity engine): stores vertices, uv, colours and triangles (per sub-mesh) and
 // computes its bounds from the vertices; draws nothing. Array properties hand out and take copies, as Unity's do.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -97,14 +96,8 @@ namespace UnityEngine
 				bounds = new Bounds();
 				return;
 			}
-			Vector3 min = verts[0], max = verts[0];
-			foreach (Vector3 v in verts)
-			{
-				min = new Vector3(Math.Min(min.x, v.x), Math.Min(min.y, v.y), Math.Min(min.z, v.z));
-				max = new Vector3(Math.Max(max.x, v.x), Math.Max(max.y, v.y), Math.Max(max.z, v.z));
-			}
-			Bounds b = new Bounds();
-			b.SetMinMax(min, max);
+			Bounds b = new Bounds(verts[0], Vector3.zero);
+			foreach (Vector3 v in verts) b.Encapsulate(v);
 			bounds = b;
 		}
 
