@@ -117,7 +117,7 @@ public class FileMgr
 		return names;
 	}
 
-	protected static long getTimestamp(string filename)
+	public static long getTimestamp(string filename)
 	{
 		return long.Parse(filename.Split('_')[1]);
 	}

@@ -64,7 +64,7 @@ public class MainMenuInit : SimpleEventHandler
 		for (int i = 0; i < FileMgr.MAX_SLOTS; i++)
 		{
 			string filename = FileMgr.getNewestSaveGameFilename(i);
-			if (filename != null && (newest == null || string.CompareOrdinal(filename.Split('_')[1], newest.Split('_')[1]) > 0))
+			if (filename != null && (newest == null || FileMgr.getTimestamp(filename) > FileMgr.getTimestamp(newest)))
 			{
 				newest = filename;
 				slot = i;
