@@ -13,15 +13,13 @@ namespace Host
 	{
 		public const string FIRST_SCENE = "Logo";
 
-		public static void start() { start(FIRST_SCENE); }
-
-		public static void start(string firstScene)
+		public static void start()
 		{
 			System.Reflection.Assembly.Load("Game");
 			Engine.Reset();
 			Engine.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 			Engine.sceneBuilder = Scenes.build;
-			Engine.LoadScene(firstScene);
+			Engine.LoadScene(FIRST_SCENE);
 		}
 
 		/// <summary>Runs frames until the condition holds; false if it didn't within maxFrames.</summary>
