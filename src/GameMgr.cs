@@ -9,7 +9,6 @@
  * objects get PreLoadGame/PostLoadGame after every scene load and load, PreSaveGameLate after
  * the save callbacks. Also holds the device generation and the graphics quality levels.
  */
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -51,7 +50,7 @@ public class GameMgr : MonoBehaviour
 	{
 		instance = this;
 		runUpdate = true;
-		listRegistered.RemoveAll(r => r.gb == null);
+		unregisterGameBehaviour(null);
 	}
 
 	// The host is not a Tegra device; it counts as a current-generation device.
@@ -81,7 +80,15 @@ public class GameMgr : MonoBehaviour
 
 	public static void registerGameBehaviour(GameBehaviour gb, float tickInterval)
 	{
-		Registration r = listRegistered.Find(x => x.gb == gb);
+		Registration r = null;
+		foreach (Registration x in listRegistered)
+		{
+			if (x.gb == gb)
+			{
+				r = x;
+				break;
+			}
+		}
 		if (r == null)
 		{
 			r = new Registration();
@@ -92,9 +99,16 @@ public class GameMgr : MonoBehaviour
 		r.timeNextUpdate = Time.time + tickInterval;
 	}
 
+	// a destroyed behaviour compares equal to null: unregistering null drops every destroyed one
 	public static void unregisterGameBehaviour(GameBehaviour gb)
 	{
-		listRegistered.RemoveAll(r => r.gb == gb);
+		for (int i = listRegistered.Count - 1; i >= 0; i--)
+		{
+			if (listRegistered[i].gb == gb)
+			{
+				listRegistered.RemoveAt(i);
+			}
+		}
 	}
 
 	public static void setRunUpdate(bool run)
@@ -121,7 +135,7 @@ public class GameMgr : MonoBehaviour
 		{
 			return;
 		}
-		listRegistered.RemoveAll(r => r.gb == null);
+		unregisterGameBehaviour(null);
 		initNewBehaviours();
 
 		if (paused)
@@ -149,13 +163,26 @@ public class GameMgr : MonoBehaviour
 		{
 			timeNextTick = Time.time + GAME_TICK_INTERVAL;
 			onGameClockTick();
-			forEachBehaviour(gb => gb.onGameTick());
+			foreach (Registration r in listRegistered.ToArray())
+			{
+				if (r.initDone && r.gb != null)
+				{
+					r.gb.onGameTick();
+				}
+			}
 		}
 	}
 
 	protected void initNewBehaviours()
 	{
-		List<Registration> listNew = listRegistered.FindAll(r => !r.initDone);
+		List<Registration> listNew = new List<Registration>();
+		foreach (Registration r in listRegistered)
+		{
+			if (!r.initDone)
+			{
+				listNew.Add(r);
+			}
+		}
 		if (listNew.Count == 0)
 		{
 			return;
@@ -185,17 +212,6 @@ public class GameMgr : MonoBehaviour
 	{
 	}
 
-	protected static void forEachBehaviour(Action<GameBehaviour> call)
-	{
-		foreach (Registration r in listRegistered.ToArray())
-		{
-			if (r.initDone && r.gb != null)
-			{
-				call(r.gb);
-			}
-		}
-	}
-
 	protected static void sendToPersisters(string msg)
 	{
 		foreach (Persister p in FindObjectsOfType(typeof(Persister)))
@@ -212,20 +228,38 @@ public class GameMgr : MonoBehaviour
 
 	public void notifySaveGame()
 	{
-		forEachBehaviour(gb => gb.onGameSave());
+		foreach (Registration r in listRegistered.ToArray())
+		{
+			if (r.initDone && r.gb != null)
+			{
+				r.gb.onGameSave();
+			}
+		}
 		sendToPersisters("PreSaveGameLate");
 	}
 
 	public void notifyLoadGame()
 	{
 		sendToPersisters("PreLoadGame");
-		forEachBehaviour(gb => gb.onGameLoad());
+		foreach (Registration r in listRegistered.ToArray())
+		{
+			if (r.initDone && r.gb != null)
+			{
+				r.gb.onGameLoad();
+			}
+		}
 		sendToPersisters("PostLoadGame");
 	}
 
 	public void notifyChangeScene()
 	{
-		forEachBehaviour(gb => gb.onSceneChange());
+		foreach (Registration r in listRegistered.ToArray())
+		{
+			if (r.initDone && r.gb != null)
+			{
+				r.gb.onSceneChange();
+			}
+		}
 	}
 
 	public void pauseGame()
@@ -239,7 +273,13 @@ public class GameMgr : MonoBehaviour
 		paused = false;
 		Time.timeScale = 1;
 		timeUnpause = Time.realtimeSinceStartup;
-		forEachBehaviour(gb => gb.onGameUnpause());
+		foreach (Registration r in listRegistered.ToArray())
+		{
+			if (r.initDone && r.gb != null)
+			{
+				r.gb.onGameUnpause();
+			}
+		}
 	}
 
 	public bool isGamePaused()
