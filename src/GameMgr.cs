@@ -4,7 +4,8 @@
  * updates run: every behaviour not yet initialised gets onGameInit for each InitLevel in order
  * (all of them level by level, so a later level can rely on the earlier ones of its neighbours);
  * then, unless the game is paused, onFrame for those with updateFrame, onUpdate once their
- * interval has passed, and onGameTick on each tick of the game clock. Save, load, scene change and
+ * interval has passed, and onGameTick on each tick of the game clock (while paused only the event
+ * log's onUpdate, so a message raised on a paused screen shows there). Save, load, scene change and
  * unpause are passed on as onGameSave / onGameLoad / onSceneChange / onGameUnpause; Persister
  * objects get PreLoadGame/PostLoadGame after every scene load and load, PreSaveGameLate after
  * the save callbacks. Also holds the device generation and the graphics quality levels.
@@ -140,6 +141,11 @@ public class GameMgr : MonoBehaviour
 
 		if (paused)
 		{
+			// messages raised on a paused screen (inventory, map) show there
+			if (GameEventLog.instance != null)
+			{
+				GameEventLog.instance.onUpdate();
+			}
 			return;
 		}
 		foreach (Registration r in listRegistered.ToArray())

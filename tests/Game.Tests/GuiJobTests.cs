@@ -145,6 +145,8 @@ public class GuiJobTests : GameTest
 
 	static void tapTile(string panel, ItemInstance it) { tap(tileOf(panel, it)); }
 
+	static string eventText() { return ((SimpleText)gui("GameEventLog")).text; }
+
 	static void openInventory()
 	{
 		tap("GuiGame/BtnInventory");
@@ -252,6 +254,7 @@ public class GuiJobTests : GameTest
 	{
 		playNewGame();
 		playerInventory.addItemInstance(ItemDefMgr.getItemDef("Blueprint"));
+		Engine.Frames(150);      // the start's message has gone
 		openInventory();
 		ItemInstance rifle = item("LightRifle");
 		int level = rifle.currentTechLevel;
@@ -259,10 +262,18 @@ public class GuiJobTests : GameTest
 		tapNamed("BtnEnchant");
 		Assert.Equal(level + 1, rifle.currentTechLevel);
 		Assert.Equal(0, playerInventory.getTotalQuantity("Blueprint"));
+		Engine.Frame();
+		Assert.True(shown("GameEventLog") && eventText() == "Weapon Upgraded");   // in the paused inventory
 
-		// without a blueprint nothing changes
+		// without a blueprint nothing changes (asked on a later visit, once the message before has gone)
+		tap("GuiMenuTabs/TabResume");
+		Engine.Frames(150);
+		openInventory();
+		tapTile("GuiInventory/Items", rifle);
 		tapNamed("BtnEnchant");
 		Assert.Equal(level + 1, rifle.currentTechLevel);
+		Engine.Frame();
+		Assert.True(shown("GameEventLog") && eventText() == "You need a blueprint.");
 		Assert.Empty(Engine.errors);
 	}
 
