@@ -3,9 +3,10 @@
  * and Load buttons (it sits on the persistent main-menu GUI, which the buttons' handlers must be
  * in). On the scene load it sets the menu state, looks for save files (hasSaves, which picks the
  * full or the simple main menu), labels the save slots of the load list and starts the scene's
- * CutSceneMenu, which shows the menu. New Game, Continue (the newest save of all slots) and Load
- * (the newest save of the selected slot) fade out, then restore the camera mode the menu cut-scene
- * put aside, create or load the game and go to the game loader.
+ * CutSceneMenu, which shows the menu. New Game (in a slot with no save, or when all hold saves the
+ * one selected in the load list), Continue (the newest save of all slots) and Load (the newest save
+ * of the selected slot) fade out, then restore the camera mode the menu cut-scene put aside,
+ * create or load the game and go to the game loader.
  */
 using System.Collections;
 using UnityEngine;
@@ -73,12 +74,30 @@ public class MainMenuInit : SimpleEventHandler
 		return slot;
 	}
 
+	// the first slot of the load list with no save; when all hold saves, the selected one (else the active one)
+	protected int getNewGameSlot()
+	{
+		for (int i = 0; i < elemGameSlots.Length; i++)
+		{
+			if (elemGameSlots[i].elemData2 == null)
+			{
+				return i;
+			}
+		}
+		SimpleGUIElement selection = ((GuiGameList)FindObjectOfType(typeof(GuiGameList))).getCurrentSelection();
+		if (selection != null)
+		{
+			return selection.elemInt;
+		}
+		return GameConfig.activeSlotIndex;
+	}
+
 	public override void onEvent(SimpleGUIElement elem)
 	{
 		if (elem.elemData1 == "NewGame")
 		{
 			startNewGame = true;
-			slotToLoad = GameConfig.activeSlotIndex;
+			slotToLoad = getNewGameSlot();
 		}
 		else if (elem.elemData1 == "Continue")
 		{

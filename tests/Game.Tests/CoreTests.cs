@@ -292,31 +292,50 @@ public class CoreTests : GameTest
 		Assert.True(Engine.errors.Count == 0, errs());
 	}
 
-	// J05 from the load list: the slots are labelled from their saves; an empty slot loads nothing, a saved one loads.
-	[Fact]
-	public void J05_LoadListLoadsTheChosenSlot()
+	// from play through the game menu, saved, back to the main menu
+	static void saveToMainMenu()
 	{
-		playNewGame();
 		tap("GuiGame/BtnMenu");
+		tap("GuiGameMenu/BtnSave");
 		tap("GuiGameMenu/BtnMainMenu");
 		tap("GuiConfirm/BtnOK");
 		Assert.True(Host.Boot.runUntilScene("MainMenu", 10));
 		Engine.Frames(10);
-		tap("GuiMainMenu/BtnLoadGame");
-		SimpleGUIElement slot0 = gui("GuiLoadGame/GameList/Slot0");
-		Assert.Equal(FileMgr.getNewestSaveGameFilename(0), slot0.elemData2);
-		Assert.Null(gui("GuiLoadGame/GameList/Slot1").elemData2);
+	}
 
-		tap("GuiLoadGame/GameList/Slot1");
+	static void loadFromList(string slot)
+	{
+		tap("GuiMainMenu/BtnLoadGame");
+		tap("GuiLoadGame/GameList/" + slot);
 		tap("GuiLoadGame/BtnLoad");
+	}
+
+	// J05 from the load list: a second new game takes an empty slot; each saved slot loads its own game, an empty
+	// one nothing.
+	[Fact]
+	public void J05_TwoGamesLoadFromTheirOwnSlots()
+	{
+		playNewGame();
+		player.inventory.setGold(500);
+		saveToMainMenu();
+		tap("GuiMainMenu/BtnNewGame");
+		runUntilInPlay();
+		player.inventory.setGold(700);
+		saveToMainMenu();
+
+		loadFromList("Slot2");
 		Engine.Frames(60);
 		Assert.Equal("MainMenu", Engine.loadedLevelName);
 
-		tap("GuiLoadGame/GameList/Slot0");
-		tap("GuiLoadGame/BtnLoad");
-		bool ok = Host.Boot.runUntilScene("IntroMine", 300);
-		Assert.True(ok && Engine.errors.Count == 0, errs());
-		Assert.Equal(MyGameMgr.GlobalState.PLAY, MyGameMgr.globalState);
+		tap("GuiLoadGame/BtnBack");
+		loadFromList("Slot0");
+		runUntilInPlay();
+		Assert.Equal(500, player.inventory.getGold());
+		saveToMainMenu();
+		loadFromList("Slot1");
+		runUntilInPlay();
+		Assert.Equal(700, player.inventory.getGold());
+		Assert.True(Engine.errors.Count == 0, errs());
 	}
 }
 
