@@ -203,7 +203,8 @@ public class ActorTests : GameTest
 		tap("GuiGame/BtnSpecial");
 		Engine.Frames(60);
 
-		Assert.True(player.currentHealth > health);
+		// Second Wind gives half the health back (regeneration out of combat would give 3% a second)
+		Assert.True(player.currentHealth >= health + player.getMaxHealth() / 2);
 		noErrors();
 	}
 
