@@ -1,6 +1,7 @@
 /*
  * Starts the panel at its hidden position. It saves or restores each action button's elemData2
  * string in a DataTable, under keys ActionPanel.0, ActionPanel.1 and so on, by array index.
+ * A new item or talent link takes the first free button (addLink).
  */
 using UnityEngine;
 
@@ -23,6 +24,27 @@ public class ActionPanel : BtnSwipeContainer
 	protected string getDataId(int index)
 	{
 		return "ActionPanel." + index;
+	}
+
+	// does nothing when a button already holds the id or none is free
+	public void addLink(string id)
+	{
+		SimpleGUIElement free = null;
+		for (int i = actionButtons.Length - 1; i >= 0; i--)
+		{
+			if (actionButtons[i].elemData2 == id)
+			{
+				return;
+			}
+			if (!Util.isValid(actionButtons[i].elemData2))
+			{
+				free = actionButtons[i];
+			}
+		}
+		if (free != null)
+		{
+			free.elemData2 = id;
+		}
 	}
 
 	public void saveData(DataTable dt)

@@ -1720,6 +1720,9 @@ public class GameActor : Actor, InventoryListener {
 	}
 	
 	public void onItemAdded(ItemInstance itemInstance) {
+		if (isPlayer() && itemInstance.def.isLinkable()) {
+			asPlayer().actionPanel.addLink(itemInstance.def.id);
+		}
 	}
 	
 	public void onItemRemoved(ItemInstance itemInstance) {

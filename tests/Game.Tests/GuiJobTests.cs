@@ -231,16 +231,18 @@ public class GuiJobTests : GameTest
 		swipe(wheel, wheel - new Vector2(60f, 0f));
 		Assert.True(playerInventory.isEquipped(pistol));
 
-		// the quick-use panel slides up with a swipe from the bottom edge; its linked MedKit heals and is used up
+		// a picked-up MedKit takes the free quick-use button (the start kit's three weapons hold the others); the
+		// panel slides up with a swipe from the bottom edge; the MedKit heals and is used up
 		ActionPanel panel = gui("GuiGame/ActionPanel").GetComponent<ActionPanel>();
-		panel.actionButtons[0].elemData2 = "MedKit";     // as a saved game restores it
+		Assert.Equal("", panel.actionButtons[3].elemData2 ?? "");
 		playerInventory.addItemInstance(ItemDefMgr.getItemDef("MedKit"));
+		Assert.Equal(new[] { "LightRifle", "LightPistol", "Knife1", "MedKit" }, Array.ConvertAll(panel.actionButtons, b => b.elemData2));
 		player.setCurrentHealth(player.getMaxHealth() / 2);
 		int medKits = playerInventory.getTotalQuantity("MedKit");
 		swipe(new Vector2(640f, 40f), new Vector2(640f, 140f));
 		Engine.Frames(20);
 		Assert.Equal(panel.posShown, gui("GuiGame/ActionPanel").relPos);
-		tap("GuiGame/ActionPanel/Action0");
+		tap("GuiGame/ActionPanel/Action3");
 		Engine.Frames(5);
 		Assert.Equal(medKits - 1, playerInventory.getTotalQuantity("MedKit"));
 		Assert.True(player.currentHealth > player.getMaxHealth() / 2);
