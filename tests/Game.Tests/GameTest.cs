@@ -61,6 +61,12 @@ public abstract class GameTest : IDisposable
 
 	protected static void tap(string path) { tap(gui(path)); }
 
+	// the row of a list panel (quests, talents) whose label starts with the text
+	protected static void tapRow(string list, string text)
+	{
+		tap(find<SimpleGUIContainer>("SimpleGUI/" + list).getChildren().First(e => e.getTextElement().text.StartsWith(text)));
+	}
+
 	// the program's start: logo, start scene, the main menu with its cut-scene done
 	protected static void bootToMenu()
 	{

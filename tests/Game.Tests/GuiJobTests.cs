@@ -250,6 +250,44 @@ public class GuiJobTests : GameTest
 	}
 
 	[Fact]
+	public void J41_TalentsAreLearnedWithAPointWhenTheLevelsRequirementsHoldAndAnActiveOneIsUsedFromItsButton()
+	{
+		playNewGame();
+		TalentMgr talents = player.talentMgr;
+		tap("GuiGame/BtnMenu");
+		tap("GuiMenuTabs/TabTalents");
+		tapRow("GuiTalents/List", "Toughness  0/2");
+		Assert.Equal("Endurance +2.", ((SimpleText)gui("GuiTalents/Desc")).text);
+		tap("GuiTalents/BtnLearn");                     // no point yet
+		Assert.False(talents.hasTalent("Toughness"));
+
+		player.addXP(100f);                              // level 2: a point
+		tap("GuiTalents/BtnLearn");
+		Assert.Equal(0, talents.getTalentInstance("Toughness").rank);
+		Assert.Equal(0, talents.talentPointsToSpend);
+		Assert.Equal("Endurance +4.", ((SimpleText)gui("GuiTalents/Desc")).text);
+		player.addXP(200f);                              // level 4: two points, but rank 2 asks for level 5
+		tap("GuiTalents/BtnLearn");
+		Assert.Equal(0, talents.getTalentInstance("Toughness").rank);
+		player.addXP(100f);
+		tap("GuiTalents/BtnLearn");
+		Assert.Equal(1, talents.getTalentInstance("Toughness").rank);
+		Assert.Equal(2, talents.talentPointsToSpend);
+
+		// an active talent takes the free action button (the start kit's weapons hold the others); its tap uses it
+		tapRow("GuiTalents/List", "Shockwave  0/2");
+		tap("GuiTalents/BtnLearn");
+		ActionPanel panel = gui("GuiGame/ActionPanel").GetComponent<ActionPanel>();
+		Assert.Equal("Shockwave", panel.actionButtons[3].elemData2);
+		tap("GuiMenuTabs/TabResume");
+		swipe(new Vector2(640f, 40f), new Vector2(640f, 140f));
+		Engine.Frames(20);
+		Assert.Empty(Engine.errors);
+		tap("GuiGame/ActionPanel/Action3");             // (what its particles do is not checked here)
+		Assert.Contains(player.gameEffectMgr.listGameEffects, e => e.def.id == "Shockwave");
+	}
+
+	[Fact]
 	public void J15_BlueprintRaisesTheWeaponsTechLevel()
 	{
 		playNewGame();

@@ -11,11 +11,6 @@ public partial class CutSceneTests
 		return find<SimpleGUIContainer>("SimpleGUI/" + list).getChildren().Select(e => e.getTextElement().text).ToArray();
 	}
 
-	static void tapRow(string list, string text)
-	{
-		tap(find<SimpleGUIContainer>("SimpleGUI/" + list).getChildren().First(e => e.getTextElement().text == text));
-	}
-
 	[Fact]
 	public void J23_QuestLogListsQuestsShowsTheTappedOnesStepsTracksAndAbandons()
 	{
