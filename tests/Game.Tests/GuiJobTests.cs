@@ -233,20 +233,60 @@ public class GuiJobTests : GameTest
 		swipe(wheel, wheel - new Vector2(60f, 0f));
 		Assert.True(playerInventory.isEquipped(pistol));
 
-		// the quick-use panel slides up with a swipe from the bottom edge; its linked MedKit heals and is used up
+		// a picked-up MedKit takes the free quick-use button (the start kit's three weapons hold the others); the
+		// panel slides up with a swipe from the bottom edge; the MedKit heals and is used up
 		ActionPanel panel = gui("GuiGame/ActionPanel").GetComponent<ActionPanel>();
-		panel.actionButtons[0].elemData2 = "MedKit";     // as a saved game restores it
+		Assert.Equal("", panel.actionButtons[3].elemData2 ?? "");
 		playerInventory.addItemInstance(ItemDefMgr.getItemDef("MedKit"));
+		Assert.Equal(new[] { "LightRifle", "LightPistol", "Knife1", "MedKit" }, Array.ConvertAll(panel.actionButtons, b => b.elemData2));
 		player.setCurrentHealth(player.getMaxHealth() / 2);
 		int medKits = playerInventory.getTotalQuantity("MedKit");
 		swipe(new Vector2(640f, 40f), new Vector2(640f, 140f));
 		Engine.Frames(20);
 		Assert.Equal(panel.posShown, gui("GuiGame/ActionPanel").relPos);
-		tap("GuiGame/ActionPanel/Action0");
+		tap("GuiGame/ActionPanel/Action3");
 		Engine.Frames(5);
 		Assert.Equal(medKits - 1, playerInventory.getTotalQuantity("MedKit"));
 		Assert.True(player.currentHealth > player.getMaxHealth() / 2);
 		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
+	public void J41_TalentsAreLearnedWithAPointWhenTheLevelsRequirementsHoldAndAnActiveOneIsUsedFromItsButton()
+	{
+		playNewGame();
+		TalentMgr talents = player.talentMgr;
+		tap("GuiGame/BtnMenu");
+		tap("GuiMenuTabs/TabTalents");
+		tapRow("GuiTalents/List", "Toughness  0/2");
+		Assert.Equal("Endurance +2.", ((SimpleText)gui("GuiTalents/Desc")).text);
+		tap("GuiTalents/BtnLearn");                     // no point yet
+		Assert.False(talents.hasTalent("Toughness"));
+
+		player.addXP(100f);                              // level 2: a point
+		tap("GuiTalents/BtnLearn");
+		Assert.Equal(0, talents.getTalentInstance("Toughness").rank);
+		Assert.Equal(0, talents.talentPointsToSpend);
+		Assert.Equal("Endurance +4.", ((SimpleText)gui("GuiTalents/Desc")).text);
+		player.addXP(200f);                              // level 4: two points, but rank 2 asks for level 5
+		tap("GuiTalents/BtnLearn");
+		Assert.Equal(0, talents.getTalentInstance("Toughness").rank);
+		player.addXP(100f);
+		tap("GuiTalents/BtnLearn");
+		Assert.Equal(1, talents.getTalentInstance("Toughness").rank);
+		Assert.Equal(2, talents.talentPointsToSpend);
+
+		// an active talent takes the free action button (the start kit's weapons hold the others); its tap uses it
+		tapRow("GuiTalents/List", "Shockwave  0/2");
+		tap("GuiTalents/BtnLearn");
+		ActionPanel panel = gui("GuiGame/ActionPanel").GetComponent<ActionPanel>();
+		Assert.Equal("Shockwave", panel.actionButtons[3].elemData2);
+		tap("GuiMenuTabs/TabResume");
+		swipe(new Vector2(640f, 40f), new Vector2(640f, 140f));
+		Engine.Frames(20);
+		Assert.Empty(Engine.errors);
+		tap("GuiGame/ActionPanel/Action3");             // (what its particles do is not checked here)
+		Assert.Contains(player.gameEffectMgr.listGameEffects, e => e.def.id == "Shockwave");
 	}
 
 	[Fact]
