@@ -16,12 +16,13 @@ public class ModelTests : GameTest
 	}
 
 	[Fact]
-	public void J03_CharacterCreationChangesThePlayersModelAndIsSaved()
+	public void J03_NewGamesIntroCreatesTheCharacterThenPansAndTeachesAndIsKeptOnContinue()
 	{
 		playNewGame();
-		// the intro's customising screens, shown by tag as its cut-scene would
-		SimpleGUI.instance.showOnlyElementsWithTag("GuiChooseGender");
-		Engine.Frames(2);
+		// physics: the new player stands in the intro's trigger at the start point
+		enterTrigger("IntroStart");
+		Assert.True(Host.Boot.runUntil(() => shown("GuiChooseGender"), 5));
+		Assert.False(shown("GuiGame/BtnAttack"));
 		tap("GuiChooseGender/BtnFemale");
 		tap("GuiChooseGender/BtnOK");
 		tap("GuiChooseModel/BtnNextHead");
@@ -33,16 +34,32 @@ public class ModelTests : GameTest
 		RectLL nose = gui("GuiCustomizeFace/Nose").r;
 		tap(new Vector2(nose.right - 1, nose.getCenter().y));
 		tap("GuiCustomizeFace/BtnApply");
-		Assert.True(EvtWaitForGuiCustomize.isCustomizeDone);
-		SimpleGUI.instance.showOnlyElementsWithTag("GuiChooseProfession");
-		Engine.Frames(2);
+		Assert.True(Host.Boot.runUntil(() => shown("GuiChooseProfession"), 5));
 		tap(((SimpleGUIContainer)gui("GuiChooseProfession")).getChildren()[1]);
 		Assert.Equal("Infiltrator", player.getProfession());
 		Assert.Equal(20f, player.attMgr.getAttribute(Attribute.AttributeId.PISTOL).getBaseValue());
+		tap("GuiChooseProfessionOK");
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 5));
+		Assert.Equal(GameObject.Find("IntroPan").transform.position, player.myTransform.position);
+
+		// physics: placed in the pan's and the tutorial's triggers
+		enterTrigger("IntroPan");
+		enterTrigger("IntroTutorial");
+		Engine.Frames(2);
+		Assert.Equal(CameraMgr.Mode.Free, CameraMgr.instance.cameraModeId);
+		Assert.Equal(GameObject.Find("ViewStart").transform.position, Camera.main.transform.position);
+		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 150));
+		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
+		Assert.True(shown("GuiGame/BtnAttack"));
+		Assert.True(Host.Boot.runUntil(() => InfoPanel.instance.isShown(), 150));
+		Assert.Equal("Tutorial", InfoPanel.instance.elemTitle.getTextElement().text);
+		tap(InfoPanel.instance.elemBtnOK);
+		Assert.True(Host.Boot.runUntil(() => player.achievementMgr.verifyAchievement("__TutorialMovement"), 10));
 		GameState.saveGame(GameConfig.activeSlotIndex);
 		Assert.Empty(Engine.errors);
 
-		// the next start continues the saved game: the same model, head, hair, beard, skin and face
+		// the next start continues the saved game: the same model, head, hair, beard, skin, face and profession;
+		// the intro, recorded as played, doesn't run again
 		bootToMenu();
 		tap("GuiMainMenu/BtnContinue");
 		runUntilInPlay();
@@ -52,6 +69,9 @@ public class ModelTests : GameTest
 		Assert.Equal(new Color(0.3f, 0.2f, 0.13f), tHead.Find("headFemale1(Clone)").GetComponent<Renderer>().material.color);
 		Assert.Equal(1f, player.prileLixModelThird().getCustomHeadMeshModMgr().getById("Nose").currentMod);
 		Assert.Equal("Infiltrator", player.getProfession());
+		enterTrigger("IntroStart");
+		enterTrigger("IntroPan");
+		Assert.False(CutScene.cutSceneIsRunning);
 		Assert.Empty(Engine.errors);
 	}
 
