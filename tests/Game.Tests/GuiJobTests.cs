@@ -341,6 +341,18 @@ public class GuiJobTests : GameTest
 
 	static Renderer locationOnMap(string id) { return GameObject.Find("SimpleGUI/GuiMap/World/" + id).GetComponent<Renderer>(); }
 
+	// a tap on the location on the shown map: the player stands at its arrival object in its scene, and the screen
+	// has faded in
+	static void travelTo(string locationId, string scene, string arrival)
+	{
+		Camera mapCam = GameObject.Find("SimpleGUI/GuiMap/MapCamera").GetComponent<Camera>();
+		tap((Vector2)mapCam.WorldToScreenPoint(locationOnMap(locationId).transform.position));
+		Assert.True(Host.Boot.runUntil(() => Engine.loadedLevelName == scene && GameObject.Find(arrival) != null
+			&& player.transform.position == GameObject.Find(arrival).transform.position && shown("GuiGame/Stick"), 300));
+		Assert.False(GameMgr.instance.isGamePaused());
+		Engine.Frames(60);
+	}
+
 	[Fact]
 	public void J39_MapShowsDiscoveredLocationsAndTravelsToOne()
 	{
@@ -349,12 +361,15 @@ public class GuiJobTests : GameTest
 		Assert.True(shown("GuiMap/Drag"));
 		Assert.True(locationOnMap("SouthAven").enabled);      // the new game's start is discovered
 		Assert.False(locationOnMap("AlphaSector").enabled);
+		travelTo("SouthAven", "IntroMine", "LinkMineCamp");
 
-		Camera mapCam = GameObject.Find("SimpleGUI/GuiMap/MapCamera").GetComponent<Camera>();
-		tap((Vector2)mapCam.WorldToScreenPoint(locationOnMap("SouthAven").transform.position));
-		Vector3 target = GameObject.Find("LinkMineCamp").transform.position;
-		Assert.True(Host.Boot.runUntil(() => player.transform.position == target && shown("GuiGame/Stick"), 300));
-		Assert.False(GameMgr.instance.isGamePaused());
+		// another scene's location, once discovered, and back
+		player.achievementMgr.ensureAchievement(AchievementMgr.getAchievementUniqueId(AchievementMgr.AchType.LOCATION, "AlphaSector"));
+		tap("GuiGame/CompassButton");
+		travelTo("AlphaSector", "alphaSector", "LinkAlphaSector");
+		Assert.Equal("alphaSector", player.currentScene);
+		tap("GuiGame/CompassButton");
+		travelTo("SouthAven", "IntroMine", "LinkMineCamp");
 		Assert.Empty(Engine.errors);
 	}
 
