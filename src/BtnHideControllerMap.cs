@@ -10,7 +10,7 @@ public class BtnHideControllerMap : SimpleEventHandler {
 			if (GameMgr.instance.isGamePaused()) {
 				SimpleGUI.instance.showOnlyElementsWithTags(
 					"GuiMenuTabs",
-					"GuiOptions");			
+					"GuiMenuOptions");			
 			}
 			else {
 				SimpleGUI.instance.showOnlyElementsWithTag("GuiGame");

@@ -472,10 +472,12 @@ public class ActorTests : GameTest
 		Engine.Build(() => water = PrefabText.Build("Water: EnvironmentEffectWater(enableSwimming=true; triggerLayers=10; tWaterSurfaceHeight=@Water; "
 			+ "prefabWaterRing=res:particles/waterRing), BoxCollider", false)[0].GetComponent<EnvironmentEffectWater>());
 		Engine.Frame();
+		float gravity = player.gravity;
 		water.SendMessage("OnTriggerEnter", cc);
 		Assert.True(player.isSwimming);
 		water.SendMessage("OnTriggerExit", cc);
 		Assert.False(player.isSwimming);
+		Assert.Equal(gravity, player.gravity);      // out of the water: the gravity it had before the swim
 
 		// a jetpack on the back: jump held lifts the player
 		equip("Jetpack");

@@ -181,8 +181,12 @@ public class CoreTests : GameTest
 	public void J06_OptionsAreAppliedAndReadBackAtNextStart()
 	{
 		bootToMenu();
+		GameMgr.TEGRA_LEVEL = 4;      // a Tegra 4 device: the options name it
 		tap("GuiMainMenuSimple/BtnOptions");
 		Assert.True(tagShown("GuiMenuOptions"), errs());
+		Engine.Frame();
+		Assert.Equal("Game powered by NVIDIA Tegra 4 for great graphics quality", MyGameMgr.getInstance().txtTegraInfo.text);
+		Assert.True(shown("GuiMenuOptions/TegraInfo"));
 		tap("GuiMenuOptions/InvertY");
 		tap("GuiMenuOptions/AttackStyle");
 		slideToMax("GuiMenuOptions/Volume");

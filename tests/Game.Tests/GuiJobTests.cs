@@ -91,6 +91,23 @@ public class GuiJobTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	[Fact]
+	public void J08_ControllerMapsBackReturnsToThePausedGamesOptions()
+	{
+		playNewGame();
+		InputManager.AttachDevice(pad);
+		tap("GuiGame/BtnMenu");
+		tap("GuiGameMenu/BtnOptions");
+		tap("GuiMenuOptions/BtnControllerMap");
+		Assert.True(shown("GuiControllerMappings/BtnBack"));
+		pad.Action2.UpdateWithValue(1f);
+		Engine.Frame();
+		Assert.True(shown("GuiMenuOptions/BtnApply"));
+		Assert.True(shown("GuiMenuTabs"));
+		Assert.True(GameMgr.instance.isGamePaused());
+		Assert.Empty(Engine.errors);
+	}
+
 	// a finger held and dragged: down at the first point, then moved to each next one, one frame each
 	static void drag(int finger, params Vector2[] points)
 	{

@@ -115,6 +115,13 @@ public class ModelTests : GameTest
 		tap("GuiGame/BtnSpecial");
 		Assert.Equal(99f, horse.currentVehicleFuel);
 		Engine.Frames(30);
+		// out of fuel: Refuel uses a Fuel Cell and fills the tank
+		horse.currentVehicleFuel = 0f;
+		int cells = player.inventory.getTotalQuantity("FuelCell");
+		Engine.Frame();
+		tap("GuiGame/BtnRefuel");
+		Assert.Equal(100f, horse.currentVehicleFuel);
+		Assert.Equal(cells - 1, player.inventory.getTotalQuantity("FuelCell"));
 		tap("GuiGame/BtnJump");
 		Assert.False(player.isRiding);
 		Assert.False(horse.gameObject.activeSelf);
