@@ -1,7 +1,7 @@
 /*
  * What the engine does when the game starts: resets the engine stand-in, points it at the game's Resources
- * (copied next to the program) and at the scene builder, and loads the first scene. Tests start the game the
- * same way, then run frames.
+ * (copied next to the program) and at the scene builder, and loads the first scene (Logo, or a scene opened on its
+ * own such as an InControl example). Tests start the game the same way, then run frames.
  */
 using System;
 using System.IO;
@@ -13,13 +13,13 @@ namespace Host
 	{
 		public const string FIRST_SCENE = "Logo";
 
-		public static void start()
+		public static void start(string firstScene = FIRST_SCENE)
 		{
 			System.Reflection.Assembly.Load("Game");
 			Engine.Reset();
 			Engine.resourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 			Engine.sceneBuilder = Scenes.build;
-			Engine.LoadScene(FIRST_SCENE);
+			Engine.LoadScene(firstScene);
 		}
 
 		/// <summary>Runs frames until the condition holds; false if it didn't within maxFrames.</summary>

@@ -1,6 +1,6 @@
-// J55: InControl's bundled example scenes run on the InControl stand-in: a gamepad is attached, its
-// controls are set, and the examples' cubes turn, change colour and move, and the interface focus
-// follows the direction pad.
+// J55: InControl's bundled example scenes, opened as the host opens them (its first-scene argument), run on the
+// InControl stand-in: a gamepad is attached, its controls are set, and the examples' cubes turn, change colour and
+// move, and the interface focus follows the direction pad.
 using System;
 using InControl;
 using UnityEngine;
@@ -14,7 +14,6 @@ public class InControlExampleTests : IDisposable
 
 	public InControlExampleTests()
 	{
-		Engine.Reset();
 		InputManager.AttachDevice(pad);
 	}
 
@@ -24,12 +23,11 @@ public class InControlExampleTests : IDisposable
 		TwoAxisInputControl.StateThreshold = stateThreshold;
 	}
 
-	static GameObject cube<T>() where T : Component
+	// the example scene opened as the host's first scene; the object of that name in it
+	static GameObject open(string scene, string name = "Cube")
 	{
-		var obj = new GameObject("Cube");
-		obj.AddComponent<MeshRenderer>();
-		obj.AddComponent<T>();
-		return obj;
+		Host.Boot.start(scene);
+		return GameObject.Find(name);
 	}
 
 	// 500 degrees per second at full stick, one frame of 1/30 s.
@@ -38,7 +36,7 @@ public class InControlExampleTests : IDisposable
 	[Fact]
 	public void BasicExampleTurnsCubeWithLeftStick()
 	{
-		var obj = cube<BasicExample.CubeController>();
+		var obj = open("BasicExample");
 
 		pad.LeftStickX.UpdateWithValue(1f);
 		Engine.Frames(2);
@@ -50,7 +48,7 @@ public class InControlExampleTests : IDisposable
 	[Fact]
 	public void CustomProfileExampleColoursCubeAndScrollsItAway()
 	{
-		var obj = cube<CustomProfileExample.CubeController>();
+		var obj = open("CustomProfileExample");
 
 		pad.Action2.UpdateWithValue(1f);
 		pad.GetControl(InputControlType.ScrollWheel).UpdateWithValue(1f);
@@ -65,7 +63,7 @@ public class InControlExampleTests : IDisposable
 	[Fact]
 	public void GyroExampleTurnsCubeWithLeftStickAfterCalibrating()
 	{
-		var obj = cube<GyroExample.CubeController>();
+		var obj = open("GyroExample");
 
 		pad.LeftStickY.UpdateWithValue(-1f);
 		Engine.Frames(4);
@@ -80,11 +78,11 @@ public class InControlExampleTests : IDisposable
 		InputManager.AttachDevice(second);
 		try
 		{
-			var cubes = new GameObject[3];
-			for (var i = 0; i < 3; i++)
+			open("MultiplayerExample");
+			var cubes = new GameObject[4];
+			for (var i = 0; i < 4; i++)
 			{
-				cubes[i] = cube<MultiplayerExample.CubeController>();
-				cubes[i].GetComponent<MultiplayerExample.CubeController>().playerNum = i;
+				cubes[i] = GameObject.Find("Player" + (i + 1));
 			}
 
 			second.Action1.UpdateWithValue(1f);
@@ -106,7 +104,7 @@ public class InControlExampleTests : IDisposable
 	[Fact]
 	public void TouchExampleColoursAndTurnsCubeFromActiveDevice()
 	{
-		var obj = cube<TouchExample.CubeController>();
+		var obj = open("TouchExample");
 
 		pad.Action3.UpdateWithValue(1f);
 		pad.DPadX.UpdateWithValue(-1f);
@@ -124,23 +122,9 @@ public class InControlExampleTests : IDisposable
 	[Fact]
 	public void InterfaceMovementFocusStepsOncePerDirectionPress()
 	{
-		var root = new GameObject("Buttons");
-		var buttons = new InterfaceMovement.Button[3];
-		for (var i = 0; i < 3; i++)
-		{
-			var obj = cube<InterfaceMovement.Button>();
-			obj.transform.parent = root.transform;
-			obj.transform.position = new Vector3(2f * i, 0f, 0f);
-			buttons[i] = obj.GetComponent<InterfaceMovement.Button>();
-		}
-		buttons[0].right = buttons[1];
-		buttons[1].right = buttons[2];
-		buttons[1].left = buttons[0];
-		var manager = root.AddComponent<InterfaceMovement.ButtonManager>();
-		manager.focusedButton = buttons[0];
-		var focus = new GameObject("Focus");
-		focus.transform.parent = root.transform;
-		focus.AddComponent<InterfaceMovement.ButtonFocus>();
+		var manager = open("InterfaceMovement", "Buttons").GetComponent<InterfaceMovement.ButtonManager>();
+		var buttons = manager.GetComponentsInChildren<InterfaceMovement.Button>();
+		var focus = GameObject.Find("Buttons/Focus");
 
 		// Below the 0.7 threshold the manager sets, the pad does not count as pressed.
 		pad.DPadX.UpdateWithValue(0.6f);
