@@ -55,7 +55,8 @@ public class ModelTests : GameTest
 		Assert.Equal("Tutorial", InfoPanel.instance.elemTitle.getTextElement().text);
 		tap(InfoPanel.instance.elemBtnOK);
 		Assert.True(Host.Boot.runUntil(() => player.achievementMgr.verifyAchievement("__TutorialMovement"), 10));
-		GameState.saveGame(GameConfig.activeSlotIndex);
+		tap("GuiGame/BtnMenu");
+		tap("GuiGameMenu/BtnSave");
 		Assert.Empty(Engine.errors);
 
 		// the next start continues the saved game: the same model, head, hair, beard, skin, face and profession;
