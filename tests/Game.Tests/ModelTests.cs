@@ -20,6 +20,7 @@ public class ModelTests : GameTest
 	{
 		playNewGame();
 		// physics: the new player stands in the intro's trigger at the start point
+		Assert.Equal(GameObject.Find("IntroStart").transform.position, player.myTransform.position);
 		enterTrigger("IntroStart");
 		Assert.True(Host.Boot.runUntil(() => shown("GuiChooseGender"), 5));
 		Assert.False(shown("GuiGame/BtnAttack"));
