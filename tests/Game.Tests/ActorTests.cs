@@ -207,6 +207,63 @@ public class ActorTests : GameTest
 		noErrors();
 	}
 
+	[Fact]
+	public void J30_FlameSprayBurnsTheEnemyInItsCone()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(3f));
+		int health = raider.currentHealth;
+
+		GameEffect flames = player.createGameEffect("FlameSpray", 1);
+		Assert.NotNull(player.GetComponentInChildren<GameEffectSprayTrigger>());      // the spray cone, mounted on the player
+		flames.onTriggerEffectActor(raider);        // physics: what the cone's OnTriggerEnter hands the effect
+		Engine.Frames(40);
+
+		Assert.True(raider.currentHealth < health);
+		noErrors();
+	}
+
+	[Fact]
+	public void J31_ShockwaveTalentStrikesThreeNearbyEnemies()
+	{
+		playNewGame();
+		player.talentMgr.increaseTalentRank("Shockwave");
+		GameActorNpc[] raiders = {
+			npc("Raider", ahead(3f)), npc("Raider", ahead(-3f)), npc("Raider", player.myTransform.right * 3f), npc("Raider", player.myTransform.right * -3f)
+		};
+		int[] health = raiders.Select(r => r.currentHealth).ToArray();
+
+		player.onAction("Link", "Shockwave", 0, 0f);       // its quick-use button
+		GameEffect wave = player.GetComponent<GameEffectMgr>().listGameEffects.Last();
+		foreach (GameActorNpc raider in raiders) {
+			wave.onTriggerEffectActor(raider);      // physics: what the ring's OnTriggerEnter hands the effect
+		}
+		Engine.Frames(30);
+
+		Assert.Equal(3, raiders.Where((r, i) => r.currentHealth < health[i]).Count());
+		noErrors();
+	}
+
+	[Fact]
+	public void J31_BoltRuneFiresAMagicBoltThatHitsAnEnemy()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(6f));
+		int health = raider.currentHealth;
+
+		// the rune's use effect (in src no button fires it: BtnMagic's press does nothing)
+		UseEffect use = ItemDefMgr.getItemDef("Rune2").useEffects[0];
+		player.createGameEffect(use.effectId, use.effectLevel);
+		GameEffectProjectileTrigger bolt = (GameEffectProjectileTrigger)Object.FindObjectsOfType(typeof(GameEffectProjectileTrigger)).First();
+		Vector3 start = bolt.transform.position;
+		Engine.Frames(5);
+		Assert.True(Vector3.Distance(start, bolt.transform.position) > 1f);     // it glides
+		bolt.SendMessage("OnTriggerEnter", raider.getCharacterController());    // physics: the bolt meets the raider
+
+		Assert.True(raider.currentHealth < health);
+		noErrors();
+	}
+
 	// ---------------------------------------------------------------- damage, stealth, pickpocketing (J33, J34, J19)
 
 	[Fact]

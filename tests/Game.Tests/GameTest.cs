@@ -1,7 +1,7 @@
 /*
  * Test base: every test starts the engine stand-in afresh with its own temporary persistent-data folder
  * (PlayerPrefs and saves), and tests never run in parallel (the engine is one static world). What a test leaves in
- * static state outside the engine (attached controllers, the VR flag) is cleared after it. Then the few helpers
+ * static state outside the engine (attached controllers, the VR flag, the NPC list) is cleared after it. Then the few helpers
  * the test files share: the program's start up to play, a player's taps, scene objects as the engine builds them.
  */
 using System;
@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
 		foreach (InputDevice device in InputManager.Devices.ToArray()) InputManager.DetachDevice(device);
 		InputHandler.hasController = false;
 		MyGameMgr.isVR = false;
+		GameActorNpc.listAllNpc.Clear();
 		Engine.Reset();
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }
 	}
