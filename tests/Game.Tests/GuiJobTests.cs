@@ -267,26 +267,37 @@ public class GuiJobTests : GameTest
 	}
 
 	[Fact]
-	public void J16_GemGoesIntoTheItemsSocket()
+	public void J16_GemsInTheItemsSocketsRaiseItsDamageUntilOneIsRemoved()
 	{
 		playNewGame();
-		playerInventory.addItemInstance(ItemDefMgr.getItemDef("PowerGem"));
+		playerInventory.addItemInstances(ItemDefMgr.getItemDef("PowerGem"), 2);
 		openInventory();
 		ItemInstance rifle = item("LightRifle");
+		float bonus = rifle.getModifyValue(Attribute.AttributeId.RANGE_DAMAGE_BONUS);
+		float damage = MyGameMgr.getDamageRange(player, rifle).y;
 		tapTile("GuiInventory/Items", rifle);
 		tap("GuiInventory/BtnEnhance");
 		Assert.True(shown("GuiEnhance/Gems"));
 		Assert.Equal(rifle.def.guiPrefabName, ((SimpleObject)gui("GuiEnhance/Item")).myObject.name.Replace("(Clone)", ""));
 
 		SimpleGUIContainer gems = (SimpleGUIContainer)gui("GuiEnhance/Gems");
-		SimpleGUIElement gemTile = gems.getChildren()[0];
-		tap(gemTile);
-		Assert.True(named("BtnSocket").isEnabled);
-		tapNamed("BtnSocket");
-
-		Assert.Single(rifle.listEnhancements);
+		for (int i = 0; i < 2; i++) {
+			tap(gems.getChildren()[0]);
+			Assert.True(named("BtnSocket").isEnabled);
+			tapNamed("BtnSocket");
+		}
+		Assert.Equal(2, rifle.listEnhancements.Count);
 		Assert.Equal("PowerGem", rifle.listEnhancements[0].defSrc.id);
 		Assert.Equal(0, playerInventory.getTotalQuantity("PowerGem"));
+		float twoGems = rifle.getModifyValue(Attribute.AttributeId.RANGE_DAMAGE_BONUS);
+		Assert.True(twoGems > bonus);
+		Assert.True(MyGameMgr.getDamageRange(player, rifle).y > damage);
+
+		// a tap on a socket asks to destroy its gem; confirmed, the rifle is down to one
+		tap("GuiEnhance/Slots/Slot1");
+		tap("GuiConfirm/BtnOK");
+		Assert.Single(rifle.listEnhancements);
+		Assert.Equal(bonus + (twoGems - bonus) / 2, rifle.getModifyValue(Attribute.AttributeId.RANGE_DAMAGE_BONUS));
 		tap("GuiEnhance/BtnDone");
 		Assert.True(shown("GuiInventory/Items"));
 		Assert.Empty(Engine.errors);
