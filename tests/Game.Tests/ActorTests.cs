@@ -155,6 +155,28 @@ public class ActorTests : GameTest
 	}
 
 	[Fact]
+	public void J28_CrossbowShootsItsLoadedBoltsUntilNoneAreLeft()
+	{
+		playNewGame();
+		player.inventory.addItemInstances(ItemDefMgr.getItemDef("CrossbowBolt"), 2);
+		equip("Crossbow");
+		GameActorNpc raider = npc("Raider", ahead(8f));
+		int health = raider.currentHealth;
+
+		tap("GuiGame/BtnAttack");
+		hold(gui("GuiGame/BtnAttack"), 30);
+		hit(player, raider);        // physics: a bolt's sweep meets the raider
+		Assert.True(raider.currentHealth < health);
+		Assert.Equal(0, player.inventory.getTotalQuantity("CrossbowBolt"));
+
+		// no bolt left: the held button shoots nothing
+		Engine.Frames(30);
+		hold(gui("GuiGame/BtnAttack"), 30);
+		Assert.True(player.getTimeSinceLastAttack() > 1f);
+		noErrors();
+	}
+
+	[Fact]
 	public void J29_GrenadesAreThrownOneByOneAndTheLastSwitchesWeapons()
 	{
 		playNewGame();
