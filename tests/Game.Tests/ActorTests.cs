@@ -286,6 +286,44 @@ public class ActorTests : GameTest
 		noErrors();
 	}
 
+	[Fact]
+	public void J50_FightPlaysShotAttackPainAndDieSoundsOnTheReusedPool()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(2f));
+		AudioSource[] pool = SoundPoolMgr.instance.GetComponentsInChildren<AudioSource>();
+		var heard = new System.Collections.Generic.HashSet<string>();
+		System.Action<int> listen = frames => {
+			for (int i = 0; i < frames; i++) {
+				Engine.Frame();
+				foreach (AudioSource a in SoundPoolMgr.instance.GetComponentsInChildren<AudioSource>()) {
+					if (a.isPlaying) heard.Add(a.clip.name);
+				}
+			}
+		};
+
+		// the rifle's shot plays on the gun; the raider swings at the player and hits him a dozen times (more sounds
+		// than the pool has sources); the flames hurt it; shots finish it
+		tap("GuiGame/BtnAttack");
+		hold(gui("GuiGame/BtnAttack"), 10);
+		AudioSource gun = player.currentWeapon.GetComponent<AudioSource>();
+		Assert.True(gun.isPlaying && gun.clip.name == "shoot");
+		for (int i = 0; i < 12; i++) {
+			hit(raider, player);
+			listen(20);
+		}
+		player.createGameEffect("FlameSpray", 1).onTriggerEffectActor(raider);     // physics: the cone meets the raider
+		listen(15);
+		for (int i = 0; i < 50 && !raider.isDead(); i++) {
+			hit(player, raider);
+			listen(15);
+		}
+
+		Assert.Superset(new System.Collections.Generic.HashSet<string> { "attack", "pain", "die" }, heard);
+		Assert.Equal(pool, SoundPoolMgr.instance.GetComponentsInChildren<AudioSource>());   // none added
+		noErrors();
+	}
+
 	// ---------------------------------------------------------------- damage, stealth, pickpocketing (J33, J34, J19)
 
 	[Fact]

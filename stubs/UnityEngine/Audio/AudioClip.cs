@@ -1,8 +1,8 @@
-// Stand-in for UnityEngine.AudioClip (Unity engine): a blank sound, 0 seconds long.
+// Stand-in for UnityEngine.AudioClip (Unity engine): a blank sound of a short fixed length (1 second).
 namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		public float length => 0f;
+		public float length => 1f;
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.AudioSource (Unity engine): stores what is set, plays nothing; isPlaying follows
-// Play/PlayDelayed/Stop (and playOnAwake, and stops when disabled).
+// Play/PlayDelayed/Stop (and playOnAwake, and stops when disabled), and a clip that doesn't loop stops at its end.
 using System;
 
 namespace UnityEngine
@@ -19,12 +19,17 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public AudioRolloffMode rolloffMode { get; set; }
 		bool playing;
+		float timeEnd;
 
-		public bool isPlaying => playing;
+		public bool isPlaying => playing && (loop || Time.realtimeSinceStartup < timeEnd);
 
-		public void Play() => playing = true;
+		public void Play() => PlayDelayed(0f);
 
-		public void PlayDelayed(float delay) => playing = true;
+		public void PlayDelayed(float delay)
+		{
+			playing = true;
+			timeEnd = Time.realtimeSinceStartup + delay + (clip != null ? clip.length : 0f);
+		}
 
 		public void Stop() => playing = false;
 
