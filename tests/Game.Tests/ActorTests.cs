@@ -54,7 +54,7 @@ public class ActorTests : GameTest
 		Engine.Frames(2);
 	}
 
-	// the NPCs in the world (the list is static and keeps those of earlier boots)
+	// the NPCs in the world
 	static GameActorNpc[] npcs()
 	{
 		return GameActorNpc.listAllNpc.Where(n => n != null).ToArray();
