@@ -54,7 +54,7 @@ public class ActorTests : GameTest
 		Engine.Frames(2);
 	}
 
-	// the NPCs in the world (the list is static and keeps those of earlier boots)
+	// the NPCs in the world
 	static GameActorNpc[] npcs()
 	{
 		return GameActorNpc.listAllNpc.Where(n => n != null).ToArray();
@@ -155,6 +155,28 @@ public class ActorTests : GameTest
 	}
 
 	[Fact]
+	public void J28_CrossbowShootsItsLoadedBoltsUntilNoneAreLeft()
+	{
+		playNewGame();
+		player.inventory.addItemInstances(ItemDefMgr.getItemDef("CrossbowBolt"), 2);
+		equip("Crossbow");
+		GameActorNpc raider = npc("Raider", ahead(8f));
+		int health = raider.currentHealth;
+
+		tap("GuiGame/BtnAttack");
+		hold(gui("GuiGame/BtnAttack"), 30);
+		hit(player, raider);        // physics: a bolt's sweep meets the raider
+		Assert.True(raider.currentHealth < health);
+		Assert.Equal(0, player.inventory.getTotalQuantity("CrossbowBolt"));
+
+		// no bolt left: the held button shoots nothing
+		Engine.Frames(30);
+		hold(gui("GuiGame/BtnAttack"), 30);
+		Assert.True(player.getTimeSinceLastAttack() > 1f);
+		noErrors();
+	}
+
+	[Fact]
 	public void J29_GrenadesAreThrownOneByOneAndTheLastSwitchesWeapons()
 	{
 		playNewGame();
@@ -205,6 +227,101 @@ public class ActorTests : GameTest
 
 		// Second Wind gives half the health back (regeneration out of combat would give 3% a second)
 		Assert.True(player.currentHealth >= health + player.getMaxHealth() / 2);
+		noErrors();
+	}
+
+	[Fact]
+	public void J30_FlameSprayBurnsTheEnemyInItsCone()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(3f));
+		int health = raider.currentHealth;
+
+		GameEffect flames = player.createGameEffect("FlameSpray", 1);
+		Assert.NotNull(player.GetComponentInChildren<GameEffectSprayTrigger>());      // the spray cone, mounted on the player
+		flames.onTriggerEffectActor(raider);        // physics: what the cone's OnTriggerEnter hands the effect
+		Engine.Frames(40);
+
+		Assert.True(raider.currentHealth < health);
+		noErrors();
+	}
+
+	[Fact]
+	public void J31_ShockwaveTalentStrikesThreeNearbyEnemies()
+	{
+		playNewGame();
+		player.talentMgr.increaseTalentRank("Shockwave");
+		GameActorNpc[] raiders = {
+			npc("Raider", ahead(3f)), npc("Raider", ahead(-3f)), npc("Raider", player.myTransform.right * 3f), npc("Raider", player.myTransform.right * -3f)
+		};
+		int[] health = raiders.Select(r => r.currentHealth).ToArray();
+
+		player.onAction("Link", "Shockwave", 0, 0f);       // its quick-use button
+		GameEffect wave = player.GetComponent<GameEffectMgr>().listGameEffects.Last();
+		foreach (GameActorNpc raider in raiders) {
+			wave.onTriggerEffectActor(raider);      // physics: what the ring's OnTriggerEnter hands the effect
+		}
+		Engine.Frames(30);
+
+		Assert.Equal(3, raiders.Where((r, i) => r.currentHealth < health[i]).Count());
+		noErrors();
+	}
+
+	[Fact]
+	public void J31_BoltRuneFiresAMagicBoltThatHitsAnEnemy()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(6f));
+		int health = raider.currentHealth;
+
+		// the rune's use effect (in src no button fires it: BtnMagic's press does nothing)
+		UseEffect use = ItemDefMgr.getItemDef("Rune2").useEffects[0];
+		player.createGameEffect(use.effectId, use.effectLevel);
+		GameEffectProjectileTrigger bolt = (GameEffectProjectileTrigger)Object.FindObjectsOfType(typeof(GameEffectProjectileTrigger)).First();
+		Vector3 start = bolt.transform.position;
+		Engine.Frames(5);
+		Assert.True(Vector3.Distance(start, bolt.transform.position) > 1f);     // it glides
+		bolt.SendMessage("OnTriggerEnter", raider.getCharacterController());    // physics: the bolt meets the raider
+
+		Assert.True(raider.currentHealth < health);
+		noErrors();
+	}
+
+	[Fact]
+	public void J50_FightPlaysShotAttackPainAndDieSoundsOnTheReusedPool()
+	{
+		playNewGame();
+		GameActorNpc raider = npc("Raider", ahead(2f));
+		AudioSource[] pool = SoundPoolMgr.instance.GetComponentsInChildren<AudioSource>();
+		var heard = new System.Collections.Generic.HashSet<string>();
+		System.Action<int> listen = frames => {
+			for (int i = 0; i < frames; i++) {
+				Engine.Frame();
+				foreach (AudioSource a in SoundPoolMgr.instance.GetComponentsInChildren<AudioSource>()) {
+					if (a.isPlaying) heard.Add(a.clip.name);
+				}
+			}
+		};
+
+		// the rifle's shot plays on the gun; the raider swings at the player and hits him a dozen times (more sounds
+		// than the pool has sources); the flames hurt it; shots finish it
+		tap("GuiGame/BtnAttack");
+		hold(gui("GuiGame/BtnAttack"), 10);
+		AudioSource gun = player.currentWeapon.GetComponent<AudioSource>();
+		Assert.True(gun.isPlaying && gun.clip.name == "shoot");
+		for (int i = 0; i < 12; i++) {
+			hit(raider, player);
+			listen(20);
+		}
+		player.createGameEffect("FlameSpray", 1).onTriggerEffectActor(raider);     // physics: the cone meets the raider
+		listen(15);
+		for (int i = 0; i < 50 && !raider.isDead(); i++) {
+			hit(player, raider);
+			listen(15);
+		}
+
+		Assert.Superset(new System.Collections.Generic.HashSet<string> { "attack", "pain", "die" }, heard);
+		Assert.Equal(pool, SoundPoolMgr.instance.GetComponentsInChildren<AudioSource>());   // none added
 		noErrors();
 	}
 
