@@ -446,40 +446,54 @@ public class ActorTests : GameTest
 	// ---------------------------------------------------------------- movement (J10)
 
 	[Fact]
-	public void J10_JumpFallDamageSwimAndJetpack()
+	public void J10_JumpLandsADropHurtsWaterSwimsALadderIsClimbedAndTheJetpackLifts()
 	{
 		playNewGame();
 		CharacterController cc = player.getCharacterController();
-		float y = player.myTransform.position.y;
-		SimpleGUIElement jump = gui("GuiGame/BtnJump");
-		Input.AddTouch(0, screenPos(jump.transform.position), TouchPhase.Began);
-		Engine.Frame();
-		Input.AddTouch(0, screenPos(jump.transform.position), TouchPhase.Ended, 1);
-		cc.isGrounded = false;                  // the jump lifts the controller off the ground
-		Engine.Frames(5);
-		Assert.True(player.myTransform.position.y > y);
+		float ground = player.myTransform.position.y;
+		Assert.True(cc.isGrounded);
 
-		// a long fall: landing hard hurts
+		// the jump button: the player rises off the ground and lands on it again
+		tap(gui("GuiGame/BtnJump"));
+		Engine.Frames(2);
+		Assert.True(player.myTransform.position.y > ground + 0.2f);
+		Assert.False(cc.isGrounded);
+		Assert.True(Host.Boot.runUntil(() => cc.isGrounded, 90));
+		Assert.Equal(ground, player.myTransform.position.y, 3);
+
+		// a 20 m drop: landing hurts
 		int health = player.currentHealth;
-		player.moveY = -18f;
+		player.myTransform.position += Vector3.up * 20f;
 		Engine.Frame();
-		cc.isGrounded = true;
-		Engine.Frame();
+		Assert.False(cc.isGrounded);
+		Assert.True(Host.Boot.runUntil(() => cc.isGrounded, 150));
 		Assert.True(player.currentHealth < health);
 
-		// water
-		EnvironmentEffectWater water = null;
-		Engine.Build(() => water = PrefabText.Build("Water: EnvironmentEffectWater(enableSwimming=true; triggerLayers=10; tWaterSurfaceHeight=@Water; "
-			+ "prefabWaterRing=res:particles/waterRing), BoxCollider", false)[0].GetComponent<EnvironmentEffectWater>());
-		Engine.Frame();
-		water.SendMessage("OnTriggerEnter", cc);
+		// water he stands in makes him swim; out of it he walks again
+		Vector3 p = player.myTransform.position;
+		build("Water: EnvironmentEffectWater(enableSwimming=true; triggerLayers=10; tWaterSurfaceHeight=@Water; prefabWaterRing=res:particles/waterRing), "
+			+ "BoxCollider(isTrigger=true; size=6 2 6), Transform(localPosition=" + p.x + " " + p.y + " " + p.z + ")");
 		Assert.True(player.isSwimming);
-		water.SendMessage("OnTriggerExit", cc);
+		GameObject.Find("Water").transform.position += Vector3.right * 50f;
+		Engine.Frame();
 		Assert.False(player.isSwimming);
 
+		// a ladder ahead: walking into it with the stick starts the climb
+		p = player.myTransform.position + ahead(2f);
+		build("Ladder: BoxCollider(size=2 6 0.2), GameObject(layer=18), Transform(localPosition=" + p.x + " " + (p.y + 3f) + " " + p.z
+			+ "; localEulerAngles=0 " + player.myTransform.eulerAngles.y + " 0)");
+		Vector2 stick = new Vector2(200f, 150f);
+		Input.AddTouch(1, stick, TouchPhase.Began);
+		Engine.Frame();
+		Assert.True(Host.Boot.runUntil(() => { Input.AddTouch(1, stick + new Vector2(0f, 80f), TouchPhase.Moved); return player.isClimbing; }, 90));
+		Assert.True(Host.Boot.runUntil(() => { Input.AddTouch(1, stick + new Vector2(0f, 80f), TouchPhase.Moved); return player.myTransform.position.y > ground + 1f; }, 60));
+		Input.AddTouch(1, stick, TouchPhase.Ended, 0);
+		Engine.Frames(2);
+
 		// a jetpack on the back: jump held lifts the player
+		GameObject.Find("Ladder").SetActive(false);
 		equip("Jetpack");
-		y = player.myTransform.position.y;
+		float y = player.myTransform.position.y;
 		hold(gui("GuiGame/BtnJump"), 15);
 		Assert.True(player.myTransform.position.y > y + 0.5f);
 		noErrors();

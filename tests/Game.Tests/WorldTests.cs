@@ -119,7 +119,7 @@ public class WorldTests : GameTest
 			+ "CellDoor: WorldDoorway(tDestination=@JailExit; unlockConditions=), KeyLock(lockLevel=Hard), BoxCollider, " + at(p, 0, 3) + "\n"
 			+ "JailExit: " + at(p, 0, 10) + "\n"
 			+ "Jail: Jail(cellLock=@CellDoor)\n"
-			+ "Jailer: GameActorNpc(npcId=Jailer; prefabGameModel=res:characters/npc/humanNpc), CharacterController(isGrounded=true), ActorControllerDefault, "
+			+ "Jailer: GameActorNpc(npcId=Jailer; prefabGameModel=res:characters/npc/humanNpc), CharacterController(center=0 1 0), ActorControllerDefault, "
 			+ "ActorJailerStateMgr(basicStateData=; defaultStateId=GUARD), " + at(p, 4, 0));
 		Jail.instance.onSendToJail();
 
@@ -148,15 +148,12 @@ public class WorldTests : GameTest
 		playNewGame();
 		Vector3 p = player.transform.position;
 		build("Gate: Gate, " + at(p, 20, 20) + "\n"
-			+ "GateScene: CutSceneSimple(cutSceneID=OpenGate; startCondDef=), BoxCollider\n"
-			+ "GateScene/1: EventToggleGate(gate=@Gate)\n"
-			+ "Lift: Elevator(timeMove=0.5), BoxCollider, " + at(p, 0, 0) + "\n"
-			+ "Spikes: EnvironmentEffectDamage(minDamage=20; maxDamage=20; triggerLayers=10), BoxCollider\n"
-			+ "Platform: WorldPlatform, BoxCollider, " + at(p, 0, 0));
+			+ "GateScene: CutSceneSimple(cutSceneID=OpenGate; startCondDef=), BoxCollider(isTrigger=true; size=2 2 2), " + at(p, 0, 3) + "\n"
+			+ "GateScene/1: EventToggleGate(gate=@Gate)");
 
-		// a cut-scene opens the gate: it slides up over two seconds
+		// walked into, a cut-scene opens the gate: it slides up over two seconds
 		Vector3 gateClosed = GameObject.Find("Gate").transform.position;
-		enterTrigger("GateScene");
+		player.transform.position = p + new Vector3(0, 0, 3);
 		Engine.Frames(30);
 		Assert.True(find<Gate>("Gate").isOpen);
 		Assert.InRange(GameObject.Find("Gate").transform.position.y - gateClosed.y, 1f, 3f);
@@ -164,23 +161,29 @@ public class WorldTests : GameTest
 		Engine.Frames(30);
 		Assert.Equal(gateClosed + new Vector3(0, 4, 0), GameObject.Find("Gate").transform.position);
 
-		// the lift carries the player up ten metres (less what he sinks: there is no floor under him)
-		float y = player.transform.position.y;
-		enterTrigger("Lift");
+		// the lift he steps into carries him up ten metres on its floor; stepping out, he is out of it
+		player.transform.position = p;
+		build("Lift: Elevator(timeMove=0.5), BoxCollider(isTrigger=true; size=2 2 2), " + at(p, 0, 0) + "\n"
+			+ "Lift/Floor: BoxCollider(size=2 0.2 2), GameObject(layer=8), Transform(localPosition=0 -0.1 0)");
 		Assert.True(Elevator.playerInElevator);
 		Engine.Frames(20);
 		Assert.Equal(p.y + 10, GameObject.Find("Lift").transform.position.y, 3);
-		Assert.InRange(player.transform.position.y - y, 7f, 10f);
-		GameObject.Find("Lift").SendMessage("OnTriggerExit", player.GetComponent<CharacterController>());
+		Assert.Equal(p.y + 10, player.transform.position.y, 2);
+		player.transform.position = p + new Vector3(0, 0, -3);
+		Engine.Frame();
 		Assert.False(Elevator.playerInElevator);
 
-		// spikes hurt
+		// spikes he walks into hurt once
 		int health = player.currentHealth;
-		enterTrigger("Spikes");
+		build("Spikes: EnvironmentEffectDamage(minDamage=20; maxDamage=20; triggerLayers=10), BoxCollider(isTrigger=true), " + at(p, 0, -6));
+		player.transform.position = p + new Vector3(0, 0, -6);
+		Engine.Frames(3);
 		Assert.Equal(health - 20, player.currentHealth);
 
-		// a moving platform takes the player along
-		enterTrigger("Platform");
+		// a moving platform he stands on takes him along
+		build("Platform: WorldPlatform, BoxCollider(isTrigger=true; size=6 2 6), " + at(p, 0, -9));
+		player.transform.position = p + new Vector3(0, 0, -9);
+		Engine.Frame();
 		Vector3 before = player.transform.position;
 		GameObject.Find("Platform").transform.position += new Vector3(2, 0, 1);
 		Engine.Frame();

@@ -1,7 +1,8 @@
 // Stand-in for the Unity player loop (Unity engine; not Unity API): keeps the scene's objects, sends the messages
 // Unity sends by method name (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnLevelWasLoaded,
-// OnDisable, OnDestroy), runs coroutines and Invoke timers, destroys objects at the end of a frame and loads
-// scenes by name through the host's scene builder. The host and the tests drive it with Frame().
+// OnDisable, OnDestroy), runs the physics step after FixedUpdate, runs coroutines and Invoke timers, destroys
+// objects at the end of a frame and loads scenes by name through the host's scene builder. The host and the
+// tests drive it with Frame().
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -51,7 +52,7 @@ namespace UnityEngine
 			pendingDestroy.Clear(); deferredActivation.Clear(); pendingAdditive.Clear(); sceneNames.Clear();
 			pendingScene = null; suspendAwake = 0; buildingAsset = false;
 			errors.Clear(); openedUrls.Clear(); quitRequested = false; loadedLevelName = "";
-			Time.reset(); Input.reset(); PlayerPrefs.reset(); Resources.reset(); Application.reset();
+			Time.reset(); Physics.reset(); Input.reset(); PlayerPrefs.reset(); Resources.reset(); Application.reset();
 			Random.Reseed(1); // the same seed at each Reset, so a run can be repeated
 		}
 
@@ -264,6 +265,7 @@ namespace UnityEngine
 				}
 				runStarts();
 				runUpdates("FixedUpdate");
+				Physics.step(Time.deltaTime);
 				runUpdates("Update");
 				runInvokes();
 				runCoroutines();

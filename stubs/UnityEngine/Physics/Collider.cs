@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Collider and its box/capsule/mesh kinds (Unity engine): inert shapes. Their bounds
-// are a box at the transform (sized from the shape's own settings where it has them); nothing collides.
+// Stand-in for UnityEngine.Collider and its box/capsule/mesh kinds (Unity engine): shapes whose world bounds (an
+// axis-aligned box around the shape at the transform) are what Physics queries, overlaps and the controller meet.
 using System;
 
 namespace UnityEngine
@@ -34,8 +34,11 @@ namespace UnityEngine
 
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
 		{
-			hitInfo = default(RaycastHit);
-			return false;
+			float distance;
+			Vector3 normal;
+			bool hit = Physics.enter(bounds, ray.origin, ray.direction, maxDistance, out distance, out normal);
+			hitInfo = hit ? new RaycastHit { collider = this, point = ray.origin + ray.direction * distance, normal = normal, distance = distance } : default(RaycastHit);
+			return hit;
 		}
 
 		// World-space axis-aligned box around a local box (center, size) of the transform t.
@@ -51,7 +54,7 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 size { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
 
 		internal override void GetLocalBox(out Vector3 c, out Vector3 s)
 		{
@@ -60,15 +63,16 @@ namespace UnityEngine
 		}
 	}
 
-	// A line of the given height through the transform (no radius is set by the game).
+	// Upright, centred on the transform (Unity's default radius; the game sets neither).
 	public class CapsuleCollider : Collider
 	{
 		public float height { get; set; }
+		public float radius { get; set; } = 0.5f;
 
 		internal override void GetLocalBox(out Vector3 c, out Vector3 s)
 		{
 			c = Vector3.zero;
-			s = new Vector3(0f, height, 0f);
+			s = new Vector3(2f * radius, Math.Max(height, 2f * radius), 2f * radius);
 		}
 	}
 

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Collision and ContactPoint (Unity engine): what OnCollisionEnter receives; the inert
-// physics sends none, a host or test that plays the engine's part fills one in.
+// Stand-in for UnityEngine.Collision and ContactPoint (Unity engine): what OnCollisionEnter receives (Physics.step
+// sends it): the other object and one contact.
 namespace UnityEngine
 {
 	public struct ContactPoint
@@ -9,6 +9,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject { get; set; }
-		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
+		public ContactPoint[] contacts { get; set; } = new ContactPoint[1];
 	}
 }
