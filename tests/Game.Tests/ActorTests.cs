@@ -92,8 +92,7 @@ public class ActorTests : GameTest
 		Engine.Frames(5);
 		tap("GuiGame/BtnAttack");
 		Assert.False(model.getModelAnimation().IsPlaying("swing2"));
-		Engine.Frames(15);              // the swing reaches its release time; the cast finds the raider
-		hit(player, raider);
+		Engine.Frames(15);              // the swing reaches its release time; its cast finds the raider
 		Assert.InRange(raider.currentHealth, 1, health - 1);
 		Assert.True(player.attMgr.getAttribute(Attribute.AttributeId.MELEE).getProgress() > 0f);
 		tap("GuiGame/BtnAttack");
@@ -127,7 +126,7 @@ public class ActorTests : GameTest
 		tap("GuiGame/BtnAttack");          // the first press draws the sheathed weapon
 		hold(gui("GuiGame/BtnAttack"), 30);
 		Assert.InRange(rifle.currentEnergy, 1, 95);
-		hit(player, raider);
+		Engine.Frames(10);                  // the bolts fly to the raider and hit it
 		Assert.True(raider.currentHealth < health);
 
 		int cells = player.inventory.getTotalQuantity("PowerCell");
@@ -184,8 +183,7 @@ public class ActorTests : GameTest
 		int health = raider.currentHealth;
 
 		tap("GuiGame/BtnAttack");
-		hold(gui("GuiGame/BtnAttack"), 60);
-		hit(player, raider);
+		hold(gui("GuiGame/BtnAttack"), 60);      // the flames sweep over the raider
 
 		Assert.True(flamer.currentEnergy < 100);
 		Assert.True(raider.currentHealth < health);

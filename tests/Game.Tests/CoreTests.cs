@@ -111,7 +111,8 @@ public class CoreTests : GameTest
 	{
 		playNewGame();
 		Engine.Frames(70);      // a zone connection arms 2 s after its scene starts
-		enterTrigger("ToMine");
+		// ToMine lies to the player's right: the stick pushed right walks him into it
+		Assert.True(walk(new Vector2(80f, 0f), () => Engine.loadedLevelName != "IntroMine"));
 		bool ok = Host.Boot.runUntilScene("mine", 300);
 		Engine.Frames(10);
 		Assert.True(ok && Engine.errors.Count == 0, errs());
@@ -120,6 +121,14 @@ public class CoreTests : GameTest
 		Assert.Equal(target.x, player.myTransform.position.x);
 		Assert.Equal(target.z, player.myTransform.position.z);
 		Assert.Equal(2, FileMgr.getSaveGameFilenames(0).Count);
+
+		// and back: ToIntro is behind him where he arrives
+		Engine.Frames(70);
+		Assert.True(walk(new Vector2(0f, -80f), () => Engine.loadedLevelName != "mine"));
+		Assert.True(Host.Boot.runUntilScene("IntroMine", 300));
+		Engine.Frames(10);
+		Assert.Equal(flat(GameObject.Find("FromMine").transform.position), flat(player.myTransform.position));
+		Assert.True(Engine.errors.Count == 0, errs());
 	}
 
 	[Fact]
@@ -127,7 +136,7 @@ public class CoreTests : GameTest
 	{
 		playNewGame();
 		Assert.Equal(CameraMgr.Mode.Third, CameraMgr.instance.cameraModeId);
-		enterTrigger("MineLookout");
+		Assert.True(walk(new Vector2(-80f, 0f), () => CutScene.cutSceneIsRunning));     // MineLookout lies to his left
 		Engine.Frames(5);
 		Assert.Equal(CameraMgr.Mode.Free, CameraMgr.instance.cameraModeId);
 		Engine.Frames(150);
@@ -253,7 +262,11 @@ public class CoreTests : GameTest
 		Engine.Frames(10);
 		Object[] items = Object.FindObjectsOfType(typeof(WorldItem));
 		Assert.Single(items);
-		((WorldItem)items[0]).SendMessage("onActivate");
+		// it lies on the ground ahead of where he arrives: he walks up to it, looks down at it and taps it
+		WorldItem item = (WorldItem)items[0];
+		Assert.True(walk(new Vector2(0f, 80f), () => Vector3.Distance(item.transform.position, player.myTransform.position) < 2.8f));
+		lookDown();
+		tap(item.gameObject);
 		Engine.Frames(2);
 		Assert.Equal(1, inv.getTotalQuantity("FuelCell"));
 		Assert.Null(Object.FindObjectOfType(typeof(WorldItem)));

@@ -15,7 +15,7 @@ public partial class CutSceneTests
 		Vector3 p = player.transform.position;
 		int cells = player.inventory.getTotalQuantity("PowerCell");
 		build("Spot: Transform(localPosition=" + (p.x + 5) + " " + p.y + " " + p.z + "; localEulerAngles=0 45 0)\nCrate: BoxCollider\n"
-			+ "Briefing: CutSceneSimple(cutSceneID=Briefing; startCondDef=), BoxCollider\n"
+			+ "Briefing: CutSceneSimple(cutSceneID=Briefing; startCondDef=), BoxCollider(isTrigger=true)\n"
 			+ "Briefing/00: EventNpcMoveToPlayer(npcName=Foreman Brandt; range=2; waitTilComplete=true)\n"
 			+ "Briefing/01: EventNpcDialogSimple(txt=Listen up.; npcName=Foreman Brandt; forceDuration=1)\n"
 			+ "Briefing/02: EventSetActorFacing(actorObjName=Player; angleY=90)\n"
@@ -73,9 +73,9 @@ public partial class CutSceneTests
 	public void J25_IntroGuiThenTheTutorialShowsItsStepsOneAtATime()
 	{
 		playNewGame();
-		build("IntroGui: CutSceneSimple(cutSceneID=IntroGui; startCondDef=; showGameGuiWhenDone=false; hideAllGuiElementsWhenDone=false), BoxCollider\n"
+		build("IntroGui: CutSceneSimple(cutSceneID=IntroGui; startCondDef=; showGameGuiWhenDone=false; hideAllGuiElementsWhenDone=false), BoxCollider(isTrigger=true)\n"
 			+ "IntroGui/1: EventShowGuiIntro\n"
-			+ "Tutorial: TutorialIntro(tutorialId=Intro), BoxCollider");
+			+ "Tutorial: TutorialIntro(tutorialId=Intro), BoxCollider(isTrigger=true)");
 		enterTrigger("IntroGui");
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 30));
 		// the intro's HUD: the game GUI without the controls the tutorial introduces
@@ -144,7 +144,7 @@ public partial class CutSceneTests
 		GameActorNpc prince = addNpc("PrinceSolerinn", "ActorMeleeEnemyStateMgr(basicStateData=; defaultStateId=GUARD; aggroRange=0; meleeStateInfo.lungeWeight=1)");
 		build("Chest: LootChest(lootId=Empty; unlockConditions=)\nGate: Gate\nViewPrinceGate\n"
 			+ "DuelSpot: Transform(localPosition=" + (p.x + 3) + " " + p.y + " " + p.z + "; localEulerAngles=0 270 0)\n"
-			+ "Duel: CutSceneDuel(cutSceneID=Duel; startCondDef=; chestStoreItems=@Chest; gate=@Gate; tPlayerDuel=@DuelSpot), BoxCollider");
+			+ "Duel: CutSceneDuel(cutSceneID=Duel; startCondDef=; chestStoreItems=@Chest; gate=@Gate; tPlayerDuel=@DuelSpot), BoxCollider(isTrigger=true)");
 		Gate gate = find<Gate>("Gate");
 
 		enterTrigger("Duel");
@@ -230,7 +230,7 @@ public partial class CutSceneTests
 	{
 		playNewGame();
 		int cells = player.inventory.getTotalQuantity("PowerCell");
-		build("Intro: CutSceneSimple(cutSceneID=Intro; startCondDef=; allowSkip=true), BoxCollider\n"
+		build("Intro: CutSceneSimple(cutSceneID=Intro; startCondDef=; allowSkip=true), BoxCollider(isTrigger=true)\n"
 			+ "Intro/1: EventShowInfo(title=Welcome; msg=Read this first.)\n"
 			+ "Intro/2: EventRemoveItem(itemId=PowerCell; quantity=5)");
 		enterTrigger("Intro");

@@ -200,7 +200,7 @@ public partial class CutSceneTests : GameTest
 		Assert.Equal(new[] { "Accepted", "ClearRaiders", "Gather", "Return" }, player.questMgr.getQuestInstance("SupplyRun").getListActiveQuestSteps());
 
 		// a scripted cut-scene (EventQuest) starts the scout run at its report step
-		build("ScoutOrders: CutSceneSimple(cutSceneID=ScoutOrders; startCondDef=), BoxCollider\nScoutOrders/1: EventQuest(questId=ScoutRun; stepName=Report)");
+		build("ScoutOrders: CutSceneSimple(cutSceneID=ScoutOrders; startCondDef=), BoxCollider(isTrigger=true)\nScoutOrders/1: EventQuest(questId=ScoutRun; stepName=Report)");
 		enterTrigger("ScoutOrders");
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 60));
 		Assert.True(player.questMgr.isStepActiveCurrent("ScoutRun", "Report"));

@@ -97,10 +97,53 @@ public abstract class GameTest : IDisposable
 		return go.GetComponent<GameActorNpc>();
 	}
 
-	// the player walks into the object's trigger (the engine's OnTriggerEnter)
+	// a finger held and dragged: down at the first point, then moved to each next one, one frame each
+	protected static void drag(int finger, params Vector2[] points)
+	{
+		Input.AddTouch(finger, points[0], TouchPhase.Began);
+		Engine.Frame();
+		for (int i = 1; i < points.Length; i++) {
+			Input.AddTouch(finger, points[i], TouchPhase.Moved);
+			Engine.Frame();
+		}
+	}
+
+	// a tap on a scene object where the game's camera shows it (SwipeLook casts its ray there)
+	protected static void tap(GameObject obj)
+	{
+		tap((Vector2)Camera.main.WorldToScreenPoint(obj.GetComponent<Collider>().bounds.center));
+	}
+
+	// a swipe down the look area: the camera looks down at what lies on the ground before the player
+	protected static void lookDown()
+	{
+		Vector2 q = new Vector2(800f, 360f);
+		drag(2, q, q + new Vector2(0f, -40f), q + new Vector2(0f, -80f), q + new Vector2(0f, -120f));
+		Input.AddTouch(2, q + new Vector2(0f, -120f), TouchPhase.Ended, 0);
+		Engine.Frames(10);
+	}
+
+	// the player's thumb on the stick, pushed by the offset (up: ahead, right: to his right) until the condition holds
+	protected static bool walk(Vector2 push, Func<bool> until, int maxFrames = 300)
+	{
+		Vector2 stick = new Vector2(200f, 150f);
+		Input.AddTouch(1, stick, TouchPhase.Began);
+		Engine.Frame();
+		bool done = Host.Boot.runUntil(() => { Input.AddTouch(1, stick + push, TouchPhase.Moved); return until(); }, maxFrames);
+		Input.AddTouch(1, stick, TouchPhase.Ended, 0);
+		Engine.Frame();
+		return done;
+	}
+
+	// the player comes into a trigger the test built (anywhere): it is put where he stands, after a frame away from
+	// him so that he enters it anew, and the engine's physics step sends OnTriggerEnter
 	protected static void enterTrigger(string objName)
 	{
-		GameObject.Find(objName).SendMessage("OnTriggerEnter", player.getCharacterController());
+		Transform t = GameObject.Find(objName).transform;
+		t.position = player.myTransform.position + Vector3.up * 100f;
+		Engine.Frame();
+		t.position = player.myTransform.position;
+		Engine.Frame();
 	}
 
 	// the model plays the animation on the layer

@@ -91,18 +91,6 @@ public class GuiJobTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
-	// a finger held and dragged: down at the first point, then moved to each next one, one frame each
-	static void drag(int finger, params Vector2[] points)
-	{
-		Input.AddTouch(finger, points[0], TouchPhase.Began);
-		Engine.Frame();
-		for (int i = 1; i < points.Length; i++)
-		{
-			Input.AddTouch(finger, points[i], TouchPhase.Moved);
-			Engine.Frame();
-		}
-	}
-
 	[Fact]
 	public void J09_StickMovesThePlayerAndASwipeTurnsIt()
 	{

@@ -231,7 +231,7 @@ public class WorldTests : GameTest
 	public void LockedZoneConnectionHoldsTheTravelUntilUnlocked()
 	{
 		playNewGame();
-		build("SealedHatch: ZoneConnection(targetSceneName=mine; targetObjectName=FromIntro; unlockConditions=), KeyLock(lockType=Hacking), BoxCollider");
+		build("SealedHatch: ZoneConnection(targetSceneName=mine; targetObjectName=FromIntro; unlockConditions=), KeyLock(lockType=Hacking), BoxCollider(isTrigger=true)");
 		Engine.Frames(70);                     // the connection arms two seconds after it starts
 		enterTrigger("SealedHatch");
 		Engine.Frame();
