@@ -108,9 +108,11 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
-	// a tap on a scene object where the game's camera shows it (SwipeLook casts its ray there)
+	// a tap on a scene object where the game's camera shows it (SwipeLook casts its ray there); one low on the screen,
+	// below the look area, is looked down at first
 	protected static void tap(GameObject obj)
 	{
+		if (Camera.main.WorldToScreenPoint(obj.GetComponent<Collider>().bounds.center).y < Screen.height * 0.25f) lookDown();
 		tap((Vector2)Camera.main.WorldToScreenPoint(obj.GetComponent<Collider>().bounds.center));
 	}
 

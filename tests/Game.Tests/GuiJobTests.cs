@@ -144,14 +144,18 @@ public class GuiJobTests : GameTest
 	{
 		playNewGame();
 		WorldItem pickup = null;
-		Engine.Build(() => { pickup = new GameObject("MedKit").AddComponent<WorldItem>(); pickup.itemId = "MedKit"; });
-		pickup.transform.position = player.transform.position + player.transform.forward;
+		Engine.Build(() => {
+			pickup = new GameObject("MedKit").AddComponent<WorldItem>();
+			pickup.itemId = "MedKit";
+			pickup.gameObject.AddComponent<BoxCollider>();
+			pickup.gameObject.layer = MyGameMgr.LAYER_ACTIVATABLE;
+		});
+		pickup.transform.position = player.transform.position + player.transform.forward * 2f + Vector3.up * 1.5f;    // on a shelf ahead
 		Engine.Frame();
 		int before = playerInventory.getTotalQuantity("MedKit");
 
-		// the activate button casts a ray from the screen centre (inert here); the object it hits gets this message
+		// the activate button casts a ray from the screen centre; the item it meets is picked up
 		tap("GuiGame/BtnActivate");
-		pickup.gameObject.SendMessage(SwipeLook.MSG_ACTIVATE);
 		Engine.Frames(3);
 
 		Assert.Equal(before + 1, playerInventory.getTotalQuantity("MedKit"));
@@ -306,12 +310,19 @@ public class GuiJobTests : GameTest
 	{
 		playNewGame();
 		LootChest chest = null;
-		Engine.Build(() => { chest = new GameObject("Supply Chest").AddComponent<LootChest>(); chest.lootId = "ChestSupplies"; chest.unlockConditions = new ConditionDef[0]; });
+		Engine.Build(() => {
+			chest = new GameObject("Supply Chest").AddComponent<LootChest>();
+			chest.lootId = "ChestSupplies";
+			chest.unlockConditions = new ConditionDef[0];
+			chest.gameObject.AddComponent<BoxCollider>();
+			chest.gameObject.layer = MyGameMgr.LAYER_ACTIVATABLE;
+		});
+		chest.transform.position = player.transform.position + player.transform.forward * 2f + Vector3.up * 0.5f;     // on the ground ahead
 		Engine.Frames(3);
 		int gold = playerInventory.getGold();
 		int cells = playerInventory.getTotalQuantity("PowerCell");
 
-		chest.SendMessage(SwipeLook.MSG_ACTIVATE);      // what a tap on it sends
+		tap(chest.gameObject);
 		Assert.True(Host.Boot.runUntil(() => shown("GuiLoot/Items"), 60));
 		Assert.True(GameMgr.instance.isGamePaused());
 		Inventory chestInventory = chest.GetComponent<Inventory>();

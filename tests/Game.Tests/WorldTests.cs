@@ -18,10 +18,10 @@ public class WorldTests : GameTest
 	{
 		playNewGame();
 		player.inventory.addItemInstances(ItemDefMgr.getItemDef("Lockpick"), 2);
-		build("Chest: LootChest(unlockConditions=), KeyLock(lockLevel=Average), BoxCollider, AudioSource");
+		build("Chest: LootChest(unlockConditions=), KeyLock(lockLevel=Average), BoxCollider, AudioSource, GameObject(layer=17), " + ahead(2f, 0.5f));
 		LootChest chest = find<LootChest>("Chest");
 
-		chest.SendMessage(SwipeLook.MSG_ACTIVATE);     // the player taps the chest (SwipeLook's ray)
+		tap(chest.gameObject);
 		Engine.Frame();
 		Assert.True(shown("GuiLockpick"));
 		Assert.False(shown("GuiGame/BtnAttack"));
@@ -58,7 +58,7 @@ public class WorldTests : GameTest
 		touch(1, new Vector2(1000, 360), TouchPhase.Ended);
 		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 60));
 
-		chest.SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(chest.gameObject);
 		Assert.True(chest.isOpen);
 		Engine.Frames(2);
 		Assert.True(shown("GuiLoot/Items"));
@@ -69,12 +69,11 @@ public class WorldTests : GameTest
 	public void J37_LockedTerminalsOpenTheirHackingPanelsAndSolvingUnlocks()
 	{
 		playNewGame();
-		build("Terminal1: WorldDoorway(tDestination=@Terminal1; unlockConditions=), KeyLock(lockType=Hacking; lockLevel=Easy), BoxCollider\n"
-			+ "Terminal2: WorldDoorway(tDestination=@Terminal2; unlockConditions=), KeyLock(lockType=Hacking2), BoxCollider");
+		terminals("Hacking; lockLevel=Easy");
 		KeyLock lock1 = find<KeyLock>("Terminal1"), lock2 = find<KeyLock>("Terminal2");
 
 		// codes: tap while each code's passing number is its own
-		lock1.SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(lock1.gameObject);
 		Engine.Frame();
 		Assert.True(shown("GuiHacking/Codes"));
 		SimpleGUIElement[] codes = find<SimpleGUIContainer>("SimpleGUI/GuiHacking/Codes").getChildren().FindAll(e => e.isEnabled).OrderBy(e => e.containerOrder).ToArray();
@@ -88,7 +87,7 @@ public class WorldTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 60));
 
 		// nodes: draw a line from each node to the other of its number
-		lock2.SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(lock2.gameObject);
 		Engine.Frame();
 		Assert.True(shown("GuiHacking2/Nodes"));
 		SimpleGUIElement[] nodes = find<GuiHackingPanel2>("SimpleGUI/GuiHacking2/Nodes").elements;
@@ -108,15 +107,30 @@ public class WorldTests : GameTest
 		return "Transform(localPosition=" + (p.x + dx) + " " + p.y + " " + (p.z + dz) + ")";
 	}
 
+	// a place the given metres ahead of the player and up from his feet
+	static string ahead(float distance, float up)
+	{
+		Vector3 p = player.transform.position + player.transform.forward * distance + Vector3.up * up;
+		return "Transform(localPosition=" + p.x + " " + p.y + " " + p.z + ")";
+	}
+
+	// two hacking terminals on the wall ahead of the player, the second to his right; the first of the lock type given
+	static void terminals(string lockType)
+	{
+		Vector3 side = player.transform.right;
+		build("Terminal1: WorldDoorway(tDestination=@Terminal1; unlockConditions=), KeyLock(lockType=" + lockType + "), BoxCollider(size=0.6 0.6 0.2), GameObject(layer=17), " + ahead(2.2f, 1.6f) + "\n"
+			+ "Terminal2: WorldDoorway(tDestination=@Terminal2; unlockConditions=), KeyLock(lockType=Hacking2), BoxCollider(size=0.6 0.6 0.2), GameObject(layer=17), " + ahead(2.2f, 1.6f));
+		GameObject.Find("Terminal2").transform.position += side;
+	}
+
 	[Fact]
 	public void J35_JailHoldsThePlayerUntilTheJailerReleasesHim()
 	{
 		playNewGame();
 		Vector3 p = player.transform.position;
 		player.setReputation(100);              // a criminal, sent to the cell he stands in
-		// no ground here (physics is inert): the cell reaches down, and the jailer stands as the player does
-		build("_LocJail: BoxCollider(size=6 1000 6), " + at(p, 0, 0) + "\n"
-			+ "CellDoor: WorldDoorway(tDestination=@JailExit; unlockConditions=), KeyLock(lockLevel=Hard), BoxCollider, " + at(p, 0, 3) + "\n"
+		build("_LocJail: BoxCollider(isTrigger=true; size=6 4 6), " + at(p, 0, 0) + "\n"
+			+ "CellDoor: WorldDoorway(tDestination=@JailExit; unlockConditions=), KeyLock(lockLevel=Hard), BoxCollider(size=1.5 2 0.2), GameObject(layer=17), " + ahead(2.5f, 1f) + "\n"
 			+ "JailExit: " + at(p, 0, 10) + "\n"
 			+ "Jail: Jail(cellLock=@CellDoor)\n"
 			+ "Jailer: GameActorNpc(npcId=Jailer; prefabGameModel=res:characters/npc/humanNpc), CharacterController(center=0 1 0), ActorControllerDefault, "
@@ -124,7 +138,7 @@ public class WorldTests : GameTest
 		Jail.instance.onSendToJail();
 
 		// the cell door holds him: no lockpick, no way out; the jailer keeps a criminal in
-		find<WorldDoorway>("CellDoor").SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(GameObject.Find("CellDoor"));
 		Assert.True(Host.Boot.runUntil(() => GameEventLog.instance.txtEvent.text == "You need a lockpick.", 300));
 		Engine.Frames(60);
 		Assert.Equal(flat(p), flat(player.transform.position));
@@ -137,7 +151,7 @@ public class WorldTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => shown("GuiDialogOptions/Options"), 600));
 		tap(GuiDialogOptionPanel.instance.elemBye);
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 300));
-		find<WorldDoorway>("CellDoor").SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(GameObject.Find("CellDoor"));
 		Assert.True(Host.Boot.runUntil(() => flat(player.transform.position) == flat(GameObject.Find("JailExit").transform.position), 600));
 		Assert.Empty(Engine.errors);
 	}
@@ -202,11 +216,10 @@ public class WorldTests : GameTest
 	public void HackingFailsOnAWrongTapAndWhenItsFifteenSecondsRunOut()
 	{
 		playNewGame();
-		build("Terminal1: WorldDoorway(tDestination=@Terminal1; unlockConditions=), KeyLock(lockType=Hacking), BoxCollider\n"
-			+ "Terminal2: WorldDoorway(tDestination=@Terminal2; unlockConditions=), KeyLock(lockType=Hacking2), BoxCollider");
+		terminals("Hacking");
 		KeyLock lock1 = find<KeyLock>("Terminal1"), lock2 = find<KeyLock>("Terminal2");
 
-		lock1.SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(lock1.gameObject);
 		Engine.Frame();
 		SimpleGUIElement code = find<SimpleGUIContainer>("SimpleGUI/GuiHacking/Codes").getChildren().First(e => e.isEnabled && e.containerOrder == 0);
 		Assert.True(Host.Boot.runUntil(() => code.elemData1 != "" && code.elemData1 != code.elemInt.ToString(), 300));
@@ -216,7 +229,7 @@ public class WorldTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => shown("GuiGame/BtnAttack"), 60));
 		Assert.True(lock1.isLocked());
 
-		lock2.SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(lock2.gameObject);
 		Engine.Frames(300);
 		Assert.True(shown("GuiHacking2/Nodes"));
 		Assert.InRange(float.Parse(find<SimpleText>("SimpleGUI/GuiHacking2/Time").text), 4.5f, 5.5f);
@@ -257,15 +270,18 @@ public class WorldTests : GameTest
 			WorldDoorway door = new GameObject("Door").AddComponent<WorldDoorway>();
 			door.tDestination = GameObject.Find("Beyond").transform;
 			door.unlockConditions = new[] { new ConditionDef(ConditionDef.ConditionType.OWN_ITEM, "Blueprint", null, 1) };
+			door.gameObject.AddComponent<BoxCollider>().size = new Vector3(1.5f, 2f, 0.2f);
+			door.gameObject.layer = MyGameMgr.LAYER_ACTIVATABLE;
+			door.transform.position = p + player.transform.forward * 2.5f + Vector3.up;
 		});
 		Engine.Frame();
 
-		GameObject.Find("Door").SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(GameObject.Find("Door"));
 		Assert.True(Host.Boot.runUntil(() => GameEventLog.instance.txtEvent.text == "The door is sealed.", 300));
 		Assert.Equal(flat(p), flat(player.transform.position));
 
 		player.inventory.addItemInstance(ItemDefMgr.getItemDef("Blueprint"));
-		GameObject.Find("Door").SendMessage(SwipeLook.MSG_ACTIVATE);
+		tap(GameObject.Find("Door"));
 		Assert.True(Host.Boot.runUntil(() => flat(player.transform.position) == flat(GameObject.Find("Beyond").transform.position), 120));
 		Assert.Empty(Engine.errors);
 	}
