@@ -154,16 +154,20 @@ public class ActorTests : GameTest
 	}
 
 	[Fact]
-	public void J29_GrenadesAreThrownOneByOneAndTheLastSwitchesWeapons()
+	public void J29_GrenadesAreThrownOneByOneExplodeOnTwoNpcsAndTheLastSwitchesWeapons()
 	{
 		playNewGame();
 		equip("Grenade", 2);
 		Assert.Equal(GameActor.CombatState.THROW_IDLE, player.combatState);
+		GameActorNpc left = npc("CaveCrawler", ahead(7f) - player.myTransform.right), right = npc("CaveCrawler", ahead(7f) + player.myTransform.right);
+		int leftHealth = left.currentHealth, rightHealth = right.currentHealth;
 
-		tap("GuiGame/BtnAttack");
+		hold(gui("GuiGame/BtnAttack"), 5);     // draws the grenade
 		tap("GuiGame/BtnAttack");
 		Engine.Frames(40);
 		Assert.Equal(1, player.inventory.getTotalQuantity("Grenade"));
+		// it flies, falls among them and its blast hurts both
+		Assert.True(Host.Boot.runUntil(() => left.currentHealth < leftHealth && right.currentHealth < rightHealth, 150));
 		Engine.Frames(40);
 		tap("GuiGame/BtnAttack");
 		Engine.Frames(40);
@@ -213,13 +217,9 @@ public class ActorTests : GameTest
 		playNewGame();
 		GameActorNpc raider = npc("Raider", ahead(2f));
 		int health = player.currentHealth;
-		hit(raider, player);
-		Assert.True(player.currentHealth < health);
-
-		for (int i = 0; i < 100 && !player.isDead(); i++) {
-			hit(raider, player);
-		}
-		Assert.True(player.isDead());
+		// the raider's blows land on the player until he falls
+		Assert.True(Host.Boot.runUntil(() => player.currentHealth < health, 900));
+		Assert.True(Host.Boot.runUntil(() => player.isDead(), 9000));
 		Engine.Frames(70);
 
 		// an ad is ready (the stand-in's always is), so the ad offer comes before the game-over panel
@@ -260,7 +260,7 @@ public class ActorTests : GameTest
 		hold(gui("GuiGame/BtnCameraMode"), 30);
 		Assert.True(player.isSneaking);
 
-		guard.SendMessage("onActivate");        // the tap's ray reaches the guard
+		tap(guard.gameObject);
 		Engine.Frames(2);
 		Assert.True(gui("GuiLoot/Items").isEnabled);
 		Assert.Equal("Colony Guard [Pickpocket]", gui("GuiLoot/Title").getTextElement().text);
@@ -342,6 +342,7 @@ public class ActorTests : GameTest
 		Assert.True(playing(model, "idleSword", 0));        // its model plays its knife's move group
 		var states = new System.Collections.Generic.HashSet<ActorState.StateId>();
 		bool swung = false;
+		int health = player.currentHealth;
 		for (int i = 0; i < 900 && raider.getTimeSinceLastAttack() > 1f; i++) {
 			Engine.Frame();
 			states.Add(raider.getStateMgr().getCurrentStateId());
@@ -351,9 +352,7 @@ public class ActorTests : GameTest
 		Assert.True(states.Overlaps(new[] { ActorState.StateId.LUNGE, ActorState.StateId.FLURRY }));
 		Engine.Frames(10);
 		Assert.True(swung);
-		int health = player.currentHealth;
-		hit(raider, player);
-		Assert.True(player.currentHealth < health);
+		Assert.True(player.currentHealth < health);         // its swing's cast found the player
 		// a taunt plays its group above the attacks
 		raider.getStateMgr().readyState(ActorState.StateId.TAUNT);
 		Assert.True(Host.Boot.runUntil(() => playing(model, "taunt", GameModel.DEFAULT_ATTACK_LAYER + 2), 30));
@@ -366,7 +365,7 @@ public class ActorTests : GameTest
 		Assert.Equal(WrapMode.ClampForever, model.getModelAnimation()["die"].wrapMode);
 		Engine.Frames(140);
 		LootContainer bag = (LootContainer)Object.FindObjectsOfType(typeof(LootContainer)).First(l => l.name == "Raider (dead)");
-		bag.SendMessage("onActivate");
+		tap(bag.gameObject);
 		tap("GuiLoot/Actions/BtnTakeAll");
 		Assert.True(Host.Boot.runUntil(() => raider == null, 200));     // dissolved and removed
 		Assert.NotNull(player.inventory.findItembyId("Knife1"));
@@ -401,7 +400,7 @@ public class ActorTests : GameTest
 		Engine.Frames(30);
 		Assert.True(Vector2.Distance(new Vector2(placed.x, placed.z), new Vector2(crawler.myTransform.position.x, crawler.myTransform.position.z)) > 2f);
 
-		guard.SendMessage("onActivate");
+		tap(guard.gameObject);
 		Assert.True(Host.Boot.runUntil(() => guard.getStateMgr().getCurrentStateId() == ActorState.StateId.GREET, 20));
 		noErrors();
 	}
@@ -417,8 +416,36 @@ public class ActorTests : GameTest
 		Assert.True(companion.hasRangedWeaponEquipped());
 
 		int health = raider.currentHealth;
-		hit(companion, raider);
-		Assert.True(raider.currentHealth < health);
+		Assert.True(Host.Boot.runUntil(() => raider.currentHealth < health, 300));     // its bolts fly to the raider
+		noErrors();
+	}
+
+	[Fact]
+	public void J43_GuardJoinsTheFightThePlayerStarts()
+	{
+		playNewGame();
+		equip("Knife1");
+		GameActorNpc guard = npc("ColonyGuard", player.myTransform.right * 3f);
+		GameActorNpc raider = npc("Raider", ahead(2.5f));
+		Engine.Frames(3);
+		Assert.Same(raider, player.actorTarget);        // under the player's view
+		tap("GuiGame/BtnAttack");
+		Assert.True(Host.Boot.runUntil(() => guard.getStateMgr().targetEnemy == raider, 300));
+		noErrors();
+	}
+
+	[Fact]
+	public void J45_SpawnAreaSkipsTheSpawnPointAnNpcStandsOn()
+	{
+		playNewGame();
+		Vector3 taken = player.myTransform.position + ahead(10f), free = taken + player.myTransform.right * 15f, area = player.myTransform.position + ahead(-10f);
+		npc("Surveyor", ahead(10f));
+		build("SpawnA: Transform(localPosition=" + taken.x + " " + taken.y + " " + taken.z + ")\n"
+			+ "SpawnB: Transform(localPosition=" + free.x + " " + free.y + " " + free.z + ")\n"
+			+ "Spawns: SpawnArea(tSpawnPositions=@SpawnB|@SpawnA; spawns=res:Npc/Raider; spawnIntervalSeconds=0; spawnConditions=; basicStateData=), "
+			+ "BoxCollider(isTrigger=true), Transform(localPosition=" + area.x + " " + area.y + " " + area.z + ")");
+		Assert.True(Host.Boot.runUntil(() => npcs().Any(n => n.npcId == "Raider"), 300));
+		Assert.Equal(flat(free), flat(npcs().Single(n => n.npcId == "Raider").myTransform.position));
 		noErrors();
 	}
 

@@ -1,8 +1,7 @@
 // Cut-scene jobs (issue 6), part 1: NPC dialog, trade, training, quests (part 2: CutSceneScriptTests.cs; the main
 // menu's cut-scene is checked in CoreTests).
-// Each runs from a new game on the frame loop through the game's own classes. Taps go in through the stand-in's Input
-// and SimpleGUI's hit-testing; where a physics ray or trigger would reach an object, the test sends the message the
-// engine would.
+// Each runs from a new game on the frame loop through the game's own classes. Taps go in through the stand-in's Input,
+// SimpleGUI's hit-testing and the physics stand-in's rays and triggers.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,7 +14,7 @@ public partial class CutSceneTests : GameTest
 	{
 		Transform tPlayer = player.transform;
 		Vector3 p = tPlayer.position + tPlayer.forward * 2;
-		build(npcId + ": GameActorNpc(npcId=" + npcId + "; prefabGameModel=res:characters/npc/humanNpc" + extra + "), CharacterController, ActorControllerDefault, "
+		build(npcId + ": GameActorNpc(npcId=" + npcId + "; prefabGameModel=res:characters/npc/humanNpc" + extra + "), CharacterController(center=0 1 0), ActorControllerDefault, "
 			+ stateMgr + ", Transform(localPosition=" + p.x + " " + p.y + " " + p.z + "; localEulerAngles=0 180 0)");
 		return GameActorNpc.listAllNpc.Last();
 	}
@@ -25,10 +24,10 @@ public partial class CutSceneTests : GameTest
 		return GuiCutSequence.instance.elemCutText.getTextElement().text;
 	}
 
-	// the player taps the NPC (SwipeLook's ray would send onActivate) and the dialog runs to its options
+	// the player taps the NPC on screen and the dialog runs to its options
 	static void talkTo(GameActorNpc npc)
 	{
-		npc.SendMessage("onActivate");
+		tap(npc.gameObject);
 		Assert.True(Host.Boot.runUntil(() => CutScene.cutSceneIsRunning, 60));
 		waitForOptions();
 	}
@@ -63,7 +62,7 @@ public partial class CutSceneTests : GameTest
 		float xp = player.xp;
 		GameActorNpc foreman = addNpc("Foreman");
 
-		foreman.SendMessage("onActivate");
+		tap(foreman.gameObject);
 		// the greeting faces the player, then the sections play in the cut sequence, the NPC's line, then the player's
 		Assert.True(Host.Boot.runUntil(() => cutText() == "Raiders keep hitting our supply line. I could use a hand.", 120));
 		Assert.Equal("Foreman Brandt", GuiCutSequence.instance.elemTitleText.getTextElement().text);

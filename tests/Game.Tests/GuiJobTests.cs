@@ -365,12 +365,12 @@ public class GuiJobTests : GameTest
 		Engine.Build(() =>
 		{
 			region = new GameObject("MineRegion").AddComponent<MapLocalRegion>();
-			region.gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 20f, 40f);
+			BoxCollider box = region.gameObject.AddComponent<BoxCollider>();
+			box.size = new Vector3(40f, 20f, 40f);
+			box.isTrigger = true;
 		});
-		// the player stands a quarter of the way across the region in x and three quarters in z
+		// the player stands in it a quarter of the way across the region in x and three quarters in z
 		region.transform.position = player.transform.position + new Vector3(10f, 0f, -10f);
-		Engine.Frame();
-		region.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());    // as the engine would
 		Engine.Frames(30);
 
 		Bounds map = gui("GuiMapLocal/Map").GetComponent<Renderer>().bounds;

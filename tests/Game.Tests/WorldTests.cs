@@ -211,6 +211,18 @@ public class WorldTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	// a turret finds the player's model in its range, turns to him and its shots hurt him
+	[Fact]
+	public void J46_TurretFindsThePlayerAndItsShotsHurtHim()
+	{
+		playNewGame();
+		build("Shot: WorldProjectile(damage=10; speed=30; prefabHitEffect=res:particles/LightningHit), Rigidbody(isKinematic=true; useGravity=false), CapsuleCollider(radius=0.1), "
+			+ ahead(-50f, 0f) + "\nTurret: Turret(interval=0.5; projectilePrefab=@Shot; tSource=), " + ahead(12f, 2f));
+		int health = player.currentHealth;
+		Assert.True(Host.Boot.runUntil(() => player.currentHealth < health, 300));
+		Assert.Empty(Engine.errors);
+	}
+
 	// a wrong tap fails the codes; the lines must be drawn within 15 s; either way the lock stays locked
 	[Fact]
 	public void HackingFailsOnAWrongTapAndWhenItsFifteenSecondsRunOut()

@@ -2,8 +2,8 @@
 // the world bounds of the enabled colliders of active objects whose layer is in the mask, nearest hit first;
 // triggers are hit (Unity's default). Sphere and capsule casts are rays against the boxes grown by the shape; an
 // overlap is a sphere against the boxes. Each frame, after FixedUpdate, step() moves the non-kinematic rigidbodies
-// by their velocity (and gravity), sends OnCollisionEnter when a moving body's collider meets a solid one (landing
-// on top of it), and OnTriggerEnter/Stay/Exit to both objects of a trigger and a collider of an object with a
+// by their velocity (and gravity), sends OnCollisionEnter when a moving body's collider meets a solid one (resting
+// on top of it when it comes down on it), and OnTriggerEnter/Stay/Exit to both objects of a trigger and a collider of an object with a
 // CharacterController or Rigidbody that overlap. No solver, friction or rotation.
 using System;
 using System.Collections.Generic;
@@ -158,7 +158,7 @@ namespace UnityEngine
 				if (rb == null || rb.isKinematic || rb.IsSleeping() || !go.activeInHierarchy) continue;
 				if (rb.useGravity) rb.velocity = rb.velocity + gravity * dt;
 				Collider own = go.GetComponent<Collider>();
-				float bottom = own != null ? own.bounds.min.y : 0f;
+				float middle = own != null ? own.bounds.center.y : 0f;
 				go.transform.position = go.transform.position + rb.velocity * dt;
 				if (own == null || own.isTrigger || !all.Contains(own)) continue;
 				foreach (Collider c in all) {
@@ -169,7 +169,7 @@ namespace UnityEngine
 						c.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = go }, SendMessageOptions.DontRequireReceiver);
 					}
 					float top = c.bounds.max.y;
-					if (bottom >= top - 0.01f && rb.velocity.y <= 0f) {     // came down on it: rests on its top
+					if (middle >= top && rb.velocity.y <= 0f) {     // came down on it: rests on its top
 						go.transform.position = go.transform.position + new Vector3(0f, top - own.bounds.min.y, 0f);
 						rb.velocity = new Vector3(rb.velocity.x, 0f, rb.velocity.z);
 					}
