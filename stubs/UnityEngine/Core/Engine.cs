@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		static readonly List<GameObject> sceneObjects = new List<GameObject>();
+		internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
 		static readonly List<Component> pendingStart = new List<Component>();
 		static readonly List<Behaviour> updatables = new List<Behaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -64,13 +64,14 @@ namespace UnityEngine
 
 		// ---------------------------------------------------------------- registry
 
-		internal static void register(GameObject go) { sceneObjects.Add(go); }
+		internal static void register(GameObject go) { sceneObjects.Add(go); Physics.changed(); }
 		internal static GameObject[] sceneObjectsSnapshot() { return sceneObjects.ToArray(); }
 
 		internal static void componentAdded(Component c)
 		{
 			GameObject go = c.gameObject;
 			if (go.isAsset) return;
+			Physics.changed();
 			if (isUpdatable(c)) updatables.Add((Behaviour)c);
 			if (suspendAwake > 0) { if (!deferredActivation.Contains(go)) deferredActivation.Add(go); return; }
 			if (go.activeInHierarchy) awake(c);

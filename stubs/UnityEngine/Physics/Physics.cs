@@ -17,16 +17,33 @@ namespace UnityEngine
 		static HashSet<(Collider, Collider)> triggerPairs = new HashSet<(Collider, Collider)>();
 		static HashSet<(Collider, Collider)> collisionPairs = new HashSet<(Collider, Collider)>();
 
-		internal static void reset() { triggerPairs.Clear(); collisionPairs.Clear(); }
+		// the colliders and bodies of the scene's objects, found again after objects or components are added
+		static List<Collider> knownColliders;
+		static List<Rigidbody> knownBodies;
+
+		internal static void changed() { knownColliders = null; }
+
+		internal static void reset() { triggerPairs.Clear(); collisionPairs.Clear(); changed(); }
+
+		static void find()
+		{
+			if (knownColliders != null) return;
+			knownColliders = new List<Collider>();
+			knownBodies = new List<Rigidbody>();
+			foreach (GameObject go in Engine.sceneObjects)
+				foreach (Component c in go.components) {
+					if (c is Collider col) knownColliders.Add(col);
+					if (c is Rigidbody rb) knownBodies.Add(rb);
+				}
+		}
 
 		// the enabled colliders of active scene objects on the mask's layers
 		internal static List<Collider> colliders(int layerMask)
 		{
+			find();
 			List<Collider> list = new List<Collider>();
-			foreach (GameObject go in Engine.sceneObjectsSnapshot())
-				if ((layerMask & (1 << go.layer)) != 0 && go.activeInHierarchy)
-					foreach (Component c in go.components)
-						if (c is Collider col && col.enabled && !col.destroyed) list.Add(col);
+			foreach (Collider c in knownColliders)
+				if (!c.destroyed && c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && c.gameObject.activeInHierarchy) list.Add(c);
 			return list;
 		}
 
@@ -153,16 +170,17 @@ namespace UnityEngine
 		{
 			List<Collider> all = colliders(-1);
 			HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
-			foreach (GameObject go in Engine.sceneObjectsSnapshot()) {
-				Rigidbody rb = go.GetComponent<Rigidbody>();
-				if (rb == null || rb.isKinematic || rb.IsSleeping() || !go.activeInHierarchy) continue;
+			foreach (Rigidbody rb in knownBodies.ToArray()) {
+				GameObject go = rb.gameObject;
+				if (rb.destroyed || rb.isKinematic || rb.IsSleeping() || !go.activeInHierarchy) continue;
 				if (rb.useGravity) rb.velocity = rb.velocity + gravity * dt;
 				Collider own = go.GetComponent<Collider>();
 				float middle = own != null ? own.bounds.center.y : 0f;
 				go.transform.position = go.transform.position + rb.velocity * dt;
 				if (own == null || own.isTrigger || !all.Contains(own)) continue;
+				Bounds ownBox = own.bounds;
 				foreach (Collider c in all) {
-					if (c.isTrigger || c.transform.root == go.transform.root || !overlap(own.bounds, c.bounds)) continue;
+					if (c.isTrigger || c.transform.root == go.transform.root || !overlap(ownBox, c.bounds)) continue;
 					touching.Add((own, c));
 					if (!collisionPairs.Contains((own, c))) {
 						go.SendMessage("OnCollisionEnter", new Collision { gameObject = c.gameObject }, SendMessageOptions.DontRequireReceiver);
@@ -177,13 +195,19 @@ namespace UnityEngine
 			}
 			collisionPairs = touching;
 
+			// each collider's box once, and whether a controller or body moves it
+			Bounds[] box = new Bounds[all.Count];
+			bool[] moving = new bool[all.Count];
+			for (int i = 0; i < all.Count; i++) {
+				box[i] = all[i].bounds;
+				moving[i] = moves(all[i]);
+			}
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
-			foreach (Collider a in all) {
-				if (!a.isTrigger) continue;
-				Bounds ab = a.bounds;
-				foreach (Collider b in all)
-					if (b.transform.root != a.transform.root && (moves(a) || moves(b)) && !now.Contains((b, a)) && overlap(ab, b.bounds))
-						now.Add((a, b));
+			for (int i = 0; i < all.Count; i++) {
+				if (!all[i].isTrigger) continue;
+				for (int j = 0; j < all.Count; j++)
+					if ((moving[i] || moving[j]) && overlap(box[i], box[j]) && all[j].transform.root != all[i].transform.root && !now.Contains((all[j], all[i])))
+						now.Add((all[i], all[j]));
 			}
 			foreach ((Collider a, Collider b) in now) {
 				string message = triggerPairs.Contains((a, b)) ? "OnTriggerStay" : "OnTriggerEnter";

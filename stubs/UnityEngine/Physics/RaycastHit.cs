@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.RaycastHit (Unity engine): what a cast hit; the inert physics never fills one.
+// Stand-in for UnityEngine.RaycastHit (Unity engine): what a cast hit (Physics fills it in).
 namespace UnityEngine
 {
 	public struct RaycastHit

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Rigidbody (Unity engine): stores its settings; forces only change the stored
-// velocity (nothing is simulated, the transform does not move by itself).
+// Stand-in for UnityEngine.Rigidbody (Unity engine): forces change its velocity; Physics.step moves a non-kinematic,
+// awake body by it each frame (with gravity when useGravity). No rotation.
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
