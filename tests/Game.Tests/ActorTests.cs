@@ -1,8 +1,10 @@
 // Actor and AI jobs (issues 4, 5): attacks of each weapon kind, damage and death, stealth, XP and talents,
 // achievements, the NPC state managers and their models' animations, companions, spawners, movement, pickpocketing
-// (the arrest is in CutSceneTests); then the rules they rest on. Each runs from a new game on the frame loop. NPCs come from their prefabs as a spawner places them; taps
-// go in through the stand-in's Input and SimpleGUI's hit-testing. Where a physics cast, a projectile's sweep or a
-// trigger would reach an actor, the test calls what the engine's result would (the weapon's onHit, OnTriggerEnter).
+// (the arrest is in CutSceneTests); then the rules they rest on. Each runs from a new game on the frame loop. NPCs
+// come from their prefabs as a spawner places them; taps go in through the stand-in's Input and SimpleGUI's
+// hit-testing; swings, shots, blasts and blows land through the physics stand-in's casts, sweeps and overlaps. Only
+// where a hit is the means to a damage rule (kills, sneak damage, shields) does a test hand the weapon what its cast
+// would (hit).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -39,7 +41,7 @@ public class ActorTests : GameTest
 		return player.myTransform.forward * distance;
 	}
 
-	// what a physics cast or a projectile's sweep hands the attacker's weapon when it meets the target
+	// what a swing's cast or a projectile's sweep hands the attacker's weapon when it meets the target
 	static void hit(GameActor attacker, GameActor target)
 	{
 		attacker.currentWeapon.onHit(target, target.myTransform.position + Vector3.up, target.getCharacterController(), 0f);

@@ -1,5 +1,5 @@
-// World jobs (issue 8): lock-picking, hacking, jail, gates/elevators/hazards/platforms/portal (a turret finds its
-// target only through physics, inert here), day cycle and fog; then the rules they rest on.
+// World jobs (issue 8): lock-picking, hacking, jail, gates/elevators/hazards/platforms/portal, a turret, day cycle and
+// fog; then the rules they rest on. Locks, terminals and doors are tapped on screen; triggers are walked into.
 using System.Linq;
 using UnityEngine;
 using Xunit;
