@@ -49,6 +49,11 @@ public class CoreTests : GameTest
 		Assert.NotNull(ClassDefMgr.getCharClassDef("Soldier"));
 		Assert.True(LootDefMgr.verifyLootItems());
 		Assert.Equal(MyGameMgr.GlobalState.MENU, MyGameMgr.globalState);
+		// the player kept from the start scene stands on the menu's ground while the menu waits
+		int health = player.currentHealth;
+		Engine.Frames(300);
+		Assert.True(player.getCharacterController().isGrounded);
+		Assert.Equal(health, player.currentHealth);
 	}
 
 	[Fact]

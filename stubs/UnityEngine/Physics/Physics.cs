@@ -2,9 +2,9 @@
 // the world bounds of the enabled colliders of active objects whose layer is in the mask, nearest hit first;
 // triggers are hit (Unity's default). Sphere and capsule casts are rays against the boxes grown by the shape; an
 // overlap is a sphere against the boxes. Each frame, after FixedUpdate, step() moves the non-kinematic rigidbodies
-// by their velocity (and gravity), sends OnCollisionEnter when a moving body's collider meets a solid one (resting
-// on top of it when it comes down on it), and OnTriggerEnter/Stay/Exit to both objects of a trigger and a collider of an object with a
-// CharacterController or Rigidbody that overlap. No solver, friction or rotation.
+// by their velocity (and gravity), sends OnCollisionEnter when a moving body's collider meets a solid one (and rests
+// it on that one's top when it comes down on it), and OnTriggerEnter/Stay/Exit to both objects of a trigger and a
+// collider of an object with a CharacterController or Rigidbody that overlap. No solver, friction or rotation.
 using System;
 using System.Collections.Generic;
 
