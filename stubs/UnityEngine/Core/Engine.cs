@@ -12,7 +12,7 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
+		static readonly List<GameObject> sceneObjects = new List<GameObject>();
 		static readonly List<Component> pendingStart = new List<Component>();
 		static readonly List<Behaviour> updatables = new List<Behaviour>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();

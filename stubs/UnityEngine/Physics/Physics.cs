@@ -30,7 +30,7 @@ namespace UnityEngine
 			if (knownColliders != null) return;
 			knownColliders = new List<Collider>();
 			knownBodies = new List<Rigidbody>();
-			foreach (GameObject go in Engine.sceneObjects)
+			foreach (GameObject go in Engine.sceneObjectsSnapshot())
 				foreach (Component c in go.components) {
 					if (c is Collider col) knownColliders.Add(col);
 					if (c is Rigidbody rb) knownBodies.Add(rb);
