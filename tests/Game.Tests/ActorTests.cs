@@ -496,7 +496,7 @@ public class ActorTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => cc.isGrounded, 150));
 		Assert.True(player.currentHealth < health);
 
-		// water he stands in makes him swim; out of it he walks again
+		// water he stands in makes him swim; with it gone from under him he walks again
 		Vector3 p = player.myTransform.position;
 		build("Water: EnvironmentEffectWater(enableSwimming=true; triggerLayers=10; tWaterSurfaceHeight=@Water; prefabWaterRing=res:particles/waterRing), "
 			+ "BoxCollider(isTrigger=true; size=6 2 6), Transform(localPosition=" + p.x + " " + p.y + " " + p.z + ")");
@@ -509,13 +509,8 @@ public class ActorTests : GameTest
 		p = player.myTransform.position + ahead(2f);
 		build("Ladder: BoxCollider(size=2 6 0.2), GameObject(layer=18), Transform(localPosition=" + p.x + " " + (p.y + 3f) + " " + p.z
 			+ "; localEulerAngles=0 " + player.myTransform.eulerAngles.y + " 0)");
-		Vector2 stick = new Vector2(200f, 150f);
-		Input.AddTouch(1, stick, TouchPhase.Began);
-		Engine.Frame();
-		Assert.True(Host.Boot.runUntil(() => { Input.AddTouch(1, stick + new Vector2(0f, 80f), TouchPhase.Moved); return player.isClimbing; }, 90));
-		Assert.True(Host.Boot.runUntil(() => { Input.AddTouch(1, stick + new Vector2(0f, 80f), TouchPhase.Moved); return player.myTransform.position.y > ground + 1f; }, 60));
-		Input.AddTouch(1, stick, TouchPhase.Ended, 0);
-		Engine.Frames(2);
+		Assert.True(walk(new Vector2(0f, 80f), () => player.isClimbing, 90));
+		Assert.True(walk(new Vector2(0f, 80f), () => player.myTransform.position.y > ground + 1f, 60));     // and up it
 
 		// a jetpack on the back: jump held lifts the player
 		GameObject.Find("Ladder").SetActive(false);
