@@ -1,8 +1,10 @@
 // Actor and AI jobs (issues 4, 5): attacks of each weapon kind, damage and death, stealth, XP and talents,
 // achievements, the NPC state managers and their models' animations, companions, spawners, movement, pickpocketing
-// (the arrest is in CutSceneTests); then the rules they rest on. Each runs from a new game on the frame loop. NPCs come from their prefabs as a spawner places them; taps
-// go in through the stand-in's Input and SimpleGUI's hit-testing. Where a physics cast, a projectile's sweep or a
-// trigger would reach an actor, the test calls what the engine's result would (the weapon's onHit, OnTriggerEnter).
+// (the arrest is in CutSceneTests); then the rules they rest on. Each runs from a new game on the frame loop. NPCs
+// come from their prefabs as a spawner places them; taps go in through the stand-in's Input and SimpleGUI's
+// hit-testing; swings, shots, blasts and blows land through the physics stand-in's casts, sweeps and overlaps. Only
+// where a hit is the means to a damage rule (kills, sneak damage, shields) does a test hand the weapon what its cast
+// would (hit).
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -39,7 +41,7 @@ public class ActorTests : GameTest
 		return player.myTransform.forward * distance;
 	}
 
-	// what a physics cast or a projectile's sweep hands the attacker's weapon when it meets the target
+	// what a swing's cast or a projectile's sweep hands the attacker's weapon when it meets the target
 	static void hit(GameActor attacker, GameActor target)
 	{
 		attacker.currentWeapon.onHit(target, target.myTransform.position + Vector3.up, target.getCharacterController(), 0f);
@@ -92,8 +94,7 @@ public class ActorTests : GameTest
 		Engine.Frames(5);
 		tap("GuiGame/BtnAttack");
 		Assert.False(model.getModelAnimation().IsPlaying("swing2"));
-		Engine.Frames(15);              // the swing reaches its release time; the cast finds the raider
-		hit(player, raider);
+		Engine.Frames(15);              // the swing reaches its release time; its cast finds the raider
 		Assert.InRange(raider.currentHealth, 1, health - 1);
 		Assert.True(player.attMgr.getAttribute(Attribute.AttributeId.MELEE).getProgress() > 0f);
 		tap("GuiGame/BtnAttack");
@@ -127,7 +128,7 @@ public class ActorTests : GameTest
 		tap("GuiGame/BtnAttack");          // the first press draws the sheathed weapon
 		hold(gui("GuiGame/BtnAttack"), 30);
 		Assert.InRange(rifle.currentEnergy, 1, 95);
-		hit(player, raider);
+		Engine.Frames(10);                  // the bolts fly to the raider and hit it
 		Assert.True(raider.currentHealth < health);
 
 		int cells = player.inventory.getTotalQuantity("PowerCell");
@@ -177,16 +178,20 @@ public class ActorTests : GameTest
 	}
 
 	[Fact]
-	public void J29_GrenadesAreThrownOneByOneAndTheLastSwitchesWeapons()
+	public void J29_GrenadesAreThrownOneByOneExplodeOnTwoNpcsAndTheLastSwitchesWeapons()
 	{
 		playNewGame();
 		equip("Grenade", 2);
 		Assert.Equal(GameActor.CombatState.THROW_IDLE, player.combatState);
+		GameActorNpc left = npc("CaveCrawler", ahead(7f) - player.myTransform.right), right = npc("CaveCrawler", ahead(7f) + player.myTransform.right);
+		int leftHealth = left.currentHealth, rightHealth = right.currentHealth;
 
-		tap("GuiGame/BtnAttack");
+		hold(gui("GuiGame/BtnAttack"), 5);     // draws the grenade
 		tap("GuiGame/BtnAttack");
 		Engine.Frames(40);
 		Assert.Equal(1, player.inventory.getTotalQuantity("Grenade"));
+		// it flies, falls among them and its blast hurts both
+		Assert.True(Host.Boot.runUntil(() => left.currentHealth < leftHealth && right.currentHealth < rightHealth, 150));
 		Engine.Frames(40);
 		tap("GuiGame/BtnAttack");
 		Engine.Frames(40);
@@ -206,8 +211,7 @@ public class ActorTests : GameTest
 		int health = raider.currentHealth;
 
 		tap("GuiGame/BtnAttack");
-		hold(gui("GuiGame/BtnAttack"), 60);
-		hit(player, raider);
+		hold(gui("GuiGame/BtnAttack"), 60);      // the flames sweep over the raider
 
 		Assert.True(flamer.currentEnergy < 100);
 		Assert.True(raider.currentHealth < health);
@@ -333,13 +337,9 @@ public class ActorTests : GameTest
 		playNewGame();
 		GameActorNpc raider = npc("Raider", ahead(2f));
 		int health = player.currentHealth;
-		hit(raider, player);
-		Assert.True(player.currentHealth < health);
-
-		for (int i = 0; i < 100 && !player.isDead(); i++) {
-			hit(raider, player);
-		}
-		Assert.True(player.isDead());
+		// the raider's blows land on the player until he falls
+		Assert.True(Host.Boot.runUntil(() => player.currentHealth < health, 900));
+		Assert.True(Host.Boot.runUntil(() => player.isDead(), 9000));
 		Engine.Frames(70);
 
 		// an ad is ready (the stand-in's always is), so the ad offer comes before the game-over panel
@@ -380,7 +380,7 @@ public class ActorTests : GameTest
 		hold(gui("GuiGame/BtnCameraMode"), 30);
 		Assert.True(player.isSneaking);
 
-		guard.SendMessage("onActivate");        // the tap's ray reaches the guard
+		tap(guard.gameObject);
 		Engine.Frames(2);
 		Assert.True(gui("GuiLoot/Items").isEnabled);
 		Assert.Equal("Colony Guard [Pickpocket]", gui("GuiLoot/Title").getTextElement().text);
@@ -462,6 +462,7 @@ public class ActorTests : GameTest
 		Assert.True(playing(model, "idleSword", 0));        // its model plays its knife's move group
 		var states = new System.Collections.Generic.HashSet<ActorState.StateId>();
 		bool swung = false;
+		int health = player.currentHealth;
 		for (int i = 0; i < 900 && raider.getTimeSinceLastAttack() > 1f; i++) {
 			Engine.Frame();
 			states.Add(raider.getStateMgr().getCurrentStateId());
@@ -471,9 +472,7 @@ public class ActorTests : GameTest
 		Assert.True(states.Overlaps(new[] { ActorState.StateId.LUNGE, ActorState.StateId.FLURRY }));
 		Engine.Frames(10);
 		Assert.True(swung);
-		int health = player.currentHealth;
-		hit(raider, player);
-		Assert.True(player.currentHealth < health);
+		Assert.True(player.currentHealth < health);         // its swing's cast found the player
 		// a taunt plays its group above the attacks
 		raider.getStateMgr().readyState(ActorState.StateId.TAUNT);
 		Assert.True(Host.Boot.runUntil(() => playing(model, "taunt", GameModel.DEFAULT_ATTACK_LAYER + 2), 30));
@@ -486,7 +485,7 @@ public class ActorTests : GameTest
 		Assert.Equal(WrapMode.ClampForever, model.getModelAnimation()["die"].wrapMode);
 		Engine.Frames(140);
 		LootContainer bag = (LootContainer)Object.FindObjectsOfType(typeof(LootContainer)).First(l => l.name == "Raider (dead)");
-		bag.SendMessage("onActivate");
+		tap(bag.gameObject);
 		tap("GuiLoot/Actions/BtnTakeAll");
 		Assert.True(Host.Boot.runUntil(() => raider == null, 200));     // dissolved and removed
 		Assert.NotNull(player.inventory.findItembyId("Knife1"));
@@ -521,7 +520,7 @@ public class ActorTests : GameTest
 		Engine.Frames(30);
 		Assert.True(Vector2.Distance(new Vector2(placed.x, placed.z), new Vector2(crawler.myTransform.position.x, crawler.myTransform.position.z)) > 2f);
 
-		guard.SendMessage("onActivate");
+		tap(guard.gameObject);
 		Assert.True(Host.Boot.runUntil(() => guard.getStateMgr().getCurrentStateId() == ActorState.StateId.GREET, 20));
 		noErrors();
 	}
@@ -537,8 +536,36 @@ public class ActorTests : GameTest
 		Assert.True(companion.hasRangedWeaponEquipped());
 
 		int health = raider.currentHealth;
-		hit(companion, raider);
-		Assert.True(raider.currentHealth < health);
+		Assert.True(Host.Boot.runUntil(() => raider.currentHealth < health, 300));     // its bolts fly to the raider
+		noErrors();
+	}
+
+	[Fact]
+	public void J43_GuardJoinsTheFightThePlayerStarts()
+	{
+		playNewGame();
+		equip("Knife1");
+		GameActorNpc guard = npc("ColonyGuard", player.myTransform.right * 3f);
+		GameActorNpc raider = npc("Raider", ahead(2.5f));
+		Engine.Frames(3);
+		Assert.Same(raider, player.actorTarget);        // under the player's view
+		tap("GuiGame/BtnAttack");
+		Assert.True(Host.Boot.runUntil(() => guard.getStateMgr().targetEnemy == raider, 300));
+		noErrors();
+	}
+
+	[Fact]
+	public void J45_SpawnAreaSkipsTheSpawnPointAnNpcStandsOn()
+	{
+		playNewGame();
+		Vector3 taken = player.myTransform.position + ahead(10f), free = taken + player.myTransform.right * 15f, area = player.myTransform.position + ahead(-10f);
+		npc("Surveyor", ahead(10f));
+		build("SpawnA: Transform(localPosition=" + taken.x + " " + taken.y + " " + taken.z + ")\n"
+			+ "SpawnB: Transform(localPosition=" + free.x + " " + free.y + " " + free.z + ")\n"
+			+ "Spawns: SpawnArea(tSpawnPositions=@SpawnB|@SpawnA; spawns=res:Npc/Raider; spawnIntervalSeconds=0; spawnConditions=; basicStateData=), "
+			+ "BoxCollider(isTrigger=true), Transform(localPosition=" + area.x + " " + area.y + " " + area.z + ")");
+		Assert.True(Host.Boot.runUntil(() => npcs().Any(n => n.npcId == "Raider"), 300));
+		Assert.Equal(flat(free), flat(npcs().Single(n => n.npcId == "Raider").myTransform.position));
 		noErrors();
 	}
 
@@ -564,42 +591,51 @@ public class ActorTests : GameTest
 	// ---------------------------------------------------------------- movement (J10)
 
 	[Fact]
-	public void J10_JumpFallDamageSwimAndJetpack()
+	public void J10_JumpLandsADropHurtsWaterSwimsALadderIsClimbedAndTheJetpackLifts()
 	{
 		playNewGame();
 		CharacterController cc = player.getCharacterController();
-		float y = player.myTransform.position.y;
-		SimpleGUIElement jump = gui("GuiGame/BtnJump");
-		Input.AddTouch(0, screenPos(jump.transform.position), TouchPhase.Began);
-		Engine.Frame();
-		Input.AddTouch(0, screenPos(jump.transform.position), TouchPhase.Ended, 1);
-		cc.isGrounded = false;                  // the jump lifts the controller off the ground
-		Engine.Frames(5);
-		Assert.True(player.myTransform.position.y > y);
+		float ground = player.myTransform.position.y;
+		Assert.True(cc.isGrounded);
 
-		// a long fall: landing hard hurts
+		// the jump button: the player rises off the ground and lands on it again
+		tap(gui("GuiGame/BtnJump"));
+		Engine.Frames(2);
+		Assert.True(player.myTransform.position.y > ground + 0.2f);
+		Assert.False(cc.isGrounded);
+		Assert.True(Host.Boot.runUntil(() => cc.isGrounded, 90));
+		Assert.Equal(ground, player.myTransform.position.y, 3);
+
+		// a 20 m drop: landing hurts
 		int health = player.currentHealth;
-		player.moveY = -18f;
+		player.myTransform.position += Vector3.up * 20f;
 		Engine.Frame();
-		cc.isGrounded = true;
-		Engine.Frame();
+		Assert.False(cc.isGrounded);
+		Assert.True(Host.Boot.runUntil(() => cc.isGrounded, 150));
 		Assert.True(player.currentHealth < health);
 
-		// water
-		EnvironmentEffectWater water = null;
-		Engine.Build(() => water = PrefabText.Build("Water: EnvironmentEffectWater(enableSwimming=true; triggerLayers=10; tWaterSurfaceHeight=@Water; "
-			+ "prefabWaterRing=res:particles/waterRing), BoxCollider", false)[0].GetComponent<EnvironmentEffectWater>());
-		Engine.Frame();
 		float gravity = player.gravity;
-		water.SendMessage("OnTriggerEnter", cc);
+		// water he stands in makes him swim; with it gone from under him he walks again
+		Vector3 p = player.myTransform.position;
+		build("Water: EnvironmentEffectWater(enableSwimming=true; triggerLayers=10; tWaterSurfaceHeight=@Water; prefabWaterRing=res:particles/waterRing), "
+			+ "BoxCollider(isTrigger=true; size=6 2 6), Transform(localPosition=" + p.x + " " + p.y + " " + p.z + ")");
 		Assert.True(player.isSwimming);
-		water.SendMessage("OnTriggerExit", cc);
+		GameObject.Find("Water").transform.position += Vector3.right * 50f;
+		Engine.Frame();
 		Assert.False(player.isSwimming);
 		Assert.Equal(gravity, player.gravity);      // out of the water: the gravity it had before the swim
 
+		// a ladder ahead: walking into it with the stick starts the climb
+		p = player.myTransform.position + ahead(2f);
+		build("Ladder: BoxCollider(size=2 6 0.2), GameObject(layer=18), Transform(localPosition=" + p.x + " " + (p.y + 3f) + " " + p.z
+			+ "; localEulerAngles=0 " + player.myTransform.eulerAngles.y + " 0)");
+		Assert.True(walk(new Vector2(0f, 80f), () => player.isClimbing, 90));
+		Assert.True(walk(new Vector2(0f, 80f), () => player.myTransform.position.y > ground + 1f, 60));     // and up it
+
 		// a jetpack on the back: jump held lifts the player
+		GameObject.Find("Ladder").SetActive(false);
 		equip("Jetpack");
-		y = player.myTransform.position.y;
+		float y = player.myTransform.position.y;
 		hold(gui("GuiGame/BtnJump"), 15);
 		Assert.True(player.myTransform.position.y > y + 0.5f);
 		noErrors();

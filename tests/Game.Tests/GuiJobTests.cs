@@ -108,18 +108,6 @@ public class GuiJobTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
-	// a finger held and dragged: down at the first point, then moved to each next one, one frame each
-	static void drag(int finger, params Vector2[] points)
-	{
-		Input.AddTouch(finger, points[0], TouchPhase.Began);
-		Engine.Frame();
-		for (int i = 1; i < points.Length; i++)
-		{
-			Input.AddTouch(finger, points[i], TouchPhase.Moved);
-			Engine.Frame();
-		}
-	}
-
 	[Fact]
 	public void J09_StickMovesThePlayerAndASwipeTurnsIt()
 	{
@@ -175,14 +163,18 @@ public class GuiJobTests : GameTest
 	{
 		playNewGame();
 		WorldItem pickup = null;
-		Engine.Build(() => { pickup = new GameObject("MedKit").AddComponent<WorldItem>(); pickup.itemId = "MedKit"; });
-		pickup.transform.position = player.transform.position + player.transform.forward;
+		Engine.Build(() => {
+			pickup = new GameObject("MedKit").AddComponent<WorldItem>();
+			pickup.itemId = "MedKit";
+			pickup.gameObject.AddComponent<BoxCollider>();
+			pickup.gameObject.layer = MyGameMgr.LAYER_ACTIVATABLE;
+		});
+		pickup.transform.position = player.transform.position + player.transform.forward * 2f + Vector3.up * 1.5f;    // on a shelf ahead
 		Engine.Frame();
 		int before = playerInventory.getTotalQuantity("MedKit");
 
-		// the activate button casts a ray from the screen centre (inert here); the object it hits gets this message
+		// the activate button casts a ray from the screen centre; the item it meets is picked up
 		tap("GuiGame/BtnActivate");
-		pickup.gameObject.SendMessage(SwipeLook.MSG_ACTIVATE);
 		Engine.Frames(3);
 
 		Assert.Equal(before + 1, playerInventory.getTotalQuantity("MedKit"));
@@ -397,12 +389,19 @@ public class GuiJobTests : GameTest
 	{
 		playNewGame();
 		LootChest chest = null;
-		Engine.Build(() => { chest = new GameObject("Supply Chest").AddComponent<LootChest>(); chest.lootId = "ChestSupplies"; chest.unlockConditions = new ConditionDef[0]; });
+		Engine.Build(() => {
+			chest = new GameObject("Supply Chest").AddComponent<LootChest>();
+			chest.lootId = "ChestSupplies";
+			chest.unlockConditions = new ConditionDef[0];
+			chest.gameObject.AddComponent<BoxCollider>();
+			chest.gameObject.layer = MyGameMgr.LAYER_ACTIVATABLE;
+		});
+		chest.transform.position = player.transform.position + player.transform.forward * 2f + Vector3.up * 0.5f;     // on the ground ahead
 		Engine.Frames(3);
 		int gold = playerInventory.getGold();
 		int cells = playerInventory.getTotalQuantity("PowerCell");
 
-		chest.SendMessage(SwipeLook.MSG_ACTIVATE);      // what a tap on it sends
+		tap(chest.gameObject);
 		Assert.True(Host.Boot.runUntil(() => shown("GuiLoot/Items"), 60));
 		Assert.True(GameMgr.instance.isGamePaused());
 		Inventory chestInventory = chest.GetComponent<Inventory>();
@@ -460,12 +459,12 @@ public class GuiJobTests : GameTest
 		Engine.Build(() =>
 		{
 			region = new GameObject("MineRegion").AddComponent<MapLocalRegion>();
-			region.gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 20f, 40f);
+			BoxCollider box = region.gameObject.AddComponent<BoxCollider>();
+			box.size = new Vector3(40f, 20f, 40f);
+			box.isTrigger = true;
 		});
-		// the player stands a quarter of the way across the region in x and three quarters in z
+		// the player stands in it a quarter of the way across the region in x and three quarters in z
 		region.transform.position = player.transform.position + new Vector3(10f, 0f, -10f);
-		Engine.Frame();
-		region.SendMessage("OnTriggerEnter", player.GetComponent<CharacterController>());    // as the engine would
 		Engine.Frames(30);
 
 		Bounds map = gui("GuiMapLocal/Map").GetComponent<Renderer>().bounds;

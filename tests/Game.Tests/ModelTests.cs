@@ -18,10 +18,9 @@ public class ModelTests : GameTest
 	[Fact]
 	public void J03_NewGamesIntroCreatesTheCharacterThenPansAndTeachesAndIsKeptOnContinue()
 	{
-		playNewGame();
-		// physics: the new player stands in the intro's trigger at the start point
+		startNewGame();
+		// the new player stands in the intro's trigger at the start point
 		Assert.Equal(GameObject.Find("IntroStart").transform.position, player.myTransform.position);
-		enterTrigger("IntroStart");
 		Assert.True(Host.Boot.runUntil(() => shown("GuiChooseGender"), 5));
 		Assert.False(shown("GuiGame/BtnAttack"));
 		tap("GuiChooseGender/BtnFemale");
@@ -43,9 +42,7 @@ public class ModelTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 5));
 		Assert.Equal(GameObject.Find("IntroPan").transform.position, player.myTransform.position);
 
-		// physics: placed in the pan's and the tutorial's triggers
-		enterTrigger("IntroPan");
-		enterTrigger("IntroTutorial");
+		// placed in the pan's and the tutorial's triggers
 		Engine.Frames(2);
 		Assert.Equal(CameraMgr.Mode.Free, CameraMgr.instance.cameraModeId);
 		Assert.Equal(GameObject.Find("ViewStart").transform.position, Camera.main.transform.position);
