@@ -342,6 +342,7 @@ public class CoreTests : GameTest
 		saveToMainMenu();
 		tap("GuiMainMenu/BtnNewGame");
 		runUntilInPlay();
+		passIntro();
 		player.inventory.setGold(700);
 		saveToMainMenu();
 

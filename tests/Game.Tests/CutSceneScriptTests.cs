@@ -73,6 +73,7 @@ public partial class CutSceneTests
 	public void J25_IntroGuiThenTheTutorialShowsItsStepsOneAtATime()
 	{
 		playNewGame();
+		player.achievementMgr.clear();      // a player who hasn't yet done the intro's tutorial steps
 		build("IntroGui: CutSceneSimple(cutSceneID=IntroGui; startCondDef=; showGameGuiWhenDone=false; hideAllGuiElementsWhenDone=false), BoxCollider(isTrigger=true)\n"
 			+ "IntroGui/1: EventShowGuiIntro\n"
 			+ "Tutorial: TutorialIntro(tutorialId=Intro), BoxCollider(isTrigger=true)");

@@ -84,10 +84,16 @@ public abstract class GameTest : IDisposable
 		runUntilInPlay();
 	}
 
-	// a new game past its intro (character creation as it comes, the pan, the tutorial's panels)
+	// a new game past its intro
 	protected static void playNewGame()
 	{
 		startNewGame();
+		passIntro();
+	}
+
+	// a new game's intro: character creation as it comes, the pan, the tutorial's panels
+	protected static void passIntro()
+	{
 		Assert.True(Host.Boot.runUntil(() => shown("GuiChooseGender"), 5));
 		tap("GuiChooseGender/BtnOK");
 		tap("GuiCustomize/BtnFace");

@@ -192,7 +192,7 @@ public class WorldTests : GameTest
 		build("Spikes: EnvironmentEffectDamage(minDamage=20; maxDamage=20; triggerLayers=10), BoxCollider(isTrigger=true), " + at(p, 0, -6));
 		player.transform.position = p + new Vector3(0, 0, -6);
 		Engine.Frames(3);
-		Assert.Equal(health - 20, player.currentHealth);
+		Assert.InRange(player.currentHealth, health - 20, health - 1);     // 20, less what his profession's armour takes
 
 		// a moving platform he stands on takes him along
 		build("Platform: WorldPlatform, BoxCollider(isTrigger=true; size=6 2 6), " + at(p, 0, -9));
