@@ -100,9 +100,12 @@ public class ActorTests : GameTest
 		tap("GuiGame/BtnAttack");
 		Assert.True(playing(model, "swing2", GameModel.DEFAULT_ATTACK_LAYER));
 
-		// the power attack's animation carries a lunge: after its delay the player moves forward for its duration
+		// the power attack's animation carries a lunge: after its delay the player moves forward for its duration (on
+		// open ground: the raider, who now fights him, is taken out of the way, since he would stop the lunge)
 		Engine.Frames(30);
 		Assert.Same(player, raider.getStateMgr().targetEnemy);
+		Object.Destroy(raider.gameObject);
+		Engine.Frame();
 		Vector3 start = player.myTransform.position, forward = player.myTransform.forward;
 		player.createGameEffect("PowerAttack", 1);
 		Engine.Frames(2);
@@ -606,13 +609,13 @@ public class ActorTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => cc.isGrounded, 90));
 		Assert.Equal(ground, player.myTransform.position.y, 3);
 
-		// a 20 m drop: landing hurts
+		// a 10 m drop: landing hurts (at the gravity of -15 that the game restores, 20 m kill a new player)
 		int health = player.currentHealth;
-		player.myTransform.position += Vector3.up * 20f;
+		player.myTransform.position += Vector3.up * 10f;
 		Engine.Frame();
 		Assert.False(cc.isGrounded);
 		Assert.True(Host.Boot.runUntil(() => cc.isGrounded, 150));
-		Assert.True(player.currentHealth < health);
+		Assert.InRange(player.currentHealth, 1, health - 1);
 
 		float gravity = player.gravity;
 		// water he stands in makes him swim; with it gone from under him he walks again
