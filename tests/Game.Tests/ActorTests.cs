@@ -169,7 +169,7 @@ public class ActorTests : GameTest
 
 		tap("GuiGame/BtnAttack");
 		hold(gui("GuiGame/BtnAttack"), 30);
-		hit(player, raider);        // physics: a bolt's sweep meets the raider
+		Engine.Frames(10);          // the bolts fly to the raider and hit it
 		Assert.True(raider.currentHealth < health);
 		Assert.Equal(0, player.inventory.getTotalQuantity("CrossbowBolt"));
 
@@ -287,8 +287,8 @@ public class ActorTests : GameTest
 		GameEffectProjectileTrigger bolt = (GameEffectProjectileTrigger)Object.FindObjectsOfType(typeof(GameEffectProjectileTrigger)).First();
 		Vector3 start = bolt.transform.position;
 		Engine.Frames(5);
-		Assert.True(Vector3.Distance(start, bolt.transform.position) > 1f);     // it glides
-		bolt.SendMessage("OnTriggerEnter", raider.getCharacterController());    // physics: the bolt meets the raider
+		Assert.True(Vector3.Distance(start, bolt.transform.position) > 1f);     // it glides to the raider and hits it
+		Engine.Frames(20);
 
 		Assert.True(raider.currentHealth < health);
 		noErrors();

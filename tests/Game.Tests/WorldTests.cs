@@ -216,8 +216,7 @@ public class WorldTests : GameTest
 	public void J46_TurretFindsThePlayerAndItsShotsHurtHim()
 	{
 		playNewGame();
-		build("Shot: WorldProjectile(damage=10; speed=30; prefabHitEffect=res:particles/LightningHit), Rigidbody(isKinematic=true; useGravity=false), CapsuleCollider(radius=0.1), "
-			+ ahead(-50f, 0f) + "\nTurret: Turret(interval=0.5; projectilePrefab=@Shot; tSource=), " + ahead(12f, 2f));
+		build("Turret: Turret(interval=0.5; projectilePrefab=res:projectiles/turretShot; tSource=), " + ahead(12f, 2f));
 		int health = player.currentHealth;
 		Assert.True(Host.Boot.runUntil(() => player.currentHealth < health, 300));
 		Assert.Empty(Engine.errors);
