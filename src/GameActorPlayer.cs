@@ -335,6 +335,8 @@ public class GameActorPlayer : GameActor
 				// cull layers
 				SimpleGUI.instance.cullGuiLayers(camMain);
 				effectLayerList.addLayer(MyGameMgr.LAYER_NPC_MODEL);
+				effectLayerList.addLayer(MyGameMgr.LAYER_ENEMY);
+				effectLayerList.addLayer(MyGameMgr.LAYER_FRIENDLY);
 
 				// create models
 				animTrack = new AnimTrack();

@@ -244,10 +244,9 @@ public class ActorTests : GameTest
 		GameActorNpc raider = npc("Raider", ahead(3f));
 		int health = raider.currentHealth;
 
-		GameEffect flames = player.createGameEffect("FlameSpray", 1);
+		player.createGameEffect("FlameSpray", 1);
 		Assert.NotNull(player.GetComponentInChildren<GameEffectSprayTrigger>());      // the spray cone, mounted on the player
-		flames.onTriggerEffectActor(raider);        // physics: what the cone's OnTriggerEnter hands the effect
-		Engine.Frames(40);
+		Engine.Frames(40);          // the cone over the raider burns it
 
 		Assert.True(raider.currentHealth < health);
 		noErrors();
@@ -264,11 +263,7 @@ public class ActorTests : GameTest
 		int[] health = raiders.Select(r => r.currentHealth).ToArray();
 
 		player.onAction("Link", "Shockwave", 0, 0f);       // its quick-use button
-		GameEffect wave = player.GetComponent<GameEffectMgr>().listGameEffects.Last();
-		foreach (GameActorNpc raider in raiders) {
-			wave.onTriggerEffectActor(raider);      // physics: what the ring's OnTriggerEnter hands the effect
-		}
-		Engine.Frames(30);
+		Engine.Frames(30);          // the ring around the player meets all four; three are struck
 
 		Assert.Equal(3, raiders.Where((r, i) => r.currentHealth < health[i]).Count());
 		noErrors();
@@ -320,7 +315,7 @@ public class ActorTests : GameTest
 			hit(raider, player);
 			listen(20);
 		}
-		player.createGameEffect("FlameSpray", 1).onTriggerEffectActor(raider);     // physics: the cone meets the raider
+		player.createGameEffect("FlameSpray", 1);     // its cone meets the raider
 		listen(15);
 		for (int i = 0; i < 50 && !raider.isDead(); i++) {
 			hit(player, raider);
