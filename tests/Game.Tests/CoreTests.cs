@@ -85,9 +85,10 @@ public class CoreTests : GameTest
 		p.inventory.addItemInstance(ItemDefMgr.getItemDef("MedKit"));
 		p.achievementMgr.ensureAchievement("MetForeman");
 		p.myTransform.position = new Vector3(1900, -131, 150);
+		int saves = FileMgr.getSaveGameFilenames(0).Count;
 		tap("GuiGame/BtnMenu");
 		tap("GuiGameMenu/BtnSave");
-		Assert.Equal(2, FileMgr.getSaveGameFilenames(0).Count);
+		Assert.Equal(saves + 1, FileMgr.getSaveGameFilenames(0).Count);
 
 		p.inventory.setGold(0);
 		p.inventory.clearItemId("MedKit");
@@ -116,6 +117,7 @@ public class CoreTests : GameTest
 	{
 		playNewGame();
 		Engine.Frames(70);      // a zone connection arms 2 s after its scene starts
+		int saves = FileMgr.getSaveGameFilenames(0).Count;
 		// ToMine lies to the player's right: the stick pushed right walks him into it
 		Assert.True(walk(new Vector2(80f, 0f), () => Engine.loadedLevelName != "IntroMine"));
 		bool ok = Host.Boot.runUntilScene("mine", 300);
@@ -125,7 +127,7 @@ public class CoreTests : GameTest
 		Vector3 target = GameObject.Find("FromIntro").transform.position;
 		Assert.Equal(target.x, player.myTransform.position.x);
 		Assert.Equal(target.z, player.myTransform.position.z);
-		Assert.Equal(2, FileMgr.getSaveGameFilenames(0).Count);
+		Assert.Equal(saves + 1, FileMgr.getSaveGameFilenames(0).Count);
 
 		// and back: ToIntro is behind him where he arrives
 		Engine.Frames(70);

@@ -1,9 +1,9 @@
 /*
  * Test base: every test starts the engine stand-in afresh with its own temporary persistent-data folder
  * (PlayerPrefs and saves), and tests never run in parallel (the engine is one static world). What a test leaves in
- * static state outside the engine (attached controllers, the VR flag, the NPC list) is cleared after it. Then the
- * few helpers the test files share: the program's start up to play, a player's taps, scene objects as the engine
- * builds them.
+ * static state outside the engine (attached controllers, the VR flag, the NPC list, the time of the last load) is
+ * cleared after it. Then the few helpers the test files share: the program's start up to play, a player's taps, scene
+ * objects as the engine builds them.
  */
 using System;
 using System.IO;
@@ -35,6 +35,7 @@ public abstract class GameTest : IDisposable
 		InputHandler.hasController = false;
 		MyGameMgr.isVR = false;
 		GameActorNpc.listAllNpc.Clear();
+		GameState.timeLastLoadGame = 0;
 		Engine.Reset();
 		try { Directory.Delete(dataDir, true); } catch (IOException) { }
 	}

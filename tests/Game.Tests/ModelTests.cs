@@ -39,8 +39,7 @@ public class ModelTests : GameTest
 		Assert.Equal("Infiltrator", player.getProfession());
 		Assert.Equal(20f, player.attMgr.getAttribute(Attribute.AttributeId.PISTOL).getBaseValue());
 		tap("GuiChooseProfessionOK");
-		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 5));
-		Assert.Equal(GameObject.Find("IntroPan").transform.position, player.myTransform.position);
+		Assert.True(Host.Boot.runUntil(() => GameObject.Find("IntroPan") != null && GameObject.Find("IntroPan").transform.position == player.myTransform.position, 300));
 
 		// placed in the pan's and the tutorial's triggers
 		Engine.Frames(2);
@@ -53,6 +52,10 @@ public class ModelTests : GameTest
 		Assert.Equal("Tutorial", InfoPanel.instance.elemTitle.getTextElement().text);
 		tap(InfoPanel.instance.elemBtnOK);
 		Assert.True(Host.Boot.runUntil(() => player.achievementMgr.verifyAchievement("__TutorialMovement"), 10));
+		// the chosen profession's special, learned as the intro's zone connection reloads the scene: Infiltrator cloaks
+		tap("GuiGame/BtnSpecial");
+		Engine.Frames(30);
+		Assert.Contains(player.gameEffectMgr.listGameEffects, e => e.def.id == "Stealth");
 		tap("GuiGame/BtnMenu");
 		tap("GuiGameMenu/BtnSave");
 		Assert.Empty(Engine.errors);
