@@ -163,8 +163,16 @@ public class CoreTests : GameTest
 		Assert.Equal("menu", music.clip.name);
 		tap("GuiMainMenuSimple/BtnNewGame");
 		Assert.True(Host.Boot.runUntilScene("IntroMine", 300));
-		Engine.Frames(60);
+		Engine.Frames(300);
 		Assert.Equal("intro", music.clip.name);
+		Assert.True(music.isPlaying);           // the music source loops its clip
+		passIntro();
+		Engine.Frames(70);
+		Assert.True(walk(new Vector2(80f, 0f), () => Engine.loadedLevelName != "IntroMine"));
+		Assert.True(Host.Boot.runUntilScene("mine", 300));
+		Engine.Frames(300);
+		Assert.Equal("mine", music.clip.name);
+		Assert.True(music.isPlaying);
 		Assert.True(Engine.errors.Count == 0, errs());
 	}
 
