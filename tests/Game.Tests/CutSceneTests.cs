@@ -165,6 +165,16 @@ public partial class CutSceneTests : GameTest
 
 		tap(GuiDialogOptionPanel.instance.elemTrain);
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
+		Engine.Frames(10);
+		// the event log's line stays in play after the dialog's end shows the game's screen
+		SimpleText line = GameEventLog.instance.txtEvent;
+		Assert.True(line.isEnabled && line.text == "Trained Melee to 30");
+		// once its time is up, the game's screen coming back doesn't show it again
+		Engine.Frames(120);
+		Assert.False(line.isEnabled);
+		tap("GuiGame/BtnMenu");
+		tap("GuiMenuTabs/TabResume");
+		Assert.True(shown("GuiGame/BtnAttack") && !line.isEnabled);
 		// MELEE 0-30 rises; PISTOL is at the trainer's top; AUTO_RIFLE (10-40) is below his range; STEALTH he doesn't teach
 		Assert.Equal(30, player.attMgr.getAttribute(Attribute.AttributeId.MELEE).getBaseValue());
 		Assert.Equal(30, player.attMgr.getAttribute(Attribute.AttributeId.PISTOL).getBaseValue());

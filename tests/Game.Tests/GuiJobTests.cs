@@ -150,7 +150,7 @@ public class GuiJobTests : GameTest
 
 	static void tapTile(string panel, ItemInstance it) { tap(tileOf(panel, it)); }
 
-	static string eventText() { return ((SimpleText)gui("GameEventLog")).text; }
+	static string eventText() { return ((SimpleText)gui("GameEventLog/Line")).text; }
 
 	static void openInventory()
 	{
@@ -178,8 +178,8 @@ public class GuiJobTests : GameTest
 		Engine.Frames(3);
 
 		Assert.Equal(before + 1, playerInventory.getTotalQuantity("MedKit"));
-		Assert.True(Host.Boot.runUntil(() => ((SimpleText)gui("GameEventLog")).text == "Item: " + ItemDefMgr.getItemDef("MedKit").name, 600));
-		Assert.True(shown("GameEventLog"));
+		Assert.True(Host.Boot.runUntil(() => ((SimpleText)gui("GameEventLog/Line")).text == "Item: " + ItemDefMgr.getItemDef("MedKit").name, 600));
+		Assert.True(shown("GameEventLog/Line"));
 		Assert.Empty(Engine.errors);
 	}
 
@@ -312,7 +312,7 @@ public class GuiJobTests : GameTest
 		Assert.Equal(level + 1, rifle.currentTechLevel);
 		Assert.Equal(0, playerInventory.getTotalQuantity("Blueprint"));
 		Engine.Frame();
-		Assert.True(shown("GameEventLog") && eventText() == "Weapon Upgraded");   // in the paused inventory
+		Assert.True(shown("GameEventLog/Line") && eventText() == "Weapon Upgraded");   // in the paused inventory
 
 		// without a blueprint nothing changes (asked on a later visit, once the message before has gone)
 		tap("GuiMenuTabs/TabResume");
@@ -322,7 +322,7 @@ public class GuiJobTests : GameTest
 		tapNamed("BtnEnchant");
 		Assert.Equal(level + 1, rifle.currentTechLevel);
 		Engine.Frame();
-		Assert.True(shown("GameEventLog") && eventText() == "You need a blueprint.");
+		Assert.True(shown("GameEventLog/Line") && eventText() == "You need a blueprint.");
 		Assert.Empty(Engine.errors);
 	}
 
@@ -502,8 +502,8 @@ public class GuiJobTests : GameTest
 		Assert.Equal(ammo, ((SimpleText)gui("GuiGame/Ammo")).text);
 
 		MyGameMgr.getInstance().showMessage("Game Saved");
-		Assert.True(Host.Boot.runUntil(() => ((SimpleText)gui("GameEventLog")).text == "Game Saved", 600));
-		Assert.True(shown("GameEventLog"));
+		Assert.True(Host.Boot.runUntil(() => ((SimpleText)gui("GameEventLog/Line")).text == "Game Saved", 600));
+		Assert.True(shown("GameEventLog/Line"));
 		Assert.Empty(Engine.errors);
 	}
 
