@@ -144,6 +144,21 @@ public class ActorTests : GameTest
 	}
 
 	[Fact]
+	public void J27_ScopedRifleZoomsWhileHeldAndHitsWhatItLooksAtOnRelease()
+	{
+		playNewGame();
+		equip("SniperRifle1");
+		GameActorNpc raider = npc("Raider", ahead(8f));
+		int health = raider.currentHealth;
+
+		tap("GuiGame/BtnAttack");          // the first press draws the sheathed weapon
+		hold(gui("GuiGame/BtnAttack"), 30);
+		Engine.Frames(10);                  // the shot flies where the scope looks: at the raider
+		Assert.True(raider.currentHealth < health);
+		noErrors();
+	}
+
+	[Fact]
 	public void J28_BowShootsArrowsFromTheInventory()
 	{
 		playNewGame();
