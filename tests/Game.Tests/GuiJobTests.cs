@@ -178,7 +178,7 @@ public class GuiJobTests : GameTest
 		Engine.Frames(3);
 
 		Assert.Equal(before + 1, playerInventory.getTotalQuantity("MedKit"));
-		Assert.True(Host.Boot.runUntil(() => ((SimpleText)gui("GameEventLog/Line")).text == "Item: " + ItemDefMgr.getItemDef("MedKit").name, 600));
+		Assert.True(Host.Boot.runUntil(() => eventText() == "Item: " + ItemDefMgr.getItemDef("MedKit").name, 600));
 		Assert.True(shown("GameEventLog/Line"));
 		Assert.Empty(Engine.errors);
 	}
@@ -502,7 +502,7 @@ public class GuiJobTests : GameTest
 		Assert.Equal(ammo, ((SimpleText)gui("GuiGame/Ammo")).text);
 
 		MyGameMgr.getInstance().showMessage("Game Saved");
-		Assert.True(Host.Boot.runUntil(() => ((SimpleText)gui("GameEventLog/Line")).text == "Game Saved", 600));
+		Assert.True(Host.Boot.runUntil(() => eventText() == "Game Saved", 600));
 		Assert.True(shown("GameEventLog/Line"));
 		Assert.Empty(Engine.errors);
 	}
