@@ -151,7 +151,8 @@ public class ActorGunEnemyStateMgr : ActorEnemyStateMgr {
 			Vector3 coverPos = tCover[Random.Range(0, tCover.Length)].position;
 			actorController.seekPos = coverPos + 0.5f * Random.insideUnitSphere;
 			m_actor.moveStateBase = Actor.MoveState.MOVE_FORWARD;
-			while ( actorController.isAtSeekPos() == false) {
+			float timeMoveStart = Time.time;
+			while ( actorController.isAtSeekPos() == false && Time.time - timeMoveStart < coverInterval) {
 				m_actor.moveStateBase = Actor.MoveState.MOVE_FORWARD;
 				yield return null;
 			}
