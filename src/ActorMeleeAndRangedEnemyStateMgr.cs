@@ -98,6 +98,8 @@ public class ActorMeleeAndRangedEnemyStateMgr : ActorMeleeEnemyStateMgr {
                 m_actor.onAttack();	
 				totalRangedAttacks++;
                 numAttacks--;
+            } else if (targetEnemy == null) {
+                break;
             }
             yield return null;
         }
