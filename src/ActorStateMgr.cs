@@ -415,7 +415,7 @@ public class ActorStateMgr : GameBehaviour
         }
         vScratch = targetActor.myTransform.position;
         vScratch.y = m_actor.myTransform.position.y;
-        return (vScratch - m_actor.myTransform.position).normalized;
+        return len * (vScratch - m_actor.myTransform.position).normalized;
     }
 
     protected float getAngleUpToTarget(Transform t)
@@ -460,7 +460,7 @@ public class ActorStateMgr : GameBehaviour
             return targetActor.myTransform.position + (targetActor.myTransform.forward * -2.0f + targetActor.myTransform.right * 2.0f);
         }
 
-        return getPosFromTarget(targetEnemy, 2.0f);
+        return getPosFromTarget(targetActor, 2.0f);
     }
 
     public void clearTargets()
