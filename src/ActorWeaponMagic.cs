@@ -2,7 +2,7 @@
  * Spell weapon whose release launches a pooled projectile for the Projectile effect type and
  * otherwise only activates the weapon. configure must run first: it builds the hit-effect pool and
  * a projectile pool whose projectiles are already configured with this weapon. handleProjectile
- * therefore just takes one, places it at the weapon and fires it. When a projectile reports a hit,
+ * takes one, binds it to this weapon, places it at the weapon and fires it. When a projectile reports a hit,
  * onHit forwards it to the struck actor and spawns a pooled hit effect at the hit point.
  */
 using UnityEngine;
@@ -95,6 +95,7 @@ public class ActorWeaponMagic : ActorWeapon
 		
 		objProjectile=ObjectPoolMgr.instance.retrieveObject(getProjectilePoolName());
 		projectile=objProjectile.GetComponentInChildren<GameTriggerProjectile>();
+		projectile.configure(this);
 		objProjectile.transform.position=myTransform.position;
 		objProjectile.transform.rotation=myTransform.rotation;
 		projectile.onFire(this,false,objProjectile);
@@ -103,7 +104,7 @@ public class ActorWeaponMagic : ActorWeapon
 	public override void onHit(GameActor actorHit, Vector3 hitPos,Collider hitCollider,float distance)
 	{
 		// call hit
-		actorHit.onHit(this,hitCollider);
+		if(actorHit!=null) actorHit.onHit(this,hitCollider);
 		// create hit effect
 		createMagicHitEffect(actorHit,hitPos);
 	}
@@ -117,7 +118,7 @@ public class ActorWeaponMagic : ActorWeapon
 			hitObj.transform.position=hitPos;
 			// Parenting the effect to a living actor makes it follow that actor; the effect for a
 			// dead actor stays at hitPos in world space.
-			if(!actorHit.isDead())
+			if(actorHit!=null && !actorHit.isDead())
 			{
 				hitObj.transform.parent=actorHit.myTransform;
 			}
