@@ -20,13 +20,15 @@ public class AnimalForage : MonoBehaviour {
 	
 	protected IEnumerator updateForage() {
 		
-		yield return new WaitForSeconds(3.0f);
-		
-		if (stateMgr.getCurrentStateId() == ActorState.StateId.ROAM) {
-			stateMgr.getActor().prileLixModel().setCurrentAnimMoveGroup("MoveForage");
+		while (true) {
+			yield return new WaitForSeconds(3.0f);
 			
-		} else {
-			stateMgr.getActor().prileLixModel().setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_DEFAULT); 
+			if (stateMgr.getCurrentStateId() == ActorState.StateId.ROAM) {
+				stateMgr.getActor().prileLixModel().setCurrentAnimMoveGroup("MoveForage");
+				
+			} else {
+				stateMgr.getActor().prileLixModel().setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_DEFAULT); 
+			}
 		}
 		
 	}
