@@ -92,7 +92,7 @@ public class AttributeMgr : MonoBehaviour
 		}
 		else
 		{
-			return 0.0f;
+			return 1.0f;
 		}
 	}
 	
@@ -113,7 +113,7 @@ public class AttributeMgr : MonoBehaviour
 		}
 		else
 		{
-			return 0.0f;
+			return 1.0f;
 		}
 	}
 	
