@@ -183,7 +183,7 @@ public class AudioAnimator : MonoBehaviour {
 		string normRmsStr = string.Empty;
 		listRMSNormalized = new List<float>();
 		foreach (float rms in listRMS) {
-			float normRms = (rms - min) / diff;
+			float normRms = (diff > 0.0f) ? (rms - min) / diff : 0.0f;
 			
 			if (normRms < 0.01f) {
 				normRms = 0.0f;
