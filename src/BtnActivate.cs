@@ -15,7 +15,7 @@ public class BtnActivate : SimpleEventHandler {
     }
     public override void onEvent(SimpleGUIElement elem)
     {
-        int layerMask = (1 << MyGameMgr.LAYER_ACTIVATABLE);
+        int layerMask = (1 << MyGameMgr.LAYER_ACTIVATABLE) | (1 << MyGameMgr.LAYER_FRIENDLY);
         RaycastHit hit;
         Ray ray = CameraMgr.instance.cameraMode.getLookCamera().ScreenPointToRay(new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, CameraMgr.instance.cameraMode.getLookCamera().nearClipPlane));
         if (Physics.Raycast(ray, out hit, 50.0f, layerMask))
