@@ -110,7 +110,7 @@ public class BtnDrag3DObject : SimpleGUIElement
     {
         swipeTouchInfo[fingerId].posCurrent = pos;
         swipeTouchInfo[fingerId].isActivated = false;
-        fingerId = -1;
+        this.fingerId = -1;
         
         return true;
     }
@@ -118,7 +118,7 @@ public class BtnDrag3DObject : SimpleGUIElement
     {
         swipeTouchInfo[fingerId].posCurrent = pos;
         swipeTouchInfo[fingerId].isActivated = false;
-        fingerId = -1;
+        this.fingerId = -1;
         return true;
     }
     public override void processController()
