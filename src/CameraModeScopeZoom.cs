@@ -133,7 +133,7 @@ public class CameraModeScopeZoomOld : CameraMode
 	public override void shakeCameraFinished()
 	{
 		tCam.position = tCamControl.position;
-		tCam.localRotation = Quaternion.Euler( 270, 90, 0 );
+		tCam.rotation = tCamControl.rotation;
 		targetLocalPos = tCam.localPosition;
 	}
 }
