@@ -76,12 +76,12 @@ public class CameraModeThird : CameraMode
         dCam = Vector3.Distance(targetCamPos, tCamControl.position);
         vDiff = targetCamPos - tCamControl.position;
         // Casts a sphere of radius 0.2 from the control toward the target. On a hit, the target
-        // moves to 0.6 units short of the hit point on the same line: a target 4 units out with a
-        // hit at 2.5 ends up 1.9 units out.
+        // moves to about 0.6 units short of the hit point on the same line, but no closer to the
+        // control than the near clip plane: a target 4 units out with a hit at 2.5 ends up 1.9 units out.
         if (Physics.SphereCast(tCamControl.position, 0.2f, vDiff.normalized, out hit, dCam, MyGameMgr.layerMaskWorldAndActivatable))
         {
             dCam = Mathf.Max(hit.distance, cam.nearClipPlane + 0.4f);
-            targetCamPos = hit.point - vDiff.normalized * 0.6f;
+            targetCamPos = tCamControl.position + vDiff.normalized * (dCam - 0.4f);
         }
     }
 
