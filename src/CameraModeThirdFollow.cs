@@ -2,8 +2,9 @@
  * Detached follow camera that turns toward the camera control each frame and only moves when it
  * drifts out of a distance band around a point above the player. While the camera is between 5 and
  * 10 units from that point, updateTargetCamPos sets the target to the camera's own position, so it
- * stays put. Outside that band the target becomes the point, and the damped slerp pulls the camera
- * toward it. Rotation and position damping come from the player's settings.
+ * stays put. Beyond 10 units the target becomes the point; closer than 5 it becomes a spot 5 units
+ * from the point along the same line, and the damped slerp eases the camera toward the target.
+ * Rotation and position damping come from the player's settings.
  */
 using UnityEngine;
 
@@ -59,9 +60,9 @@ public class CameraModeThirdFollow : CameraMode
 		// prevent from getting too close
 		else if(Vector3.Distance(tCam.position, posReal) < 5f)
 		{
-            // Below 5 units the target is also the real point; at a distance of 3, the camera
-            // eases onto the point itself.
-            targetCamPos = posReal;
+            // Below 5 units the target is pushed back out to 5 units from the real point, so the
+            // camera backs off along its current line.
+            targetCamPos = posReal + (tCam.position - posReal).normalized * 5f;
 		}
 	}
 
