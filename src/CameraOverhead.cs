@@ -269,9 +269,9 @@ public class CameraOverhead : SimpleGUIElement
                             // The step is 10 times the summed displacement magnitudes, times
                             // moveSpeed, times the real frame time.
                             moveOffset += tCam.forward * 10f * (scratchDiff1.magnitude + scratchDiff2.magnitude) * -moveSpeed * SimpleGUI.instance.timeDeltaReal;
-                            // Clears every touch's activated flag, so no pair is found on later
-                            // frames until fingers are activated again.
-                            resetSwipeTouches();
+                            // Rebases every touch's start to its current position, so the next
+                            // step measures only the movement since this one.
+                            resetSwipeTouchPositions();
                         }
                     }
                     else
@@ -279,7 +279,7 @@ public class CameraOverhead : SimpleGUIElement
                         if(tFollow.position.y > camBounds.min.y)
                         {
                             moveOffset += tCam.forward * 10f * (scratchDiff1.magnitude + scratchDiff2.magnitude) * moveSpeed * SimpleGUI.instance.timeDeltaReal;
-                            resetSwipeTouches();
+                            resetSwipeTouchPositions();
                         }
                     }
                 }
