@@ -21,6 +21,7 @@ public class CommMessagePanel : SimpleEventHandler {
 	public SimpleText elemTitle;
 	public SimpleQuad quadPortrait;
 	public SimpleGUIElement elemBtnOK;
+	protected string commId;
 	
 	void Start () {
 		instance = this;
@@ -35,6 +36,7 @@ public class CommMessagePanel : SimpleEventHandler {
 		
 		elemTitle.setText(title);
 		quadPortrait.GetComponent<Renderer>().material.mainTexture = texPortrait;
+		commId = id;
 		StartCoroutine(runCommMessage(id, listInfo));
 
 	}
@@ -76,6 +78,13 @@ public class CommMessagePanel : SimpleEventHandler {
 	}
 	
 	public void hideCommMessage() {
+		StopAllCoroutines();
+		
+		//achievement, as when the message runs to its end
+		if (Util.isValid(commId)) {
+			GameActorPlayer.instance.achievementMgr.ensureAchievement("CommMsg_" + commId);
+		}
+		
 		//Only run this hide function if needed
 		if (txt.isEnabled) {
 			SimpleGUI.instance.hideElementsWithTag("GuiCommMessage");
