@@ -291,6 +291,8 @@ public class ConfigureFog : MonoBehaviour
             Material[] mats = all[i].sharedMaterials;
             for (int j = 0; j < mats.Length; j++)
             {
+                if (mats[j] == null)
+                    continue;
                 string shaderName = mats[j].shader.name;
                 if (!allShaderNames.Contains(shaderName))
                 {
@@ -305,6 +307,8 @@ public class ConfigureFog : MonoBehaviour
             Material[] mats = allSkinned[i].sharedMaterials;
             for (int j = 0; j < mats.Length; j++)
             {
+                if (mats[j] == null)
+                    continue;
                 string shaderName = mats[j].shader.name;
                 if (!allShaderNames.Contains(shaderName))
                 {
@@ -371,7 +375,7 @@ public class ConfigureFog : MonoBehaviour
                         // An object is enabled if any one of its material slots uses the current
                         // shader. Enabled renderers are never turned back off, so each step adds
                         // to the ones before.
-                        if (mats[j].shader == config.shader)
+                        if (mats[j] != null && mats[j].shader == config.shader)
                         {
                             all[i].GetComponent<Renderer>().enabled = true;
                         }
