@@ -185,7 +185,7 @@ public class ControllerInputInControl : ControllerInputInfo
 
     public override int getAxisDiscrete()
     {
-        this.lastValue = this.mapAxisRange(getAxis());
+        this.lastValue = getAxis();
 
         if (Mathf.Abs(lastValue) < 0.5f) {
             return 0;
@@ -200,7 +200,7 @@ public class ControllerInputInControl : ControllerInputInfo
 
     public override int getAxisDiscreteWithInterval()
     {
-        this.lastValue = this.mapAxisRange(getAxis());
+        this.lastValue = getAxis();
 
         if (Mathf.Abs(lastValue) < 0.5f) {
             timeNextDiscrete = 0;
