@@ -51,7 +51,7 @@ public class EventCreateMultiAnimation : CutSceneEventSimple
     {
         EvtCreateMultiAnimation evt = EvtCreateMultiAnimation.create(animName, GameObject.Find(objNameToAnimate), autoPlay, waitTilComplete);
 
-        for(int i=0;i<objDestination.Length;i++)
+        for(int i=0;i<objDestination.Length && i<objDestinationTime.Length;i++)
         {
             evt.addDestKey(objDestination[i], objDestinationTime[i]);
         }
