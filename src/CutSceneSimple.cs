@@ -35,7 +35,7 @@ public class CutSceneSimple : CutScene {
 		
 		foreach (GameObject child in listChildren) {
 		
-			CutSceneEventSimple[] evss = child.GetComponentsInChildren<CutSceneEventSimple>();
+			CutSceneEventSimple[] evss = child.GetComponents<CutSceneEventSimple>();
 		
 			for (int i = 0; i < evss.Length; i++) {
 				
