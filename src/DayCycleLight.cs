@@ -18,9 +18,15 @@ public class DayCycleLight : GameBehaviour {
 			return;
 		}
 		
+		Light baseLight = GetComponent<Light>();
+		if(baseLight == null && lights.Length > 0)
+		{
+			baseLight = lights[0];
+		}
+		
 		if(lightColors.Length > 0)
 		{
-			colorSet = DayCycleUtil.createColorSet(GetComponent<Light>().color, lightColors);
+			colorSet = DayCycleUtil.createColorSet(baseLight != null ? baseLight.color : lightColors[0], lightColors);
 		}
 		else
 		{
@@ -30,7 +36,7 @@ public class DayCycleLight : GameBehaviour {
 		//create ramp set
 		if(lightIntensities.Length > 0)
 		{
-			intensitySet = DayCycleUtil.createFloatSet(GetComponent<Light>().intensity, lightIntensities);
+			intensitySet = DayCycleUtil.createFloatSet(baseLight != null ? baseLight.intensity : lightIntensities[0], lightIntensities);
 		}
 		
 		GameMgr.registerGameBehaviour(this);
