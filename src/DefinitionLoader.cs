@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 using UnityEngine;
 
 public class DefinitionLoader : MonoBehaviour
@@ -182,9 +183,9 @@ public class DefinitionLoader : MonoBehaviour
 					break;
 				case "ItemWeapon":
 					currentItemDef = new ItemDefWeapon(xmlReader["id"], xmlReader["name"], ItemDef.convertItemType(xmlReader["type"]), ItemDef.convertItemGrade(xmlReader["grade"]), ItemDefWeapon.convertDamageType(xmlReader["damageType"]));
-					currentItemDef.power = Single.Parse(xmlReader["power"]);
-					currentItemDef.variance = Single.Parse(xmlReader["variance"]);
-					currentItemDef.weight = Single.Parse(xmlReader["weight"]);
+					currentItemDef.power = Single.Parse(xmlReader["power"], CultureInfo.InvariantCulture);
+					currentItemDef.variance = Single.Parse(xmlReader["variance"], CultureInfo.InvariantCulture);
+					currentItemDef.weight = Single.Parse(xmlReader["weight"], CultureInfo.InvariantCulture);
 					currentItemDef.range = getAttValue(xmlReader, "range", 2.5f);
 					currentItemDef.enhancementSlots = getAttValue(xmlReader, "enhanceSlots", 0);
 					currentItemDef.data = getAttValue(xmlReader, "data", null);
@@ -205,9 +206,9 @@ public class DefinitionLoader : MonoBehaviour
 					break;
 				case "ItemArmor":
 					currentItemDef = new ItemDefArmor(xmlReader["id"], xmlReader["name"], ItemDef.convertItemType(xmlReader["type"]), ItemDef.convertItemGrade(xmlReader["grade"]));
-					currentItemDef.power = Single.Parse(xmlReader["power"]);
+					currentItemDef.power = Single.Parse(xmlReader["power"], CultureInfo.InvariantCulture);
 					currentItemDef.variance = 1;
-					currentItemDef.weight = Single.Parse(xmlReader["weight"]);
+					currentItemDef.weight = Single.Parse(xmlReader["weight"], CultureInfo.InvariantCulture);
 					currentItemDef.questId = getAttValue(xmlReader, "quest", null);
 					currentItemDef.myGoldValue = getAttValue(xmlReader, "value", 0);
 					currentItemDef.data = getAttValue(xmlReader, "data", null);
@@ -860,7 +861,7 @@ public class DefinitionLoader : MonoBehaviour
 		{
 			return defaultVal;
 		}
-		return Single.Parse(s);
+		return Single.Parse(s, CultureInfo.InvariantCulture);
 	}
 
 	protected static int getAttValue(XmlReader reader, string attName, int defaultVal)
