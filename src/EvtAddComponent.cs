@@ -20,9 +20,10 @@ public class EvtAddComponent : CutSceneEvent
         if (obj != null)
         {
             Component comp = obj.GetComponent(compName);
-            if (comp != null)
+            System.Type compType = System.Type.GetType(compName) ?? typeof(Component).Assembly.GetType("UnityEngine." + compName);
+            if (comp == null && compType != null)
             {
-                Object.Destroy(comp);
+                obj.AddComponent(compType);
             }
         }
 
