@@ -37,6 +37,8 @@ public class EvtCreateAnimation : CutSceneEvent
   {
     Transform t = objToAnimate.transform;
     Transform d = objDestination.transform;
+    Vector3 endPos = t.parent != null ? t.parent.InverseTransformPoint(d.position) : d.position;
+    Quaternion endRot = t.parent != null ? Quaternion.Inverse(t.parent.rotation) * d.rotation : d.rotation;
     
     // Create a clip
     AnimationClip clip = new AnimationClip();
@@ -44,21 +46,21 @@ public class EvtCreateAnimation : CutSceneEvent
     AnimationCurve curve;
 
     // Position    
-    curve = AnimationCurve.EaseInOut(0, t.position.x, duration, d.position.x);
+    curve = AnimationCurve.EaseInOut(0, t.localPosition.x, duration, endPos.x);
     clip.SetCurve(string.Empty, typeof(Transform), "localPosition.x", curve);
-    curve = AnimationCurve.EaseInOut(0, t.position.y, duration, d.position.y);
+    curve = AnimationCurve.EaseInOut(0, t.localPosition.y, duration, endPos.y);
     clip.SetCurve(string.Empty, typeof(Transform), "localPosition.y", curve);
-    curve = AnimationCurve.EaseInOut(0, t.position.z, duration, d.position.z);
+    curve = AnimationCurve.EaseInOut(0, t.localPosition.z, duration, endPos.z);
     clip.SetCurve(string.Empty, typeof(Transform), "localPosition.z", curve);
 
     // Rotation
-    curve = AnimationCurve.EaseInOut(0, t.rotation.x, duration, d.rotation.x);
+    curve = AnimationCurve.EaseInOut(0, t.localRotation.x, duration, endRot.x);
     clip.SetCurve(string.Empty, typeof(Transform), "localRotation.x", curve);
-    curve = AnimationCurve.EaseInOut(0, t.rotation.y, duration, d.rotation.y);
+    curve = AnimationCurve.EaseInOut(0, t.localRotation.y, duration, endRot.y);
     clip.SetCurve(string.Empty, typeof(Transform), "localRotation.y", curve);
-    curve = AnimationCurve.EaseInOut(0, t.rotation.z, duration, d.rotation.z);
+    curve = AnimationCurve.EaseInOut(0, t.localRotation.z, duration, endRot.z);
     clip.SetCurve(string.Empty, typeof(Transform), "localRotation.z", curve);
-    curve = AnimationCurve.EaseInOut(0, t.rotation.w, duration, d.rotation.w);
+    curve = AnimationCurve.EaseInOut(0, t.localRotation.w, duration, endRot.w);
     clip.SetCurve(string.Empty, typeof(Transform), "localRotation.w", curve);
 
     clip.wrapMode = WrapMode.Once;
