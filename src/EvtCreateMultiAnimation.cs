@@ -71,6 +71,18 @@ public class EvtCreateMultiAnimation : CutSceneEvent
   }
   
   
+  private Vector3 toLocalPos( Vector3 worldPos )
+  {
+    Transform p = objToAnimate.transform.parent;
+    return p == null ? worldPos : p.InverseTransformPoint( worldPos );
+  }
+
+  private Quaternion toLocalRot( Quaternion worldRot )
+  {
+    Transform p = objToAnimate.transform.parent;
+    return p == null ? worldRot : Quaternion.Inverse( p.rotation ) * worldRot;
+  }
+
   protected void createCurveKeys( AnimationClip clip, string prop )
   {
     AnimationCurve curve = new AnimationCurve();
@@ -78,58 +90,58 @@ public class EvtCreateMultiAnimation : CutSceneEvent
     Transform t = objToAnimate.transform;
     if ( prop == "localPosition.x" )
     {
-      curve.AddKey(0, t.position.x );
+      curve.AddKey(0, t.localPosition.x );
       foreach ( MultiAnimInfo animInfo in listAnimInfo )
       {
-        curve.AddKey(animInfo.time, animInfo.t.position.x );
+        curve.AddKey(animInfo.time, toLocalPos( animInfo.t.position ).x );
       }
     }
     else if ( prop == "localPosition.y" )
     {
-      curve.AddKey(0, t.position.y );
+      curve.AddKey(0, t.localPosition.y );
       foreach ( MultiAnimInfo animInfo in listAnimInfo )
       {
-        curve.AddKey(animInfo.time, animInfo.t.position.y );
+        curve.AddKey(animInfo.time, toLocalPos( animInfo.t.position ).y );
       }
     }
     else if ( prop == "localPosition.z" )
     {
-      curve.AddKey(0, t.position.z );
+      curve.AddKey(0, t.localPosition.z );
       foreach ( MultiAnimInfo animInfo in listAnimInfo )
       {
-        curve.AddKey(animInfo.time, animInfo.t.position.z );
+        curve.AddKey(animInfo.time, toLocalPos( animInfo.t.position ).z );
       }
     }
     else if ( prop == "localRotation.x" )
     {
-      curve.AddKey(0, t.rotation.x );
+      curve.AddKey(0, t.localRotation.x );
       foreach ( MultiAnimInfo animInfo in listAnimInfo )
       {
-        curve.AddKey(animInfo.time, animInfo.t.rotation.x );
+        curve.AddKey(animInfo.time, toLocalRot( animInfo.t.rotation ).x );
       }
     }
     else if ( prop == "localRotation.y" )
     {
-      curve.AddKey(0, t.rotation.y );
+      curve.AddKey(0, t.localRotation.y );
       foreach ( MultiAnimInfo animInfo in listAnimInfo )
       {
-        curve.AddKey(animInfo.time, animInfo.t.rotation.y );
+        curve.AddKey(animInfo.time, toLocalRot( animInfo.t.rotation ).y );
       }
     }
     else if ( prop == "localRotation.z" )
     {
-      curve.AddKey(0, t.rotation.z );
+      curve.AddKey(0, t.localRotation.z );
       foreach ( MultiAnimInfo animInfo in listAnimInfo )
       {
-        curve.AddKey(animInfo.time, animInfo.t.rotation.z );
+        curve.AddKey(animInfo.time, toLocalRot( animInfo.t.rotation ).z );
       }
     }
     else if ( prop == "localRotation.w" )
     {
-      curve.AddKey(0, t.rotation.w );
+      curve.AddKey(0, t.localRotation.w );
       foreach ( MultiAnimInfo animInfo in listAnimInfo )
       {
-        curve.AddKey(animInfo.time, animInfo.t.rotation.w );
+        curve.AddKey(animInfo.time, toLocalRot( animInfo.t.rotation ).w );
       }
     }
     
