@@ -29,7 +29,13 @@ public class FollowTransformPos : MonoBehaviour
 		{
 			if(tFollowName!=null && tFollowName!=string.Empty)
             {
-                tFollow=GameUtil.FindFromBase(GameObject.Find("Player"), tFollowName).transform;
+                GameObject playerBase=GameObject.Find("Player");
+                if(playerBase!=null)
+                {
+                    var found=GameUtil.FindFromBase(playerBase, tFollowName);
+                    if(found!=null)
+                        tFollow=found.transform;
+                }
             }
 			
 			if(tFollow==null)
