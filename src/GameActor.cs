@@ -481,7 +481,8 @@ public class GameActor : Actor, InventoryListener {
 	}
 	
 	public void clearAppliedForce() {
-		forcePower = -1;
+		forcePower = 0;
+		vForceDir = Vector3.zero;
 	}
 	
 	public void applyForcePhysicsTrack(Vector3 forceDir, float forcePower) {
@@ -649,10 +650,17 @@ public class GameActor : Actor, InventoryListener {
 		
 		xp += relXP;
 		
-		while (xp >= 100) {
+		while ((xp >= 100) && (level < MAX_LEVEL)) {
 			onLevelUp();
 			xp -= 100;
 		}
+	}
+	
+	private float uniqueHitKey(float key) {
+		while (hitList.ContainsKey(key)) {
+			key += 0.001f;
+		}
+		return key;
 	}
 	
 	protected void onLevelUp() {
@@ -811,12 +819,12 @@ public class GameActor : Actor, InventoryListener {
 			if (distance <= maxAttackRange) {
 				if (isPlayer() == true) {
 					if (GameActorPlayer.instance.isMyTarget (hitInfoArray[i].collider.gameObject) == true) {
-						hitList[0] = hitInfoArray[i].collider.gameObject;
+						hitList[uniqueHitKey(-1f)] = hitInfoArray[i].collider.gameObject;
 					} else {
-						hitList[distance] = hitInfoArray[i].collider.gameObject;
+						hitList[uniqueHitKey(distance)] = hitInfoArray[i].collider.gameObject;
 					}
 				} else {
-					hitList[distance] = hitInfoArray[i].collider.gameObject;
+					hitList[uniqueHitKey(distance)] = hitInfoArray[i].collider.gameObject;
 				}
 			} else {
 				print ("target too far away: " + hitInfoArray[i].collider.gameObject.name + " range:  " + maxAttackRange + " distance : " + distance);
