@@ -2946,6 +2946,8 @@ public class GameActorPlayer : GameActor
 		baseModel				= t.getString(PROP_BASE_MODEL, string.Empty);
 		headModel				= t.getString(PROP_HEAD_MODEL, string.Empty);
 		profession				= t.getString(PROP_PROFESSION, string.Empty);
+		indexFace				= t.getInt(PROP_FACE, 0);
+		indexFaceDetail			= t.getInt(PROP_FACE_DETAIL, 0);
 		refreshPlayerModels();
 		setCustomBeard(t.getInt(PROP_CUSTOM_BEARD));
 		setCustomHair(t.getInt(PROP_CUSTOM_HAIR));
