@@ -137,7 +137,7 @@ public class GameEffectProjectileTriggerIce : MonoBehaviour
             this.resetProjectile(4);
             return;
         }
-		else if ( this.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL )
+		else if ( other.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL )
 		{
 			actor = ObjectPoolMgr.findRootObject( other.gameObject ).GetComponent<GameActor>();
 		}
@@ -209,7 +209,7 @@ public class GameEffectProjectileTriggerIce : MonoBehaviour
 			this.GetComponent<Rigidbody>().velocity = Vector3.zero;
 			this.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
 			this.GetComponent<Rigidbody>().useGravity = false;
-			this.GetComponent<Rigidbody>().isKinematic = false;
+			this.GetComponent<Rigidbody>().isKinematic = true;
 		}
 		
 		ObjectPoolMgr.instance.returnObjectSaveParent( this.gameObject, returnDelay, returnDelay * 0.5f );
