@@ -173,7 +173,7 @@ public class GameEffectSprayTrigger : MonoBehaviour
 		{
 			this.gameEffect.onTriggerEffectRemove( other.gameObject );
 		}
-		else if ( this.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL )
+		else if ( other.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL )
 		{
 			actor = other.transform.root.GetComponent<GameActor>();
 		}
