@@ -610,6 +610,7 @@ public class GameModel : ActorModel
 
 		if (!hasMountPoint (mountPoint)) {
 			print ("mount point is null: " + mountPoint);
+			return;
 		}
 
 		obj.transform.parent = dictMount[mountPoint];
