@@ -74,7 +74,7 @@ public class GameModelNpc : GameModel
             {
                 if (Physics.Raycast(actor.myTransform.position, Vector3.up, out hitInfo, 10f, MyGameMgr.layerMaskWorld))
                 {
-                    myTransform.position = hitInfo.point;
+                    myTransform.position = hitInfo.point + hitInfo.normal * wallClingOffset;
 
                     Vector3 angs = myTransform.localRotation.eulerAngles;
                     myTransform.localRotation = Quaternion.Euler(angs.x, angs.y, 180f);
