@@ -288,8 +288,8 @@ public class GameModelRidable : GameModel
 
                     if (go.GetComponent<Rigidbody>() != null)
                     {
-                        go.GetComponent<Rigidbody>().AddForceAtPosition(Vector3.one * weapon.knockbackPower, 
-                            myTransform.position, ForceMode.Impulse);
+                        go.GetComponent<Rigidbody>().AddForceAtPosition((hitPos - myTransform.position).normalized * weapon.knockbackPower, 
+                            hitPos, ForceMode.Impulse);
                     }
 
                     WorldTarget wt = go.GetComponent<WorldTarget>();
