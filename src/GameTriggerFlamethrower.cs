@@ -273,6 +273,7 @@ public class GameTriggerFlamethrower : GameTriggerProjectile
             myTransform.position = hitPos - objCenter;
 
             resetProjectile(0);
+            return;
         }
         else if (other.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL)
         {
