@@ -127,7 +127,7 @@ public class GameTriggerProjectile : MonoBehaviour
 
 
 
-        if (actorOwner == null)
+        if (actorOwner == null || this.weapon != weapon || actorOwner != weapon.actor)
         {
             configure(weapon);
         }
@@ -365,6 +365,7 @@ public class GameTriggerProjectile : MonoBehaviour
             myTransform.position = hitPos - objCenter;
 
             resetProjectile(0);
+            return;
         }
         else if (other.gameObject.layer == MyGameMgr.LAYER_NPC_MODEL)
         {
