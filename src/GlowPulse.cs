@@ -28,6 +28,7 @@ public class GlowPulse : MonoBehaviour
 	
 	void OnEnable()
 	{
+		StopAllCoroutines();
 		StartCoroutine(doPulse());
 	}
 	
