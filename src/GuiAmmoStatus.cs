@@ -141,13 +141,7 @@ public class GuiAmmoStatus : GameBehaviour
 				}
 				else
 				{
-					this.txt.setText(string.Concat(new object[]
-					{
-						this.lastValue,
-						"% (",
-						GameActorPlayer.instance.inventory.getTotalQuantity("PowerCell"),
-						")"
-					}));
+					this.txt.setText(this.valText);
 				}
 			}
 		}
