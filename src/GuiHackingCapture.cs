@@ -65,6 +65,7 @@ public class GuiHackingCapture : SimpleGUIElement
 	
 	public override bool processReleased(Vector2 pos, int fingerId)
 	{
+		currentFingerId = -1;
 		panel.onReleased(pos);
 		return false;
 	}
