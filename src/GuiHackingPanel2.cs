@@ -190,7 +190,7 @@ public class GuiHackingPanel2 : SimpleEventHandler, ContainerListener
 	
 	public void preHideContents(SimpleGUIContainer container)
 	{
-		StopCoroutine("runCodes");
+		StopCoroutine("runLines");
 	}
 	
 	public void setKeyLock(KeyLock keyLock)
