@@ -71,7 +71,7 @@ public class GuiInventoryEnhance : GuiInventory
             
 
         itemObject.stopAnimation();
-        itemObject.setObject(ObjectPoolMgr.instance.retrieveAutoObject(ItemDefMgr.RESOURCE_GUI_BASE + itemTarget.def.guiPrefabName));
+        itemObject.setObject(testObj);
 		itemObject.animateRotation(Vector3.up, 90.0f, 0.0f, -1.0f, false);
 		
 		showItemInfo(itemTarget);
