@@ -19,7 +19,7 @@ public class IconConfigMgr : MonoBehaviour {
 	
 	public void configure (SimpleGUIMesh elem, int iconId) {
 		elem.uvLL = calcUV(iconId);
-		elem.uvSize = new Vector2(uvSize, uvSize);
+		elem.uvSize = new Vector2(uvSize, (1.0f * iconSizePixels)/imageHeight);
 		elem.updateUVs(elem.uvLL, elem.uvLL + elem.uvSize);
 		elem.updateMesh();
 	}
@@ -28,6 +28,6 @@ public class IconConfigMgr : MonoBehaviour {
 	protected Vector2 calcUV(int index) {
 		var row = index / iconsPerRow;
 		var col = index % iconsPerRow;
-		return new Vector2(col * uvSize, row * uvSize);
+		return new Vector2(col * uvSize, row * ((1.0f * iconSizePixels)/imageHeight));
 	}
 }
