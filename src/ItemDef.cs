@@ -195,7 +195,9 @@ public class ItemDef : DataDef {
 	}
 	
 	public ItemCategory getCategory() {
-		if(type <= ItemType.WEAPON_AMMO) {
+		if(type == ItemType.NONE) {
+			return ItemCategory.OTHER;
+		} else if(type <= ItemType.WEAPON_AMMO) {
 			return ItemCategory.WEAPON;
 		} else if(type <= ItemType.ARMOR_HEAD) {
 			return ItemCategory.ARMOR;
