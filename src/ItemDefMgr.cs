@@ -71,7 +71,7 @@ public class ItemDefMgr : MonoBehaviour {
 	}
 
 	public static Inventory.EquipSlot getEquipSlotFromItemType(ItemDef.ItemType type) {
-		if(type <= ItemDef.ItemType.WEAPON_THROWN) {
+		if(type != ItemDef.ItemType.NONE && type <= ItemDef.ItemType.WEAPON_THROWN) {
 			return Inventory.EquipSlot.PRIMARY;
 		}
 		else if(type == ItemDef.ItemType.SHIELD) {
