@@ -48,7 +48,9 @@ public class LootDefMgr : MonoBehaviour {
 		if(id == null || id == string.Empty) {
 			return null;	
 		}
-		return dictLootDef[id];
+		LootDef def;
+		dictLootDef.TryGetValue(id, out def);
+		return def;
 	}
 	
 	public static bool verifyLootItems() {
