@@ -45,12 +45,14 @@ public class LootDynamic : MonoBehaviour
 			SoundPoolMgr.instance.playClip(this.gameObject, MyGameMgr.getInstance().clipTake);
 		}
 		
+		if (ItemDefMgr.getItemDef(itemId) != null) {
 		for (int i=0; i<quantity; ++i)
 		{
 			ItemInstance inIn = GameActorPlayer.instance.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
 		}
 		
 		GameEventLog.instance.onGameEvent ("Item: " + ItemDefMgr.getItemDef(itemId).name + "(" + quantity + ")");
+		}
 		
 		isLooted = true;
 		GameObject.Destroy(this.gameObject);
