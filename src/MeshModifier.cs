@@ -91,7 +91,7 @@ public class MeshModifier : MonoBehaviour
 		foreach(VertexInfo info in vertexInfo)
 		{
 			if (useTransformForModDir)
-				verts[info.index] += transform.eulerAngles.normalized * currentMod * worldScaleFactor * info.weight;
+				verts[info.index] += meshModMgr.transform.InverseTransformDirection(transform.forward) * currentMod * worldScaleFactor * info.weight;
 			else
 				verts[info.index] += info.modDir.normalized * currentMod * worldScaleFactor * info.weight;
 		}		
