@@ -96,10 +96,10 @@ public class MountInfo : MonoBehaviour
 		MountInfo info = obj.GetComponent<MountInfo>();
 		if (info != null)
 		{
-			// eulerAngles gives each angle in 0..360, so any positive x is moved into the negative
+			// eulerAngles gives each angle in 0..360, so an x above 180 is moved into the negative
 			// range, e.g. 350 becomes -10.
 			Vector3 v = obj.transform.rotation.eulerAngles;
-			if (v.x > 0.0f)
+			if (v.x > 180.0f)
 			{
 				v.x -= 360.0f;
 			}
