@@ -6,6 +6,9 @@ public class MusicMgr : MonoBehaviour
 	public static MusicMgr instance;
 
 	protected AudioClip clipDefault;
+
+	private Coroutine fadeRoutine;
+	private float fadeVolume;
 	
 	void Awake () {
 		instance = this;
@@ -24,7 +27,11 @@ public class MusicMgr : MonoBehaviour
 		if (GetComponent < AudioSource > ().clip == clip)
 			return;
 		
-		StartCoroutine(doPlayClip(clip));
+		if (fadeRoutine != null)
+			StopCoroutine(fadeRoutine);
+		else
+			fadeVolume = GetComponent < AudioSource > ().volume;
+		fadeRoutine = StartCoroutine(doPlayClip(clip));
 	}
 
 	private const float fadeOutTime = 1f;
@@ -48,7 +55,7 @@ public class MusicMgr : MonoBehaviour
 		GetComponent < AudioSource > ().clip = clip;
 		GetComponent < AudioSource > ().Play ();
 		
-		float targetVolume = startVolume;
+		float targetVolume = fadeVolume;
 		timeElapsed = 0f;
 		done = false;
 		while (!done) {
@@ -61,5 +68,6 @@ public class MusicMgr : MonoBehaviour
 			GetComponent < AudioSource > ().volume = Mathf.Lerp (0, targetVolume, t);
 			yield return null;
 		}
+		fadeRoutine = null;
 	}
 }

@@ -14,6 +14,7 @@ namespace UnityEngine
 			return routine == null ? null : Engine.startCoroutine(this, routine, methodName);
 		}
 		public void StopCoroutine(string methodName) { Engine.stopCoroutines(this, methodName); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
 		public void StopAllCoroutines() { Engine.stopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { Engine.addInvoke(this, methodName, time, -1f); }
