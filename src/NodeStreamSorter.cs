@@ -29,8 +29,10 @@ public class NodeStreamSorter : IComparer<Transform>
 		}
 		if (t1.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos) > t2.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos)) {
 			return 1;
-		} else {
+		} else if (t1.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos) < t2.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos)) {
 			return -1;
+		} else {
+			return 0;
 		}
 	}
 }
