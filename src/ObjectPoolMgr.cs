@@ -201,6 +201,7 @@ public class ObjectPoolMgr : MonoBehaviour
 		if (pool.autoExpand)
 		{
 			ObjectPoolEntry entry3 = pool.addObject();
+			entry3.obj.transform.parent = null;
 			return entry3.obj;
 		}
 	
@@ -233,6 +234,7 @@ public class ObjectPoolMgr : MonoBehaviour
 			if (prefab == null)
 			{
 				print("failed to load auto object: " + prefabName);
+				return null;
 			}
 
 			ObjectPool p = createObjectPool(prefabName, prefab, 1);
