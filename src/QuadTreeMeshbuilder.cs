@@ -251,7 +251,7 @@ public class QuadNode
 
 
         verts = new Vector3[totalVerts];
-        uv = new Vector2[totalUv];
+        uv = new Vector2[totalVerts];
 
         if (useVertexColors == true)
         {
@@ -266,7 +266,10 @@ public class QuadNode
             for (int j = 0; j < meshes[i].vertices.Length; j++)
             {
                 verts[currentDestVert] = meshes[i].vertices[j];
-                uv[currentDestVert] = meshes[i].uv[j];
+                if (j < meshes[i].uv.Length)
+                {
+                    uv[currentDestVert] = meshes[i].uv[j];
+                }
 
                 if (useVertexColors == true)
                 {
