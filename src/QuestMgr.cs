@@ -34,11 +34,11 @@ public class QuestMgr : GameBehaviour, InventoryListener {
 		string trackedId = GameActorPlayer.instance.questMgr.getTrackedQuestId();
 		if (trackedId != null)
 		{
-			if (qi1.def.id == trackedId) { return -1; }
+			if (qi1.def.id == trackedId) { return qi2.def.id == trackedId ? 0 : -1; }
 			if (qi2.def.id == trackedId) { return 1; }
 		}
 
-		if (qi1.def.id == "Main") { return -1; }
+		if (qi1.def.id == "Main") { return qi2.def.id == "Main" ? 0 : -1; }
 		if (qi2.def.id == "Main") { return 1; }
 		
 		if(qi2.isComplete && !qi1.isComplete) {
