@@ -25,7 +25,7 @@ public class RootMotionCapture : MonoBehaviour {
 			return;
 		}
 		
-		deltaPos = basePos - myTransform.localPosition;
+		deltaPos = myTransform.localPosition - basePos;
 		if (deltaPos != Vector3.zero) {			
 			cc.Move(deltaPos);
 		}
