@@ -225,13 +225,13 @@ public class SimpleGUI : MonoBehaviour {
 		for(TextStyle ts = TextStyle.TextStyle1; ts <= TextStyle.TextStyle3; ts++)
 		{
 			string resolution = "LowRez";
-			if( Screen.width > 500 )
+			if( Screen.width > 1400 )
 			{
-				resolution = "HighRez";
+				resolution = "VeryHighRez";
 			}
-            else if (Screen.width > 1400 )
+            else if (Screen.width > 500 )
             {
-                resolution = "VeryHighRez";
+                resolution = "HighRez";
             }
 			string path = "Framework/Prefabs/" + ts + resolution;
 			print ("Loading text prefab: " + path);
