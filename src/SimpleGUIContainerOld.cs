@@ -476,7 +476,7 @@ public class SimpleGUIContainerOld : SimpleGUIElement {
 		if (scrollable) {
 			grabbed = true;
 			targetScrollPos = myTransform.localPosition;
-			StartCoroutine(scrollContainer());
+			StartCoroutine("scrollContainer");
 		}
 		return true;
 	}
