@@ -962,8 +962,8 @@ public class SimpleGUIElement : MonoBehaviour
 
         int index = 0;
         relPos = anim.positions[index];
-        // The target comes from relPos alone, without ancestors' positions, unlike updatePosition.
-        Vector3 targetWorldPos = calcPosScreenRelative(relPos);
+        // The target includes ancestors' positions, like updatePosition.
+        Vector3 targetWorldPos = calcPosScreenRelative(getInheritedPos());
 
         while (!done)
         {
@@ -993,7 +993,7 @@ public class SimpleGUIElement : MonoBehaviour
                     t = 0f;
                     currentTime = 0f;
                     relPos = anim.positions[index];
-                    targetWorldPos = calcPosScreenRelative(relPos);
+                    targetWorldPos = calcPosScreenRelative(getInheritedPos());
                 }
                 else
                 {
