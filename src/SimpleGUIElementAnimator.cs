@@ -79,6 +79,9 @@ public class TransformAnimator
 			if (animPos) {
 				myTransform.localPosition = Vector3.Lerp(myTransform.localPosition, currentTargetPos, t);
 			}
+			if (animRot) {
+				myTransform.localRotation = Quaternion.Slerp(myTransform.localRotation, currentTargetRot, t);
+			}
 			
 			return !done;
 	}
