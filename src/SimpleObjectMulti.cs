@@ -69,6 +69,7 @@ public class SimpleObjectMulti : SimpleGUIElement {
         GameUtil.setLayerRecursively(myObject, SimpleGUI.instance.guiBaseLayer + guiLayer);
 
         // turn on renderers
+        myRenderers.Clear();
         Renderer[] rs = myObject.GetComponentsInChildren<Renderer>();
         for (int i = 0; i < rs.Length; i++) {
             myRenderers.Add(rs[i]);
