@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -41,6 +42,10 @@ public class SimpleText : SimpleGUIElement
 	protected List<SimpleEventHandler> refreshHandlers;
 
 	protected string baseBtnName;
+
+	private string rawText;
+
+	private int stutterId;
 
 	public SimpleText() : base()
 	{
@@ -319,6 +324,7 @@ public class SimpleText : SimpleGUIElement
 	public void setText(string s)
 	{
 		this.init();
+		this.rawText = s;
 		string text;
 		if (this.autoSplitLineLength != 0)
 		{
@@ -337,11 +343,11 @@ public class SimpleText : SimpleGUIElement
 			if (!this.showControllerLabel)
 			{
 				num2 = 1f;
-				text2 = "<quad material=1 size=" + num2 + " x=0.0 y=0.0 width=0.01 height=0.01>" + text;
+				text2 = "<quad material=1 size=" + num2.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.01 height=0.01>" + text;
 			}
 			else
 			{
-				text2 = "<quad material=1 size=" + num2 + " x=0.0 y=0.0 width=1.0 height=1.0>" + text;
+				text2 = "<quad material=1 size=" + num2.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=1.0 height=1.0>" + text;
 			}
 		}
 		this.textMesh.text = text2;
@@ -353,11 +359,11 @@ public class SimpleText : SimpleGUIElement
 				if (!this.showControllerLabel)
 				{
 					num3 = 1f;
-					text2 = "<quad material=1 size=" + num3 + " x=0.0 y=0.0 width=0.0 height=0.0>" + text;
+					text2 = "<quad material=1 size=" + num3.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.0 height=0.0>" + text;
 				}
 				else
 				{
-					text2 = "<quad material=1 size=" + num3 + " x=0.0 y=0.0 width=0.0 height=0.0>" + text;
+					text2 = "<quad material=1 size=" + num3.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.0 height=0.0>" + text;
 				}
 			}
 			this.textMeshShadow.text = text2;
@@ -502,8 +508,11 @@ public class SimpleText : SimpleGUIElement
 		this.calcScreenRect();
 		if (this.stutterText)
 		{
-			base.StartCoroutine(this.doStutterText(this.text));
+			string fullText = this.rawText ?? this.text;
+			this.stutterId++;
+			base.StartCoroutine(this.doStutterText(fullText));
 			this.setText(string.Empty);
+			this.rawText = fullText;
 		}
 	}
 
@@ -516,13 +525,19 @@ public class SimpleText : SimpleGUIElement
 		}
 		bool done = false;
 		int index = 0;
+		int id = this.stutterId;
 		while (!done)
 		{
+			if (id != this.stutterId)
+			{
+				yield break;
+			}
 			if (index < txt.Length)
 			{
 				string currentText = txt.Substring(0, index + 1);
 				index++;
 				this.setText(currentText);
+				this.rawText = txt;
 				if (this.clipStutterText != null)
 				{
 					SoundPoolMgr.instance.playClip(base.gameObject, this.clipStutterText);
@@ -602,7 +617,7 @@ public class SimpleText : SimpleGUIElement
 		for (int i = 0; i < array.Length; i++)
 		{
 			string text = array[i];
-			if (num + text.Length + 1 > charsPerTextLine)
+			if (num > 0 && num + text.Length + 1 > charsPerTextLine)
 			{
 				sb.Append("\n");
 				num = 0;
