@@ -31,6 +31,7 @@ public class StateMachine : GameBehaviour
             currentState.onLeave(this);
             currentState.lastTimeLeave = Time.time;
         }
+        currentState = null;
     }
     public void clearStates()
     {
@@ -39,6 +40,7 @@ public class StateMachine : GameBehaviour
             currentState.onLeave(this);
             currentState.lastTimeLeave = Time.time;
         }
+        currentState = null;
         listStates.Clear();
     }
     public StateBase getStateById(int id)
