@@ -358,7 +358,7 @@ public class SwipeLook : SimpleGUIElement
         angleY = qPlayerTarget.eulerAngles.y;
 
         qCamTarget = Quaternion.LookRotation(pos - tCamControl.position);
-        angleUp = qCamTarget.eulerAngles.x;
+        angleUp = Mathf.DeltaAngle(0f, qCamTarget.eulerAngles.x);
 
         updateLook();
     }
@@ -369,6 +369,7 @@ public class SwipeLook : SimpleGUIElement
         lastTurnSpeed = 0;
         angleUp = 0f;
         qPlayerTarget = Quaternion.Euler(0, angleY, 0);
+        qCamTarget = Quaternion.Euler(angleUp, 0, 0);
         tCamControl.localRotation = qCamTarget;
         if (autoMoveCamPos)
         {
