@@ -14,6 +14,8 @@ public class SwipeShowActions : SimpleGUIElement
 
 	public override void init()
 	{
+		screenXMin = 0;
+		screenXMax = Screen.width;
 		screenYMin = (minRelY * Screen.height);
 		screenYMax = (maxRelY * Screen.height);
 		
