@@ -22,8 +22,8 @@ public class TransformMover : MonoBehaviour
         mover.animMove = animMove;
         mover.animIdle = animIdle;
 
-        // Each call starts a new coroutine, and earlier moves on the same component keep running
-        // alongside it.
+        // Each call stops earlier moves on the same component before starting a new coroutine.
+        mover.StopAllCoroutines();
         mover.startMove(pos);
     }
 
@@ -100,10 +100,14 @@ public class TransformMover : MonoBehaviour
         done = false;
         while (!done)
         {
-            // Distance is measured in 3D, including height, while movement is only horizontal.
+            // Distance is measured horizontally along dir, matching the movement, and turns
+            // negative once the object has passed pos.
             // Beyond 1 unit the object moves at full speed, between 1 and 0.3 at half speed, and
             // within 0.3 it stops.
-            if (Vector3.Distance(pos, myTransform.position) > 1f)
+            Vector3 toPos = pos - myTransform.position;
+            toPos.y = 0f;
+            float remaining = Vector3.Dot(toPos, dir);
+            if (remaining > 1f)
             {
                 // Example: speed 4 at 60 fps moves about 0.067 units per frame, and half that once
                 // within one unit.
@@ -115,7 +119,7 @@ public class TransformMover : MonoBehaviour
             }
 
             // slow the last little bit
-            else if (Vector3.Distance(pos, myTransform.position) > 0.3f)
+            else if (remaining > 0.3f)
             {
                 myTransform.position += (dir * 0.5f * speed * Time.deltaTime);
                 if (Util.isValid(animMove))
