@@ -57,9 +57,9 @@ public class TransformShaker : MonoBehaviour
 
     void LateUpdate()
     {
-        // currentPulse runs from 0 to numPulses inclusive, so the default 3 gives four pulses
+        // currentPulse runs from 0 to numPulses - 1, so the default 3 gives three pulses
         // before the component is destroyed.
-        if (currentPulse > numPulses)
+        if (currentPulse >= numPulses)
         {
             Destroy(this);
             return;
