@@ -57,6 +57,10 @@ public class VertexColorPainter : MonoBehaviour {
 		}
 		MeshFilter mf = GetComponent<MeshFilter>();
 		Color[] colors = mf.sharedMesh.colors;
+		if(colors.Length != mf.sharedMesh.vertexCount)
+		{
+			colors = new Color[mf.sharedMesh.vertexCount];
+		}
 		for(int i=0; i<indices.Length; i++)
 		{
 			if(isFixedValue)

@@ -28,6 +28,8 @@ namespace UnityEngine
 			bounds = source.bounds;
 		}
 
+		public int vertexCount { get { return verts.Length; } }
+
 		public Vector3[] vertices
 		{
 			get => (Vector3[])verts.Clone();
