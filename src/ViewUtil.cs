@@ -100,8 +100,8 @@ public class ViewUtil : MonoBehaviour {
 		}
 		movePos = Vector3.zero;
 		
-		//slerp the camera to show the new positon
-		tCam.position = Vector3.Slerp(tCam.position,tFollow.position,Time.deltaTime * dampFactor);
+		//lerp the camera to show the new positon
+		tCam.position = Vector3.Lerp(tCam.position,tFollow.position,Time.deltaTime * dampFactor);
 	}
 	
 }
