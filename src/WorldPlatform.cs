@@ -132,7 +132,7 @@ public class WorldPlatform : GameBehaviourPersistent
                 }
                 else
                 {
-                    actor.myTransform.RotateAround(Vector3.up, -deltaY);
+                    actor.myTransform.RotateAround(myTransform.position, Vector3.up, -deltaY);
                 }
             }
         }
