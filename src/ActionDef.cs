@@ -99,7 +99,7 @@ public class ActionDef : ConditionalDataDef
 			GameActorPlayer.instance.setReputation( int.Parse( actionData ) );
 		}
         else if ( actionId == ADD_XP ) {
-			GameActorPlayer.instance.addXP( float.Parse( actionData ) );
+			GameActorPlayer.instance.addXP( float.Parse( actionData, System.Globalization.CultureInfo.InvariantCulture ) );
 		}
         else if ( actionId == RELEASE_JAIL ) {
 			Jail.instance.onReleaseJail();
