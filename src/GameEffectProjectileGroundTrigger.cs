@@ -186,7 +186,7 @@ public class GameEffectProjectileGroundTrigger : MonoBehaviour
 			this.GetComponent<Rigidbody>().velocity = Vector3.zero;
 			this.GetComponent<Rigidbody>().angularVelocity = Vector3.zero;
 			this.GetComponent<Rigidbody>().useGravity = false;
-			this.GetComponent<Rigidbody>().isKinematic = false;
+			this.GetComponent<Rigidbody>().isKinematic = true;
 		}
 		
 		ObjectPoolMgr.instance.returnObjectSaveParent( this.gameObject, returnDelay, returnDelay * 0.5f );
