@@ -858,7 +858,7 @@ public class GameActor : Actor, InventoryListener {
 					currentWeapon.onHit (null, hitPos, obj.GetComponent<Collider>(), 0f);
 					
 					if (obj.GetComponent<Rigidbody>() != null) {
-						obj.GetComponent<Rigidbody>().AddForceAtPosition(Vector3.one * weapon.knockbackPower, myTransform.position, ForceMode.Impulse);
+						obj.GetComponent<Rigidbody>().AddForceAtPosition((hitPos - myTransform.position).normalized * weapon.knockbackPower, hitPos, ForceMode.Impulse);
 					}
 					
 					WorldTarget target2 = obj.GetComponent<WorldTarget>();
