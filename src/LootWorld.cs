@@ -133,6 +133,9 @@ public class LootWorld : GameBehaviourPersistent
 		
 		// if it's a furniture placer ask if they are sure
 		ItemDef def = ItemDefMgr.getItemDef(itemId);
+		if (def == null) {
+			return;
+		}
 		if (def.type == ItemDef.ItemType.FURNITURE) {
 			needsConfirm = true;
 			message = "Pick up this item?";
