@@ -108,12 +108,12 @@ public class CameraModeRide : CameraMode
 
 		vDiff = targetCamPos - basePos;
 		// A sphere of radius 0.2 swept from basePos toward the target finds world or activatable
-		// geometry in the way; the camera then stops 0.5 units short of the hit, on the basePos
-		// side.
+		// geometry in the way; the camera then stops about 0.5 units short of the hit, on the basePos
+		// side, but no closer to basePos than the near clip plane.
 		if ( Physics.SphereCast( basePos, 0.2f, vDiff.normalized, out hit, dCam, MyGameMgr.layerMaskWorldAndActivatable ) )
 		{
 			dCam = Mathf.Max( hit.distance, cam.nearClipPlane + 0.4f );
-			targetCamPos = hit.point - vDiff.normalized * 0.5f;
+			targetCamPos = basePos + vDiff.normalized * ( dCam - 0.3f );
 		}
 	}
 	
