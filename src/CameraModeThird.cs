@@ -28,7 +28,7 @@ public class CameraModeThird : CameraMode
     {
         updateTargetCamPos();
 
-        // the following line slerps (sphereical interpolation) each frame
+        // the following line lerps (linear interpolation) each frame
         slerpToTargetCamPos();
 
         // The spine offset is the negated vertical look angle times 0.75, so an angleUp of 20
@@ -107,7 +107,7 @@ public class CameraModeThird : CameraMode
     {
         // The slerp factor is frame time times damping; once that product reaches 1, the camera
         // lands on the target in a single step.
-        tCam.position = Vector3.Slerp(tCam.position, targetCamPos, Time.deltaTime * GameActorPlayer.instance.positionDamping);
+        tCam.position = Vector3.Lerp(tCam.position, targetCamPos, Time.deltaTime * GameActorPlayer.instance.positionDamping);
     }
 
     ////////////////////////////////////////////////////////////////////////////
@@ -115,7 +115,7 @@ public class CameraModeThird : CameraMode
     {
         // Same as slerpToTargetCamPos, but scaled by SimpleGUI.instance.timeDeltaReal instead of
         // Time.deltaTime.
-        tCam.position = Vector3.Slerp(tCam.position, targetCamPos, SimpleGUI.instance.timeDeltaReal * GameActorPlayer.instance.positionDamping);
+        tCam.position = Vector3.Lerp(tCam.position, targetCamPos, SimpleGUI.instance.timeDeltaReal * GameActorPlayer.instance.positionDamping);
     }
 
     ////////////////////////////////////////////////////////////////////////////

@@ -29,7 +29,7 @@ public class CameraModeThirdFollow : CameraMode
 		
 		updateTargetCamPos();		
 		
-		// the following line slerps (sphereical interpolation) each frame
+		// the following line lerps (linear interpolation) each frame
 		slerpToTargetCamPos();
 	}
 	
@@ -88,13 +88,13 @@ public class CameraModeThirdFollow : CameraMode
     ////////////////////////////////////////////////////////////////////////////
     public void slerpToTargetCamPos()
 	{
-        this.tCam.position = Vector3.Slerp(tCam.position, targetCamPos, Time.deltaTime * GameActorPlayer.instance.positionDamping);
+        this.tCam.position = Vector3.Lerp(tCam.position, targetCamPos, Time.deltaTime * GameActorPlayer.instance.positionDamping);
 
     }
 
     ////////////////////////////////////////////////////////////////////////////
     public void slerpToTargetCamPosRealTime()
 	{
-		tCam.position = Vector3.Slerp(tCam.position, targetCamPos, SimpleGUI.instance.timeDeltaReal * GameActorPlayer.instance.positionDamping);
+		tCam.position = Vector3.Lerp(tCam.position, targetCamPos, SimpleGUI.instance.timeDeltaReal * GameActorPlayer.instance.positionDamping);
 	}
 }

@@ -173,7 +173,7 @@ public class CameraOverhead : SimpleGUIElement
         moveOffset = Vector3.zero;
 
         // tCam trails tFollow with a speed of dampFactor per second of real time.
-        tCam.position = Vector3.Slerp(tCam.position, tFollow.position, SimpleGUI.instance.timeDeltaReal * dampFactor);
+        tCam.position = Vector3.Lerp(tCam.position, tFollow.position, SimpleGUI.instance.timeDeltaReal * dampFactor);
     }
 
     ////////////////////////////////////////////////////////////////////////////
