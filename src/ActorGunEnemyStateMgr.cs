@@ -101,6 +101,8 @@ public class ActorGunEnemyStateMgr : ActorEnemyStateMgr {
 			if ( m_actor.isInView( targetEnemy) && canAttack() ) {
 				m_actor.currentWeapon.onRelease();
 				numAttacks--;
+			} else if ( targetEnemy == null) {
+				break;
 			}
 			yield return null;
 		}
@@ -134,6 +136,8 @@ public class ActorGunEnemyStateMgr : ActorEnemyStateMgr {
 			if ( m_actor.isInView( targetEnemy) && canAttack() ) {
 				m_actor.currentWeapon.onRelease();
 				numAttacks--;
+			} else if ( targetEnemy == null) {
+				break;
 			}
 			yield return null;
 		}

@@ -97,6 +97,8 @@ public class ActorJellyfishStateMgr : ActorMeleeEnemyStateMgr {
 				m_actor.onAttack();
 				totalRangedAttacks++;
 				numAttacks--;
+			} else if ( targetEnemy == null) {
+				break;
 			}
 			yield return null;
 		}
