@@ -656,7 +656,7 @@ public class GameActor : Actor, InventoryListener {
 		}
 	}
 	
-	private float uniqueHitKey(float key) {
+	protected float uniqueHitKey(float key) {
 		while (hitList.ContainsKey(key)) {
 			key += 0.001f;
 		}

@@ -1320,11 +1320,11 @@ public class GameActorPlayer : GameActor
 				// the current target sorts first
 				if (isPlayer() && instance.isMyTarget(objHit))
 				{
-					hitList[0f] = objHit;
+					hitList[uniqueHitKey(-1f)] = objHit;
 				}
 				else
 				{
-					hitList[dist] = objHit;
+					hitList[uniqueHitKey(dist)] = objHit;
 				}
 			}
 		}
