@@ -463,6 +463,15 @@ public class ActorTests : GameTest
 		noErrors();
 	}
 
+	[Fact]
+	public void J40_XpFromTheLastLevelStopsAtTheCap()
+	{
+		playNewGame();
+		player.level = GameActor.MAX_LEVEL - 1;
+		player.addXP(500f);
+		Assert.Equal(GameActor.MAX_LEVEL, player.level);
+	}
+
 	// ---------------------------------------------------------------- NPC behaviour, companions, spawning (J43-J45)
 
 	[Fact]

@@ -177,6 +177,19 @@ public class CoreTests : GameTest
 	}
 
 	[Fact]
+	public void J50_MusicKeepsItsVolumeWhenNewGameStartsDuringTheMenuFade()
+	{
+		bootToMenu();                                // the menu music is still fading in
+		AudioSource music = MusicMgr.instance.GetComponent<AudioSource>();
+		tap("GuiMainMenuSimple/BtnNewGame");
+		Assert.True(Host.Boot.runUntilScene("IntroMine", 300));
+		Engine.Frames(300);
+		Assert.Equal("intro", music.clip.name);
+		Assert.Equal(MyGameMgr.DEFAULT_MUSIC_VOLUME, music.volume);
+		Assert.True(Engine.errors.Count == 0, errs());
+	}
+
+	[Fact]
 	public void J51_AdOwedAtStartIsWatchedBeforeTheMenu()
 	{
 		PlayerPrefs.SetInt(AdMgr.PROP_AD_WATCH, 1);

@@ -52,6 +52,18 @@ public partial class CutSceneTests : GameTest
 	}
 
 	[Fact]
+	public void J22_ActivateButtonTalksToTheFriendlyInSight()
+	{
+		playNewGame();
+		addNpc("Foreman");
+		Engine.Frames(2);
+		tap("GuiGame/BtnActivate");
+		Assert.True(Host.Boot.runUntil(() => CutScene.cutSceneIsRunning, 60));
+		waitForOptions();
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void J22_DialogShowsSectionsAndOptionsAndRunsTheChosenOptionsActions()
 	{
 		playNewGame();

@@ -109,6 +109,24 @@ public class GuiJobTests : GameTest
 	}
 
 	[Fact]
+	public void J09_TappingAnEnemyAboveTurnsTheCameraUp()
+	{
+		playNewGame();
+		GameObject enemy = null;
+		Engine.Build(() => {
+			enemy = new GameObject("Drone");
+			enemy.AddComponent<BoxCollider>();
+			enemy.layer = MyGameMgr.LAYER_ENEMY;
+		});
+		enemy.transform.position = Camera.main.transform.position + player.transform.forward * 8f + Vector3.up * 3f;
+		Engine.Frame();
+		tap((Vector2)Camera.main.WorldToScreenPoint(enemy.transform.position));
+		Engine.Frames(60);
+		Assert.True(Mathf.DeltaAngle(0f, player.getCamControlTransform().localEulerAngles.x) < -5f);
+		Assert.Empty(Engine.errors);
+	}
+
+	[Fact]
 	public void J09_StickMovesThePlayerAndASwipeTurnsIt()
 	{
 		playNewGame();
@@ -476,6 +494,17 @@ public class GuiJobTests : GameTest
 
 	// the width on screen of a status bar's quad
 	static float barWidth(string path) { return GameObject.Find("SimpleGUI/" + path).GetComponent<MeshFilter>().sharedMesh.bounds.size.x; }
+
+	[Fact]
+	public void J48_AmmoTextOfAnEnergyWeaponAtZeroShowsRecharge()
+	{
+		playNewGame();
+		Engine.Frames(60);
+		Assert.True(player.hasEnergyWeaponEquipped());
+		playerInventory.getEquippedItem(Inventory.EquipSlot.PRIMARY).currentEnergy = 0;
+		find<GuiAmmoStatus>("SimpleGUI/GuiGame/Ammo").updateStatus(true);
+		Assert.Equal("(Recharge)", ((SimpleText)gui("GuiGame/Ammo")).text);
+	}
 
 	[Fact]
 	public void J48_HudFollowsHealthEnergyXpAmmoAndMessages()

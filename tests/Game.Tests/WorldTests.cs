@@ -102,6 +102,23 @@ public class WorldTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	[Fact]
+	public void J37_HackingPanelLeftMidAttemptDoesNotSwitchTheGuiLater()
+	{
+		playNewGame();
+		terminals("Hacking");
+		KeyLock lock2 = find<KeyLock>("Terminal2");
+		tap(lock2.gameObject);
+		Engine.Frame();
+		Assert.True(shown("GuiHacking2/Nodes"));
+		SimpleGUI.instance.showOnlyElementsWithTags("GuiMenuTabs", "GuiInventory");
+		Engine.Frames(600);                    // past the attempt's 15 s
+		Assert.True(shown("GuiInventory/Items"));
+		Assert.False(shown("GuiGame/BtnAttack"));
+		Assert.True(lock2.isLocked());
+		Assert.Empty(Engine.errors);
+	}
+
 	static string at(Vector3 p, float dx, float dz)
 	{
 		return "Transform(localPosition=" + (p.x + dx) + " " + p.y + " " + (p.z + dz) + ")";
