@@ -17,26 +17,26 @@ public class BtnSkinColor : SimpleEventHandler
 
 	public void updateSkinColor(float fSlider)
 	{
-		int num = this.skinColorOptions.Length - 1;
-		float num2 = 1f / (float)num;
-		int num3 = (int)(fSlider / num2);
-		int num4 = num3 + 1;
-		if (num4 > num)
+		int lastIndex = this.skinColorOptions.Length - 1;
+		float step = 1f / lastIndex;
+		int lowerIndex = (int)(fSlider / step);
+		int upperIndex = lowerIndex + 1;
+		if (upperIndex > lastIndex)
 		{
-			num4 = num;
+			upperIndex = lastIndex;
 		}
-		float num5 = (float)num3 * num2;
-		float num6 = (float)num4 * num2;
+		float lowerPos = lowerIndex * step;
+		float upperPos = upperIndex * step;
 		float t = 1f;
-		if (num3 == num4)
+		if (lowerIndex == upperIndex)
 		{
 			t = 1f;
 		}
 		else
 		{
-			t = (fSlider - num5) / (num6 - num5);
+			t = (fSlider - lowerPos) / (upperPos - lowerPos);
 		}
-		Color skinColor = Color.Lerp(this.skinColorOptions[num3], this.skinColorOptions[num4], t);
+		Color skinColor = Color.Lerp(this.skinColorOptions[lowerIndex], this.skinColorOptions[upperIndex], t);
 		GameActorPlayer.instance.setSkinColor(skinColor);
 	}
 }
