@@ -16,23 +16,23 @@ public class CycleBeard : SimpleEventHandler
 
 	protected void nextBeard()
 	{
-		int num = GameActorPlayer.instance.getCustomBeardIndex();
-		num++;
-		if (num > GameModel.CUSTOM_BEARDS.Length - 1)
+		int beardIndex = GameActorPlayer.instance.getCustomBeardIndex();
+		beardIndex++;
+		if (beardIndex > GameModel.CUSTOM_BEARDS.Length - 1)
 		{
-			num = 0;
+			beardIndex = 0;
 		}
-		GameActorPlayer.instance.setCustomBeard(num);
+		GameActorPlayer.instance.setCustomBeard(beardIndex);
 	}
 
 	protected void prevBeard()
 	{
-		int num = GameActorPlayer.instance.getCustomBeardIndex();
-		num--;
-		if (num < 0)
+		int beardIndex = GameActorPlayer.instance.getCustomBeardIndex();
+		beardIndex--;
+		if (beardIndex < 0)
 		{
-			num = GameModel.CUSTOM_BEARDS.Length - 1;
+			beardIndex = GameModel.CUSTOM_BEARDS.Length - 1;
 		}
-		GameActorPlayer.instance.setCustomBeard(num);
+		GameActorPlayer.instance.setCustomBeard(beardIndex);
 	}
 }

@@ -16,23 +16,23 @@ public class CycleHair : SimpleEventHandler
 
 	protected void nextHair()
 	{
-		int num = GameActorPlayer.instance.getCustomHairIndex();
-		num++;
-		if (num > GameModel.CUSTOM_HAIR.Length - 1)
+		int hairIndex = GameActorPlayer.instance.getCustomHairIndex();
+		hairIndex++;
+		if (hairIndex > GameModel.CUSTOM_HAIR.Length - 1)
 		{
-			num = 0;
+			hairIndex = 0;
 		}
-		GameActorPlayer.instance.setCustomHair(num);
+		GameActorPlayer.instance.setCustomHair(hairIndex);
 	}
 
 	protected void prevHair()
 	{
-		int num = GameActorPlayer.instance.getCustomHairIndex();
-		num--;
-		if (num < 0)
+		int hairIndex = GameActorPlayer.instance.getCustomHairIndex();
+		hairIndex--;
+		if (hairIndex < 0)
 		{
-			num = GameModel.CUSTOM_HAIR.Length - 1;
+			hairIndex = GameModel.CUSTOM_HAIR.Length - 1;
 		}
-		GameActorPlayer.instance.setCustomHair(num);
+		GameActorPlayer.instance.setCustomHair(hairIndex);
 	}
 }
