@@ -16,21 +16,21 @@ public class CycleFace : SimpleEventHandler
 
 	protected void next()
 	{
-		int num = GameActorPlayer.instance.getFace();
-		num++;
-		if (num > GameModel.FACE_TEXTURES.Length - 1)
+		int faceIndex = GameActorPlayer.instance.getFace();
+		faceIndex++;
+		if (faceIndex > GameModel.FACE_TEXTURES.Length - 1)
 		{
-			num = 0;
+			faceIndex = 0;
 		}
 	}
 
 	protected void prev()
 	{
-		int num = GameActorPlayer.instance.getFace();
-		num--;
-		if (num < 0)
+		int faceIndex = GameActorPlayer.instance.getFace();
+		faceIndex--;
+		if (faceIndex < 0)
 		{
-			num = GameModel.FACE_TEXTURES.Length - 1;
+			faceIndex = GameModel.FACE_TEXTURES.Length - 1;
 		}
 	}
 }

@@ -16,21 +16,21 @@ public class CycleFaceDetail : SimpleEventHandler
 
 	protected void next()
 	{
-		int num = GameActorPlayer.instance.getFaceDetailIndex();
-		num++;
-		if (num > GameModel.FACE_DETAIL_TEXTURES.Length - 1)
+		int detailIndex = GameActorPlayer.instance.getFaceDetailIndex();
+		detailIndex++;
+		if (detailIndex > GameModel.FACE_DETAIL_TEXTURES.Length - 1)
 		{
-			num = 0;
+			detailIndex = 0;
 		}
 	}
 
 	protected void prev()
 	{
-		int num = GameActorPlayer.instance.getFaceDetailIndex();
-		num--;
-		if (num < 0)
+		int detailIndex = GameActorPlayer.instance.getFaceDetailIndex();
+		detailIndex--;
+		if (detailIndex < 0)
 		{
-			num = GameModel.FACE_DETAIL_TEXTURES.Length - 1;
+			detailIndex = GameModel.FACE_DETAIL_TEXTURES.Length - 1;
 		}
 	}
 }
