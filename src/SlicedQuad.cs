@@ -22,15 +22,15 @@ public class SlicedQuad : SimpleQuad
 	{
 		this.createMesh();
 		this.allocateQuads(3);
-		Vector2 vector = new Vector2(-0.5f, -0.5f);
-		Vector2 vector2 = new Vector2(-0.5f, 0.5f);
-		Vector2 vector3 = new Vector2(0.5f, 0.5f);
-		Vector2 vector4 = new Vector2(this.borderSlicePercent, this.borderSlicePercent);
-		Vector2 a = this.uvLL + this.uvSize;
-		Vector2 vector5 = new Vector2(this.uvLL.x, a.y);
-		this.addQuad(this.uvLL, this.uvLL + vector4, vector, vector + vector4);
-		this.addQuad(new Vector2(this.uvLL.x, this.uvLL.y + this.borderSlicePercent), new Vector2(vector5.x + this.borderSlicePercent, vector5.y - this.borderSlicePercent), new Vector2(vector.x, vector.y + this.borderSlicePercent), new Vector2(vector2.x + this.borderSlicePercent, vector2.y - this.borderSlicePercent));
-		this.addQuad(new Vector2(this.uvLL.x + this.borderSlicePercent, this.uvLL.y + this.borderSlicePercent), new Vector2(a.x - this.borderSlicePercent, a.y - this.borderSlicePercent), new Vector2(vector.x + this.borderSlicePercent, vector.y + this.borderSlicePercent), new Vector2(vector3.x - this.borderSlicePercent, vector3.y - this.borderSlicePercent));
+		Vector2 posLL = new Vector2(-0.5f, -0.5f);
+		Vector2 posUL = new Vector2(-0.5f, 0.5f);
+		Vector2 posUR = new Vector2(0.5f, 0.5f);
+		Vector2 border = new Vector2(this.borderSlicePercent, this.borderSlicePercent);
+		Vector2 uvUR = this.uvLL + this.uvSize;
+		Vector2 uvUL = new Vector2(this.uvLL.x, uvUR.y);
+		this.addQuad(this.uvLL, this.uvLL + border, posLL, posLL + border);
+		this.addQuad(new Vector2(this.uvLL.x, this.uvLL.y + this.borderSlicePercent), new Vector2(uvUL.x + this.borderSlicePercent, uvUL.y - this.borderSlicePercent), new Vector2(posLL.x, posLL.y + this.borderSlicePercent), new Vector2(posUL.x + this.borderSlicePercent, posUL.y - this.borderSlicePercent));
+		this.addQuad(new Vector2(this.uvLL.x + this.borderSlicePercent, this.uvLL.y + this.borderSlicePercent), new Vector2(uvUR.x - this.borderSlicePercent, uvUR.y - this.borderSlicePercent), new Vector2(posLL.x + this.borderSlicePercent, posLL.y + this.borderSlicePercent), new Vector2(posUR.x - this.borderSlicePercent, posUR.y - this.borderSlicePercent));
 		this.updateMesh();
 		this.updatePosition();
 	}
