@@ -9,10 +9,10 @@ public class GuiButtonWorldLoc : MonoBehaviour
 	private void Start()
 	{
 		LocationDef locationDef = LocationDefMgr.getLocationDef(this.locationId);
-		TextMesh component = base.GetComponent<TextMesh>();
+		TextMesh textMesh = base.GetComponent<TextMesh>();
 		if (locationDef != null)
 		{
-			component.text = locationDef.getText();
+			textMesh.text = locationDef.getText();
 		}
 		base.GetComponent<Renderer>().material.color = Color.white;
 		GuiMapWorld3D.instance.addWorldLocButton(this);
