@@ -80,11 +80,11 @@ public class ActionDef : ConditionalDataDef
 		}
 		else if( actionId == REMOVE_ITEM ) {
 			// remove x items
-			int num = 0;
-			if( !int.TryParse( actionData2, out num ) ) {
-				num = 1;
+			int count = 0;
+			if( !int.TryParse( actionData2, out count ) ) {
+				count = 1;
 			}
-			for( int i = 0; i < num; i++ ) {
+			for( int i = 0; i < count; i++ ) {
 				GameActorPlayer.instance.inventory.consumeItemInstance( GameActorPlayer.instance.inventory.findItembyId( actionData ) );
 			}
 		}
