@@ -86,20 +86,18 @@ public class SimpleText : SimpleGUIElement
 		base.init();
 		if (this.objHandler != null)
 		{
-			SimpleEventHandler[] components = this.objHandler.GetComponents<SimpleEventHandler>();
-			SimpleEventHandler[] array = components;
-			for (int i = 0; i < array.Length; i++)
+			SimpleEventHandler[] handlers = this.objHandler.GetComponents<SimpleEventHandler>();
+			for (int i = 0; i < handlers.Length; i++)
 			{
-				SimpleEventHandler item = array[i];
-				this.refreshHandlers.Add(item);
+				SimpleEventHandler handler = handlers[i];
+				this.refreshHandlers.Add(handler);
 			}
 		}
-		SimpleEventHandler[] components2 = base.gameObject.GetComponents<SimpleEventHandler>();
-		SimpleEventHandler[] array2 = components2;
-		for (int j = 0; j < array2.Length; j++)
+		SimpleEventHandler[] ownHandlers = base.gameObject.GetComponents<SimpleEventHandler>();
+		for (int j = 0; j < ownHandlers.Length; j++)
 		{
-			SimpleEventHandler item2 = array2[j];
-			this.refreshHandlers.Add(item2);
+			SimpleEventHandler handler = ownHandlers[j];
+			this.refreshHandlers.Add(handler);
 		}
 		SimpleGUI.instance.addElement(this, false);
 		this.createText();
@@ -173,15 +171,15 @@ public class SimpleText : SimpleGUIElement
 		}
 		if (this.btnMatName != null)
 		{
-			Material[] array = new Material[2];
-			array[0] = this.meshRenderer.materials[0];
-			array[1] = (Resources.Load(this.btnMatName) as Material);
+			Material[] btnMaterials = new Material[2];
+			btnMaterials[0] = this.meshRenderer.materials[0];
+			btnMaterials[1] = (Resources.Load(this.btnMatName) as Material);
 			Debug.Log("Loading button image: " + this.btnMatName);
-			if (array[1] == null)
+			if (btnMaterials[1] == null)
 			{
 				Debug.Log("Button material is null:");
 			}
-			this.meshRenderer.materials = array;
+			this.meshRenderer.materials = btnMaterials;
 		}
 		if (this.createShadow)
 		{
@@ -196,10 +194,10 @@ public class SimpleText : SimpleGUIElement
 			this.meshRendererShadow.material.color = Color.black;
 			if (this.btnMatName != null)
 			{
-				Material[] array2 = new Material[2];
-				array2[0] = this.meshRendererShadow.materials[0];
-				array2[1] = (Resources.Load(this.btnMatName) as Material);
-				this.meshRendererShadow.materials = array2;
+				Material[] shadowMaterials = new Material[2];
+				shadowMaterials[0] = this.meshRendererShadow.materials[0];
+				shadowMaterials[1] = (Resources.Load(this.btnMatName) as Material);
+				this.meshRendererShadow.materials = shadowMaterials;
 			}
 		}
 		if (this.labelPos == SimpleGUIElement.LabelPos.CENTER)
@@ -328,45 +326,45 @@ public class SimpleText : SimpleGUIElement
 		string text;
 		if (this.autoSplitLineLength != 0)
 		{
-			int num;
-			text = SimpleText.splitText(this.autoSplitLineLength, s, out num);
+			int lineCount;
+			text = SimpleText.splitText(this.autoSplitLineLength, s, out lineCount);
 		}
 		else
 		{
 			text = s;
 		}
 		this.text = text;
-		string text2 = text;
+		string meshText = text;
 		if (this.btnMatName != null)
 		{
-			float num2 = (float)Screen.height * 0.04f;
+			float quadSize = Screen.height * 0.04f;
 			if (!this.showControllerLabel)
 			{
-				num2 = 1f;
-				text2 = "<quad material=1 size=" + num2.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.01 height=0.01>" + text;
+				quadSize = 1f;
+				meshText = "<quad material=1 size=" + quadSize.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.01 height=0.01>" + text;
 			}
 			else
 			{
-				text2 = "<quad material=1 size=" + num2.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=1.0 height=1.0>" + text;
+				meshText = "<quad material=1 size=" + quadSize.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=1.0 height=1.0>" + text;
 			}
 		}
-		this.textMesh.text = text2;
+		this.textMesh.text = meshText;
 		if (this.createShadow)
 		{
 			if (this.btnMatName != null)
 			{
-				float num3 = (float)Screen.height * 0.04f;
+				float quadSize = Screen.height * 0.04f;
 				if (!this.showControllerLabel)
 				{
-					num3 = 1f;
-					text2 = "<quad material=1 size=" + num3.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.0 height=0.0>" + text;
+					quadSize = 1f;
+					meshText = "<quad material=1 size=" + quadSize.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.0 height=0.0>" + text;
 				}
 				else
 				{
-					text2 = "<quad material=1 size=" + num3.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.0 height=0.0>" + text;
+					meshText = "<quad material=1 size=" + quadSize.ToString(CultureInfo.InvariantCulture) + " x=0.0 y=0.0 width=0.0 height=0.0>" + text;
 				}
 			}
-			this.textMeshShadow.text = text2;
+			this.textMeshShadow.text = meshText;
 		}
 		this.updatePosition();
 	}
@@ -596,12 +594,12 @@ public class SimpleText : SimpleGUIElement
 		StringBuilder sb = new StringBuilder();
 		numLines = 0;
 		char[] separator = "\n".ToCharArray();
-		string[] array = text.Split(separator);
-		for (int i = 0; i < array.Length; i++)
+		string[] lines = text.Split(separator);
+		for (int i = 0; i < lines.Length; i++)
 		{
-			string line = array[i];
-			int num = SimpleText.parseLine(charsPerTextLine, line, sb);
-			numLines += num;
+			string line = lines[i];
+			int wrappedLines = SimpleText.parseLine(charsPerTextLine, line, sb);
+			numLines += wrappedLines;
 		}
 		return sb.ToString();
 	}
@@ -609,22 +607,22 @@ public class SimpleText : SimpleGUIElement
 	private static int parseLine(int charsPerTextLine, string line, StringBuilder sb)
 	{
 		int result = 0;
-		string[] array = line.Split(new char[]
+		string[] words = line.Split(new char[]
 		{
 			' '
 		});
-		int num = 0;
-		for (int i = 0; i < array.Length; i++)
+		int lineLength = 0;
+		for (int i = 0; i < words.Length; i++)
 		{
-			string text = array[i];
-			if (num > 0 && num + text.Length + 1 > charsPerTextLine)
+			string word = words[i];
+			if (lineLength > 0 && lineLength + word.Length + 1 > charsPerTextLine)
 			{
 				sb.Append("\n");
-				num = 0;
+				lineLength = 0;
 				result++;
 			}
-			sb.Append(text + " ");
-			num += text.Length + 1;
+			sb.Append(word + " ");
+			lineLength += word.Length + 1;
 		}
 		sb.Append("\n");
 		result++;
@@ -633,10 +631,10 @@ public class SimpleText : SimpleGUIElement
 
 	public static string getTextWithSpacer(string s1, string s2, int len)
 	{
-		int num = s1.Length + s2.Length;
+		int textLength = s1.Length + s2.Length;
 		StringBuilder stringBuilder = new StringBuilder();
 		stringBuilder.Append(s1);
-		for (int i = 0; i < len - num; i++)
+		for (int i = 0; i < len - textLength; i++)
 		{
 			stringBuilder.Append(" ");
 		}
