@@ -47,17 +47,17 @@ public class GuiCutSequence : SimpleEventHandler
 		{
 			return;
 		}
-		string text = elem.elemData1;
-		if (text == null)
+		string action = elem.elemData1;
+		if (action == null)
 		{
-			text = string.Empty;
+			action = string.Empty;
 		}
-		MonoBehaviour.print("onEvent: cut sequence action: " + text);
-		if (text == "TapContinue")
+		MonoBehaviour.print("onEvent: cut sequence action: " + action);
+		if (action == "TapContinue")
 		{
 			this.cs.onCutSceneContinue();
 		}
-		else if (text == "Skip")
+		else if (action == "Skip")
 		{
 			this.cs.onSkip();
 		}
