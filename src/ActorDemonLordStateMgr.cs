@@ -133,9 +133,9 @@ public class ActorDemonLordStateMgr : ActorMeleeEnemyStateMgr
 		m_actor.moveStateBase = Actor.MoveState.MOVE_FORWARD;
 		
 		m_actor.asNpc().equipRanged();
-		m_actor.prileLixModel().setCurrentAnimMoveGroup("MoveFly");
+		m_actor.getModel().setCurrentAnimMoveGroup("MoveFly");
 		
-		SoundPoolMgr.instance.getSoundPoolCombatSource(m_actor.prileLixModel().combatSourcePoolId).playPoolClip(gameObject, SoundPoolCombatSource.EventId.ATTACK);
+		SoundPoolMgr.instance.getSoundPoolCombatSource(m_actor.getModel().combatSourcePoolId).playPoolClip(gameObject, SoundPoolCombatSource.EventId.ATTACK);
 		
 		
 		actorController.seekPos = m_actor.myTransform.position;
@@ -190,7 +190,7 @@ public class ActorDemonLordStateMgr : ActorMeleeEnemyStateMgr
 		}
 		
 		m_actor.asNpc().equipMelee();
-		m_actor.prileLixModel().setCurrentAnimMoveGroup("MoveDefault");
+		m_actor.getModel().setCurrentAnimMoveGroup("MoveDefault");
 		
 		readyState(selectCombatState());
 	}

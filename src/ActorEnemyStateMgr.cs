@@ -114,7 +114,7 @@ public class ActorEnemyStateMgr : ActorStateMgr
 			return selectCombatState();	
 		}
 		
-		m_actor.prileLixModel().setTargetSpineAngle(0.0f);
+		m_actor.getModel().setTargetSpineAngle(0.0f);
 		return defaultStateId;
 	}
 

@@ -196,7 +196,7 @@ public class ActorFriendlyStateMgr : ActorStateMgr
 		}
 		else
 		{
-			m_actor.prileLixModel().setTargetSpineAngle(0.0f);
+			m_actor.getModel().setTargetSpineAngle(0.0f);
 		}
 		return defaultStateId;
 	}

@@ -80,7 +80,7 @@ public class ActorGuardianStateMgr : ActorStateMgr {
 	
 	protected IEnumerator charge() {
 		int numAttacks = 1;
-		GameUtil.enableAllParticleEffects(m_actor.prileLixModel().gameObject);
+		GameUtil.enableAllParticleEffects(m_actor.getModel().gameObject);
 		m_actor.moveStateBase = Actor.MoveState.MOVE_FORWARD;
 		if ( isAttackPos() == false) {
 			//move closer
@@ -95,7 +95,7 @@ public class ActorGuardianStateMgr : ActorStateMgr {
 		}
 		m_actor.moveSpeedScale = 1.0f;
 		m_actor.combatState = GameActor.CombatState.MELEE_IDLE;
-		GameUtil.disableAllParticleEffects(m_actor.prileLixModel().gameObject);
+		GameUtil.disableAllParticleEffects(m_actor.getModel().gameObject);
 		
 		while ( numAttacks > 0) {
 			actorController.seekPos = m_actor.myTransform.position;

@@ -50,14 +50,14 @@ public class ActorGulchStateMgr : ActorMeleeEnemyStateMgr {
 	
 	protected IEnumerator customAttack1() {
 		actorController.seekPos = m_actor.myTransform.position;
-		AnimGroup attackGrp = m_actor.prileLixModel().getModelDef().getGroup( ItemDefWeapon.ANIM_GROUP_RANGE_SPECIAL);
-		attackGrp.configure ( m_actor.prileLixModel(), GameModel.DEFAULT_ATTACK_LAYER +2, WrapMode.Once);
+		AnimGroup attackGrp = m_actor.getModel().getModelDef().getGroup( ItemDefWeapon.ANIM_GROUP_RANGE_SPECIAL);
+		attackGrp.configure ( m_actor.getModel(), GameModel.DEFAULT_ATTACK_LAYER +2, WrapMode.Once);
 		AnimConfig anim = attackGrp.getNextAnim();
 		print ("Gulch special attack");
 		
 		Vector3 targetPos = GameActorPlayer.instance.myTransform.position;
 				
-		AnimationState animState = m_actor.prileLixModel().queueAnimation( anim.name);
+		AnimationState animState = m_actor.getModel().queueAnimation( anim.name);
 		yield return new WaitForSeconds(anim.releaseTime);
 		
 		CameraMgr.instance.shakeCamera(m_actor.myTransform.position,70.0f, 1.0f);

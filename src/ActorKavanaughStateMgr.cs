@@ -79,9 +79,9 @@ public class ActorKavanaughStateMgr : ActorMeleeEnemyStateMgr {
     protected IEnumerator customAction1() {
         Transform tDest = tAttackPositions[Random.Range(0, tAttackPositions.Length)];
 
-        m_actor.prileLixModel().setModelShader(m_actor.prileLixModel().getDeathShader());
-        m_actor.prileLixModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1.0f);
-        m_actor.prileLixModel().setModelShaderColor(GameModel.PROP_DISSOLVE_COLOR, m_actor.prileLixModel().getDeathColor());
+        m_actor.getModel().setModelShader(m_actor.getModel().getDeathShader());
+        m_actor.getModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1.0f);
+        m_actor.getModel().setModelShaderColor(GameModel.PROP_DISSOLVE_COLOR, m_actor.getModel().getDeathColor());
 
         float timeElapsed = 0;
         bool done = false;
@@ -94,7 +94,7 @@ public class ActorKavanaughStateMgr : ActorMeleeEnemyStateMgr {
                 done = true;
             }
             m_actor.moveStateBase = Actor.MoveState.IDLE;
-            m_actor.prileLixModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1.0f - t);
+            m_actor.getModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1.0f - t);
             yield return null;
         }
         m_actor.myTransform.position = tDest.position;
@@ -109,7 +109,7 @@ public class ActorKavanaughStateMgr : ActorMeleeEnemyStateMgr {
                 done = true;
             }
             m_actor.moveStateBase = Actor.MoveState.IDLE;
-            m_actor.prileLixModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, t - 0.1f);
+            m_actor.getModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, t - 0.1f);
             yield return null;
         }
         readyState();

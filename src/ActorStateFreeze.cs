@@ -25,7 +25,7 @@ public class ActorStateFreeze : ActorState
 	{
 		GameActor actor = mgr.getActor();
 		if (!actor.isDead()) {
-			actor.prileLixModel().getModelAnimation().enabled = true;
+			actor.getModel().getModelAnimation().enabled = true;
 		}
 	}
 }

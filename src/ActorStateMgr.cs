@@ -177,7 +177,7 @@ public class ActorStateMgr : GameBehaviour
     public void playAttackSound()
     {
         SoundPoolMgr.instance.getSoundPoolCombatSource(
-            m_actor.prileLixModel().combatSourcePoolId).playPoolClip(this.gameObject, SoundPoolCombatSource.EventId.ATTACK);
+            m_actor.getModel().combatSourcePoolId).playPoolClip(this.gameObject, SoundPoolCombatSource.EventId.ATTACK);
     }
 
     public void setCurrentStateId(ActorState.StateId stateId)
@@ -559,7 +559,7 @@ public class ActorStateMgr : GameBehaviour
             {
                 if (m_actor.timeSinceInterrupt() < 2.0f)
                 {
-                    m_actor.prileLixModel().setTargetSpineAngle(getAngleUpToTarget(targetActor.prileLixModel().getDefaultColliderTransform()));
+                    m_actor.getModel().setTargetSpineAngle(getAngleUpToTarget(targetActor.getModel().getDefaultColliderTransform()));
                 }
             }
         }
@@ -955,10 +955,10 @@ public class ActorStateMgr : GameBehaviour
 
         actorController.seekPos = m_actor.myTransform.position;
 
-        AnimGroup grp = m_actor.prileLixModel().getModelDef().getGroup(GameModel.ANIM_GROUP_TAUNT);
-        grp.configure(m_actor.prileLixModel(), GameModel.DEFAULT_ATTACK_LAYER+2, UnityEngine.WrapMode.Once);
+        AnimGroup grp = m_actor.getModel().getModelDef().getGroup(GameModel.ANIM_GROUP_TAUNT);
+        grp.configure(m_actor.getModel(), GameModel.DEFAULT_ATTACK_LAYER+2, UnityEngine.WrapMode.Once);
         AnimConfig animConfig = grp.getNextAnim();
-        AnimationState animState = m_actor.prileLixModel().queueAnimation(animConfig.name);
+        AnimationState animState = m_actor.getModel().queueAnimation(animConfig.name);
 
         CameraMgr.instance.shakeCamera(m_actor.myTransform.position, animConfig.shakePower, animConfig.shakeDuration);
         print("taunt anim playing: " + animState.name + " length" + animState.length);
@@ -1089,24 +1089,24 @@ public class ActorStateMgr : GameBehaviour
         RaycastHit hitInfo;
         if (Physics.Raycast(m_actor.myTransform.position, -Vector3.up, out hitInfo, 20.0f, MyGameMgr.layerMaskWorld))
         {
-            m_actor.prileLixModel().transform.localRotation =
+            m_actor.getModel().transform.localRotation =
                 Quaternion.FromToRotation(Vector3.up, hitInfo.normal);
         }
 
         yield return null;
 
         // set death shader
-        m_actor.prileLixModel().setModelShader(m_actor.prileLixModel().getDeathShader());
-        m_actor.prileLixModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1f);
-        m_actor.prileLixModel().setModelShaderColor(GameModel.PROP_DISSOLVE_COLOR, m_actor.prileLixModel().getDeathColor());
+        m_actor.getModel().setModelShader(m_actor.getModel().getDeathShader());
+        m_actor.getModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1f);
+        m_actor.getModel().setModelShaderColor(GameModel.PROP_DISSOLVE_COLOR, m_actor.getModel().getDeathColor());
 
         m_actor.moveStateBase = Actor.MoveState.DEAD;
 
         yield return new WaitForSeconds(5.0f);
 
-        if (m_actor.prileLixModel().getModelDef().ragdollDeath)
+        if (m_actor.getModel().getModelDef().ragdollDeath)
         {
-            m_actor.prileLixModel().setKinematic(true);
+            m_actor.getModel().setKinematic(true);
         }
 
         // drop remaining loot
@@ -1117,10 +1117,10 @@ public class ActorStateMgr : GameBehaviour
             objLoot.transform.position = m_actor.myTransform.position + Vector3.up; // default
             objLoot.transform.parent = null;
 
-            if (m_actor.prileLixModel().hasMountPoint(GameModel.MOUNT_SPINE))
+            if (m_actor.getModel().hasMountPoint(GameModel.MOUNT_SPINE))
             {
                 print("using model spine for loot posiiton");
-                objLoot.transform.position = m_actor.prileLixModel().getMountPointByName(GameModel.MOUNT_SPINE).position +
+                objLoot.transform.position = m_actor.getModel().getMountPointByName(GameModel.MOUNT_SPINE).position +
                                              (cc.height * 0.3f * Vector3.up);
             }
             else
@@ -1161,7 +1161,7 @@ public class ActorStateMgr : GameBehaviour
         float timeElapsed = 0.0f;
         bool done = false;
         float totalTime = 1f;
-        m_actor.prileLixModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1.0f);
+        m_actor.getModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1.0f);
 
         while (!done)
         {
@@ -1173,7 +1173,7 @@ public class ActorStateMgr : GameBehaviour
                 done = true;
             }
             m_actor.moveStateBase = Actor.MoveState.DEAD;
-            m_actor.prileLixModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1.0f - t);
+            m_actor.getModel().setModelShaderFloat(GameModel.PROP_DISSOLVE_POWER, 1.0f - t);
             yield return null;
         }
 
@@ -1241,12 +1241,12 @@ public class ActorStateMgr : GameBehaviour
         ActorStateDataSimple dataSimple = (ActorStateDataSimple)getStateData(ActorState.StateId.FREEZE);
 
         actorController.seekPos = m_actor.myTransform.position;
-        m_actor.prileLixModel().getModelAnimation().enabled = false;
+        m_actor.getModel().getModelAnimation().enabled = false;
 
         yield return new WaitForSeconds(dataSimple.fData);
         if (!m_actor.isDead())
         {
-            m_actor.prileLixModel().getModelAnimation().enabled = true;
+            m_actor.getModel().getModelAnimation().enabled = true;
         }
 
         readyState();

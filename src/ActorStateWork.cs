@@ -13,7 +13,7 @@ public class ActorStateWork : ActorState
 	public override void onEnter(ActorStateMgr mgr)
 	{
 		base.onEnter(mgr);
-		mgr.getActor().prileLixModel().setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_WORK);
+		mgr.getActor().getModel().setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_WORK);
 	}
 
 	public override void onLeave(ActorStateMgr mgr)

@@ -24,10 +24,10 @@ public class AnimalForage : MonoBehaviour {
 			yield return new WaitForSeconds(3.0f);
 			
 			if (stateMgr.getCurrentStateId() == ActorState.StateId.ROAM) {
-				stateMgr.getActor().prileLixModel().setCurrentAnimMoveGroup("MoveForage");
+				stateMgr.getActor().getModel().setCurrentAnimMoveGroup("MoveForage");
 				
 			} else {
-				stateMgr.getActor().prileLixModel().setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_DEFAULT); 
+				stateMgr.getActor().getModel().setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_DEFAULT); 
 			}
 		}
 		

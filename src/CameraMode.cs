@@ -44,7 +44,7 @@ public class CameraMode
 		if ( CutScene.cutSceneIsRunning )
 			return;
 
-		GameActorPlayer.instance.prileLixModel().onLanded();
+		GameActorPlayer.instance.getModel().onLanded();
 	}
 
 	public virtual void onReset()

@@ -37,7 +37,7 @@ public class CameraModeCustomize : CameraModeThird
 	public override void onEnter()
 	{
 		tCam.parent = null;
-		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.prileLixModelThird());
+		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.getModelThird());
 	}
 
 }

@@ -25,10 +25,10 @@ public class CameraModeDialog : CameraMode
 	////////////////////////////////////////////////////////////////////////////
 	public override void onEnter()
 	{
-		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.prileLixModelFirst());
+		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.getModelFirst());
 		tCam.position = tCamControl.position;
 		tCam.rotation = tCamControl.rotation;
-		tCam.parent = GameActorPlayer.instance.prileLixModelFirst().getMountPointByName(GameModel.MOUNT_HEAD);
+		tCam.parent = GameActorPlayer.instance.getModelFirst().getMountPointByName(GameModel.MOUNT_HEAD);
         targetLocalPos = tCam.localPosition + tCamControl.forward;
     }
 

@@ -50,7 +50,7 @@ public class CameraModeDialogThird : CameraModeThird
 		// Records the camera's world pose on entry, before any dialog target moves it.
 		qRestore = tCam.rotation;
 		posRestore = tCam.position;
-		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.prileLixModelThird());
+		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.getModelThird());
 	}
 
 	////////////////////////////////////////////////////////////////////////////

@@ -43,7 +43,7 @@ public class CameraModeFirst : CameraMode
 
 	protected void readyFirstPersonModel()
 	{
-		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.prileLixModelFirst() );
+		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.getModelFirst() );
 		positionCam();
 	}
 	

@@ -25,7 +25,7 @@ public class CameraModeFree : CameraModeThird
 	public override void onEnter()
 	{
 		tCam.parent = null;
-		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.prileLixModelThird());
+		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.getModelThird());
 
 		// Set sound to actual camera pos
 		GameActorPlayer.instance.audioListener.transform.parent = tCam;

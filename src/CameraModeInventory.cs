@@ -24,7 +24,7 @@ public class CameraModeInventory : CameraModeThird
 	public override void onEnter()
 	{
 		tCam.parent = null;
-		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.prileLixModelEquip());
+		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.getModelEquip());
 	}
 
 	////////////////////////////////////////////////////////////////////////////

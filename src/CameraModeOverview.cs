@@ -35,6 +35,6 @@ public class CameraModeOverview : CameraModeThird
 	{
 		tCam.parent = null;
 		tCam.rotation = Quaternion.Euler(60f, 45f, 0f);
-		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.prileLixModelThird());
+		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.getModelThird());
 	}
 }

@@ -28,7 +28,7 @@ public class CameraModeRide : CameraMode
 		tCam.parent        = tCamControl;
 		tCam.localRotation = Quaternion.identity;
 		
-		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.prileLixModelThird() );
+		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.getModelThird() );
 
 		// Seeding the banking rotation with CamControl's current rotation keeps the first frames
 		// from swinging.
@@ -97,7 +97,7 @@ public class CameraModeRide : CameraMode
 		// The player's cameraOffset plus the ridable model's camOffset is in the player's local
 		// space and is turned into a world point.
 		basePos = GameActorPlayer.instance.myTransform.TransformPoint( GameActorPlayer.instance.cameraOffset + 
-		                                                               GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().camOffset );
+		                                                               GameActorPlayer.instance.getEffectRidable().getRidableModel().camOffset );
 
 		// With camDistanceWeaponThirdPerson 2 and camHeightWeaponThirdPerson 1, the target is 3
 		// units behind and 1.2 units above basePos along CamControl's axes.
@@ -133,6 +133,6 @@ public class CameraModeRide : CameraMode
 			CameraShakeHandler.instance.shake( cam.transform.position, landPower, 0.4f );
 		}
 		
-		GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().onLanded();
+		GameActorPlayer.instance.getEffectRidable().getRidableModel().onLanded();
 	}
 }

@@ -57,11 +57,11 @@ public class CameraModeRideFirst : CameraMode
 	
 	public override void onEnter()
 	{
-		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.prileLixModelFirst() );
+		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.getModelFirst() );
 		// Rotation is copied before parenting so the camera keeps CamControl's heading under the
 		// head mount point.
 		tCam.rotation = tCamControl.rotation;
-		tCam.parent = GameActorPlayer.instance.prileLixModelFirst().getMountPointByName( GameModel.MOUNT_HEAD );
+		tCam.parent = GameActorPlayer.instance.getModelFirst().getMountPointByName( GameModel.MOUNT_HEAD );
 		targetLocalPos = tCam.localPosition;
 	}
 	

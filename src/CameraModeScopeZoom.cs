@@ -41,13 +41,13 @@ public class CameraModeScopeZoom : CameraMode
 	
 	protected void readyFirstPersonModel()
 	{
-		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.prileLixModelFirst() );
+		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.getModelFirst() );
 		
 		// The world position comes from CamControl before reparenting, and the resulting local
 		// offset from the head becomes the resting target.
 		tCam.position = tCamControl.position;
 
-		tCam.parent = GameActorPlayer.instance.prileLixModelFirst().getMountPointByName( GameModel.MOUNT_HEAD );
+		tCam.parent = GameActorPlayer.instance.getModelFirst().getMountPointByName( GameModel.MOUNT_HEAD );
 		tCam.localRotation = Quaternion.Euler( 270, 90, 0 );
 
 		targetLocalPos = tCam.localPosition;
@@ -101,7 +101,7 @@ public class CameraModeScopeZoomOld : CameraMode
 
 	protected void readyFirstPersonModel()
 	{
-		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.prileLixModelFirst() );
+		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.getModelFirst() );
 		
 		tCamControl.localPosition = GameActorPlayer.instance.cameraOffset;
 		tCam.position = tCamControl.position;
@@ -112,11 +112,11 @@ public class CameraModeScopeZoomOld : CameraMode
 
 	protected void readyFirstPersonModelOld()
 	{
-		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.prileLixModelFirst() );
+		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.getModelFirst() );
 		
 		tCam.position = tCamControl.position;
 
-		tCam.parent = GameActorPlayer.instance.prileLixModelFirst().getMountPointByName( GameModel.MOUNT_HEAD );
+		tCam.parent = GameActorPlayer.instance.getModelFirst().getMountPointByName( GameModel.MOUNT_HEAD );
 		tCam.localRotation = Quaternion.Euler( 270, 90, 0 );
 	}
 	

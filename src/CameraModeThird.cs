@@ -33,7 +33,7 @@ public class CameraModeThird : CameraMode
 
         // The spine offset is the negated vertical look angle times 0.75, so an angleUp of 20
         // tilts the spine by -15 and the body follows the look only partly.
-        GameActorPlayer.instance.prileLixModel().spineControl.setAngleOffset(-GameActorPlayer.instance.getSwipeLook().angleUp * 0.75f);
+        GameActorPlayer.instance.getModel().spineControl.setAngleOffset(-GameActorPlayer.instance.getSwipeLook().angleUp * 0.75f);
     }
 
     ////////////////////////////////////////////////////////////////////////////
@@ -43,7 +43,7 @@ public class CameraModeThird : CameraMode
         // with the control, so only the position needs easing.
         tCam.parent = tCamControl;
         tCam.localRotation = Quaternion.identity;
-        GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.prileLixModelThird());
+        GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.getModelThird());
     }
 
     ////////////////////////////////////////////////////////////////////////////

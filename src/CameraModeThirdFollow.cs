@@ -39,7 +39,7 @@ public class CameraModeThirdFollow : CameraMode
 		// Unparented so the camera keeps its own world position between frames, which the
 		// hold-still band relies on.
 		tCam.parent = null;
-		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.prileLixModelThird());
+		GameActorPlayer.instance.setActiveModel(GameActorPlayer.instance.getModelThird());
 	}
 	
 	////////////////////////////////////////////////////////////////////////////

@@ -27,16 +27,16 @@ public class CameraModeVR : CameraMode
 	
 	public override void onEnter()
 	{
-		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.prileLixModelFirst() );
+		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.getModelFirst() );
 
 		tCam.parent        = tCamControl;
 		tCam.localRotation = Quaternion.identity;
 		tCam.localPosition = Vector3.zero;
 
 		// Position is set before parenting because assigning a parent keeps the world position.
-		GameActorPlayer.instance.prileLixModelFirst().transform.position = GameActorPlayer.instance.transform.position;
-		GameActorPlayer.instance.prileLixModelFirst().transform.parent   = tRightEye;
-		GameActorPlayer.instance.prileLixModelFirst().transform.localRotation   = Quaternion.identity;
+		GameActorPlayer.instance.getModelFirst().transform.position = GameActorPlayer.instance.transform.position;
+		GameActorPlayer.instance.getModelFirst().transform.parent   = tRightEye;
+		GameActorPlayer.instance.getModelFirst().transform.localRotation   = Quaternion.identity;
 	}
 	
 	public override void onLeave()
@@ -60,7 +60,7 @@ public class CameraModeRideVR : CameraModeVR
 	
 	public override void onEnter()
 	{
-		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.prileLixModelFirst() );
+		GameActorPlayer.instance.setActiveModel( GameActorPlayer.instance.getModelFirst() );
 
 		tCam.parent        = tCamControl;
 		tCam.localRotation = Quaternion.identity;
@@ -68,8 +68,8 @@ public class CameraModeRideVR : CameraModeVR
 		
 		// Here the parent is set first, so the model follows the player's body rather than the
 		// eye.
-		GameActorPlayer.instance.prileLixModelFirst().transform.parent = GameActorPlayer.instance.transform;
-		GameActorPlayer.instance.prileLixModelFirst().transform.position = GameActorPlayer.instance.transform.position;
-		GameActorPlayer.instance.prileLixModelFirst().transform.localRotation   = Quaternion.identity;
+		GameActorPlayer.instance.getModelFirst().transform.parent = GameActorPlayer.instance.transform;
+		GameActorPlayer.instance.getModelFirst().transform.position = GameActorPlayer.instance.transform.position;
+		GameActorPlayer.instance.getModelFirst().transform.localRotation   = Quaternion.identity;
 	}
 }

@@ -3,8 +3,8 @@ using UnityEngine;
 public class BtnApplyCustomize : SimpleEventHandler{
 	
 	public override void onEvent(SimpleGUIElement elem) {
-		MeshModMgr headMgr = GameActorPlayer.instance.prileLixModelThird().getCustomHeadMeshModMgr();
-		MeshModMgr headMgrEquip = GameActorPlayer.instance.prileLixModelEquip().getCustomHeadMeshModMgr();
+		MeshModMgr headMgr = GameActorPlayer.instance.getModelThird().getCustomHeadMeshModMgr();
+		MeshModMgr headMgrEquip = GameActorPlayer.instance.getModelEquip().getCustomHeadMeshModMgr();
 		headMgrEquip.copyMeshModifierDataFrom(headMgr);
 		EvtWaitForGuiCustomize.isCustomizeDone = true;
 	}

@@ -30,7 +30,7 @@ public class EnvironmentEffectDamage : EnvironmentEffect
 							// before the shared Play.
 							result=GameActor.HitResult.Block;
 							
-							otherActor.prileLixModel().queueAnimation(GameModel.ANIM_BLOCK_HIT);
+							otherActor.getModel().queueAnimation(GameModel.ANIM_BLOCK_HIT);
                             otherActor.GetComponent<AudioSource>().clip=MyGameMgr.getInstance().clipBlock;
 
                             otherActor.GetComponent<AudioSource>().Play();
@@ -43,14 +43,14 @@ public class EnvironmentEffectDamage : EnvironmentEffect
 						int damage=-1*UnityEngine.Random.Range(minDamage, maxDamage);
 						otherActor.applyHealthChange(damage, null);
 						
-						otherActor.prileLixModel().queueAnimationByTag(GameModel.ANIM_HIT_RIGHT);
+						otherActor.getModel().queueAnimationByTag(GameModel.ANIM_HIT_RIGHT);
 						
 						// play hit sound
-						otherActor.GetComponent<AudioSource>().clip=SoundPoolMgr.instance.getSoundPoolCombatSource(otherActor.prileLixModel().combatSourcePoolId).getClip(SoundPoolCombatSource.EventId.PAIN);
+						otherActor.GetComponent<AudioSource>().clip=SoundPoolMgr.instance.getSoundPoolCombatSource(otherActor.getModel().combatSourcePoolId).getClip(SoundPoolCombatSource.EventId.PAIN);
 					}
 					else if(result==GameActor.HitResult.Block)
 					{
-						otherActor.prileLixModel().queueAnimation(GameModel.ANIM_BLOCK_HIT);
+						otherActor.getModel().queueAnimation(GameModel.ANIM_BLOCK_HIT);
 						otherActor.GetComponent<AudioSource>().clip=MyGameMgr.getInstance().clipBlock;
 					}
 					// Every hit or block on an actor plays the actor's AudioSource, so the actor

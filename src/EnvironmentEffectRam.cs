@@ -41,11 +41,11 @@ public class EnvironmentEffectRam : EnvironmentEffect
 					// The push is horizontal, away from the zone's position.
 					dir.y=0;
 					
-					otherActor.prileLixModel().queueAnimationByTag(GameModel.ANIM_HIT_RIGHT);
+					otherActor.getModel().queueAnimationByTag(GameModel.ANIM_HIT_RIGHT);
 					otherActor.applyForce(dir.normalized, Mathf.Lerp(minPushForce, maxPushForce, r));
 					
 					// play hit sound
-					SoundPoolMgr.instance.getSoundPoolCombatTarget(otherActor.prileLixModel().combatTargetPoolId).playPoolClip(otherActor.gameObject, SoundPoolCombatTarget.EventId.HIT);
+					SoundPoolMgr.instance.getSoundPoolCombatTarget(otherActor.getModel().combatTargetPoolId).playPoolClip(otherActor.gameObject, SoundPoolCombatTarget.EventId.HIT);
 
 					createEffect(other.transform.position);
 				}

@@ -52,7 +52,7 @@ public class EvtPlayAnimation : CutSceneEvent
     GameActor actor = objToAnimate.GetComponent<GameActor>();
     if ( useActorModelIfFound && actor != null )
     {
-      GameModel model = actor.prileLixModel();
+      GameModel model = actor.getModel();
       anim = model.getModelAnimation();
       model.configureAnim( animName, animLayer, wrapMode );
       state = model.queueAnimation( animName );

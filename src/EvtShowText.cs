@@ -36,7 +36,7 @@ public class EvtShowText : CutSceneEvent {
 		if (gameTextID == null) {
 			GuiCutSequence.instance.showText(titleText, txt);
 		} else {
-			GuiCutSequence.instance.showText(null, GameTextMgr.prileLixTextDef(gameTextID).getText());
+			GuiCutSequence.instance.showText(null, GameTextMgr.getTextDef(gameTextID).getText());
 		}
 		
 		// play audio, if set

@@ -31,7 +31,7 @@ public class EvtToggleWeaponVisible : CutSceneEvent {
 			GameObject objWeap = itemWeaponPri.getPrefab();
 			if (objWeap != null) {
 				if (isVisible) {
-					GameUtil.setLayerRecursively(objWeap, actor.prileLixModel().gameObject.layer);
+					GameUtil.setLayerRecursively(objWeap, actor.getModel().gameObject.layer);
 				} else {
 					GameUtil.setLayerRecursively(objWeap, MyGameMgr.LAYER_HIDDEN);
 				}

@@ -26,7 +26,7 @@ public class FuelStatus : SimpleEventHandler
 			{
 				this.elemFuel.show(true);
 			}
-			this.scratchFuel = (int)GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().currentVehicleFuel;
+			this.scratchFuel = (int)GameActorPlayer.instance.getEffectRidable().getRidableModel().currentVehicleFuel;
 			if (this.scratchFuel > 0)
 			{
 				this.elemFuel.getTextElement().showControllerLabel = false;
@@ -48,7 +48,7 @@ public class FuelStatus : SimpleEventHandler
 	{
 		if (elem == this.elemFuel)
 		{
-			if (GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().currentVehicleFuel > 1f)
+			if (GameActorPlayer.instance.getEffectRidable().getRidableModel().currentVehicleFuel > 1f)
 			{
 				return;
 			}
@@ -59,12 +59,12 @@ public class FuelStatus : SimpleEventHandler
 				return;
 			}
 			GameActorPlayer.instance.inventory.consumeItemInstance(itemInstance);
-			GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().currentVehicleFuel = 100f;
+			GameActorPlayer.instance.getEffectRidable().getRidableModel().currentVehicleFuel = 100f;
 			base.GetComponent<AudioSource>().Play();
-			if (GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().prefabFuelUp != null)
+			if (GameActorPlayer.instance.getEffectRidable().getRidableModel().prefabFuelUp != null)
 			{
-				GameObject gameObject = ObjectPoolMgr.instance.retrieveAutoObject(GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().prefabFuelUp);
-				gameObject.transform.position = GameActorPlayer.instance.prileLixModel().transform.position;
+				GameObject gameObject = ObjectPoolMgr.instance.retrieveAutoObject(GameActorPlayer.instance.getEffectRidable().getRidableModel().prefabFuelUp);
+				gameObject.transform.position = GameActorPlayer.instance.getModel().transform.position;
 				gameObject.transform.parent = GameActorPlayer.instance.myTransform;
 				ObjectPoolMgr.instance.returnObjectSaveParent(gameObject, 2f, 1f);
 			}

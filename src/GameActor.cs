@@ -278,7 +278,7 @@ public class GameActor : Actor, InventoryListener {
 		}
 	}
 	
-	public GameEffectRidable prileLixEffectRidable() {
+	public GameEffectRidable getEffectRidable() {
 		return effectRidable;
 	}
 	
@@ -334,7 +334,7 @@ public class GameActor : Actor, InventoryListener {
 	
 	protected int 		playerDamageTotal = 0;
 	
-	public virtual List<GameModel> prileLixModels() {
+	public virtual List<GameModel> getModels() {
 		return listGameModels;
 	}
 	
@@ -380,7 +380,7 @@ public class GameActor : Actor, InventoryListener {
 		return stateMgr;
 	}
 	
-	public GameModel prileLixModel() {
+	public GameModel getModel() {
 		return gameModel;
 	}
 	
@@ -1344,7 +1344,7 @@ public class GameActor : Actor, InventoryListener {
 			return false;
 		}
 		
-		if ((isPlayer() == true) && (asPlayer().isRiding == true) && (asPlayer().prileLixEffectRidable().isMech() == true)) {
+		if ((isPlayer() == true) && (asPlayer().isRiding == true) && (asPlayer().getEffectRidable().isMech() == true)) {
 			return false;
 		}
 		
@@ -1608,7 +1608,7 @@ public class GameActor : Actor, InventoryListener {
 	}
 	
 	protected IEnumerator doSheathe() {
-		GameModel gameModelCurrent = prileLixModel(); 
+		GameModel gameModelCurrent = getModel(); 
 		if (hasWeaponEquipped() == true) {
 			gameModelCurrent.queueAnimation (GameModel.ANIM_SHEATHE);
 		}
@@ -1621,7 +1621,7 @@ public class GameActor : Actor, InventoryListener {
 			GetComponent<AudioSource>().Play ();
 		}
 		
-		if (gameModelCurrent == prileLixModel()) {
+		if (gameModelCurrent == getModel()) {
 			positionMounts (); //need to reposition mounts in case crossFades are off
 		} else {
 			print ("game model changed during sheathe!");
@@ -1635,9 +1635,9 @@ public class GameActor : Actor, InventoryListener {
 	}
 	
 	protected IEnumerator doUnsheathe() {
-		GameModel gameModelCurrent = prileLixModel(); 
+		GameModel gameModelCurrent = getModel(); 
 		
-		if (gameModelCurrent == prileLixModel()) {
+		if (gameModelCurrent == getModel()) {
 			positionMounts (); //need to reposition mounts in case crossFades are off
 		}
 		updateAnimMoveGroup();
@@ -1646,9 +1646,9 @@ public class GameActor : Actor, InventoryListener {
 	
 	protected void positionMounts() {
 		if (sheathedWeapons) {
-			MountPointConfig.configureMountPoints (prileLixModel().gameObject, MountPointConfig.MountPointMode.BACK);
+			MountPointConfig.configureMountPoints (getModel().gameObject, MountPointConfig.MountPointMode.BACK);
 		} else {
-			MountPointConfig.configureMountPoints (prileLixModel().gameObject, MountPointConfig.MountPointMode.NORMAL);
+			MountPointConfig.configureMountPoints (getModel().gameObject, MountPointConfig.MountPointMode.NORMAL);
 		}
 	}
 	
@@ -1660,11 +1660,11 @@ public class GameActor : Actor, InventoryListener {
 				done = true;
 			}
 			if (sheathedWeapons) {
-				print ("position mounts sheathed: " + prileLixModel().gameObject.name);
-				MountPointConfig.configureMountPoints (prileLixModel().gameObject, MountPointConfig.MountPointMode.BACK);
+				print ("position mounts sheathed: " + getModel().gameObject.name);
+				MountPointConfig.configureMountPoints (getModel().gameObject, MountPointConfig.MountPointMode.BACK);
 			} else {
-				print ("position mounts unsheathed: " + prileLixModel().gameObject.name);
-				MountPointConfig.configureMountPoints (prileLixModel().gameObject, MountPointConfig.MountPointMode.NORMAL);
+				print ("position mounts unsheathed: " + getModel().gameObject.name);
+				MountPointConfig.configureMountPoints (getModel().gameObject, MountPointConfig.MountPointMode.NORMAL);
 			}
 			timeElapsed += SimpleGUI.instance.timeDeltaReal;
 			yield return null;
@@ -1770,7 +1770,7 @@ public class GameActor : Actor, InventoryListener {
 		if (itemInstance2 != null) {
 			if (itemInstance2.def.isWeapon()) {
 				ItemDefWeapon defWeapon = (ItemDefWeapon) itemInstance2.def;
-				prileLixModel().setCurrentAnimChainGroup (defWeapon.animGroupChain);
+				getModel().setCurrentAnimChainGroup (defWeapon.animGroupChain);
 				
 				if (defWeapon.type != ItemDef.ItemType.WEAPON_MELEE) {
 					ItemInstance itemInstancePrimary = inventory.getEquippedItem(Inventory.EquipSlot.SECONDARY);
@@ -2141,12 +2141,12 @@ public class GameActor : Actor, InventoryListener {
 			this.GetComponent<AudioSource>().Play ();
 			print ("playing audio clip");
 			
-			AnimationState animState = prileLixModel().getModelAnimation().GetComponent<Animation>()[clipName];
+			AnimationState animState = getModel().getModelAnimation().GetComponent<Animation>()[clipName];
 			if (animState != null) {
-				prileLixModel().configureAnim (clipName, 1, WrapMode.Once);
-				prileLixModel().queueAnimation (clipName);
+				getModel().configureAnim (clipName, 1, WrapMode.Once);
+				getModel().queueAnimation (clipName);
 			} else {
-				AudioAnimator[] audioAnimators = prileLixModel().GetComponentsInChildren<AudioAnimator>();
+				AudioAnimator[] audioAnimators = getModel().GetComponentsInChildren<AudioAnimator>();
 				for (int i = 0; i < audioAnimators.Length; i++) {
 					if (audioAnimators[i].loadAnimationData(clipName) == true) {
 						audioAnimators[i].startDialogAnimation();
@@ -2172,11 +2172,11 @@ public class GameActor : Actor, InventoryListener {
 		}
 		
 		if (lastClipName != null) {
-			prileLixModel().blendOut(lastClipName);
+			getModel().blendOut(lastClipName);
 		}
 		
 		StopCoroutine("playEmotes");
-		AudioAnimator[] audioAnimators = prileLixModel().GetComponentsInChildren<AudioAnimator>();
+		AudioAnimator[] audioAnimators = getModel().GetComponentsInChildren<AudioAnimator>();
 		for (int i = 0; i < audioAnimators.Length; i++) {
 			audioAnimators[i].stopDialogAnimation();
 		}
@@ -2184,11 +2184,11 @@ public class GameActor : Actor, InventoryListener {
 	
 	protected IEnumerator playEmotes() {
 		if (emoteGroupName != null) {
-			AnimGroup animGrp = prileLixModel().getModelDef().getGroup (emoteGroupName);
+			AnimGroup animGrp = getModel().getModelDef().getGroup (emoteGroupName);
 			if (animGrp != null) {
-				animGrp.configure (prileLixModel (), 1, WrapMode.Once);
+				animGrp.configure (getModel (), 1, WrapMode.Once);
 				while (GetComponent<AudioSource>().isPlaying == true) {
-					AnimationState animState = prileLixModel().queueAnimation (animGrp.getNextAnim().name);
+					AnimationState animState = getModel().queueAnimation (animGrp.getNextAnim().name);
 					yield return new WaitForSeconds(animState.length);
 				}
 			}

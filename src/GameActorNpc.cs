@@ -290,7 +290,7 @@ public class GameActorNpc : GameActor {
             GameActorPlayer.instance.questMgr.onNpcKilled(npcId);
             createDeathEffect ();
 		}
-        GameUtil.disableAllParticleEffects (prileLixModel ().gameObject);
+        GameUtil.disableAllParticleEffects (getModel ().gameObject);
         GameUtil.setLayerRecursively (gameObject, MyGameMgr.LAYER_DEAD);
 		ActorStateMgr actorStateMgr = GetComponent<ActorStateMgr> ();
 		if (actorStateMgr != null) {

@@ -208,9 +208,9 @@ public class GameActorPlayer : GameActor
 				GameConfig.clearLinkTarget();
 			}
 
-			if (isRiding && prileLixEffectRidable().isPersistent())
+			if (isRiding && getEffectRidable().isPersistent())
 			{
-				GameEffectRidablePersistent ridablePersistent = (GameEffectRidablePersistent)prileLixEffectRidable();
+				GameEffectRidablePersistent ridablePersistent = (GameEffectRidablePersistent)getEffectRidable();
 				ridablePersistent.notifyPersistentReady();
 			}
 
@@ -1079,7 +1079,7 @@ public class GameActorPlayer : GameActor
 				{
 					dismount();
 				}
-				else if (prileLixEffectRidable().usePhysics())
+				else if (getEffectRidable().usePhysics())
 				{
 					dismount();
 				}
@@ -1823,12 +1823,12 @@ public class GameActorPlayer : GameActor
 	{
 		if (isRiding == true)
 		{
-			if (prileLixEffectRidable().getRidableModel().currentVehicleFuel <= 1f)
+			if (getEffectRidable().getRidableModel().currentVehicleFuel <= 1f)
 			{
 				MyGameMgr.getInstance().showMessage("You need to refuel.");
 				return;
 			}
-			prileLixEffectRidable().getRidableModel().currentVehicleFuel--;
+			getEffectRidable().getRidableModel().currentVehicleFuel--;
 			timeLastVehicalSpecial = Time.time;
 			StartCoroutine(doVehicleSpecial());
 		}
@@ -2099,7 +2099,7 @@ public class GameActorPlayer : GameActor
 
 	protected override void onEnterSneak()
 	{
-		ShaderConfig.configureShaders(prileLixModel().gameObject, ShaderConfig.ShaderMode.TRANSPARENT);
+		ShaderConfig.configureShaders(getModel().gameObject, ShaderConfig.ShaderMode.TRANSPARENT);
 		foreach (GameActorNpc actor in GameActorNpc.listAllNpc)
 		{
 			if (actor.getStateMgr().targetEnemy == this)
@@ -2111,7 +2111,7 @@ public class GameActorPlayer : GameActor
 
 	protected override void onLeaveSneak()
 	{
-		ShaderConfig.configureShaders(prileLixModel().gameObject, ShaderConfig.ShaderMode.NORMAL);
+		ShaderConfig.configureShaders(getModel().gameObject, ShaderConfig.ShaderMode.NORMAL);
 	}
 
 	protected override void onEnterSwim()
@@ -2350,7 +2350,7 @@ public class GameActorPlayer : GameActor
 			}
 		}
 
-		if (isRiding == true && prileLixEffectRidable().getRidableModel().currentVehicleFuel <= 0f)
+		if (isRiding == true && getEffectRidable().getRidableModel().currentVehicleFuel <= 0f)
 		{
 			movePower = 0f;
 			moveDir.x = 0f;
@@ -2501,17 +2501,17 @@ public class GameActorPlayer : GameActor
 		return tCamControl;
 	}
 
-	public GameModel prileLixModelFirst()
+	public GameModel getModelFirst()
 	{
 		return gameModelFirst;
 	}
 
-	public GameModel prileLixModelThird()
+	public GameModel getModelThird()
 	{
 		return gameModelThird;
 	}
 
-	public GameModel prileLixModelEquip()
+	public GameModel getModelEquip()
 	{
 		return gameModelEquip;
 	}

@@ -122,7 +122,7 @@ public class GameEffect: ScriptableObject {
   public GameObject createParticle(GameActor actor, ParticleDef particle) {
     GameObject particleObj = ObjectPoolMgr.instance.retrieveAutoObject(ParticleDef.RESOURCE_BASE+particle.particlePrefab);
     if (particle.attachMount != null && particle.attachMount != "none") {
-      actor.prileLixModel().mountObject(particle.attachMount, particleObj, GameModel.TAG_PARTICLE_EFFECT);
+      actor.getModel().mountObject(particle.attachMount, particleObj, GameModel.TAG_PARTICLE_EFFECT);
     } else if (particle.attachMount == "none") {
       particleObj.transform.parent = null;
       particleObj.transform.position = actor.myTransform.position;

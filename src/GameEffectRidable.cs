@@ -55,8 +55,8 @@ public class GameEffectRidable : GameEffect {
     srcActor.baseSpeed = ridableModel.rideSpeed;
     srcActor.gravity = ridableModel.gravity;
     srcActor.resetSpeed();
-    srcActor.prileLixModel().transform.parent = ridableModel.getMountPointByName(ridableModel.riderBoneName);
-    srcActor.prileLixModel().transform.localPosition = ridableModel.riderBoneOffset;
+    srcActor.getModel().transform.parent = ridableModel.getMountPointByName(ridableModel.riderBoneName);
+    srcActor.getModel().transform.localPosition = ridableModel.riderBoneOffset;
     if (ridableModel.gravity >= 0) {
       srcActor.isFlying = true;
     }
@@ -70,9 +70,9 @@ public class GameEffectRidable : GameEffect {
   }
   
   public override void onDeactivate() {
-    srcActor.prileLixModel().transform.parent = srcActor.myTransform;
-    srcActor.prileLixModel().transform.localPosition = Vector3.zero;
-    srcActor.prileLixModel().transform.localRotation = Quaternion.identity;
+    srcActor.getModel().transform.parent = srcActor.myTransform;
+    srcActor.getModel().transform.localPosition = Vector3.zero;
+    srcActor.getModel().transform.localRotation = Quaternion.identity;
     srcActor.baseSpeed = GameActorPlayer.DEFAULT_MOVE_SPEED;
     srcActor.gravity = GameActorPlayer.DEFAULT_GRAVITY;
     srcActor.isFlying = false;

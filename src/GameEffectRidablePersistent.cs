@@ -24,13 +24,13 @@ public class GameEffectRidablePersistent : GameEffectRidable {
 		srcActor.gravity = ridableModel.gravity;
 		srcActor.resetSpeed();
 		if (!MyGameMgr.isVR) {
-			srcActor.prileLixModel().transform.parent = ridableModel.getMountPointByName(ridableModel.riderBoneName);
-			srcActor.prileLixModel().transform.localPosition = ridableModel.riderBoneOffset;
+			srcActor.getModel().transform.parent = ridableModel.getMountPointByName(ridableModel.riderBoneName);
+			srcActor.getModel().transform.localPosition = ridableModel.riderBoneOffset;
 		} else {
 			CameraModeVR camMode = (CameraModeVR)CameraMgr.instance.getCameraModeHandler(CameraMgr.Mode.First);
-			srcActor.prileLixModel().transform.parent = GameActorPlayer.instance.transform;
-			srcActor.prileLixModel().transform.position = GameActorPlayer.instance.transform.position;
-			srcActor.prileLixModel().transform.localRotation = Quaternion.identity;
+			srcActor.getModel().transform.parent = GameActorPlayer.instance.transform;
+			srcActor.getModel().transform.position = GameActorPlayer.instance.transform.position;
+			srcActor.getModel().transform.localRotation = Quaternion.identity;
 		}
 		if (ridableModel.gravity >= 0) {
 			srcActor.isFlying = true;
@@ -50,9 +50,9 @@ public class GameEffectRidablePersistent : GameEffectRidable {
 	}
 
 	public override void onDeactivate() {
-		srcActor.prileLixModel().transform.parent = srcActor.myTransform;
-		srcActor.prileLixModel().transform.localPosition = Vector3.zero;
-		srcActor.prileLixModel().transform.localRotation = Quaternion.identity;
+		srcActor.getModel().transform.parent = srcActor.myTransform;
+		srcActor.getModel().transform.localPosition = Vector3.zero;
+		srcActor.getModel().transform.localRotation = Quaternion.identity;
 		srcActor.baseSpeed = GameActorPlayer.DEFAULT_MOVE_SPEED;
 		srcActor.gravity = GameActorPlayer.DEFAULT_GRAVITY;
 		srcActor.isFlying = false;

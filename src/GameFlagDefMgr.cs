@@ -22,7 +22,7 @@ public class GameFlagDefMgr {
 		}
 	}
 
-	public static GameFlagDef prileLixFlagDef ( string id ) {
+	public static GameFlagDef getFlagDef ( string id ) {
 
 		if ( id == null || id == string.Empty ) {
 			return null;

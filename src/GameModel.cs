@@ -464,7 +464,7 @@ public class GameModel : ActorModel
 		}
 	}
 		
-	public GameActor prileLixActor() {
+	public GameActor getActor() {
 		return actor;
 	}
 

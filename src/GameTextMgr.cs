@@ -22,7 +22,7 @@ public class GameTextMgr {
 		}
 	}
 
-	public static GameTextDef prileLixTextDef ( string id ) {
+	public static GameTextDef getTextDef ( string id ) {
 
 		if ( id == null || id == string.Empty ) {
 			return null;

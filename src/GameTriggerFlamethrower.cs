@@ -56,10 +56,10 @@ public class GameTriggerFlamethrower : GameTriggerProjectile
 
             if (actorOwner.getPreferredTarget() != null)
             {
-                if (actorOwner.isPositionInView(actorOwner.getPreferredTarget().prileLixModel().getDefaultColliderTransform().position))
+                if (actorOwner.isPositionInView(actorOwner.getPreferredTarget().getModel().getDefaultColliderTransform().position))
                 {
 
-                    aimPosition = actorOwner.getPreferredTarget().prileLixModel().getDefaultColliderTransform().position;
+                    aimPosition = actorOwner.getPreferredTarget().getModel().getDefaultColliderTransform().position;
                     aimPosition += Random.insideUnitSphere * actorOwner.accuracyFactor;
                 }
                 else

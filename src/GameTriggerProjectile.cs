@@ -157,10 +157,10 @@ public class GameTriggerProjectile : MonoBehaviour
 
             if (actorOwner.getPreferredTarget() != null)
             {
-                if (actorOwner.isPositionInView(actorOwner.getPreferredTarget().prileLixModel().getDefaultColliderTransform().position))
+                if (actorOwner.isPositionInView(actorOwner.getPreferredTarget().getModel().getDefaultColliderTransform().position))
                 {
 
-                    aimPosition = actorOwner.getPreferredTarget().prileLixModel().getDefaultColliderTransform().position;
+                    aimPosition = actorOwner.getPreferredTarget().getModel().getDefaultColliderTransform().position;
                     aimPosition += Random.insideUnitSphere * actorOwner.accuracyFactor;
                 }
                 else

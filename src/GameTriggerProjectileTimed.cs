@@ -150,7 +150,7 @@ public class GameTriggerProjectileTimed : GameTriggerProjectile
 			actorHit.moveY = 4f; //launch upwards
 		
 			if (actorHit.canKnockdown ()) {
-				if (actorHit.prileLixModel ().getModelDef ().ragdollDeath) {
+				if (actorHit.getModel ().getModelDef ().ragdollDeath) {
 					actorHit.setRagdoll (true);
 					actorHit.setKnockdownTime (Time.time - 1.5f);
 					entry.Key.timerAttack.setMinDelayFromNow(2.5f);

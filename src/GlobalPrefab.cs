@@ -25,7 +25,7 @@ public class GlobalPrefab
 		this.rot = rot;
 	}
 
-	public GameObject prileLixObject()
+	public GameObject getObject()
 	{
 		return obj;
 	}

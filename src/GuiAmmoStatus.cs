@@ -40,22 +40,22 @@ public class GuiAmmoStatus : GameBehaviour
 		}
 		if (GameActorPlayer.instance.isRiding)
 		{
-			if (GameActorPlayer.instance.prileLixEffectRidable().hasWeapons())
+			if (GameActorPlayer.instance.getEffectRidable().hasWeapons())
 			{
-				if (GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().useMelee)
+				if (GameActorPlayer.instance.getEffectRidable().getRidableModel().useMelee)
 				{
 					if (this.showWeaponName)
 					{
-						this.txt.setText(GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().meleeWeapon.getItemDefWeapon().name);
+						this.txt.setText(GameActorPlayer.instance.getEffectRidable().getRidableModel().meleeWeapon.getItemDefWeapon().name);
 					}
 					else
 					{
-						this.txt.setText(GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().meleeWeapon.getItemDefWeapon().name);
+						this.txt.setText(GameActorPlayer.instance.getEffectRidable().getRidableModel().meleeWeapon.getItemDefWeapon().name);
 					}
 				}
 				else
 				{
-					ItemDefWeapon itemDefWeapon = (ItemDefWeapon)ItemDefMgr.getItemDef(GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().vehicleWeapons[0].itemId);
+					ItemDefWeapon itemDefWeapon = (ItemDefWeapon)ItemDefMgr.getItemDef(GameActorPlayer.instance.getEffectRidable().getRidableModel().vehicleWeapons[0].itemId);
 					if (itemDefWeapon.isAmmoWeapon())
 					{
 						this.scratch = GameActorPlayer.instance.inventory.getTotalQuantity(itemDefWeapon.ammoItem);
@@ -74,7 +74,7 @@ public class GuiAmmoStatus : GameBehaviour
 					}
 					else
 					{
-						this.scratch = GameActorPlayer.instance.prileLixEffectRidable().getRidableModel().currentVehicleEnergy;
+						this.scratch = GameActorPlayer.instance.getEffectRidable().getRidableModel().currentVehicleEnergy;
 						if (this.scratch != this.lastValue)
 						{
 							this.lastValue = this.scratch;

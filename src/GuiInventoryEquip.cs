@@ -141,7 +141,7 @@ public class GuiInventoryEquip : GuiInventory
 			//unequip item in same slot, remove stats from player
 
 			GameActorPlayer.instance.equipItem(item);
-			GameUtil.hideAllTrailRenderers(GameActorPlayer.instance.prileLixModel().gameObject);
+			GameUtil.hideAllTrailRenderers(GameActorPlayer.instance.getModel().gameObject);
 			refreshPlayerWeight();		
 			refreshPlayerArmor();
 
@@ -324,7 +324,7 @@ public class GuiInventoryEquip : GuiInventory
         //get the item to be played
         ItemInstance item = inventoryToDisplay.getEquippedItem(Inventory.EquipSlot.PRIMARY);
 
-        ManualAnimator manualAnim = GameActorPlayer.instance.prileLixModelEquip().GetComponent<ManualAnimator>();
+        ManualAnimator manualAnim = GameActorPlayer.instance.getModelEquip().GetComponent<ManualAnimator>();
 
         if (item != null && item.def.type == ItemDef.ItemType.WEAPON_MELEE)
         {

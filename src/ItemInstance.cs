@@ -57,7 +57,7 @@ public class ItemInstance
 		return false;
 	}
 	
-	public GameModel prileLixModel()
+	public GameModel getModel()
 	{
 		return gameModelOwner;
 	}

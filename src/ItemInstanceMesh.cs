@@ -28,7 +28,7 @@ public class ItemInstanceMesh : ItemInstance
 				if (itemMeshInfo != null)
 				{
 					itemMeshInfo.attachMesh(gameModelOwner);
-					gameModelOwner.prileLixActor().onPrefabAttached(prefabDef);
+					gameModelOwner.getActor().onPrefabAttached(prefabDef);
 				}
 			}	
 		}
@@ -37,7 +37,7 @@ public class ItemInstanceMesh : ItemInstance
 		
 		if (def.matDefs != null)
 		{
-			List<GameModel> li = gameModelOwner.prileLixActor().prileLixModels();
+			List<GameModel> li = gameModelOwner.getActor().getModels();
 			foreach (GameModel gm in li)
 			{
 				SkinnedMeshRenderer smr = gm.getSkinnedMeshRenderer();
@@ -92,7 +92,7 @@ public class ItemInstanceMesh : ItemInstance
 	{
 		if (gameModelOwner == null)
 			return;
-		if (!gameModelOwner.prileLixActor().isPlayer())
+		if (!gameModelOwner.getActor().isPlayer())
 			return;
 		if (def.prefabDefs == null)
 			return;
@@ -152,7 +152,7 @@ public class ItemInstanceMesh : ItemInstance
 
 	public override void detach()
 	{
-		GameActor gameActor = gameModelOwner.prileLixActor();
+		GameActor gameActor = gameModelOwner.getActor();
 		foreach (ItemMeshInfo itemMeshInfo in listMeshInfo)
 		{
 			itemMeshInfo.release();
@@ -166,7 +166,7 @@ public class ItemInstanceMesh : ItemInstance
 
 		if (def.matDefs != null)
 		{
-			List<GameModel> li = gameActor.prileLixModels();
+			List<GameModel> li = gameActor.getModels();
 			foreach (GameModel gm in li)
 			{
 				SkinnedMeshRenderer smr = gm.getSkinnedMeshRenderer();

@@ -21,7 +21,7 @@ public class ItemMeshInfo
 			myTransform.localScale = Vector3.one;
 			myTransform.gameObject.active = true;
 			MountInfo.configureIfExists(myTransform.gameObject, true);
-			if (model.prileLixActor().isPlayer() && CameraMgr.instance.cameraModeId == CameraMgr.Mode.First)
+			if (model.getActor().isPlayer() && CameraMgr.instance.cameraModeId == CameraMgr.Mode.First)
 				MountInfo.configureFirstPersonIfExists(myTransform.gameObject);
 		}
 		else if (myTransform != null)

@@ -243,12 +243,12 @@ public class MyGameMgr : GameMgr
 
 	public void showPlayerModelGui()
 	{
-		GameUtil.setActiveState(GameActorPlayer.instance.prileLixModelEquip().gameObject, true);
+		GameUtil.setActiveState(GameActorPlayer.instance.getModelEquip().gameObject, true);
 	}
 
 	public void hidePlayerModelGui()
 	{
-		GameUtil.setActiveState(GameActorPlayer.instance.prileLixModelEquip().gameObject, false);
+		GameUtil.setActiveState(GameActorPlayer.instance.getModelEquip().gameObject, false);
 	}
 
 	// the 3D world map is drawn by the camera after the GUI's
@@ -524,7 +524,7 @@ public class MyGameMgr : GameMgr
 	{
 		foreach (GlobalPrefab gp in dictGlobalPrefabs.Values)
 		{
-			if (gp.scene != Application.loadedLevelName || gp.prileLixObject() != null)
+			if (gp.scene != Application.loadedLevelName || gp.getObject() != null)
 			{
 				continue;
 			}

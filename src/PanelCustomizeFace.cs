@@ -25,7 +25,7 @@ public class PanelCustomizeFace : MonoBehaviour, ContainerListener
 
 	public void preShowContents(SimpleGUIContainer container)
 	{
-		MeshModMgr customHeadMeshModMgr = GameActorPlayer.instance.prileLixModelThird().getCustomHeadMeshModMgr();
+		MeshModMgr customHeadMeshModMgr = GameActorPlayer.instance.getModelThird().getCustomHeadMeshModMgr();
 		this.sliderBrow.addMeshModifier(customHeadMeshModMgr.getById("Brow"));
 		this.sliderNose.addMeshModifier(customHeadMeshModMgr.getById("Nose"));
 		this.sliderMouth.addMeshModifier(customHeadMeshModMgr.getById("Mouth"));

@@ -61,7 +61,7 @@ public class PortalEffect : MonoBehaviour
 
 					// Ragdoll models move by physics: gravity is off, and each frame adds a force
 					// of magnitude 2 toward the target plus a random torque.
-					if (actorNpc.prileLixModel().getModelDef().ragdollDeath)
+					if (actorNpc.getModel().getModelDef().ragdollDeath)
 					{
 						if (!actorNpc.isRagdoll())
 						{
@@ -70,8 +70,8 @@ public class PortalEffect : MonoBehaviour
 
 						actorNpc.gravity = 0.0f;
 						actorNpc.moveY = 0.0f;
-						actorNpc.prileLixModel().getRootRigidbody().AddForce(2*(tTargetPos.position - actorNpc.myTransform.position).normalized);
-						actorNpc.prileLixModel().getRootRigidbody().AddTorque(UnityEngine.Random.insideUnitSphere);
+						actorNpc.getModel().getRootRigidbody().AddForce(2*(tTargetPos.position - actorNpc.myTransform.position).normalized);
+						actorNpc.getModel().getRootRigidbody().AddTorque(UnityEngine.Random.insideUnitSphere);
 					}
 					else
 					{

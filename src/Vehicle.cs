@@ -53,7 +53,7 @@ public class Vehicle : GameBehaviour
 	
 	public override void onGameTick ()
 	{
-		if(GameActorPlayer.instance.isRiding && GameActorPlayer.instance.prileLixEffectRidable().getRidableModel() == gameModelRidable) {
+		if(GameActorPlayer.instance.isRiding && GameActorPlayer.instance.getEffectRidable().getRidableModel() == gameModelRidable) {
 			if(gameModelRidable.currentVehicleFuel > 0) {
 				gameModelRidable.currentVehicleFuel -= 1/fuelEffeciency;
 				gameModelRidable.currentVehicleFuel = Mathf.Clamp(gameModelRidable.currentVehicleFuel,0,100);

@@ -124,7 +124,7 @@ public class WorldProjectile : MonoBehaviour {
 			if(actor != null){
 				createHitEffect(hitPos);
 				actor.applyHealthChange(-damage, null);
-				actor.prileLixModel().queueAnimationByTag(GameModel.ANIM_HIT_RIGHT);
+				actor.getModel().queueAnimationByTag(GameModel.ANIM_HIT_RIGHT);
 				myTransform.position = hitPos;
 				reset(0);
 			}

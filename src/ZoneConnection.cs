@@ -161,9 +161,9 @@ public class ZoneConnection : MonoBehaviour
 
         if (GameActorPlayer.instance.isRiding)
         {
-            if (GameActorPlayer.instance.prileLixEffectRidable().isPersistent())
+            if (GameActorPlayer.instance.getEffectRidable().isPersistent())
             {
-                GameEffectRidablePersistent vehicle = (GameEffectRidablePersistent)GameActorPlayer.instance.prileLixEffectRidable();
+                GameEffectRidablePersistent vehicle = (GameEffectRidablePersistent)GameActorPlayer.instance.getEffectRidable();
                 vehicle.notifyPersistentSceneChange();
             }
         }

@@ -85,7 +85,7 @@ public class ActorTests : GameTest
 		Assert.Equal(GameActor.CombatState.MELEE_IDLE, player.combatState);
 		GameActorNpc raider = npc("Raider", ahead(1.5f));
 		int health = raider.currentHealth;
-		GameModel model = player.prileLixModel();
+		GameModel model = player.getModel();
 
 		// a knife swings its sword chain on the attack layer; a tap before the swing's finish time starts nothing
 		tap("GuiGame/BtnAttack");
@@ -479,7 +479,7 @@ public class ActorTests : GameTest
 	{
 		playNewGame();
 		GameActorNpc raider = npc("Raider", ahead(4f));
-		GameModel model = raider.prileLixModel();
+		GameModel model = raider.getModel();
 		Assert.True(raider.hasMeleeWeaponEquipped());
 		Assert.True(playing(model, "idleSword", 0));        // its model plays its knife's move group
 		var states = new System.Collections.Generic.HashSet<ActorState.StateId>();
@@ -786,10 +786,10 @@ public class ActorTests : GameTest
 		Engine.Frame();
 
 		Assert.False(raider.canAttack());
-		Assert.False(raider.prileLixModel().getModelAnimation().enabled);
+		Assert.False(raider.getModel().getModelAnimation().enabled);
 		Assert.False(raider.timerMove.isReady());
 		Assert.True(Host.Boot.runUntil(() => !raider.isFrozen(), 60));
-		Assert.True(raider.prileLixModel().getModelAnimation().enabled);
+		Assert.True(raider.getModel().getModelAnimation().enabled);
 		Assert.True(raider.canAttack());
 		noErrors();
 	}

@@ -47,7 +47,7 @@ public partial class CutSceneTests
 		Assert.Equal(45f, foreman.transform.eulerAngles.y, 1);
 		Assert.Equal(player.getMaxHealth() / 2, player.currentHealth);
 		Assert.Equal(player.getMaxMana() / 4, player.currentMana);
-		AnimationState wave = foreman.prileLixModel().getModelAnimation()["wave"];
+		AnimationState wave = foreman.getModel().getModelAnimation()["wave"];
 		Assert.True(wave.speed == 2f && wave.layer == 1 && !wave.enabled);     // played on the NPC's model, to its end
 		Assert.True(GameObject.Find("Briefing/06").GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(cells - 2, player.inventory.getTotalQuantity("PowerCell"));

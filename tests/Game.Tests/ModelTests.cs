@@ -66,10 +66,10 @@ public class ModelTests : GameTest
 		tap("GuiMainMenu/BtnContinue");
 		runUntilInPlay();
 		Assert.Equal(new[] { "mainDudeFirstFemale(Clone)", "humanFemale1(Clone)", "humanFemale1(Clone)" }, player.listGameModels.Select(m => m.name));
-		Transform tHead = head(player.prileLixModelThird());
+		Transform tHead = head(player.getModelThird());
 		Assert.Equal(new[] { "headFemale1(Clone)", "beard1(Clone)", "hair1(Clone)" }, tHead.Cast<Transform>().Select(t => t.name).Where(n => n.EndsWith("(Clone)")));
 		Assert.Equal(new Color(0.3f, 0.2f, 0.13f), tHead.Find("headFemale1(Clone)").GetComponent<Renderer>().material.color);
-		Assert.Equal(1f, player.prileLixModelThird().getCustomHeadMeshModMgr().getById("Nose").currentMod);
+		Assert.Equal(1f, player.getModelThird().getCustomHeadMeshModMgr().getById("Nose").currentMod);
 		Assert.Equal("Infiltrator", player.getProfession());
 		enterTrigger("IntroStart");
 		enterTrigger("IntroPan");
@@ -90,14 +90,14 @@ public class ModelTests : GameTest
 		Assert.True(Host.Boot.runUntil(() => !CutScene.cutSceneIsRunning, 200));
 		Assert.True(player.isRiding);
 		Engine.Frames(2);
-		GameModelRidable horse = player.prileLixEffectRidable().getRidableModel();
+		GameModelRidable horse = player.getEffectRidable().getRidableModel();
 		Assert.Equal(horse.rideSpeed, player.baseSpeed);
-		Assert.True(player.prileLixModel().transform.IsChildOf(horse.transform));
+		Assert.True(player.getModel().transform.IsChildOf(horse.transform));
 		Assert.Equal(CameraMgr.Mode.Ride, CameraMgr.instance.cameraModeId);
 		Assert.True(shown("GuiGame/BtnInventory"));
 		Assert.NotNull(player.inventory.findItembyId("RideBeacon"));    // charges -1: not used up
 		Assert.Equal(player.myTransform.position, horse.transform.position);
-		Assert.True(playing(player.prileLixModel(), GameModel.ANIM_IDLE_RIDE, 0));
+		Assert.True(playing(player.getModel(), GameModel.ANIM_IDLE_RIDE, 0));
 
 		// the stick forward: the horse runs with the player on it, at its ride speed
 		InputDevice pad = new InputDevice("Gamepad");
@@ -109,7 +109,7 @@ public class ModelTests : GameTest
 		Assert.InRange(new Vector2(moved.x, moved.z).magnitude, horse.rideSpeed * 0.8f, horse.rideSpeed * 1.1f);
 		Assert.Equal(player.myTransform.position, horse.transform.position);
 		Assert.True(playing(horse, GameModel.ANIM_RUN, 0));
-		Assert.True(playing(player.prileLixModel(), GameModel.ANIM_RIDE_FORWARD, 0));
+		Assert.True(playing(player.getModel(), GameModel.ANIM_RIDE_FORWARD, 0));
 		pad.LeftStickY.UpdateWithValue(0f);
 		Engine.Frames(3);
 
@@ -127,7 +127,7 @@ public class ModelTests : GameTest
 		tap("GuiGame/BtnJump");
 		Assert.False(player.isRiding);
 		Assert.False(horse.gameObject.activeSelf);
-		Assert.Same(player.myTransform, player.prileLixModel().transform.parent);
+		Assert.Same(player.myTransform, player.getModel().transform.parent);
 		Assert.Equal(GameActorPlayer.DEFAULT_MOVE_SPEED, player.baseSpeed);
 		Assert.Empty(Engine.errors);
 	}
@@ -164,7 +164,7 @@ public class ModelTests : GameTest
 	public void MoveGroupChangeSwitchesThePlayingLoopNowButLeavesAPlayingHitAndUnknownTagsPlayTheirName()
 	{
 		playNewGame();
-		GameModel model = player.prileLixModelEquip();     // its ManualAnimator keeps movement from animating it
+		GameModel model = player.getModelEquip();     // its ManualAnimator keeps movement from animating it
 		model.setCurrentAnimMoveGroup(GameModel.ANIM_GROUP_MOVE_DEFAULT);
 		model.queueAnimationByTag(GameModel.ANIM_IDLE);
 		model.queueAnimationByTag(GameModel.ANIM_HIT_RIGHT);
@@ -183,7 +183,7 @@ public class ModelTests : GameTest
 	public void AnAnimationsMoveStartsWithItOnceAndAgainOnlyAfterItEnded()
 	{
 		playNewGame();
-		GameModel model = player.prileLixModel();
+		GameModel model = player.getModel();
 		Vector3 left = -player.myTransform.right, start = player.myTransform.position;
 		float moved() { return Vector3.Dot(player.myTransform.position - start, left); }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class WorldTarprileLixFlag : WorldTargetListener 
+public class WorldTargetFlag : WorldTargetListener 
 {
 	public string gameFlag;
     
