@@ -1,4 +1,4 @@
-// Actor and AI jobs (issues 4, 5): attacks of each weapon kind, damage and death, stealth, XP and talents,
+// Actor and AI jobs: attacks of each weapon kind, damage and death, stealth, XP and talents,
 // achievements, the NPC state managers and their models' animations, companions, spawners, movement, pickpocketing
 // (the arrest is in CutSceneTests); then the rules they rest on. Each runs from a new game on the frame loop. NPCs
 // come from their prefabs as a spawner places them; taps go in through the stand-in's Input and SimpleGUI's

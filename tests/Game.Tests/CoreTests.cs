@@ -1,4 +1,4 @@
-// Core framework jobs (issue 3): boot, menu, new game, save/load, options, HUD layout, ads, IAP shop,
+// Core framework jobs: boot, menu, new game, save/load, options, HUD layout, ads, IAP shop,
 // world items, scene travel, camera modes, music, VR; then the rules they rest on.
 using System.IO;
 using System.Linq;

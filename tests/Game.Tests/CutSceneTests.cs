@@ -1,4 +1,4 @@
-// Cut-scene jobs (issue 6), part 1: NPC dialog, trade, training, quests (part 2: CutSceneScriptTests.cs; the main
+// Cut-scene jobs, part 1: NPC dialog, trade, training, quests (part 2: CutSceneScriptTests.cs; the main
 // menu's cut-scene is checked in CoreTests).
 // Each runs from a new game on the frame loop through the game's own classes. Taps go in through the stand-in's Input,
 // SimpleGUI's hit-testing and the physics stand-in's rays and triggers.

@@ -1,4 +1,4 @@
-// Issue 13's quest log, reached from a new game as a player does: quests started by dialog (a part of CutSceneTests,
+// The quest log, reached from a new game as a player does: quests started by dialog (a part of CutSceneTests,
 // whose dialog helpers it uses), then the Quests tab of the game menu.
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// World jobs (issue 8): lock-picking, hacking, jail, gates/elevators/hazards/platforms/portal, a turret, day cycle and
+// World jobs: lock-picking, hacking, jail, gates/elevators/hazards/platforms/portal, a turret, day cycle and
 // fog; then the rules they rest on. Locks, terminals and doors are tapped on screen; triggers are walked into.
 using System.Linq;
 using UnityEngine;
