@@ -656,8 +656,8 @@ public class GameActor : Actor, InventoryListener {
 		}
 	}
 	
-	protected float uniqueHitKey(float key) {
-		while (hitList.ContainsKey(key)) {
+	public static float uniqueHitKey(SortedList<float, GameObject> list, float key) {
+		while (list.ContainsKey(key)) {
 			key += 0.001f;
 		}
 		return key;
@@ -819,12 +819,12 @@ public class GameActor : Actor, InventoryListener {
 			if (distance <= maxAttackRange) {
 				if (isPlayer() == true) {
 					if (GameActorPlayer.instance.isMyTarget (hitInfoArray[i].collider.gameObject) == true) {
-						hitList[uniqueHitKey(-1f)] = hitInfoArray[i].collider.gameObject;
+						hitList[uniqueHitKey(hitList, -1f)] = hitInfoArray[i].collider.gameObject;
 					} else {
-						hitList[uniqueHitKey(distance)] = hitInfoArray[i].collider.gameObject;
+						hitList[uniqueHitKey(hitList, distance)] = hitInfoArray[i].collider.gameObject;
 					}
 				} else {
-					hitList[uniqueHitKey(distance)] = hitInfoArray[i].collider.gameObject;
+					hitList[uniqueHitKey(hitList, distance)] = hitInfoArray[i].collider.gameObject;
 				}
 			} else {
 				print ("target too far away: " + hitInfoArray[i].collider.gameObject.name + " range:  " + maxAttackRange + " distance : " + distance);

@@ -1320,11 +1320,11 @@ public class GameActorPlayer : GameActor
 				// the current target sorts first
 				if (isPlayer() && instance.isMyTarget(objHit))
 				{
-					hitList[uniqueHitKey(-1f)] = objHit;
+					hitList[uniqueHitKey(hitList, -1f)] = objHit;
 				}
 				else
 				{
-					hitList[uniqueHitKey(dist)] = objHit;
+					hitList[uniqueHitKey(hitList, dist)] = objHit;
 				}
 			}
 		}

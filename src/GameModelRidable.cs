@@ -225,11 +225,7 @@ public class GameModelRidable : GameModel
             float dist = Vector3.Distance(myTransform.position, hitInfoArray[i].collider.ClosestPointOnBounds(myTransform.position));
             if (dist <= maxDistance)
             {
-                while (hitList.ContainsKey(dist))
-                {
-                    dist += 0.001f;
-                }
-                hitList[dist] = hitInfoArray[i].collider.gameObject;
+                hitList[GameActor.uniqueHitKey(hitList, dist)] = hitInfoArray[i].collider.gameObject;
             }
             else
             {
