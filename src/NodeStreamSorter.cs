@@ -27,9 +27,11 @@ public class NodeStreamSorter : IComparer<Transform>
 				return -1;
 			}
 		}
-		if (t1.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos) > t2.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos)) {
+		float dist1 = t1.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos);
+		float dist2 = t2.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos);
+		if (dist1 > dist2) {
 			return 1;
-		} else if (t1.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos) < t2.gameObject.GetComponent<Renderer>().bounds.SqrDistance(pos)) {
+		} else if (dist1 < dist2) {
 			return -1;
 		} else {
 			return 0;
