@@ -1,7 +1,7 @@
 /*
  * Third-person camera mode that keeps the camera parented to the camera control transform and each
  * frame eases it toward a point behind, beside and above the player. If world geometry lies in the
- * way, that point is pulled in. update gets the target from updateTargetCamPos, slerps toward it,
+ * way, that point is pulled in. update gets the target from updateTargetCamPos, lerps toward it,
  * then bends the player model's spine by the swipe look angle. Subclasses share the targetCamPos
  * field and the slerp helpers, and override updateTargetCamPos or update to change where the
  * camera goes. onReset snaps straight to the target.
@@ -105,7 +105,7 @@ public class CameraModeThird : CameraMode
     ////////////////////////////////////////////////////////////////////////////
     public void slerpToTargetCamPos()
     {
-        // The slerp factor is frame time times damping; once that product reaches 1, the camera
+        // The lerp factor is frame time times damping; once that product reaches 1, the camera
         // lands on the target in a single step.
         tCam.position = Vector3.Lerp(tCam.position, targetCamPos, Time.deltaTime * GameActorPlayer.instance.positionDamping);
     }

@@ -3,7 +3,7 @@
  * drifts out of a distance band around a point above the player. While the camera is between 5 and
  * 10 units from that point, updateTargetCamPos sets the target to the camera's own position, so it
  * stays put. Beyond 10 units the target becomes the point; closer than 5 it becomes a spot 5 units
- * from the point along the same line, and the damped slerp eases the camera toward the target.
+ * from the point along the same line, and the damped lerp eases the camera toward the target.
  * Rotation and position damping come from the player's settings.
  */
 using UnityEngine;
