@@ -46,12 +46,12 @@ public class LootDynamic : MonoBehaviour
 		}
 		
 		if (ItemDefMgr.getItemDef(itemId) != null) {
-		for (int i=0; i<quantity; ++i)
-		{
-			ItemInstance inIn = GameActorPlayer.instance.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
-		}
-		
-		GameEventLog.instance.onGameEvent ("Item: " + ItemDefMgr.getItemDef(itemId).name + "(" + quantity + ")");
+			for (int i=0; i<quantity; ++i)
+			{
+				ItemInstance inIn = GameActorPlayer.instance.inventory.addItemInstance(ItemDefMgr.getItemDef(itemId));
+			}
+			
+			GameEventLog.instance.onGameEvent ("Item: " + ItemDefMgr.getItemDef(itemId).name + "(" + quantity + ")");
 		}
 		
 		isLooted = true;
