@@ -206,6 +206,7 @@ public class GuiInventoryEquip : GuiInventory
 			dropPoint += 1.5f * Vector3.up;
             
             GameObject go = MyGameMgr.createWorldItem(item.def, dropPoint, Quaternion.identity);
+            go.GetComponent<WorldItem>().quantity = item.currentQuantity;
 
 			MountInfo.configureWorldIfExists(go);
 

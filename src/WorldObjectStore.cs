@@ -50,7 +50,8 @@ public class WorldObjectStore : GameBehaviourPersistent
             string itemId = dt.getString(getBaseDataId(i, "id"), string.Empty);
             Vector3 pos = dt.getVector3(getBaseDataId(i, "pos"));
             Vector3 rot = dt.getVector3(getBaseDataId(i, "rot"));
-            MyGameMgr.createWorldItem(ItemDefMgr.getItemDef(itemId), pos, Quaternion.Euler(rot));
+            WorldItem worldItem = MyGameMgr.createWorldItem(ItemDefMgr.getItemDef(itemId), pos, Quaternion.Euler(rot)).GetComponent<WorldItem>();
+            worldItem.quantity = dt.getInt(getBaseDataId(i, "quantity"), worldItem.quantity);
         }
     }
 
@@ -72,6 +73,7 @@ public class WorldObjectStore : GameBehaviourPersistent
             dt.setString(getBaseDataId(count, "id"), item.itemId);
             dt.setVector3(getBaseDataId(count, "pos"), item.transform.position);
             dt.setVector3(getBaseDataId(count, "rot"), item.transform.rotation.eulerAngles);
+            dt.setInt(getBaseDataId(count, "quantity"), item.quantity);
 
             count++;
         }

@@ -270,12 +270,13 @@ public class CoreTests : GameTest
 	}
 
 	// J13: an item dropped from the inventory lies in the scene, is kept with it while the player is away,
-	// and is picked up again.
+	// and is picked up again, the whole stack.
 	[Fact]
 	public void J13_DroppedItemStaysInItsSceneAndIsPickedUp()
 	{
 		playNewGame();
 		Inventory inv = player.inventory;
+		Assert.Equal(2, inv.getTotalQuantity("FuelCell"));       // the start kit's stack
 		tap("GuiGame/BtnInventory");
 		tapTile("GuiInventory/Items", "FuelCell");
 		tap("GuiInventory/Actions/BtnDrop");     // the selection's actions are put in the action row
@@ -300,7 +301,7 @@ public class CoreTests : GameTest
 		lookDown();
 		tap(item.gameObject);
 		Engine.Frames(2);
-		Assert.Equal(1, inv.getTotalQuantity("FuelCell"));
+		Assert.Equal(2, inv.getTotalQuantity("FuelCell"));
 		Assert.Null(Object.FindObjectOfType(typeof(WorldItem)));
 		Assert.True(Engine.errors.Count == 0, errs());
 	}
