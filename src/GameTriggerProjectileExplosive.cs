@@ -78,7 +78,7 @@ public class GameTriggerProjectileExplosive : GameTriggerProjectile
 			} else {
 				GameActor actorHit = cols [i].transform.root.gameObject.GetComponent<GameActor> ();
 
-				if (actorHit != null) {
+				if (actorHit != null && actorHit != actorOwner && actorOwner.getWeaponEffectLayerList ().containsLayer (cols [i].gameObject.layer)) {
 					Collider tmpCol = null;
 
 					if (dictActorHit.TryGetValue (actorHit, out tmpCol)) {

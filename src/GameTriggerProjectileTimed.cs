@@ -118,7 +118,7 @@ public class GameTriggerProjectileTimed : GameTriggerProjectile
 			} else {
 				actorHit = cols [i].transform.root.gameObject.GetComponent<GameActor> ();
 
-				if (actorHit != null) {
+				if (actorHit != null && actorHit != actorOwner && actorOwner.getWeaponEffectLayerList ().containsLayer (cols [i].gameObject.layer)) {
 					Collider tmpCol = null;
 
 					if (dictActorHit.TryGetValue (actorHit, out tmpCol)) {

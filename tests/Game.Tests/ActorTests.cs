@@ -202,20 +202,39 @@ public class ActorTests : GameTest
 		equip("Grenade", 2);
 		Assert.Equal(GameActor.CombatState.THROW_IDLE, player.combatState);
 		GameActorNpc left = npc("CaveCrawler", ahead(7f) - player.myTransform.right), right = npc("CaveCrawler", ahead(7f) + player.myTransform.right);
-		int leftHealth = left.currentHealth, rightHealth = right.currentHealth;
+		int leftHealth = left.currentHealth, rightHealth = right.currentHealth, playerHealth = player.currentHealth;
 
 		hold(gui("GuiGame/BtnAttack"), 5);     // draws the grenade
 		tap("GuiGame/BtnAttack");
 		Engine.Frames(40);
 		Assert.Equal(1, player.inventory.getTotalQuantity("Grenade"));
-		// it flies, falls among them and its blast hurts both
+		// it flies, falls among them and its blast hurts both, not the thrower within its reach
 		Assert.True(Host.Boot.runUntil(() => left.currentHealth < leftHealth && right.currentHealth < rightHealth, 150));
+		Assert.Equal(playerHealth, player.currentHealth);
+		Assert.False(player.isKnockedDown());
 		Engine.Frames(40);
 		tap("GuiGame/BtnAttack");
 		Engine.Frames(40);
 
 		Assert.Equal(0, player.inventory.getTotalQuantity("Grenade"));
 		Assert.NotEqual("Grenade", player.inventory.getEquippedItem(Inventory.EquipSlot.PRIMARY)?.def.id);
+		noErrors();
+	}
+
+	[Fact]
+	public void J29_RocketBlastHurtsTheEnemyNotTheShooter()
+	{
+		playNewGame();
+		player.inventory.addItemInstances(ItemDefMgr.getItemDef("RocketShell"), 2);
+		equip("RocketLauncher");
+		GameActorNpc crawler = npc("CaveCrawler", ahead(10f));
+		int health = crawler.currentHealth, playerHealth = player.currentHealth;
+
+		tap("GuiGame/BtnAttack");
+		Engine.Frames(5);
+		tap("GuiGame/BtnAttack");
+		Assert.True(Host.Boot.runUntil(() => crawler.currentHealth < health, 100));
+		Assert.Equal(playerHealth, player.currentHealth);
 		noErrors();
 	}
 
