@@ -22,6 +22,7 @@ public class CycleFace : SimpleEventHandler
 		{
 			faceIndex = 0;
 		}
+		GameActorPlayer.instance.setFace(faceIndex);
 	}
 
 	protected void prev()
@@ -32,5 +33,6 @@ public class CycleFace : SimpleEventHandler
 		{
 			faceIndex = GameModel.FACE_TEXTURES.Length - 1;
 		}
+		GameActorPlayer.instance.setFace(faceIndex);
 	}
 }

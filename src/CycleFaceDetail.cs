@@ -22,6 +22,7 @@ public class CycleFaceDetail : SimpleEventHandler
 		{
 			detailIndex = 0;
 		}
+		GameActorPlayer.instance.setFaceDetail(detailIndex);
 	}
 
 	protected void prev()
@@ -32,5 +33,6 @@ public class CycleFaceDetail : SimpleEventHandler
 		{
 			detailIndex = GameModel.FACE_DETAIL_TEXTURES.Length - 1;
 		}
+		GameActorPlayer.instance.setFaceDetail(detailIndex);
 	}
 }

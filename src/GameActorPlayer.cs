@@ -2573,6 +2573,20 @@ public class GameActorPlayer : GameActor
 		return indexCustomHair;
 	}
 
+	public void setFace(int index)
+	{
+		indexFace = index;
+		gameModelThird.setFace(index);
+		gameModelEquip.setFace(index);
+	}
+
+	public void setFaceDetail(int index)
+	{
+		indexFaceDetail = index;
+		gameModelThird.setFaceDetail(index);
+		gameModelEquip.setFaceDetail(index);
+	}
+
 	public void setCustomBeard(int index)
 	{
 		indexCustomBeard = index;

@@ -77,6 +77,21 @@ public class ModelTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	// the face and face-detail cycle buttons (no screen of the shipped scenes carries them) step the player's face
+	[Fact]
+	public void J03_FaceButtonsStepThePlayersFaceAndItsDetail()
+	{
+		playNewGame();
+		GameObject buttons = new GameObject("FaceButtons");
+		buttons.AddComponent<CycleFace>().onEvent(null);
+		CycleFaceDetail back = buttons.AddComponent<CycleFaceDetail>();
+		back.cycleForward = false;
+		back.onEvent(null);
+		Assert.Equal(1, player.getFace());
+		Assert.Equal(GameModel.FACE_DETAIL_TEXTURES.Length - 1, player.getFaceDetailIndex());
+		Assert.Empty(Engine.errors);
+	}
+
 	[Fact]
 	public void J32_RidingCarriesThePlayerOnTheHorseUsesFuelAndDismounts()
 	{
