@@ -1841,8 +1841,9 @@ public class SimpleGUIContainer : SimpleGUIElement
 			}
 			else
 			{
-				destPos = new Vector3( layoutStartX + getSelection().transform.localPosition.x - getSelection().GetComponentInChildren<Renderer>().bounds.size.x, base.transform.position.y, base.transform.position.z );
+				destPos = new Vector3( layoutStartX - getSelection().transform.localPosition.x, base.transform.position.y, base.transform.position.z );
 			}			
+			destPos = clampScrollPos( destPos );
 			myTransform.position = destPos;
 		}
     }

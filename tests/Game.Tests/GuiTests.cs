@@ -122,4 +122,40 @@ public class GuiTests : GameTest
 		Assert.Equal(1f, stick.vDir.y, 3);
 		Assert.Equal(0.5f, stick.power, 3);
 	}
+
+	// the left stick pushed sideways and let go, the given number of times
+	static void pushStickX(InputDevice pad, float x, int times)
+	{
+		for (int i = 0; i < times; i++) {
+			pad.LeftStickX.UpdateWithValue(x);
+			Engine.Frames(2);
+			pad.LeftStickX.UpdateWithValue(0f);
+			Engine.Frames(2);
+		}
+	}
+
+	// a scrollable row keeps the button the controller selects in sight: the row moves left until that button stands
+	// where the first one stood, and back
+	[Fact]
+	public void ScrollableRowMovesTheControllersSelectionToWhereTheFirstButtonStood()
+	{
+		string buttons = "";
+		for (int i = 0; i < 6; i++) {
+			buttons += "\nSimpleGUI/Row/B" + i + ": SimplePushButton(size=0.2 0.1; sizeIsScreenRel=true)";
+		}
+		buildGui("SimpleGUI/Row: SimpleGUIContainer(relPos=0.1 0.1; relSize=0.5 0.2; layoutMode=HORIZONTAL; scrollable=true; enableSelection=true; controlAxis=LStickX)" + buttons);
+		SimpleGUIContainer row = find<SimpleGUIContainer>("SimpleGUI/Row");
+		float start = row.transform.position.x;
+		InputDevice pad = new InputDevice("Gamepad");
+		InputManager.AttachDevice(pad);
+		pushStickX(pad, 1f, 4);
+		Assert.Equal(3, row.getSelectionIndex());
+		Assert.Equal(row.layoutStartX, row.getSelection().transform.position.x, 3);
+		// back to the first: the row goes back to its start, no further
+		pushStickX(pad, -1f, 3);
+		Assert.Equal(0, row.getSelectionIndex());
+		Assert.Equal(start, row.transform.position.x);
+		Assert.Empty(Engine.errors);
+	}
+
 }
