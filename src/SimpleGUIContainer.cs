@@ -848,6 +848,12 @@ public class SimpleGUIContainer : SimpleGUIElement
             }                     
         }
         
+        //-- calc layoutSize Y from the rows, the last one counted also when it is not full
+        if( i > 0 )
+            rowCount++;
+        
+        layoutSizeY = screenSizeToWorldSize( new Vector2( 0f, rowCount * ( vMax.y - vTranslate2.y ) ) ).y;
+        
 		//-- update scroll data
         target = 0f;
         position = 0f;

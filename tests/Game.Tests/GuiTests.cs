@@ -158,4 +158,22 @@ public class GuiTests : GameTest
 		Assert.Empty(Engine.errors);
 	}
 
+	// a scrollable grid is dragged up as far as its rows reach below it
+	[Fact]
+	public void ScrollableGridIsDraggedUpOverItsRows()
+	{
+		string tiles = "";
+		for (int i = 0; i < 12; i++) {
+			tiles += "\nSimpleGUI/Grid/T" + i + ": SimplePushButton(size=0.1 0.1; sizeIsScreenRel=true)";
+		}
+		buildGui("SimpleGUI/Grid: SimpleGUIContainer(relPos=0.1 0.1; relSize=0.5 0.2; layoutMode=GRID; gridSize=4; scrollable=true)" + tiles);
+		SimpleGUIContainer grid = find<SimpleGUIContainer>("SimpleGUI/Grid");
+		float start = grid.transform.position.y;
+		Vector2 at = grid.r.getCenter();
+		drag(0, at, at + new Vector2(0f, 30f), at + new Vector2(0f, 60f), at + new Vector2(0f, 90f));
+		Input.AddTouch(0, at + new Vector2(0f, 90f), TouchPhase.Ended);
+		Engine.Frames(60);
+		Assert.InRange(grid.transform.position.y, start + 0.1f, start + grid.layoutSizeY);
+		Assert.Empty(Engine.errors);
+	}
 }
