@@ -1873,12 +1873,15 @@ public class SimpleGUIContainer : SimpleGUIElement
 
     public override bool processActiveContinued( Vector2 pos, Vector2 posDelta, int fingerId)
     {
-		destPos = getWorldPointAnchor( pos ) - grabPosOffset;
+		if( scrollable == true )
+		{
+			destPos = getWorldPointAnchor( pos ) - grabPosOffset;
 			
-		destPos = clampScrollPos( destPos );
+			destPos = clampScrollPos( destPos );
 		
-		//-- follow the finger with some latency
-		myTransform.position = Vector3.Lerp( myTransform.position, destPos, SimpleGUI.instance.timeDeltaReal * 7f );
+			//-- follow the finger with some latency
+			myTransform.position = Vector3.Lerp( myTransform.position, destPos, SimpleGUI.instance.timeDeltaReal * 7f );
+		}
 
         return true;
     }
