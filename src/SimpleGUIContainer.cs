@@ -1252,6 +1252,7 @@ public class SimpleGUIContainer : SimpleGUIElement
 	        else
 	        {
 	            m_meshPulse.setColor( Color.white );
+	            this.StopCoroutine( "doPulse" );
 	            this.StartCoroutine( "doPulse" );
 	        }
 	    }
