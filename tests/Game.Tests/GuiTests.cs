@@ -134,16 +134,22 @@ public class GuiTests : GameTest
 		}
 	}
 
+	// the given number of push buttons of the given screen-relative size in a container
+	static string buttons(string container, int count, string size)
+	{
+		string lines = "";
+		for (int i = 0; i < count; i++) {
+			lines += "\nSimpleGUI/" + container + "/B" + i + ": SimplePushButton(size=" + size + "; sizeIsScreenRel=true)";
+		}
+		return lines;
+	}
+
 	// a scrollable row keeps the button the controller selects in sight: the row moves left until that button stands
 	// where the first one stood, and back
 	[Fact]
 	public void ScrollableRowMovesTheControllersSelectionToWhereTheFirstButtonStood()
 	{
-		string buttons = "";
-		for (int i = 0; i < 6; i++) {
-			buttons += "\nSimpleGUI/Row/B" + i + ": SimplePushButton(size=0.2 0.1; sizeIsScreenRel=true)";
-		}
-		buildGui("SimpleGUI/Row: SimpleGUIContainer(relPos=0.1 0.1; relSize=0.5 0.2; layoutMode=HORIZONTAL; scrollable=true; enableSelection=true; controlAxis=LStickX)" + buttons);
+		buildGui("SimpleGUI/Row: SimpleGUIContainer(relPos=0.1 0.1; relSize=0.5 0.2; layoutMode=HORIZONTAL; scrollable=true; enableSelection=true; controlAxis=LStickX)" + buttons("Row", 6, "0.2 0.1"));
 		SimpleGUIContainer row = find<SimpleGUIContainer>("SimpleGUI/Row");
 		float start = row.transform.position.x;
 		InputDevice pad = new InputDevice("Gamepad");
@@ -162,11 +168,7 @@ public class GuiTests : GameTest
 	[Fact]
 	public void ScrollableGridIsDraggedUpOverItsRows()
 	{
-		string tiles = "";
-		for (int i = 0; i < 12; i++) {
-			tiles += "\nSimpleGUI/Grid/T" + i + ": SimplePushButton(size=0.1 0.1; sizeIsScreenRel=true)";
-		}
-		buildGui("SimpleGUI/Grid: SimpleGUIContainer(relPos=0.1 0.1; relSize=0.5 0.2; layoutMode=GRID; gridSize=4; scrollable=true)" + tiles);
+		buildGui("SimpleGUI/Grid: SimpleGUIContainer(relPos=0.1 0.1; relSize=0.5 0.2; layoutMode=GRID; gridSize=4; scrollable=true)" + buttons("Grid", 12, "0.1 0.1"));
 		SimpleGUIContainer grid = find<SimpleGUIContainer>("SimpleGUI/Grid");
 		float start = grid.transform.position.y;
 		Vector2 at = grid.r.getCenter();
